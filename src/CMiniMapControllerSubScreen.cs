@@ -1,0 +1,6 @@
+using UnityEngine;
+/// <summary>
+/// Adds no members; any behaviour comes from IGameSubScreen.
+/// </summary>
+public class CMiniMapControllerSubScreen : IGameSubScreen {
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares no members, so instances carry no setup data.
+/// </summary>
+public class GameSetupParameters
+{
+
+}

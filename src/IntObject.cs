@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class IntObject : MonoBehaviour {
+	public int intVal;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it adds no behaviour of its own.
+/// </summary>
+public class LobbyTipBarUI : MonoBehaviour
+{
+}

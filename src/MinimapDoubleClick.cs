@@ -1,0 +1,45 @@
+using BravoVel;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[RequireComponent(typeof(UIEventListener))]
+public class MinimapDoubleClick : MonoBehaviour
+{
+    public RenderTexSlice minimapRender;
+
+    public TooltipMinimapObject minimapTooltip;
+
+    private Camera MinimapCamera { get; set; }
+
+    private MiniMapController Minimap { get; set; }
+
+    private void Start()
+    {
+        // Looked up by scene path; if either object is renamed or moved, Find returns null and
+        // this throws.
+        this.MinimapCamera = GameObject.Find("/RenderCameras/MiniMapCamera").GetComponent<Camera>();
+        this.Minimap = GameObject.Find("/RenderCameras/MiniMapCamera/MiniMap").GetComponent<MiniMapController>();
+        base.GetComponent<UIEventListener>().onDoubleClick += new UIEventListener.VoidDelegate(this.DoubleClicked);
+    }
+
+    private void DoubleClicked(GameObject object_)
+    {
+        // Double-clicks are ignored during the tutorial's World/Cure section.
+        if (CGameManager.IsTutorialGame && TutorialSystem.IsModuleSectionActive("World/Cure"))
+        {
+            return;
+        }
+        Vector3 n = this.minimapTooltip.TraceHit();
+        Vector4 aspectRatios = this.minimapRender.AspectRatios;
+        float num = (float)this.MinimapCamera.pixelWidth;
+        float num2 = (float)this.MinimapCamera.pixelHeight;
+        // Scales the hit by camera size and xy, then offsets by zw: width 200, x 0.5, scale 1,
+        // offset 0 gives 100.
+        Vector3 vector = new Vector3(n.x * num * aspectRatios.x + num * aspectRatios.z, n.y * num2 * aspectRatios.y + num2 * aspectRatios.w);
+        Country selected;
+        if (this.Minimap.CountryUnderPoint(vector, out selected))
+        {
+            CUIManager.instance.OpenCountryScreen(selected, null);
+        }
+    }
+}

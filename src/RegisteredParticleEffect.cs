@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class RegisteredParticleEffect : MonoBehaviour
+{
+    /// <summary>
+    /// Hands the object to the options manager and removes only this component. Without a manager,
+    /// nothing is registered.
+    /// </summary>
+    private void Awake()
+    {
+        if ((bool)COptionsManager.instance)
+        {
+            COptionsManager.instance.AddParticlesObject(base.gameObject);
+            Object.DestroyImmediate(this);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Test UI class
+/// </summary>
+public class TestUI : MonoBehaviour
+{
+}

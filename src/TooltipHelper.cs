@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour. Obsolete flags every use of the type at compile time.
+/// </summary>
+[Obsolete("This is now default behaviour for tooltips.")]
+public class TooltipHelper : MonoBehaviour
+{
+}

@@ -1,0 +1,334 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIDropdownPopupList : MonoBehaviour
+{
+	/// <summary>
+	/// Every initialised list registers here so opening one closes all others. Entries are never
+	/// removed.
+	/// </summary>
+	private static List<UIDropdownPopupList> popups = new List<UIDropdownPopupList>();
+
+	private List<UIDropdownPopupElement> elements = new List<UIDropdownPopupElement>();
+
+	private List<UIDropdownPopupHeader> headers = new List<UIDropdownPopupHeader>();
+
+	private List<GameObject> contents = new List<GameObject>();
+
+	public UIDropdownPopupElement prefabElement;
+
+	public UIDropdownPopupHeader prefabHeader;
+
+	public UILabel titleLabel;
+
+	public UILabelAutotranslate titleLabelTranslate;
+
+	public UITable containerTable;
+
+	public UIDraggablePanel dragPanel;
+
+	public UIPanel panel;
+
+	public GameObject dropdownContainer;
+
+	public UIButton toggleButton;
+
+	public List<EventDelegate> onSelect = new List<EventDelegate>();
+
+	public bool autoTranslate;
+
+	private bool isInitialised;
+
+	private int ids;
+
+	public static UIDropdownPopupElement current;
+
+	private void Awake()
+	{
+		Init();
+	}
+
+	/// <summary>
+	/// A popup always starts closed whenever its object is enabled.
+	/// </summary>
+	private void OnEnable()
+	{
+		SetActive(b: false);
+	}
+
+	private void Init()
+	{
+		// The Add methods call Init too, since they may run before Awake. The guard keeps
+		// registration and prefab setup to once.
+		if (isInitialised)
+		{
+			return;
+		}
+		isInitialised = true;
+		if (titleLabelTranslate == null)
+		{
+			Debug.LogWarning($"titleLabelTranslate=null on {base.name}", this);
+		}
+		else
+		{
+			titleLabelTranslate.enabled = autoTranslate;
+		}
+		AddToList(this);
+		if ((bool)prefabElement)
+		{
+			prefabElement.gameObject.SetActive(value: false);
+		}
+		else
+		{
+			// With no prefab assigned, the first child element becomes the hidden template and any
+			// other children are destroyed.
+			UIDropdownPopupElement[] componentsInChildren = GetComponentsInChildren<UIDropdownPopupElement>();
+			if (componentsInChildren.Length != 0)
+			{
+				prefabElement = componentsInChildren[0];
+			}
+			for (int i = 0; i < componentsInChildren.Length; i++)
+			{
+				if (i == 0)
+				{
+					componentsInChildren[i].gameObject.SetActive(value: false);
+					componentsInChildren[i].gameObject.name = "Prefab Element";
+				}
+				else
+				{
+					Object.Destroy(componentsInChildren[i].gameObject);
+				}
+			}
+		}
+		if ((bool)prefabHeader)
+		{
+			prefabHeader.gameObject.SetActive(value: false);
+		}
+		else
+		{
+			UIDropdownPopupHeader[] componentsInChildren2 = GetComponentsInChildren<UIDropdownPopupHeader>();
+			if (componentsInChildren2.Length != 0)
+			{
+				prefabHeader = componentsInChildren2[0];
+			}
+			for (int j = 0; j < componentsInChildren2.Length; j++)
+			{
+				if (j == 0)
+				{
+					componentsInChildren2[j].gameObject.SetActive(value: false);
+					componentsInChildren2[j].gameObject.name = "Prefab Header";
+				}
+				else
+				{
+					Object.Destroy(componentsInChildren2[j].gameObject);
+				}
+			}
+		}
+		// toggleButton must be assigned here; a null one throws.
+		EventDelegate.Add(toggleButton.onClick, OnClickToggle);
+		NGUITools.SetActive(dropdownContainer, state: false);
+	}
+
+	public void AddHeader(string title)
+	{
+		Init();
+		GameObject gameObject = NGUITools.AddChild(containerTable.gameObject, prefabHeader.gameObject);
+		gameObject.name = contents.Count + 1 + " - Header - " + title;
+		gameObject.SetActive(value: true);
+		UIDropdownPopupHeader component = gameObject.GetComponent<UIDropdownPopupHeader>();
+		component.SetTitle(title, autoTranslate);
+		// component.name renames the same GameObject, replacing the name set above. Two digits
+		// keep alphabetical order equal to add order up to "99". ids keeps counting after Clear.
+		component.name = ids.ToString("00");
+		contents.Add(component.gameObject);
+		headers.Add(component);
+		ids++;
+	}
+
+	public void AddElement(string name, bool active = true, string value = null)
+	{
+		// A null value makes the display text double as the value.
+		if (value == null)
+		{
+			value = name;
+		}
+		Init();
+		GameObject gameObject = NGUITools.AddChild(containerTable.gameObject, prefabElement.gameObject);
+		gameObject.name = contents.Count + 1 + " - Element - " + value;
+		gameObject.SetActive(value: true);
+		UIDropdownPopupElement component = gameObject.GetComponent<UIDropdownPopupElement>();
+		component.SetName(name, autoTranslate);
+		component.SetValue(value);
+		component.SetActive(active);
+		component.list = this;
+		component.name = ids.ToString("00");
+		contents.Add(component.gameObject);
+		elements.Add(component);
+		ids++;
+	}
+
+	public void OnClickToggle()
+	{
+		SetActive(!dropdownContainer.activeInHierarchy);
+	}
+
+	public void SetActive(bool b)
+	{
+		if (b)
+		{
+			// Every registered popup, this one included, is closed before this one reopens.
+			CloseLists();
+			containerTable.Reposition();
+		}
+		NGUITools.SetActive(dropdownContainer, b);
+		// Tooltips stay suppressed while a popup is open.
+		UITooltip.Suppressed = b;
+	}
+
+	public void Clear()
+	{
+		// Destroy is deferred until the end of the frame.
+		for (int i = 0; i < contents.Count; i++)
+		{
+			Object.Destroy(contents[i].gameObject);
+		}
+		contents.Clear();
+		elements.Clear();
+		headers.Clear();
+	}
+
+	public void Reposition()
+	{
+		containerTable.Reposition();
+		// Repositioning also closes the popup.
+		NGUITools.SetActive(dropdownContainer, state: false);
+	}
+
+	public void OnSelectElement(UIDropdownPopupElement element)
+	{
+		// current is only set while onSelect listeners run, then cleared. Listeners run before the
+		// title changes.
+		current = element;
+		EventDelegate.Execute(onSelect);
+		if (autoTranslate)
+		{
+			// With autoTranslate on, titleLabelTranslate must be set; Init only logs a warning for
+			// it.
+			titleLabelTranslate.SetInitialText(element.elementText, eatFirstResetEvent: true);
+		}
+		else
+		{
+			titleLabel.text = element.elementText;
+		}
+		current = null;
+		NGUITools.SetActive(dropdownContainer, state: false);
+	}
+
+	public void AddListElements(string header, List<string> elementNames, List<string> elementValues = null)
+	{
+		if (elementNames == null || elementNames.Count == 0)
+		{
+			return;
+		}
+		if (!string.IsNullOrEmpty(header))
+		{
+			AddHeader(header);
+		}
+		for (int i = 0; i < elementNames.Count; i++)
+		{
+			// When given, elementValues needs at least as many entries as elementNames.
+			AddElement(elementNames[i], value: elementValues?[i]);
+		}
+	}
+
+	public void SetByValue(string elementValue)
+	{
+		// The first entry with an equal value wins. No match leaves the selection unchanged and
+		// fires no listeners.
+		int num = elements.FindIndex((UIDropdownPopupElement e) => e.value == elementValue);
+		if (num >= 0)
+		{
+			OnSelectElement(elements[num]);
+		}
+	}
+
+	public static void AddToList(UIDropdownPopupList list)
+	{
+		popups.Add(list);
+	}
+
+	public static void CloseLists()
+	{
+		for (int i = 0; i < popups.Count; i++)
+		{
+			popups[i].SetActive(b: false);
+		}
+	}
+
+	public static bool GetOpenDropdownList(out UIDropdownPopupList dropdownList)
+	{
+		for (int i = 0; i < popups.Count; i++)
+		{
+			if (popups[i].dropdownContainer.activeInHierarchy)
+			{
+				dropdownList = popups[i];
+				return true;
+			}
+		}
+		dropdownList = null;
+		return false;
+	}
+
+	public void CreatePopupListFromEnum<EnumType, ValueType>(string enumPrefix)
+	{
+		string[] names = System.Enum.GetNames(typeof(EnumType));
+		if (autoTranslate)
+		{
+			List<string> list = new List<string>();
+			List<string> list2 = new List<string>();
+			for (int i = 0; i < names.Length; i++)
+			{
+				list.Add(enumPrefix + names[i]);
+				list2.Add(names[i].ToString());
+			}
+			AddListElements(null, list, list2);
+			return;
+		}
+		ValueType[] array = System.Enum.GetValues(typeof(EnumType)) as ValueType[];
+		List<string> list3 = new List<string>();
+		List<string> list4 = new List<string>();
+		for (int j = 0; j < names.Length; j++)
+		{
+			list3.Add(array[j].ToString());
+			list4.Add(names[j]);
+		}
+		AddListElements(null, list3, list4);
+	}
+
+	public void CreateNameListFromEnum<EnumType>(string enumPrefix)
+	{
+		string[] names = System.Enum.GetNames(typeof(EnumType));
+		List<string> list = new List<string>();
+		List<string> list2 = new List<string>();
+		for (int i = 0; i < names.Length; i++)
+		{
+			list.Add(enumPrefix + names[i]);
+			list2.Add(names[i].ToString());
+		}
+		AddListElements(null, list, list2);
+	}
+
+	public void CreateValueListFromEnum<EnumType, ValueType>()
+	{
+		string[] names = System.Enum.GetNames(typeof(EnumType));
+		ValueType[] array = System.Enum.GetValues(typeof(EnumType)) as ValueType[];
+		List<string> list = new List<string>();
+		List<string> list2 = new List<string>();
+		for (int i = 0; i < names.Length; i++)
+		{
+			list.Add(array[i].ToString());
+			list2.Add(names[i]);
+		}
+		AddListElements(null, list, list2);
+	}
+}
