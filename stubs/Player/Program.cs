@@ -1,0 +1,168 @@
+// The engine player's stand-in: creates a program's boot component ("Main"), runs frames and takes typed
+// commands from standard input, one a line (see README). No game logic.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	/// <summary>Frames run after the boot and after each click, type or key.</summary>
+	public const int BootFrames = 300, StepFrames = 30;
+
+	public static int Main(string[] args)
+	{
+		string program = args.Length > 0 ? args[0] : "game";
+		string assembly = program == "creator" ? "ScenarioCreator" : "Game";
+		Boot(Assembly.Load(assembly), FindResources(program));
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			Run(line.Trim(), Console.Out);
+		}
+		Console.WriteLine("quit");
+		return 0;
+	}
+
+	/// <summary>Loads the boot scene: one object holding the program's boot component.</summary>
+	public static void Boot(Assembly program, string resources)
+	{
+		EngineHost.ResourcesPath = resources;
+		Type boot = program.GetType("Main", true);
+		EngineHost.LoadScene(() => new GameObject("Main").AddComponent(boot));
+		Frames(BootFrames);
+	}
+
+	/// <summary>The Resources folder of the program's sources, found from the working or the program's folder.</summary>
+	static string FindResources(string program)
+	{
+		string sub = program == "creator" ? Path.Combine("src", "ScenarioCreator", "Resources") : Path.Combine("src", "Resources");
+		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+			{
+				string path = Path.Combine(dir.FullName, sub);
+				if (Directory.Exists(path))
+				{
+					return path;
+				}
+			}
+		}
+		return Path.Combine(Directory.GetCurrentDirectory(), sub);
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+		{
+			EngineHost.Frame();
+		}
+	}
+
+	/// <summary>Runs one typed command.</summary>
+	public static void Run(string line, TextWriter output)
+	{
+		string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0)
+		{
+			return;
+		}
+		switch (parts[0])
+		{
+		case "click":
+		case "type":
+			GameObject target = parts.Length > 1 ? EngineHost.FindObject(parts[1]) : null;
+			if (target == null || !target.activeInHierarchy)
+			{
+				output.WriteLine((parts.Length > 1 ? parts[1] : "?") + (target == null ? " not found" : " is hidden"));
+				return;
+			}
+			if (parts[0] == "click")
+			{
+				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			}
+			else
+			{
+				UIInput input = target.GetComponent<UIInput>();
+				if (input == null)
+				{
+					output.WriteLine(parts[1] + " is no input field");
+					return;
+				}
+				input.value = parts.Length > 2 ? parts[2] : "";
+				input.Submit();
+			}
+			Frames(StepFrames);
+			break;
+		case "key":
+			KeyCode key;
+			if (parts.Length < 2 || !Enum.TryParse(parts[1], true, out key))
+			{
+				output.WriteLine("unknown key");
+				return;
+			}
+			EngineHost.PressKey(key);
+			Frames(StepFrames);
+			break;
+		case "wait":
+			int n;
+			Frames(parts.Length > 1 && int.TryParse(parts[1], out n) ? n : 1);
+			break;
+		case "show":
+			foreach (GameObject root in EngineHost.Roots)
+			{
+				Show(root.transform, 0, output);
+			}
+			break;
+		case "quit":
+			Application.Quit();
+			break;
+		default:
+			output.WriteLine("commands: click NAME-OR-PATH, type NAME-OR-PATH TEXT, key KEYCODE, wait N, show, quit");
+			break;
+		}
+	}
+
+	static readonly string[] ViewBases = { "IGameScreen", "IGameSubScreen", "CGameOverlay", "CGameScreen" };
+
+	/// <summary>Prints the active screens, subscreens and overlays with their visible labels and buttons.</summary>
+	static void Show(Transform t, int depth, TextWriter output)
+	{
+		if (!t.gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		Component view = t.GetComponents<Component>().FirstOrDefault(c => IsView(c.GetType()));
+		if (view != null)
+		{
+			output.WriteLine(new string(' ', depth * 2) + view.GetType().Name + " " + t.name);
+			depth++;
+		}
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && !string.IsNullOrEmpty(label.text))
+		{
+			output.WriteLine(new string(' ', depth * 2) + "\"" + label.text + "\"");
+		}
+		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIToggle>() != null || t.GetComponent<UIImageButton>() != null)
+		{
+			output.WriteLine(new string(' ', depth * 2) + "[" + t.name + "]");
+		}
+		foreach (Transform child in t)
+		{
+			Show(child, depth, output);
+		}
+	}
+
+	static bool IsView(Type type)
+	{
+		for (Type b = type.BaseType; b != null; b = b.BaseType)
+		{
+			if (ViewBases.Contains(b.Name))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+}

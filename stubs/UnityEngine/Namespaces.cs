@@ -1,0 +1,35 @@
+// Part of the engine stand-in: members of the engine namespaces that scripts import (UnityEngine.Events, UI, Video, PostProcessing).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public partial class UnityEvent
+	{
+		private readonly List<UnityAction> m_listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) { m_listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
+		public void RemoveAllListeners() { m_listeners.Clear(); }
+		public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	// The scripts import this namespace without using its members.
+	internal static class NamespaceMarker { }
+}
+
+namespace UnityEngine.Video
+{
+	// The scripts import this namespace without using its members.
+	internal static class NamespaceMarker { }
+}
+
+namespace UnityEngine.PostProcessing
+{
+	// The scripts import this namespace without using its members.
+	internal static class NamespaceMarker { }
+}
