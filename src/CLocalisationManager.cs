@@ -12,7 +12,7 @@ using UnityEngine;
 /// as keys. Texts may hold "%name" variables (GetLocalisedText fills them in).
 /// The chosen language is kept in PlayerPrefs.
 /// </summary>
-public static class CLocalisationManager
+public static partial class CLocalisationManager
 {
 	public enum ETextType
 	{

@@ -18,6 +18,8 @@ public class CUIManager : MonoBehaviour
 	{
 		public Disease.EDiseaseType? disease;
 
+		public Gene gene;
+
 		/// <summary>
 		/// The mode the unlock belongs to; cure modes use the cure overlay.
 		/// </summary>
@@ -68,6 +70,8 @@ public class CUIManager : MonoBehaviour
 	/// Holds a CConfirmImageOverlay; callers cast it.
 	/// </summary>
 	public CConfirmOverlay redConfirmImageOverlay;
+
+	public CPopupOverlay popupOverlay;
 
 	/// <summary>
 	/// The camera that draws the interface; callers cast rays through it and draw lines with it.
@@ -421,6 +425,19 @@ public class CUIManager : MonoBehaviour
 		SetActiveScreen(screen);
 	}
 
+	/// <summary>Opens the country screen on a country, seen by a disease; a breadcrumb is saved so Back returns.</summary>
+	public void OpenCountryScreen(Country country, Disease disease)
+	{
+		CCountryScreen screen = GetScreen("CountryScreen") as CCountryScreen;
+		if (screen == null)
+		{
+			return;
+		}
+		SaveBreadcrumbCurrent();
+		screen.SetCountry(country, disease);
+		SetActiveScreen(screen);
+	}
+
 	/// <summary>
 	/// The graph screen showing only the named graph ("Population", "Disease", ...). It leaves
 	/// through GoBack, so a breadcrumb is saved first.
@@ -727,7 +744,7 @@ public class CUIManager : MonoBehaviour
 	/// </summary>
 	public void ShowUnlockPopup(Unlock unlock)
 	{
-		if (unlock == null || !unlock.disease.HasValue)
+		if (unlock == null || (!unlock.disease.HasValue && unlock.gene == null))
 		{
 			return;
 		}
@@ -737,7 +754,14 @@ public class CUIManager : MonoBehaviour
 		{
 			overlay = redConfirmOverlay;
 		}
-		LocalisedConfirmOverlay(overlay, "FE_Unlock_Popup_Title", "FE_Unlock_Popup_Disease_" + unlock.disease.Value, "OK", null, null);
+		if (unlock.disease.HasValue)
+		{
+			LocalisedConfirmOverlay(overlay, "FE_Unlock_Popup_Title", "FE_Unlock_Popup_Disease_" + unlock.disease.Value, "OK", null, null);
+		}
+		else
+		{
+			RawConfirmOverlay(overlay, Localise("FE_Unlock_Popup_Title"), Localise(unlock.gene.geneName), Localise("OK"), null, null, null);
+		}
 	}
 
 	private static string Localise(string key)

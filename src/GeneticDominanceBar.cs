@@ -484,14 +484,14 @@ public class GeneticDominanceBar : MonoBehaviour
 			controlGridChanged = true;
 
 			currentNexusSmahshed = localDisease.NexusSmashedFlag;
-			controlNexusBuff.SetFromValue(currentNexusSmahshed, null, true);
+			controlNexusBuff.SetFromValue(currentNexusSmahshed, (string)null, true);
 		}
 		if (enemyDisease.NexusSmashedFlag != enemyNexusSmahshed)
 		{
 			enemyGridChanged = true;
 
 			enemyNexusSmahshed = enemyDisease.NexusSmashedFlag;
-			enemyNexusBuff.SetFromValue(enemyNexusSmahshed, null, true);
+			enemyNexusBuff.SetFromValue(enemyNexusSmahshed, (string)null, true);
 		}
 
 		// No corpse income means the icon is left untouched. ForceValue refreshes the per-turn
@@ -553,7 +553,7 @@ public class GeneticDominanceBar : MonoBehaviour
 			controlGridChanged = true;
 
 			currentFungusBuffState = fungusBuff;
-			controlFungusBuff.SetFromValue(System.Convert.ToInt32(currentFungusBuffState), null, true);
+			controlFungusBuff.SetFromValue(System.Convert.ToInt32(currentFungusBuffState), (string)null, true);
 		}
 
 		bool fungusEnableBuff = (enemyDisease.turnsSinceFungusSporeReleased < 8);
@@ -562,7 +562,7 @@ public class GeneticDominanceBar : MonoBehaviour
 			enemyGridChanged = true;
 
 			enemyFungusBuffState = fungusEnableBuff;
-			enemyFungusBuff.SetFromValue(System.Convert.ToInt32(enemyFungusBuffState), null, true);
+			enemyFungusBuff.SetFromValue(System.Convert.ToInt32(enemyFungusBuffState), (string)null, true);
 		}
 
 		if (localDisease.researchFocusMod != currentResearchFocusMod)
@@ -654,8 +654,8 @@ public class GeneticDominanceBar : MonoBehaviour
 		enemyParasiteCorpseBuff.ForceValue(0, null);
 
 		// The fungus icon is reset with SetFromValue rather than ForceValue like the others.
-		controlFungusBuff.SetFromValue(0, null, true);
-		enemyFungusBuff.SetFromValue(0, null, true);
+		controlFungusBuff.SetFromValue(0, (string)null, true);
+		enemyFungusBuff.SetFromValue(0, (string)null, true);
 
 		controlResearchFocusBuff.ForceValue(CalculateResearchFocusBuffIconValue(currentResearchFocusMod), Mathf.RoundToInt(currentResearchFocusMod * 100f).ToString());
 		enemyResearchFocusBuff.ForceValue(CalculateResearchFocusBuffIconValue(enemyResearchFocusMod), Mathf.RoundToInt(enemyResearchFocusMod * 100f).ToString());

@@ -24,6 +24,7 @@ public abstract class INetwork : MonoBehaviour
 	public IPlayerInfo LocalPlayerInfo
 	{
 		get { return localPlayerInfo; }
+		set { localPlayerInfo = value; }
 	}
 
 	/// <summary>The first connected player that is not the local one.</summary>

@@ -884,7 +884,7 @@ public class MPLocalDisease : LocalDisease
             else
                 otherDisease = country.localDiseases[0] as MPLocalDisease;
             MPDisease diseaseMP = otherDisease.disease as MPDisease;
-            bool dom = diseaseMP.DominationFlag;
+            float dom = diseaseMP.DominationFlag;
         }
 
         if (allInfected > 0)

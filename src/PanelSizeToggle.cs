@@ -88,30 +88,30 @@ public class PanelSizeToggle : MonoBehaviour
 		}
 	}
 
-    public void SetOpen(bool b)
+    public void SetOpen(bool state)
     {
-        if(b)
+        if(state)
         {
             panelResize.gameObject.SetActive(true);
         }
 
-        if(b)
+        if(state)
         {
             CalculateOpenClip();
         }
 
         for (int i = 0; i < buttonOpen.Length; i++)
         {
-            NGUITools.SetActive(buttonOpen[i].gameObject, !b);
+            NGUITools.SetActive(buttonOpen[i].gameObject, !state);
         }
 
         for (int i = 0; i < buttonClose.Length; i++)
         {
-            NGUITools.SetActive(buttonClose[i].gameObject, b);
+            NGUITools.SetActive(buttonClose[i].gameObject, state);
         }
 
-        // When b is false, the panel only springs back; unlike ClosePanel, it stays active.
-        SpringPanelSize.Begin(panelResize.gameObject, b ? openClip : initialClip , 10);
+        // When state is false, the panel only springs back; unlike ClosePanel, it stays active.
+        SpringPanelSize.Begin(panelResize.gameObject, state ? openClip : initialClip , 10);
         panelResize.Refresh(true);
     }
 

@@ -15,6 +15,11 @@ public class UIDropdownPopupElement : MonoBehaviour
 
 	internal string value;
 
+	public string Value
+	{
+		get { return value; }
+	}
+
 	[Tooltip("Only used when there's no label.")]
 	public string elementText;
 
@@ -36,12 +41,13 @@ public class UIDropdownPopupElement : MonoBehaviour
 	/// elementText is always stored because the list copies it to its title on selection. With
 	/// translation, the text is passed as a key rather than shown directly.
 	/// </summary>
-	public void SetName(string name, bool autoTranslate = false)
+	public void SetName(string name, bool autoTranslate = false, bool ignoreAutoTranslateError = false)
 	{
 		elementText = name;
 		if (autoTranslateLabel != null)
 		{
 			autoTranslateLabel.enabled = autoTranslate;
+			autoTranslateLabel.ignoreErrors = ignoreAutoTranslateError;
 		}
 		if (autoTranslateLabel != null && autoTranslate)
 		{

@@ -43,6 +43,12 @@ public class UIDropdownPopupList : MonoBehaviour
 
 	public static UIDropdownPopupElement current;
 
+	/// <summary>
+	/// This list's selected element; unlike current it stays set after the listeners ran, until
+	/// the next selection or Clear.
+	/// </summary>
+	public UIDropdownPopupElement thisCurrent;
+
 	private void Awake()
 	{
 		Init();
@@ -147,6 +153,15 @@ public class UIDropdownPopupList : MonoBehaviour
 
 	public void AddElement(string name, bool active = true, string value = null)
 	{
+		AddElement(name, active, value, true, false);
+	}
+
+	/// <summary>
+	/// A disabled element is listed but cannot be chosen. autoTranslate false shows this element's
+	/// name as it is even in a translating list; ignoreAutoTranslateError goes to its translator.
+	/// </summary>
+	public void AddElement(string name, bool enabled, string value = null, bool autoTranslate = true, bool ignoreAutoTranslateError = false)
+	{
 		// A null value makes the display text double as the value.
 		if (value == null)
 		{
@@ -157,9 +172,9 @@ public class UIDropdownPopupList : MonoBehaviour
 		gameObject.name = contents.Count + 1 + " - Element - " + value;
 		gameObject.SetActive(value: true);
 		UIDropdownPopupElement component = gameObject.GetComponent<UIDropdownPopupElement>();
-		component.SetName(name, autoTranslate);
+		component.SetName(name, this.autoTranslate && autoTranslate, ignoreAutoTranslateError);
 		component.SetValue(value);
-		component.SetActive(active);
+		component.SetActive(enabled);
 		component.list = this;
 		component.name = ids.ToString("00");
 		contents.Add(component.gameObject);
@@ -195,6 +210,32 @@ public class UIDropdownPopupList : MonoBehaviour
 		contents.Clear();
 		elements.Clear();
 		headers.Clear();
+		thisCurrent = null;
+	}
+
+	/// <summary>True while the list holds no elements or headers.</summary>
+	public bool IsEmpty()
+	{
+		return contents.Count == 0;
+	}
+
+	public bool ContainsValue(string elementValue)
+	{
+		return elements.Exists((UIDropdownPopupElement e) => e.value == elementValue);
+	}
+
+	/// <summary>
+	/// The elements whose values are in ids can no longer be chosen; the others keep their state.
+	/// </summary>
+	public void DisableElements(HashSet<string> ids)
+	{
+		for (int i = 0; i < elements.Count; i++)
+		{
+			if (ids.Contains(elements[i].value))
+			{
+				elements[i].SetActive(false);
+			}
+		}
 	}
 
 	public void Reposition()
@@ -206,9 +247,10 @@ public class UIDropdownPopupList : MonoBehaviour
 
 	public void OnSelectElement(UIDropdownPopupElement element)
 	{
-		// current is only set while onSelect listeners run, then cleared. Listeners run before the
-		// title changes.
+		// current is only set while onSelect listeners run, then cleared; thisCurrent keeps the
+		// selection. Listeners run before the title changes.
 		current = element;
+		thisCurrent = element;
 		EventDelegate.Execute(onSelect);
 		if (autoTranslate)
 		{
@@ -224,7 +266,10 @@ public class UIDropdownPopupList : MonoBehaviour
 		NGUITools.SetActive(dropdownContainer, state: false);
 	}
 
-	public void AddListElements(string header, List<string> elementNames, List<string> elementValues = null)
+	/// <summary>
+	/// includeEmptyElement puts a blank element (value "") first, for choosing nothing.
+	/// </summary>
+	public void AddListElements(string header, List<string> elementNames, List<string> elementValues = null, bool includeEmptyElement = false, bool ignoreAutoTranslateError = false)
 	{
 		if (elementNames == null || elementNames.Count == 0)
 		{
@@ -234,10 +279,14 @@ public class UIDropdownPopupList : MonoBehaviour
 		{
 			AddHeader(header);
 		}
+		if (includeEmptyElement)
+		{
+			AddElement(string.Empty, true, string.Empty, true, ignoreAutoTranslateError);
+		}
 		for (int i = 0; i < elementNames.Count; i++)
 		{
 			// When given, elementValues needs at least as many entries as elementNames.
-			AddElement(elementNames[i], value: elementValues?[i]);
+			AddElement(elementNames[i], true, elementValues?[i], true, ignoreAutoTranslateError);
 		}
 	}
 

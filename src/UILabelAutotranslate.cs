@@ -15,6 +15,12 @@ public class UILabelAutotranslate : MonoBehaviour
 
 	private bool translate = true;
 
+	/// <summary>Set by SetInitialText(eatFirstResetEvent: true); the next OnEnable keeps the text.</summary>
+	private bool eatResetEvent;
+
+	/// <summary>The language the text was last applied in.</summary>
+	private string appliedLanguage;
+
 	protected virtual void Awake()
 	{
 		label = GetComponent<UILabel>();
@@ -24,8 +30,20 @@ public class UILabelAutotranslate : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Enabling resets the label to its key's text, unless SetInitialText asked to eat this reset
+	/// and the language is still the one the text was applied in.
+	/// </summary>
 	protected virtual void OnEnable()
 	{
+		if (eatResetEvent)
+		{
+			eatResetEvent = false;
+			if (appliedLanguage == CLocalisationManager.ActiveLanguage)
+			{
+				return;
+			}
+		}
 		AutoTranslate();
 	}
 
@@ -40,17 +58,31 @@ public class UILabelAutotranslate : MonoBehaviour
 		translate = true;
 	}
 
-	public void SetInitialText(string text)
-	{
-		SetInitialText(text, true);
-	}
-
-	/// <summary>Sets the key; with translate false the text is shown as it is.</summary>
-	public void SetInitialText(string text, bool translate)
+	/// <summary>
+	/// Sets the label's text and shows it at once. replace: the text is a key, replaced by its text
+	/// in the active language each time the label resets (is enabled or AutoTranslate runs); false
+	/// shows the text as it is (e.g. a key binding's name). eatFirstResetEvent: the label is being
+	/// filled while hidden (a dropdown's rows, its title), so its first reset keeps the text as
+	/// shown now, with anything other components did to it since, unless the language changed.
+	/// </summary>
+	public void SetInitialText(string text, bool replace = true, bool eatFirstResetEvent = false)
 	{
 		initialText = text;
-		this.translate = translate;
+		translate = replace;
+		if (string.IsNullOrEmpty(text))
+		{
+			// An empty text blanks the label (AutoTranslate leaves labels without a key alone).
+			if (label == null)
+			{
+				label = GetComponent<UILabel>();
+			}
+			if (label != null)
+			{
+				label.text = string.Empty;
+			}
+		}
 		AutoTranslate();
+		eatResetEvent = eatFirstResetEvent;
 	}
 
 	public void AutoTranslate()
@@ -64,5 +96,6 @@ public class UILabelAutotranslate : MonoBehaviour
 			return;
 		}
 		label.text = translate ? CLocalisationManager.GetText(initialText) : initialText;
+		appliedLanguage = CLocalisationManager.ActiveLanguage;
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
-using Assets.Scripts.GameInformation;
-using BravoVel.SaveSystem.Save;
 using UnityEngine;
 
 namespace BravoVel.Tutorial
@@ -32,7 +30,9 @@ namespace BravoVel.Tutorial
 		ControllerInput,
 		ControllerTitle,
 		ControllerPopup,
-		NaturalCure
+		NaturalCure,
+		MinorBlue,
+		MinorRed
 	}
 
 	public enum ButtonType
@@ -84,7 +84,9 @@ namespace BravoVel.Tutorial
 		Section,
 		HiddenAchievement,
 		DismissAll,
-		ReSync
+		ReSync,
+		Next,
+		Tutorial
 	}
 
 	/// <summary>
@@ -121,6 +123,16 @@ namespace BravoVel.Tutorial
 		[XmlIgnore] public int Complete { get; set; }
 
 		[XmlIgnore] public Dictionary<string, string> LocalisedDictionary { get; set; }
+
+		/// <summary>
+		/// States of the tutorial, as int constants so TutorialSystem.TutorialState (an int) compares with both.
+		/// </summary>
+		public static class EModuleState
+		{
+			public const int eNotStarted = 0;
+			public const int eInProgress = 1;
+			public const int eComplete = 2;
+		}
 	}
 
 	public class Popup

@@ -1,0 +1,385 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The in-game screen over the world map ("HUDScreen"). It shows the world's popup messages one at
+/// a time, selects the clicked country for the context bar, and aims the active ability, gem or
+/// flight chosen on the ability bar: HudInterfaceMode says what the next click on the map does.
+/// </summary>
+public class CHUDScreen : BaseMapScreen
+{
+	public static CHUDScreen instance;
+
+	[Header("HUD")]
+	public CHUDAbilitySubScreen abilitySubscreen;
+
+	public CHUDGemSubScreen gemSubscreen;
+
+	/// <summary>Shows the world's popup messages.</summary>
+	public CHUDPopupSubScreen popupSubscreen;
+
+	/// <summary>The multiplayer chat; null in single player.</summary>
+	public CChatOverlay chatOverlay;
+
+	/// <summary>The co-op progress bar; null outside co-op.</summary>
+	public CoopBar coopBar;
+
+	private EHudMode hudInterfaceMode = EHudMode.Normal;
+
+	/// <summary>The first country and point of a two-click ability (a horde, a flight).</summary>
+	private Country abilitySource;
+
+	private Vector3 abilitySourcePosition;
+
+	/// <summary>The popup message on screen, or null.</summary>
+	private PopupMessage shownMessage;
+
+	/// <summary>Whether showing shownMessage paused the game.</summary>
+	private bool pausedForPopup;
+
+	private int refreshedTurn = -1;
+
+	/// <summary>
+	/// What the next click on the map does. Setting a mode clears the half-made choice of a
+	/// two-click ability.
+	/// </summary>
+	public EHudMode HudInterfaceMode
+	{
+		get
+		{
+			return hudInterfaceMode;
+		}
+		set
+		{
+			if (hudInterfaceMode != value)
+			{
+				abilitySource = null;
+			}
+			hudInterfaceMode = value;
+		}
+	}
+
+	private void Awake()
+	{
+		instance = this;
+	}
+
+	public override void Initialise()
+	{
+		instance = this;
+		enableZoomCamera = true;
+		base.Initialise();
+	}
+
+	/// <summary>
+	/// A new game starts with the HUD in its normal mode and no popup on screen.
+	/// </summary>
+	public override void Setup()
+	{
+		base.Setup();
+		hudInterfaceMode = EHudMode.Normal;
+		abilitySource = null;
+		shownMessage = null;
+		pausedForPopup = false;
+		refreshedTurn = -1;
+	}
+
+	public override void SetActive(bool b)
+	{
+		base.SetActive(b);
+		if (b)
+		{
+			Refresh();
+		}
+		else
+		{
+			Default();
+		}
+	}
+
+	/// <summary>
+	/// Redraws the subscreens once per game day, and shows the next waiting popup message.
+	/// </summary>
+	private void Update()
+	{
+		World world = World.instance;
+		if (world == null || CGameManager.game == null)
+		{
+			return;
+		}
+		if (world.DiseaseTurn != refreshedTurn)
+		{
+			refreshedTurn = world.DiseaseTurn;
+			Refresh();
+		}
+		ShowNextPopup();
+	}
+
+	/// <summary>
+	/// Back to the normal mode: no ability, gem or route being aimed.
+	/// </summary>
+	public void Default()
+	{
+		HudInterfaceMode = EHudMode.Normal;
+		if (abilitySubscreen != null)
+		{
+			abilitySubscreen.AbilityExit();
+		}
+		if (gemSubscreen != null)
+		{
+			gemSubscreen.AbilityExit();
+		}
+	}
+
+	/// <summary>
+	/// Dismisses the popup message on screen, as its close button would.
+	/// </summary>
+	public void ClosePopup()
+	{
+		if (popupSubscreen != null && popupSubscreen.gameObject.activeSelf)
+		{
+			popupSubscreen.OnMessageClose();
+		}
+	}
+
+	/// <summary>
+	/// Closes the chat if it is open, for screens that cover the HUD.
+	/// </summary>
+	public void AutoCloseChat()
+	{
+		if (chatOverlay != null && chatOverlay.isOpen)
+		{
+			chatOverlay.Hide();
+		}
+	}
+
+	/// <summary>
+	/// Shows the oldest waiting popup message while none is on screen and no help screen holds
+	/// the game. A single-player game is paused until the player closes it.
+	/// </summary>
+	private void ShowNextPopup()
+	{
+		if (popupSubscreen == null || shownMessage != null || CGameManager.pausePopup)
+		{
+			return;
+		}
+		List<PopupMessage> messages = World.instance.popupMessages;
+		if (messages == null || messages.Count == 0)
+		{
+			return;
+		}
+		shownMessage = messages[0];
+		messages.RemoveAt(0);
+		string title = CLocalisationManager.GetParameterisedText(shownMessage.title, shownMessage.diseases, shownMessage.countries);
+		string text = CLocalisationManager.GetParameterisedText(shownMessage.message, shownMessage.diseases, shownMessage.countries);
+		popupSubscreen.SetMessage(title, text, shownMessage.icon);
+		popupSubscreen.onClose = OnPopupClosed;
+		SetActiveSubScreen(popupSubscreen);
+		pausedForPopup = !CGameManager.IsMultiplayerGame;
+		if (pausedForPopup)
+		{
+			CGameManager.SetPaused(true, false);
+		}
+	}
+
+	private void OnPopupClosed()
+	{
+		shownMessage = null;
+		if (popupSubscreen != null)
+		{
+			HideSubScreen(popupSubscreen.category);
+		}
+		if (pausedForPopup)
+		{
+			pausedForPopup = false;
+			CGameManager.SetPaused(false, false);
+		}
+	}
+
+	/// <summary>
+	/// In the normal mode the click selects the country (or the world, for the sea) for the
+	/// context bar. In an ability mode it aims the ability: one-click abilities act on the
+	/// country, two-click ones take the first click as the source and the second as the target.
+	/// </summary>
+	public override void OnCountryClick(CountryView cv, Vector3 hit, bool downCountrySameAsUp)
+	{
+		if (!downCountrySameAsUp)
+		{
+			return;
+		}
+		if (Camera_Zoom.instance != null && Camera_Zoom.instance.IsScrolling)
+		{
+			return;
+		}
+		Country country = cv != null ? cv.GetCountry() : null;
+		if (hudInterfaceMode == EHudMode.Normal || country == null)
+		{
+			if (hudInterfaceMode != EHudMode.Normal)
+			{
+				Default();
+			}
+			SelectCountry(cv, country);
+			return;
+		}
+		UseAbilityOn(cv, country, hit);
+	}
+
+	private void SelectCountry(CountryView cv, Country country)
+	{
+		base.OnCountryClick(cv, cv != null ? cv.transform.position : Vector3.zero, true);
+		foreach (IGameSubScreen subScreen in subScreens)
+		{
+			CHUDContextSubScreen context = subScreen as CHUDContextSubScreen;
+			if (context == null || !context.gameObject.activeSelf)
+			{
+				continue;
+			}
+			if (country != null)
+			{
+				context.SetContextCountry(country);
+			}
+			else
+			{
+				context.SetContextWorld();
+			}
+		}
+	}
+
+	private void UseAbilityOn(CountryView cv, Country country, Vector3 hit)
+	{
+		IGame game = CGameManager.game;
+		IPlayerInfo player = CGameManager.localPlayerInfo;
+		Disease disease = player != null ? player.disease : null;
+		if (game == null || disease == null)
+		{
+			Default();
+			return;
+		}
+		switch (hudInterfaceMode)
+		{
+		case EHudMode.PlaceGem:
+			SelectCountry(cv, country);
+			if (gemSubscreen != null)
+			{
+				// Leaves the HUD in its normal mode itself.
+				gemSubscreen.UseAbility(hit);
+			}
+			else
+			{
+				Default();
+			}
+			return;
+		case EHudMode.ApeCreateColony:
+			UseWorldAbility(World.EAbilityType.create_colony, EAbilityType.create_colony, disease, country, hit);
+			return;
+		case EHudMode.ApeRampage:
+			UseWorldAbility(World.EAbilityType.rampage, EAbilityType.rampage, disease, country, hit);
+			return;
+		case EHudMode.BloodRage:
+			UseWorldAbility(World.EAbilityType.bloodrage, EAbilityType.bloodrage, disease, country, hit);
+			return;
+		case EHudMode.CreateCastle:
+			UseWorldAbility(World.EAbilityType.castle, EAbilityType.castle, disease, country, hit);
+			return;
+		case EHudMode.ImmuneShock:
+			game.ImmuneShock(country.id, hit, player);
+			AbilityUsed(EAbilityType.immune_shock);
+			return;
+		case EHudMode.BenignMimic:
+			game.BenignMimic(country.id, hit, player);
+			AbilityUsed(EAbilityType.benign_mimic);
+			return;
+		case EHudMode.InfectBoost:
+			game.InfectBoost(country.id, hit, player);
+			AbilityUsed(EAbilityType.infect_boost);
+			return;
+		case EHudMode.LethalBoost:
+			game.LethalBoost(country.id, hit, player);
+			AbilityUsed(EAbilityType.lethal_boost);
+			return;
+		case EHudMode.NukeStrike:
+			game.CreateNukeStrike(country.id, hit, player);
+			AbilityUsed(EAbilityType.nuke);
+			return;
+		case EHudMode.SelectHorde:
+			TakeSource(country, hit, EHudMode.SendHorde);
+			return;
+		case EHudMode.SelectApeHorde:
+			TakeSource(country, hit, EHudMode.SendShelter);
+			return;
+		case EHudMode.SelectVampire:
+			TakeSource(country, hit, EHudMode.SendVampire);
+			return;
+		case EHudMode.SelectUnscheduledFlight:
+			TakeSource(country, hit, EHudMode.Neurax);
+			return;
+		case EHudMode.SendHorde:
+			UseRouteAbility(World.EAbilityType.zombie_horde, EAbilityType.zombie_horde, disease, country, hit);
+			return;
+		case EHudMode.SendShelter:
+			UseRouteAbility(World.EAbilityType.move, EAbilityType.move, disease, country, hit);
+			return;
+		case EHudMode.SendVampire:
+			UseRouteAbility(World.EAbilityType.vampiretravel, EAbilityType.vampiretravel, disease, country, hit);
+			return;
+		case EHudMode.Neurax:
+			if (abilitySource != null && abilitySource != country)
+			{
+				game.CreateUnscheduledFlight(abilitySource, country, disease, abilitySourcePosition, hit);
+				AbilityUsed(EAbilityType.unscheduled_flight);
+			}
+			return;
+		default:
+			// Reanimate, investigation teams, priority and economic support act through their own
+			// screens; a click on the map only leaves the mode.
+			Debug.Log("HUD: no map action for " + hudInterfaceMode);
+			Default();
+			SelectCountry(cv, country);
+			return;
+		}
+	}
+
+	/// <summary>
+	/// The first click of a two-click ability: remembers the source and waits for the target.
+	/// </summary>
+	private void TakeSource(Country country, Vector3 hit, EHudMode nextMode)
+	{
+		HudInterfaceMode = nextMode;
+		abilitySource = country;
+		abilitySourcePosition = hit;
+	}
+
+	private void UseWorldAbility(World.EAbilityType worldType, EAbilityType type, Disease disease, Country country, Vector3 hit)
+	{
+		World.instance.UseActiveAbility(worldType, disease, new List<Vector3> { hit }, new List<Country> { country }, -1);
+		AbilityUsed(type);
+	}
+
+	/// <summary>
+	/// The second click of a two-click ability; a click on the source country again is ignored.
+	/// </summary>
+	private void UseRouteAbility(World.EAbilityType worldType, EAbilityType type, Disease disease, Country country, Vector3 hit)
+	{
+		if (abilitySource == null || abilitySource == country)
+		{
+			return;
+		}
+		World.instance.UseActiveAbility(worldType, disease, new List<Vector3> { abilitySourcePosition, hit }, new List<Country> { abilitySource, country }, -1);
+		AbilityUsed(type);
+	}
+
+	/// <summary>
+	/// Starts the ability button's cooldown and returns the HUD to its normal mode.
+	/// </summary>
+	private void AbilityUsed(EAbilityType type)
+	{
+		if (abilitySubscreen != null)
+		{
+			abilitySubscreen.UseAbility(type);
+		}
+		else
+		{
+			Default();
+		}
+	}
+}
