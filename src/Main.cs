@@ -15,11 +15,17 @@ public class Main : MonoBehaviour
 	/// <summary>The store's id of the cure expansion.</summary>
 	public static uint cureDLCAppId;
 
-	/// <summary>The data files the game reads through EncodedResources (paths under Resources, without extension).</summary>
+	/// <summary>The data files the game reads through EncodedResources (paths under Resources, without extension; listed as text assets).</summary>
 	private static readonly string[] DataFiles =
 	{
 		"Data/Game/randomnames",
 		"Data/Tutorial/tutorial",
+		"Data/World/countries",
+		"Data/Genes/genes",
+		"Data/Multiplayer/Genes/genes",
+		"Data/Cooperative/Genes/genes",
+		"Data/Disease/abilities",
+		"Data/Disease/cure",
 	};
 
 	/// <summary>Manager objects: name, component class.</summary>
@@ -36,6 +42,8 @@ public class Main : MonoBehaviour
 		{ "SteamNetwork", "CNetworkSteam" },
 		{ "TutorialSystem", "BravoVel.PIETutorialSystem" },
 		{ "WorldMapController", "WorldMapController" },
+		{ "MultiplayerRankings", "MultiplayerRankings" },
+		{ "Camera_Zoom", "Camera_Zoom" },
 	};
 
 	/// <summary>Screens and their subscreens: path, component class, subscreen category ("" for main; "*" marks an initial subscreen).</summary>
@@ -116,6 +124,23 @@ public class Main : MonoBehaviour
 		{ "Tut_Minor_Overlay_Cure", "BravoVel.Tutorial.TutorialPopupOverlay" },
 	};
 
+	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
+	private static readonly Dictionary<string, Type> OptionChoices = new Dictionary<string, Type>
+	{
+		{ "generalInterface", typeof(EInterfaceType) },
+		{ "generalTooltip", typeof(EState) },
+		{ "generalAutopause", typeof(EState) },
+		{ "generalPopups", typeof(EState) },
+		{ "generalBackpause", typeof(EState) },
+		{ "generalPlayVideo", typeof(EState) },
+		{ "generalPityMode", typeof(EState) },
+		{ "videoWindowed", typeof(EWindowedType) },
+		{ "videoDynamics", typeof(EState) },
+		{ "videoParticles", typeof(EState) },
+		{ "videoVSync", typeof(EVSync) },
+		{ "videoAnisotropic", typeof(AnisotropicFiltering) },
+	};
+
 	private readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
 
 	/// <summary>The purchase check of the cure expansion: asks the store whether the user owns it.</summary>
@@ -127,12 +152,15 @@ public class Main : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		EngineHost.LoadScene(BuildScene);
+		EngineHost.LoadScene(BuildManagers);
 		CNetworkManager.InitialiseSteam();
 		CNetworkManager.network.Initialize();
+		EngineHost.LoadScene(BuildInterface);
+		SetOptionChoices();
 	}
 
-	private void BuildScene()
+	/// <summary>The managers and the data: the interface reads them when it wakes.</summary>
+	private void BuildManagers()
 	{
 		for (int i = 0; i < Managers.GetLength(0); i++)
 		{
@@ -143,10 +171,14 @@ public class Main : MonoBehaviour
 		foreach (string path in DataFiles)
 		{
 			TextAsset asset = Resources.Load<TextAsset>(path);
-			files.Add(new EncodedResources.Resource { name = path.Substring(path.LastIndexOf('/') + 1), asset = asset, path = path });
+			files.Add(new EncodedResources.Resource { name = path.Substring(path.LastIndexOf('/') + 1), asset = asset, path = path + ".txt" });
 		}
 		resources.resources = files.ToArray();
+	}
 
+	/// <summary>The screens and overlays under the UI manager.</summary>
+	private void BuildInterface()
+	{
 		GameObject uiRoot = new GameObject("UI Root");
 		CUIManager ui = uiRoot.AddComponent<CUIManager>();
 		for (int i = 0; i < Screens.GetLength(0); i++)
@@ -190,6 +222,26 @@ public class Main : MonoBehaviour
 		ui.cureConfirmOverlay = Overlay<CConfirmOverlay>("Cure_Confirm_Overlay");
 		ui.redConfirmImageOverlay = Overlay<CConfirmOverlay>("Red_Confirm_Image_Overlay");
 		ui.popupOverlay = Overlay<CPopupOverlay>("Popup_Overlay");
+	}
+
+	/// <summary>Gives each selector of the options screen the values of its enum, named by their own names.</summary>
+	private void SetOptionChoices()
+	{
+		GameObject options;
+		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out options))
+		{
+			return;
+		}
+		foreach (OptionsSelector selector in options.GetComponentsInChildren<OptionsSelector>(true))
+		{
+			Type choices;
+			if (OptionChoices.TryGetValue(selector.name, out choices))
+			{
+				selector.enumName = choices.Name;
+				selector.optionEnum = new List<string>(Enum.GetNames(choices));
+				selector.optionLoc = new List<string>(selector.optionEnum);
+			}
+		}
 	}
 
 	/// <summary>Creates the object at path (its parent must exist) with the named component, if that class is in the program.</summary>

@@ -84,7 +84,7 @@ public static class Program
 			}
 			else
 			{
-				UIInput input = target.GetComponent<UIInput>();
+				UIInput input = target.GetComponents<UIInput>().FirstOrDefault();
 				if (input == null)
 				{
 					output.WriteLine(parts[1] + " is no input field");
@@ -139,12 +139,13 @@ public static class Program
 			output.WriteLine(new string(' ', depth * 2) + view.GetType().Name + " " + t.name);
 			depth++;
 		}
-		UILabel label = t.GetComponent<UILabel>();
+		Component[] components = t.GetComponents<Component>();
+		UILabel label = components.OfType<UILabel>().FirstOrDefault();
 		if (label != null && !string.IsNullOrEmpty(label.text))
 		{
 			output.WriteLine(new string(' ', depth * 2) + "\"" + label.text + "\"");
 		}
-		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIToggle>() != null || t.GetComponent<UIImageButton>() != null)
+		if (components.Any(c => c is UIButton || c is UIToggle || c is UIImageButton))
 		{
 			output.WriteLine(new string(' ', depth * 2) + "[" + t.name + "]");
 		}

@@ -71,7 +71,8 @@ namespace UnityEngine
 
 		public AnimationClip clip
 		{
-			get { return m_clip; }
+			// An animation whose clip is not in the program (art) plays a blank one of length 0.
+			get { if ((object)m_clip == null) clip = new AnimationClip { name = "blank" }; return m_clip; }
 			set { m_clip = value; if ((object)value != null) GetState(value.name, true).clip = value; }
 		}
 

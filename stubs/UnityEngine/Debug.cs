@@ -31,7 +31,9 @@ namespace UnityEngine
 				foreach (string line in exception.StackTrace.Split('\n'))
 				{
 					string l = line.Trim();
-					if (l.Length > 0) { where = " " + l; break; }
+					// The first frame of the program's own code says where it went wrong.
+					if (l.Length > 0 && (where.Length == 0 || !l.StartsWith("at System."))) where = " " + l;
+					if (where.Length > 0 && !where.StartsWith(" at System.")) break;
 				}
 			}
 			Write("Exception: ", exception.GetType().Name + ": " + exception.Message + where);

@@ -553,20 +553,14 @@ namespace UnityEngine
 			}
 			if (inactiveMatch != null) return inactiveMatch;
 			if (plain) return null;
-			Component single = null;
-			GameObject holder = null;
+			// Otherwise the first scene object of that type, as a scene links a field to an object it holds.
 			foreach (GameObject go in s_objects)
 			{
 				if (go.m_filled || !go.IsAlive) continue;
 				foreach (Component c in go.m_components)
-				{
-					if (c == owner || !c.IsAlive || !ft.IsInstanceOfType(c)) continue;
-					if (holder != null && holder != go) return null;
-					holder = go;
-					if (single == null) single = c;
-				}
+					if (c != owner && c.IsAlive && ft.IsInstanceOfType(c)) return c;
 			}
-			return single;
+			return null;
 		}
 
 		private static Object CreateFilledChild(Component owner, string fieldName, Type ft)

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The boot to the main menu and the menu's navigation, driven as the player drives them.</summary>
+public class MenuTests : IDisposable
+{
+	private readonly StringWriter output = new StringWriter();
+
+	public MenuTests()
+	{
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.Reset();
+		Program.Boot(typeof(Main).Assembly, Resources());
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Directory.Delete(EngineHost.DataPath, true);
+	}
+
+	public static string Resources()
+	{
+		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!Directory.Exists(Path.Combine(dir.FullName, "src", "Resources")))
+		{
+			dir = dir.Parent;
+		}
+		return Path.Combine(dir.FullName, "src", "Resources");
+	}
+
+	private static bool Active(string name)
+	{
+		GameObject go = EngineHost.FindObject(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	[Fact]
+	public void BootReachesTheMainMenu()
+	{
+		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+		Assert.True(Active("Main_Sub_Main"));
+		Program.Run("show", output);
+		Assert.Contains("CMainMenuScreen MainMenuScreen", output.ToString());
+		Assert.Contains("[buttonSinglePlayer]", output.ToString());
+	}
+
+	[Fact]
+	public void MenuButtonsOpenTheirSubscreensAndGoBackReturns()
+	{
+		foreach (string[] step in new[]
+		{
+			new[] { "buttonSinglePlayer", "Main_Sub_NewGame", "buttonBack" },
+			new[] { "buttonMultiPlayer", "Main_Sub_Multi", "buttonBack" },
+			new[] { "buttonOptions", "Main_Sub_Options", "buttonBack" },
+			new[] { "buttonLeaderboard", "Main_Sub_Stats_Select", "back" },
+		})
+		{
+			Program.Run("click Main_Sub_Main/" + step[0], output);
+			Assert.True(Active(step[1]), step[0] + " opens " + step[1]);
+			Assert.False(Active("Main_Sub_Main"));
+			Program.Run("click " + step[1] + "/" + step[2], output);
+			Assert.True(Active("Main_Sub_Main"), "back from " + step[1]);
+			Assert.False(Active(step[1]), step[1] + " closes");
+		}
+	}
+
+	[Fact]
+	public void LoadIsOfferedOnlyWithASave()
+	{
+		Program.Run("click Main_Sub_Main/buttonLoad", output);
+		Assert.False(Active("Menu_Sub_Load"));
+		Directory.CreateDirectory(Path.Combine(EngineHost.DataPath, "Saves"));
+		File.WriteAllText(Path.Combine(EngineHost.DataPath, "Saves", "save1.meta"), "{\"diseaseName\":\"Test\"}");
+		CUIManager.instance.GetScreen("MainMenuScreen").GetSubScreen("Main_Sub_Main").SetActive(true);
+		Program.Run("click Main_Sub_Main/buttonLoad", output);
+		Assert.True(Active("Menu_Sub_Load"));
+	}
+
+	[Fact]
+	public void QuitAsksFirstAndYesEndsTheProgram()
+	{
+		Program.Run("click Main_Sub_Main/buttonQuit", output);
+		Assert.True(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay"));
+		Assert.False(EngineHost.QuitRequested);
+		Program.Run("click Red_Confirm_Overlay/buttonB", output);
+		Assert.True(EngineHost.QuitRequested);
+	}
+}
