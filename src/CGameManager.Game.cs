@@ -143,26 +143,25 @@ public static partial class CGameManager
 
 	/// <summary>
 	/// Replaces the running game with a new, empty one of the type: a MultiplayerGame for versus, a
-	/// CooperativeGame for co-op, a StandardGame otherwise. The network games are found by name, so
-	/// single player does not need their code.
+	/// CooperativeGame for co-op, a StandardGame otherwise.
 	/// </summary>
 	public static void InitialiseGame(IGame.GameType type)
 	{
 		ClearGame();
 		gameType = type;
 		GameObject gameObject = new GameObject("Game");
-		Type gameClass = typeof(StandardGame);
-		if (type == IGame.GameType.VersusMP || type == IGame.GameType.CoopMP)
+		if (type == IGame.GameType.VersusMP)
 		{
-			string className = type == IGame.GameType.VersusMP ? "MultiplayerGame" : "CooperativeGame";
-			gameClass = typeof(IGame).Assembly.GetType(className);
-			if (gameClass == null)
-			{
-				Debug.LogError("CGameManager.InitialiseGame: no " + className + " in this build; a single-player game is made instead");
-				gameClass = typeof(StandardGame);
-			}
+			game = gameObject.AddComponent<MultiplayerGame>();
 		}
-		game = (IGame)gameObject.AddComponent(gameClass);
+		else if (type == IGame.GameType.CoopMP)
+		{
+			game = gameObject.AddComponent<CooperativeGame>();
+		}
+		else
+		{
+			game = gameObject.AddComponent<StandardGame>();
+		}
 		game.Initialise();
 	}
 
@@ -272,13 +271,13 @@ public static partial class CGameManager
 			{
 				return false;
 			}
-			System.Reflection.FieldInfo flag = game.GetType().GetField("IsAIGame");
-			if (flag != null && flag.FieldType == typeof(bool))
+			MultiplayerGame versusGame = game as MultiplayerGame;
+			if (versusGame != null)
 			{
-				return (bool)flag.GetValue(game);
+				return versusGame.IsAIGame;
 			}
-			System.Reflection.PropertyInfo property = game.GetType().GetProperty("IsAIGame");
-			return property != null && property.PropertyType == typeof(bool) && (bool)property.GetValue(game, null);
+			CooperativeGame coopGame = game as CooperativeGame;
+			return coopGame != null && coopGame.IsAIGame;
 		}
 	}
 

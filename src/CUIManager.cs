@@ -451,8 +451,20 @@ public class CUIManager : MonoBehaviour
 		}
 		SaveBreadcrumbCurrent();
 		SetActiveScreen(screen);
-		// By message, so the UI manager does not depend on the graph screen classes.
-		screen.SendMessage("SetGraphExclusive", graph, SendMessageOptions.RequireReceiver);
+		SinglePlayerGraphScreen singlePlayerGraphs = screen as SinglePlayerGraphScreen;
+		MultiPlayerGraphScreen multiPlayerGraphs = screen as MultiPlayerGraphScreen;
+		if (singlePlayerGraphs != null)
+		{
+			singlePlayerGraphs.SetGraphExclusive(graph);
+		}
+		else if (multiPlayerGraphs != null)
+		{
+			multiPlayerGraphs.SetGraphExclusive(graph);
+		}
+		else
+		{
+			Debug.LogError("CUIManager.OpenGraphScreen: " + GraphScreenName + " is not a graph screen");
+		}
 	}
 
 	private IGameScreen FindScreen(string name)

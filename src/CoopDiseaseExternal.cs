@@ -7,9 +7,7 @@ using UnityEngine;
 /// SetCountries and SetLocalDiseases pin every record of the game and hand the addresses to the
 /// library, which keeps them: the per-turn calls then pass a disease's registered pointer, and the
 /// library reads and writes the records in place. Pointers stay valid until the next matching Set
-/// call or Cleanup. When the library cannot be loaded (libraryAvailable turns false), the records
-/// are still pinned and registered here, and CoopSimulation does the library's work on them, so a
-/// co-op game still runs.
+/// call or Cleanup.
 /// </summary>
 public class CoopDiseaseExternal
 {
@@ -24,12 +22,6 @@ public class CoopDiseaseExternal
 	public static CoopDiseaseData[] diseases;
 	public static CoopCountryData[] countries;
 	public static CoopLocalDiseaseData[] localDiseases;
-
-	/// <summary>
-	/// False once the library could not be loaded (or lacks an entry point); from then on every
-	/// call of this class and of CoopLocalDiseaseExternal goes to CoopSimulation.
-	/// </summary>
-	public static bool libraryAvailable = true;
 
 	[DllImport("PlagueExternalCoop", EntryPoint = "DiseaseTest")]
 	public static extern void DiseaseTest(IntPtr d);
@@ -57,57 +49,19 @@ public class CoopDiseaseExternal
 	public static extern void SetTurn(IntPtr d, int turn);
 
 	/// <summary>
-	/// Runs a native call; true when it ran. A missing library or entry point is logged once and
-	/// switches the class to CoopSimulation (false).
-	/// </summary>
-	public static bool TryNative(Action call)
-	{
-		if (!libraryAvailable)
-		{
-			return false;
-		}
-		try
-		{
-			call();
-			return true;
-		}
-		catch (DllNotFoundException e)
-		{
-			LibraryMissing(e);
-		}
-		catch (EntryPointNotFoundException e)
-		{
-			LibraryMissing(e);
-		}
-		return false;
-	}
-
-	private static void LibraryMissing(Exception e)
-	{
-		libraryAvailable = false;
-		Debug.LogWarning("PlagueExternalCoop is not available (" + e.Message + "); the co-op simulation runs managed (CoopSimulation)");
-	}
-
-	/// <summary>
 	/// The native self-test on the record (see CoopDisease.TestLibrary), pinned for the call only.
-	/// Without the library CoopSimulation applies the same changes.
 	/// </summary>
 	public static void DiseaseTest(CoopDiseaseData d)
 	{
 		GCHandle h = GCHandle.Alloc(d, GCHandleType.Pinned);
 		try
 		{
-			IntPtr p = h.AddrOfPinnedObject();
-			if (TryNative(() => DiseaseTest(p)))
-			{
-				return;
-			}
+			DiseaseTest(h.AddrOfPinnedObject());
 		}
 		finally
 		{
 			h.Free();
 		}
-		CoopSimulation.DiseaseTest(d);
 	}
 
 	/// <summary>
@@ -194,8 +148,7 @@ public class CoopDiseaseExternal
 		Release(diseaseHandles);
 		diseaseHandles = Pin(d, out diseasePointers);
 		diseases = d;
-		IntPtr[] pointers = diseasePointers;
-		TryNative(() => SetDiseases(pointers, d.Length));
+		SetDiseases(diseasePointers, d.Length);
 	}
 
 	/// <summary>
@@ -207,8 +160,7 @@ public class CoopDiseaseExternal
 		Release(countryHandles);
 		countryHandles = Pin(c, out countryPointers);
 		countries = c;
-		IntPtr[] pointers = countryPointers;
-		TryNative(() => SetCountries(pointers, c.Length));
+		SetCountries(countryPointers, c.Length);
 	}
 
 	/// <summary>
@@ -219,8 +171,7 @@ public class CoopDiseaseExternal
 		Release(localDiseaseHandles);
 		localDiseaseHandles = Pin(ld, out localDiseasePointers);
 		localDiseases = ld;
-		IntPtr[] pointers = localDiseasePointers;
-		TryNative(() => SetLocalDiseases(pointers, ld.Length));
+		SetLocalDiseases(localDiseasePointers, ld.Length);
 	}
 
 	/// <summary>
@@ -229,11 +180,7 @@ public class CoopDiseaseExternal
 	/// </summary>
 	public static void DiseaseUpdate(CoopDiseaseData d, long totalPop)
 	{
-		IntPtr p = GetPointer(d);
-		if (!TryNative(() => DiseaseUpdate(p, totalPop)))
-		{
-			CoopSimulation.DiseaseUpdate(d, totalPop);
-		}
+		DiseaseUpdate(GetPointer(d), totalPop);
 	}
 
 	/// <summary>
@@ -243,11 +190,7 @@ public class CoopDiseaseExternal
 	/// </summary>
 	public static void DiseasePostLocalUpdate(CoopDiseaseData d, long totalPop, long controlledOfTotal, long corpsesControlled)
 	{
-		IntPtr p = GetPointer(d);
-		if (!TryNative(() => DiseasePostLocalUpdate(p, totalPop, controlledOfTotal, corpsesControlled)))
-		{
-			CoopSimulation.DiseasePostLocalUpdate(d, totalPop, controlledOfTotal, corpsesControlled);
-		}
+		DiseasePostLocalUpdate(GetPointer(d), totalPop, controlledOfTotal, corpsesControlled);
 	}
 
 	/// <summary>
@@ -259,17 +202,12 @@ public class CoopDiseaseExternal
 		GCHandle h = GCHandle.Alloc(d, GCHandleType.Pinned);
 		try
 		{
-			IntPtr p = h.AddrOfPinnedObject();
-			if (TryNative(() => DiseaseInitialise(p)))
-			{
-				return;
-			}
+			DiseaseInitialise(h.AddrOfPinnedObject());
 		}
 		finally
 		{
 			h.Free();
 		}
-		CoopSimulation.DiseaseInitialise(d);
 	}
 
 	/// <summary>
@@ -283,12 +221,7 @@ public class CoopDiseaseExternal
 		{
 			return cost;
 		}
-		int result = cost;
-		if (!TryNative(() => result = GetGeneticDriftCost(p, cost)))
-		{
-			result = CoopSimulation.GetGeneticDriftCost(d, cost);
-		}
-		return result;
+		return GetGeneticDriftCost(p, cost);
 	}
 
 	/// <summary>
@@ -297,13 +230,7 @@ public class CoopDiseaseExternal
 	/// </summary>
 	public static bool CheckEvo(CoopDiseaseData d)
 	{
-		IntPtr p = GetPointer(d, true);
-		int result = 0;
-		if (p != IntPtr.Zero && TryNative(() => result = CheckEvo(p)))
-		{
-			return result > 0;
-		}
-		return d._ep2 == d._evoPoints;
+		return CheckEvo(GetPointer(d)) > 0;
 	}
 
 	/// <summary>
@@ -313,14 +240,12 @@ public class CoopDiseaseExternal
 	public static void SetEvoPoints(CoopDiseaseData d, int points)
 	{
 		IntPtr p = GetPointer(d, true);
-		bool done;
 		if (p == IntPtr.Zero)
 		{
 			GCHandle h = GCHandle.Alloc(d, GCHandleType.Pinned);
 			try
 			{
-				IntPtr tmp = h.AddrOfPinnedObject();
-				done = TryNative(() => SetEvoPoints(tmp, points));
+				SetEvoPoints(h.AddrOfPinnedObject(), points);
 			}
 			finally
 			{
@@ -329,12 +254,7 @@ public class CoopDiseaseExternal
 		}
 		else
 		{
-			done = TryNative(() => SetEvoPoints(p, points));
-		}
-		if (!done)
-		{
-			d._evoPoints = points;
-			d._ep2 = points;
+			SetEvoPoints(p, points);
 		}
 	}
 
@@ -344,13 +264,7 @@ public class CoopDiseaseExternal
 	/// </summary>
 	public static bool CheckTurn(CoopDiseaseData d)
 	{
-		IntPtr p = GetPointer(d, true);
-		int result = 0;
-		if (p != IntPtr.Zero && TryNative(() => result = CheckTurn(p)))
-		{
-			return result > 0;
-		}
-		return d._t2 == d._turnNumber;
+		return CheckTurn(GetPointer(d)) > 0;
 	}
 
 	/// <summary>
@@ -360,14 +274,12 @@ public class CoopDiseaseExternal
 	public static void SetTurn(CoopDiseaseData d, int turn)
 	{
 		IntPtr p = GetPointer(d, true);
-		bool done;
 		if (p == IntPtr.Zero)
 		{
 			GCHandle h = GCHandle.Alloc(d, GCHandleType.Pinned);
 			try
 			{
-				IntPtr tmp = h.AddrOfPinnedObject();
-				done = TryNative(() => SetTurn(tmp, turn));
+				SetTurn(h.AddrOfPinnedObject(), turn);
 			}
 			finally
 			{
@@ -376,12 +288,7 @@ public class CoopDiseaseExternal
 		}
 		else
 		{
-			done = TryNative(() => SetTurn(p, turn));
-		}
-		if (!done)
-		{
-			d._turnNumber = turn;
-			d._t2 = turn;
+			SetTurn(p, turn);
 		}
 	}
 

@@ -1,13 +1,11 @@
 using System;
 using System.Runtime.InteropServices;
-using UnityEngine;
 
 /// <summary>
 /// The C# side of the native co-op library "PlagueExternalCoop" for one disease in one country:
 /// the local turn and the spread along land, air and sea routes. The records passed must have
 /// been registered with CoopDiseaseExternal.SetDiseases / SetCountries / SetLocalDiseases; their
-/// registered pointers go to the library, which works on them in place. Without the library
-/// (CoopDiseaseExternal.libraryAvailable false) CoopSimulation does the same work.
+/// registered pointers go to the library, which works on them in place.
 /// </summary>
 public class CoopLocalDiseaseExternal
 {
@@ -26,24 +24,19 @@ public class CoopLocalDiseaseExternal
 
 	/// <summary>
 	/// The native self-test on the record (see CoopLocalDisease.TestLibrary), pinned for the call
-	/// only. Without the library CoopSimulation applies the same changes.
+	/// only.
 	/// </summary>
 	public static void LocalDiseaseTest(CoopLocalDiseaseData ld)
 	{
 		GCHandle h = GCHandle.Alloc(ld, GCHandleType.Pinned);
 		try
 		{
-			IntPtr p = h.AddrOfPinnedObject();
-			if (CoopDiseaseExternal.TryNative(() => LocalDiseaseTest(p)))
-			{
-				return;
-			}
+			LocalDiseaseTest(h.AddrOfPinnedObject());
 		}
 		finally
 		{
 			h.Free();
 		}
-		CoopSimulation.LocalDiseaseTest(ld);
 	}
 
 	/// <summary>
@@ -52,17 +45,7 @@ public class CoopLocalDiseaseExternal
 	/// </summary>
 	public static void LocalDiseaseUpdate(CoopLocalDiseaseData ld, CoopCountryData c, CoopDiseaseData d)
 	{
-		if (CoopDiseaseExternal.libraryAvailable)
-		{
-			IntPtr pld = CoopDiseaseExternal.GetPointer(ld);
-			IntPtr pc = CoopDiseaseExternal.GetPointer(c);
-			IntPtr pd = CoopDiseaseExternal.GetPointer(d);
-			if (CoopDiseaseExternal.TryNative(() => LocalDiseaseUpdate(pld, pc, pd)))
-			{
-				return;
-			}
-		}
-		CoopSimulation.LocalDiseaseUpdate(ld, c, d);
+		LocalDiseaseUpdate(CoopDiseaseExternal.GetPointer(ld), CoopDiseaseExternal.GetPointer(c), CoopDiseaseExternal.GetPointer(d));
 	}
 
 	/// <summary>
@@ -71,17 +54,7 @@ public class CoopLocalDiseaseExternal
 	/// </summary>
 	public static void LocalDiseaseUpdateSecond(CoopLocalDiseaseData ld, CoopCountryData c, CoopDiseaseData d)
 	{
-		if (CoopDiseaseExternal.libraryAvailable)
-		{
-			IntPtr pld = CoopDiseaseExternal.GetPointer(ld);
-			IntPtr pc = CoopDiseaseExternal.GetPointer(c);
-			IntPtr pd = CoopDiseaseExternal.GetPointer(d);
-			if (CoopDiseaseExternal.TryNative(() => LocalDiseaseUpdateSecond(pld, pc, pd)))
-			{
-				return;
-			}
-		}
-		CoopSimulation.LocalDiseaseUpdateSecond(ld, c, d);
+		LocalDiseaseUpdateSecond(CoopDiseaseExternal.GetPointer(ld), CoopDiseaseExternal.GetPointer(c), CoopDiseaseExternal.GetPointer(d));
 	}
 
 	/// <summary>
@@ -90,20 +63,12 @@ public class CoopLocalDiseaseExternal
 	/// </summary>
 	public static bool LandTransfer(CoopDiseaseData d, CoopLocalDiseaseData ld, CoopCountryData c, CoopLocalDiseaseData otherLd, CoopCountryData otherC, double landRoutesMult)
 	{
-		if (CoopDiseaseExternal.libraryAvailable)
-		{
-			IntPtr pd = CoopDiseaseExternal.GetPointer(d);
-			IntPtr pld = CoopDiseaseExternal.GetPointer(ld);
-			IntPtr pc = CoopDiseaseExternal.GetPointer(c);
-			IntPtr pold = CoopDiseaseExternal.GetPointer(otherLd);
-			IntPtr poc = CoopDiseaseExternal.GetPointer(otherC);
-			int result = 0;
-			if (CoopDiseaseExternal.TryNative(() => result = LandTransfer(pd, pld, pc, pold, poc, landRoutesMult)))
-			{
-				return result > 0;
-			}
-		}
-		return CoopSimulation.LandTransfer(d, ld, c, otherLd, otherC, landRoutesMult);
+		IntPtr pd = CoopDiseaseExternal.GetPointer(d);
+		IntPtr pld = CoopDiseaseExternal.GetPointer(ld);
+		IntPtr pc = CoopDiseaseExternal.GetPointer(c);
+		IntPtr pold = CoopDiseaseExternal.GetPointer(otherLd);
+		IntPtr poc = CoopDiseaseExternal.GetPointer(otherC);
+		return LandTransfer(pd, pld, pc, pold, poc, landRoutesMult) > 0;
 	}
 
 	/// <summary>
@@ -112,38 +77,22 @@ public class CoopLocalDiseaseExternal
 	/// </summary>
 	public static bool AirTransfer(CoopDiseaseData d, CoopLocalDiseaseData fromLd, CoopCountryData fromC, CoopLocalDiseaseData toLd, CoopCountryData toC)
 	{
-		if (CoopDiseaseExternal.libraryAvailable)
-		{
-			IntPtr pd = CoopDiseaseExternal.GetPointer(d);
-			IntPtr pfl = CoopDiseaseExternal.GetPointer(fromLd);
-			IntPtr pfc = CoopDiseaseExternal.GetPointer(fromC);
-			IntPtr ptl = CoopDiseaseExternal.GetPointer(toLd);
-			IntPtr ptc = CoopDiseaseExternal.GetPointer(toC);
-			int result = 0;
-			if (CoopDiseaseExternal.TryNative(() => result = AirTransfer(pd, pfl, pfc, ptl, ptc)))
-			{
-				return result > 0;
-			}
-		}
-		return CoopSimulation.RouteTransfer(d, fromLd, fromC, toLd, toC, d.airTransmission, d.globalAirRate);
+		IntPtr pd = CoopDiseaseExternal.GetPointer(d);
+		IntPtr pfl = CoopDiseaseExternal.GetPointer(fromLd);
+		IntPtr pfc = CoopDiseaseExternal.GetPointer(fromC);
+		IntPtr ptl = CoopDiseaseExternal.GetPointer(toLd);
+		IntPtr ptc = CoopDiseaseExternal.GetPointer(toC);
+		return AirTransfer(pd, pfl, pfc, ptl, ptc) > 0;
 	}
 
 	/// <summary>As AirTransfer, for a boat between two ports.</summary>
 	public static bool SeaTransfer(CoopDiseaseData d, CoopLocalDiseaseData fromLd, CoopCountryData fromC, CoopLocalDiseaseData toLd, CoopCountryData toC)
 	{
-		if (CoopDiseaseExternal.libraryAvailable)
-		{
-			IntPtr pd = CoopDiseaseExternal.GetPointer(d);
-			IntPtr pfl = CoopDiseaseExternal.GetPointer(fromLd);
-			IntPtr pfc = CoopDiseaseExternal.GetPointer(fromC);
-			IntPtr ptl = CoopDiseaseExternal.GetPointer(toLd);
-			IntPtr ptc = CoopDiseaseExternal.GetPointer(toC);
-			int result = 0;
-			if (CoopDiseaseExternal.TryNative(() => result = SeaTransfer(pd, pfl, pfc, ptl, ptc)))
-			{
-				return result > 0;
-			}
-		}
-		return CoopSimulation.RouteTransfer(d, fromLd, fromC, toLd, toC, d.seaTransmission, d.globalSeaRate);
+		IntPtr pd = CoopDiseaseExternal.GetPointer(d);
+		IntPtr pfl = CoopDiseaseExternal.GetPointer(fromLd);
+		IntPtr pfc = CoopDiseaseExternal.GetPointer(fromC);
+		IntPtr ptl = CoopDiseaseExternal.GetPointer(toLd);
+		IntPtr ptc = CoopDiseaseExternal.GetPointer(toC);
+		return SeaTransfer(pd, pfl, pfc, ptl, ptc) > 0;
 	}
 }

@@ -37,10 +37,9 @@ public class CountryView : MonoBehaviour
 	public GameObject mpAirport;
 
 	/// <summary>
-	/// The multiplayer disease trails (MPVehicleDiseaseTrail) that start or end here; each trail
-	/// adds itself.
+	/// The multiplayer disease trails that start or end here; each trail adds itself.
 	/// </summary>
-	public List<MonoBehaviour> mpVehicleDiseaseTrails = new List<MonoBehaviour>();
+	public List<MPVehicleDiseaseTrail> mpVehicleDiseaseTrails = new List<MPVehicleDiseaseTrail>();
 
 	[Header("Overlays")]
 	public GameObject selectedOverlay;
@@ -199,25 +198,25 @@ public class CountryView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Places a fort (a FortObject) on the country, keeping its position on the map.
+	/// Places a fort on the country, keeping its position on the map.
 	/// </summary>
-	public void AttachFort(ScaleObject fortObject)
+	public void AttachFort(FortObject fortObject)
 	{
 		Attach(fortObject.transform);
 	}
 
 	/// <summary>
-	/// Places a nexus marker (a NexusObject) on the country, keeping its position on the map.
+	/// Places a nexus marker on the country, keeping its position on the map.
 	/// </summary>
-	public void AttachNexus(ScaleObject nexusObject)
+	public void AttachNexus(NexusObject nexusObject)
 	{
 		Attach(nexusObject.transform);
 	}
 
 	/// <summary>
-	/// Moves a vampire (a VampireObject) onto the country, from wherever it stood.
+	/// Moves a vampire onto the country, from wherever it stood.
 	/// </summary>
-	public void AttachVampire(ScaleObject vampire)
+	public void AttachVampire(VampireObject vampire)
 	{
 		Attach(vampire.transform);
 	}

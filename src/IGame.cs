@@ -187,7 +187,7 @@ public abstract partial class IGame : MonoBehaviour
 	protected float dayTimer;
 
 	/// <summary>The country each ape horde on the map is over.</summary>
-	protected Dictionary<Component, Country> hordeCountries = new Dictionary<Component, Country>();
+	protected Dictionary<HordeObject, Country> hordeCountries = new Dictionary<HordeObject, Country>();
 
 	/// <summary>Bubbles that started to disappear: they can no longer be clicked.</summary>
 	protected HashSet<BonusIcon> hidingBonusIcons = new HashSet<BonusIcon>();
@@ -1109,7 +1109,7 @@ public abstract partial class IGame : MonoBehaviour
 	/// An ape horde (its map object) crossed into another country (null: over the sea): the country
 	/// it left no longer has a horde moving through it, the new one has.
 	/// </summary>
-	public void HordeCountryChange(Component horde, Country country)
+	public void HordeCountryChange(HordeObject horde, Country country)
 	{
 		if (horde == null)
 		{
@@ -1212,7 +1212,15 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			return;
 		}
-		CallModeMethod(local, "ImmuneShock");
+		MPLocalDisease mpLocal = local as MPLocalDisease;
+		if (mpLocal != null)
+		{
+			mpLocal.ImmuneShock();
+		}
+		else
+		{
+			(local as CoopLocalDisease)?.ImmuneShock();
+		}
 		CountryView view = GetCountryView(countryID);
 		if (view != null)
 		{
@@ -1236,7 +1244,15 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			return;
 		}
-		CallModeMethod(local, "BenignMimic");
+		MPLocalDisease mpLocal = local as MPLocalDisease;
+		if (mpLocal != null)
+		{
+			mpLocal.BenignMimic();
+		}
+		else
+		{
+			(local as CoopLocalDisease)?.BenignMimic();
+		}
 		CountryView view = GetCountryView(countryID);
 		if (view != null)
 		{
@@ -1260,7 +1276,7 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			return;
 		}
-		CallModeMethod(local, "InfectBoost");
+		(local as CoopLocalDisease)?.InfectBoost();
 		CountryView view = GetCountryView(countryID);
 		if (view != null)
 		{
@@ -1284,7 +1300,7 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			return;
 		}
-		CallModeMethod(local, "LethalBoost");
+		(local as CoopLocalDisease)?.LethalBoost();
 		CountryView view = GetCountryView(countryID);
 		if (view != null)
 		{
@@ -1309,7 +1325,12 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			return;
 		}
-		if (!CallModeMethod(country, "NukeStrike", disease))
+		CoopCountry coopCountry = country as CoopCountry;
+		if (coopCountry != null)
+		{
+			coopCountry.NukeStrike(disease);
+		}
+		else
 		{
 			foreach (Disease other in world.diseases)
 			{
@@ -1424,12 +1445,14 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			return true;
 		}
-		if (ModeFlag(local, "isVisible"))
+		MPLocalDisease mpLocal = local as MPLocalDisease;
+		CoopLocalDisease coopLocal = local as CoopLocalDisease;
+		if ((mpLocal != null && mpLocal.isVisible) || (coopLocal != null && coopLocal.isVisible))
 		{
 			return true;
 		}
 		Disease theirs = GetTheirDisease();
-		return ModeFlag(mine, "nexusVisibility") && theirs != null && theirs.nexus == country;
+		return mine.nexusVisibility && theirs != null && theirs.nexus == country;
 	}
 
 	public DiseaseColourSet GetColourSet(int diseaseID)
@@ -2007,58 +2030,6 @@ public abstract partial class IGame : MonoBehaviour
 			}
 		}
 		return players;
-	}
-
-	#endregion
-
-	#region Network modes' types
-
-	/// <summary>
-	/// Calls a method that only a network mode's classes have (MPLocalDisease.ImmuneShock,
-	/// CoopCountry.NukeStrike...), when the object has it. They are reached by name so that single
-	/// player builds without the network modes. False if the object has no such method.
-	/// </summary>
-	protected static bool CallModeMethod(object target, string method, params object[] args)
-	{
-		if (target == null)
-		{
-			return false;
-		}
-		Type[] types = Array.ConvertAll(args, a => a != null ? a.GetType() : typeof(object));
-		MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, types, null);
-		if (info == null)
-		{
-			foreach (MethodInfo candidate in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (candidate.Name == method && candidate.GetParameters().Length == args.Length)
-				{
-					info = candidate;
-					break;
-				}
-			}
-		}
-		if (info == null)
-		{
-			return false;
-		}
-		info.Invoke(target, args);
-		return true;
-	}
-
-	/// <summary>A true/false field or property of a network mode's class (MPLocalDisease.isVisible...); false when the object has none.</summary>
-	protected static bool ModeFlag(object target, string member)
-	{
-		if (target == null)
-		{
-			return false;
-		}
-		FieldInfo field = target.GetType().GetField(member, BindingFlags.Public | BindingFlags.Instance);
-		if (field != null && field.FieldType == typeof(bool))
-		{
-			return (bool)field.GetValue(target);
-		}
-		PropertyInfo property = target.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
-		return property != null && property.PropertyType == typeof(bool) && (bool)property.GetValue(target, null);
 	}
 
 	#endregion

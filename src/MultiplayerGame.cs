@@ -10,8 +10,6 @@ using Random = UnityEngine.Random;
 /// The versus game: two players (or one against the computer in a practice game), one disease
 /// each, in the versus world. The host runs the simulation and tells the other player each day's
 /// seeds and every action, so both worlds stay the same; the other player asks the host to act.
-/// The versus world and diseases are reached through World and Disease, so this class builds
-/// without the versus simulation's own types.
 /// </summary>
 public class MultiplayerGame : IGame
 {
@@ -140,16 +138,10 @@ public class MultiplayerGame : IGame
 		}
 	}
 
-	/// <summary>The versus world (MPWorld), found by name.</summary>
+	/// <summary>The versus world.</summary>
 	public override World CreateWorld()
 	{
-		Type worldClass = typeof(IGame).Assembly.GetType("MPWorld");
-		if (worldClass == null)
-		{
-			Debug.LogError("MultiplayerGame: no versus world (MPWorld) in this build");
-			return base.CreateWorld();
-		}
-		return (World)Activator.CreateInstance(worldClass);
+		return new MPWorld();
 	}
 
 	public override bool ConnectGameSession()
@@ -550,9 +542,10 @@ public class MultiplayerGame : IGame
 
 		if (!IsReplayActive)
 		{
-			if (opponentPlayer != null && !IsAIGame && myDisease != null)
+			MPDisease myMPDisease = myDisease as MPDisease;
+			if (opponentPlayer != null && !IsAIGame && myMPDisease != null && CGameManager.localPlayerInfo != null)
 			{
-				CallModeMethod(CGameManager.localPlayerInfo, "RegisterMultiplayerGameStart", myDisease, opponentPlayer.playerStats.MP_Rating, IsRatingGame());
+				CGameManager.localPlayerInfo.RegisterMultiplayerGameStart(myMPDisease, opponentPlayer.playerStats.MP_Rating, IsRatingGame());
 			}
 			CGameManager.GameSpeedChanged(actualSpeed, true, actualSpeed, actualSpeed);
 		}
@@ -901,11 +894,13 @@ public class MultiplayerGame : IGame
 			return false;
 		}
 		// The world that has gems places it (CreateGemEffect); the gem is paid for once placed.
-		if (!CallModeMethod(world, "CreateGemEffect", ability, d, c, (Vector3?)pos))
+		CoopWorld gemWorld = world as CoopWorld;
+		if (gemWorld == null)
 		{
 			Debug.LogWarning("MultiplayerGame: this world has no gems");
 			return false;
 		}
+		gemWorld.CreateGemEffect(ability, d, c, pos);
 		d.SpendEvoPoints(ability.cost);
 		if (CInterfaceManager.instance != null)
 		{
@@ -919,7 +914,11 @@ public class MultiplayerGame : IGame
 	{
 		if (IsHost)
 		{
-			CallModeMethod(world, "MoveGemEffect", gem, to);
+			CoopWorld gemWorld = world as CoopWorld;
+			if (gemWorld != null)
+			{
+				gemWorld.MoveGemEffect(gem, to);
+			}
 			if (!IsAIGame)
 			{
 				netView.RPC(NetworkChannel.Game, "RPCMoveGem", RPCTarget.Others, true, gem.id, to.id);
@@ -1633,14 +1632,13 @@ public class MultiplayerGame : IGame
 	public void RPCMoveGem(int gemID, string countryID)
 	{
 		Country country = world.GetCountry(countryID);
-		object gems = world.GetType().GetField("activeGems") != null ? world.GetType().GetField("activeGems").GetValue(world) : null;
-		List<GemEffect> activeGems = gems as List<GemEffect>;
-		GemEffect gem = activeGems != null ? activeGems.Find(a => a.id == gemID) : null;
+		CoopWorld gemWorld = world as CoopWorld;
+		GemEffect gem = gemWorld != null ? gemWorld.activeGems.Find(a => a.id == gemID) : null;
 		if (gem == null || country == null)
 		{
 			return;
 		}
-		CallModeMethod(world, "MoveGemEffect", gem, country);
+		gemWorld.MoveGemEffect(gem, country);
 		if (IsHost && !IsAIGame)
 		{
 			netView.RPC(NetworkChannel.Game, "RPCMoveGem", RPCTarget.Others, true, gemID, countryID);
