@@ -1010,17 +1010,25 @@ public class Country
 				{
 					continue;
 				}
-				// Travellers catch the disease in proportion to the infected share, raised by the
-				// disease's air or sea transmission.
-				float transmission = air ? disease.airTransmission : disease.seaTransmission;
-				float chance = (float)localDisease.allInfected / (float)from.currentPopulation * (1f + Mathf.Max(0f, transmission));
-				if (ModelUtils.FloatRand(0f, 1f) < chance)
+				if (from.TravellersInfected(disease, localDisease, to, air))
 				{
 					vehicle.AddInfected(disease, (int)Math.Min(localDisease.allInfected, (long)ModelUtils.IntRand(1, 10)));
 				}
 			}
 			world.AddVehicle(vehicle);
 		}
+	}
+
+	/// <summary>
+	/// Whether the travellers of a plane (air) or boat leaving here for the destination carry the
+	/// disease: the chance is its infected share here, raised by the disease's air or sea
+	/// transmission. SPCountry asks the simulation library instead.
+	/// </summary>
+	protected virtual bool TravellersInfected(Disease disease, LocalDisease localDisease, Country to, bool air)
+	{
+		float transmission = air ? disease.airTransmission : disease.seaTransmission;
+		float chance = (float)localDisease.allInfected / (float)currentPopulation * (1f + Mathf.Max(0f, transmission));
+		return ModelUtils.FloatRand(0f, 1f) < chance;
 	}
 
 	private long GetGroupSize(EPopulationType type, LocalDisease localDisease)

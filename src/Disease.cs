@@ -1825,11 +1825,13 @@ public abstract partial class Disease : AbilityTypes
 	#region Turn
 
 	/// <summary>
-	/// Prepares the disease for the simulation: devolving gets dearer by 5 a time on difficulty
-	/// 2 and above, 2 otherwise, and the techs chosen beforehand (preload) are evolved free.
+	/// Prepares the disease for the simulation: its type's data (LoadTypeData), devolving gets
+	/// dearer by 5 a time on difficulty 2 and above, 2 otherwise, and the techs chosen beforehand
+	/// (preload) are evolved free.
 	/// </summary>
 	public virtual void Initialise()
 	{
+		LoadTypeData();
 		int increase = (difficulty >= 2) ? 5 : 2;
 		transmissionDevolveCostIncrease = increase;
 		symptomDevolveCostIncrease = increase;
@@ -1839,6 +1841,70 @@ public abstract partial class Disease : AbilityTypes
 		for (int i = 0; i < chosen.Count; i++)
 		{
 			ApplyEvolveTech(chosen[i], true);
+		}
+	}
+
+	/// <summary>
+	/// The data of the disease's type, under Data/Disease/TYPE/ (TYPE an EDiseaseType name):
+	/// "disease" holds its starting values as "key:value" lines naming its members, the form of a
+	/// scenario's disease data; "technologies" holds its traits, an unindented "id:" line for each
+	/// followed by its indented "key:value" lines (see Technology). The traits replace the
+	/// disease's list; those marked pre-evolved are evolved by Initialise. A type without data
+	/// keeps what it has.
+	/// </summary>
+	private void LoadTypeData()
+	{
+		if (EncodedResources.instance == null)
+		{
+			return;
+		}
+		string folder = "Data/Disease/" + diseaseType + "/";
+		TextAsset values = EncodedResources.Load(folder + "disease");
+		if (values != null && !string.IsNullOrEmpty(values.text))
+		{
+			IGame.ApplyDataText(this, values.text);
+		}
+		TextAsset traits = EncodedResources.Load(folder + "technologies");
+		if (traits == null || string.IsNullOrEmpty(traits.text))
+		{
+			return;
+		}
+		technologies = new List<Technology>();
+		string id = null;
+		Dictionary<string, string> block = null;
+		foreach (string line in traits.text.Replace("\r\n", "\n").Replace("\r", "\n").Split('\n'))
+		{
+			string trimmed = line.Trim();
+			if (trimmed.Length == 0 || trimmed[0] == '#')
+			{
+				continue;
+			}
+			int colon = trimmed.IndexOf(':');
+			if (!char.IsWhiteSpace(line[0]))
+			{
+				AddTechnology(id, block);
+				id = trimmed.TrimEnd(':').Trim();
+				block = new Dictionary<string, string>();
+			}
+			else if (block != null && colon > 0)
+			{
+				block[trimmed.Substring(0, colon).Trim()] = trimmed.Substring(colon + 1).Trim();
+			}
+		}
+		AddTechnology(id, block);
+	}
+
+	private void AddTechnology(string id, Dictionary<string, string> block)
+	{
+		if (string.IsNullOrEmpty(id))
+		{
+			return;
+		}
+		Technology tech = new Technology(id, block);
+		technologies.Add(tech);
+		if (tech.isPreEvolved)
+		{
+			preload.Add(tech);
 		}
 	}
 

@@ -1608,6 +1608,7 @@ public abstract partial class IGame : MonoBehaviour
 		if (reason == EndGameReason.COMPLETE)
 		{
 			RecordGameResult(GetMyDisease(), unlock);
+			SubmitSpeedRun(GetMyDisease());
 		}
 		if (CNetworkManager.network != null)
 		{
@@ -1647,6 +1648,19 @@ public abstract partial class IGame : MonoBehaviour
 			return EndGameResult.Dead;
 		}
 		return disease.cureFlag || disease.cureCompletePercent >= 1f ? EndGameResult.Cured : EndGameResult.Dead;
+	}
+
+	/// <summary>
+	/// A won speed run puts its days (the turn it was won on) on the disease type's speed run
+	/// board, which keeps the player's best.
+	/// </summary>
+	protected void SubmitSpeedRun(Disease disease)
+	{
+		if (CGameManager.gameType != GameType.SpeedRun || disease == null || !world.gameWon || (world.winner != null && world.winner != disease))
+		{
+			return;
+		}
+		CGameManager.scores.SubmitScore(IScores.GetLeaderboardName(GameType.SpeedRun, disease.diseaseType), world.DiseaseTurn);
 	}
 
 	/// <summary>The local player's records of a finished game; the game type decides what it records.</summary>
@@ -1736,6 +1750,10 @@ public abstract partial class IGame : MonoBehaviour
 		vehicles = loadedVehicles;
 		bonusIcons = loadedIcons;
 		diseaseSimulator = simulator;
+		foreach (Disease disease in world.diseases)
+		{
+			RestoreTechnologies(disease);
+		}
 		previousGameTime = gameTime;
 		initialGameSeed = seed;
 		seedGenerator = new System.Random(seed + world.DiseaseTurn);
@@ -1751,6 +1769,38 @@ public abstract partial class IGame : MonoBehaviour
 		if (player != null && CInterfaceManager.instance != null)
 		{
 			CInterfaceManager.instance.localPlayerDisease = player.disease;
+		}
+	}
+
+	/// <summary>
+	/// A disease the loader made (not set up as a new one) takes its type's traits, as a new
+	/// disease of the type gets them; the save says which are evolved and which locked.
+	/// </summary>
+	private void RestoreTechnologies(Disease disease)
+	{
+		if (disease.technologies.Count > 0)
+		{
+			return;
+		}
+		Disease fresh = world.CreateDisease();
+		if (fresh == null)
+		{
+			return;
+		}
+		fresh.diseaseType = disease.diseaseType;
+		fresh.difficulty = disease.difficulty;
+		fresh.Initialise();
+		disease.technologies = fresh.technologies;
+		foreach (Technology tech in disease.technologies)
+		{
+			if (disease.hasInitialTechLock)
+			{
+				tech.eventLocked = disease.initialTechLock.Contains(tech.id);
+			}
+			if (disease.hasInitialTechPadlock)
+			{
+				tech.padlocked = disease.initialTechPadlock.Contains(tech.id);
+			}
 		}
 	}
 

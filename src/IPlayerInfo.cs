@@ -170,10 +170,13 @@ public abstract partial class IPlayerInfo
 		SetIntStat("DiseaseCompletion_" + diseaseType.ToString(), value);
 	}
 
-	/// <summary>WMA is always unlocked.</summary>
+	/// <summary>
+	/// Bacteria (the first disease) and Simian Flu are open from the start, as the statistics
+	/// screen counts them, and WMA is always open; wins unlock the others.
+	/// </summary>
 	public virtual bool GetDiseaseUnlocked(Disease.EDiseaseType diseaseType)
 	{
-		if (diseaseType == Disease.EDiseaseType.WMA)
+		if (diseaseType == Disease.EDiseaseType.WMA || diseaseType == Disease.EDiseaseType.BACTERIA || diseaseType == Disease.EDiseaseType.SIMIAN_FLU)
 		{
 			return true;
 		}

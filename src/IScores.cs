@@ -62,7 +62,7 @@ public class IScores
 	}
 
 	/// <summary>The board of a game type and disease type, e.g. "speedrun_VIRUS".</summary>
-	private static string GetLeaderboardName(IGame.GameType gameType, Disease.EDiseaseType diseaseType)
+	public static string GetLeaderboardName(IGame.GameType gameType, Disease.EDiseaseType diseaseType)
 	{
 		return gameType.ToString().ToLower() + "_" + diseaseType.ToString().ToUpper();
 	}

@@ -17,24 +17,6 @@ public class LocalDisease
 	/// </summary>
 	private const int WeekLength = 7;
 
-	/// <summary>
-	/// New infections per infected person per turn at zero infectiousness, and what each point of
-	/// infectiousness adds.
-	/// </summary>
-	private const float BaseSpreadRate = 0.1f;
-
-	private const float SpreadPerInfectiousness = 0.02f;
-
-	/// <summary>
-	/// Share of the infected killed per turn by each point of lethality.
-	/// </summary>
-	private const float DeathsPerLethality = 0.002f;
-
-	/// <summary>
-	/// Share of the infected cured per turn once the cure is out.
-	/// </summary>
-	private const float CureRate = 0.05f;
-
 	public Disease disease;
 
 	public Country country;
@@ -359,25 +341,17 @@ public class LocalDisease
 	}
 
 	/// <summary>
-	/// One turn of the disease here (the single-player model; the versus and co-op local diseases
-	/// run their native one): refreshes the nexus and super cure flags, lets infection cross open
-	/// land borders from infected neighbours into a country it has not reached, spreads, kills and
-	/// (once the cure is out) cures here, shows the infection bubble the first time the country is
-	/// infected, sends cure planes from the super cure country once the world takes notice, and
-	/// updates the percentages and weekly changes.
+	/// The game's part of a turn of the disease here, after the simulation has moved the
+	/// population (in single player the library, SPDiseaseExternal.DiseaseCountryUpdate; the
+	/// versus and co-op local diseases override this with their own turn): refreshes the nexus and
+	/// super cure flags, shows the infection bubble the first time the country is infected, sends
+	/// cure planes from the super cure country once the world takes notice, and updates the
+	/// percentages and weekly changes.
 	/// </summary>
 	public virtual void GameUpdate()
 	{
 		isSuperCureCountry = disease.superCureCountry == country;
 		isNexus = disease.nexus == country;
-		if (allInfected < 1L && country.currentPopulation > 0L && country.borderStatus)
-		{
-			SpreadOverLand();
-		}
-		if (allInfected > 0L && country.currentPopulation > 0L)
-		{
-			Progress();
-		}
 		UpdatePercentages();
 		if (allInfected > 0L && !infectBonusShown)
 		{
@@ -436,84 +410,6 @@ public class LocalDisease
 	{
 		consumeFlag = 1;
 		localVampireActivity += 1f;
-	}
-
-	/// <summary>
-	/// Every infected neighbour with open borders gets a roll to bring in a few infected: the
-	/// chance is its infected share raised by the disease's land transmission and the world's land
-	/// route multiplier.
-	/// </summary>
-	private void SpreadOverLand()
-	{
-		foreach (Country neighbour in country.neighbours)
-		{
-			if (!neighbour.borderStatus || neighbour.currentPopulation <= 0L)
-			{
-				continue;
-			}
-			LocalDisease other = disease.GetLocalDisease(neighbour);
-			if (other == null || other.allInfected < 1L)
-			{
-				continue;
-			}
-			float chance = (float)other.allInfected / (float)neighbour.currentPopulation * (1f + Mathf.Max(0f, disease.landTransmission)) * (float)World.instance.landRoutesMult;
-			if (ModelUtils.FloatRand(0f, 1f) < chance)
-			{
-				country.TransferPopulation(ModelUtils.IntRand(1, 10), Country.EPopulationType.HEALTHY, disease, Country.EPopulationType.INFECTED);
-				if (allInfected > 0L && infectedFromCountry == null)
-				{
-					infectedFromCountry = neighbour;
-					infectionMethod = Country.EInfectionMethod.IM_LAND;
-				}
-			}
-		}
-	}
-
-	/// <summary>
-	/// The disease's course here this turn. Each infected person infects BaseSpreadRate plus
-	/// SpreadPerInfectiousness per point of infectiousness (global plus local) healthy people,
-	/// scaled by how well the disease suits the country (its climate, wealth and density
-	/// modifiers for the country's traits, at least 0.1) and by the share of the living who are
-	/// still healthy. Each point of lethality kills DeathsPerLethality of the infected, and once the
-	/// cure is out CureRate of them recover. Fractions wait in the country's transfer pipes.
-	/// </summary>
-	private void Progress()
-	{
-		long infected = allInfected;
-		float healthyShare = (float)country.healthyPopulation / (float)country.currentPopulation;
-		float infectiousness = Mathf.Max(0f, disease.globalInfectiousness + localInfectiousness);
-		float spread = infected * (BaseSpreadRate + SpreadPerInfectiousness * infectiousness) * GetSuitability() * healthyShare;
-		if (spread > 0f)
-		{
-			country.TransferPopulation(spread, Country.EPopulationType.HEALTHY, disease, Country.EPopulationType.INFECTED);
-		}
-		float lethality = Mathf.Max(0f, disease.globalLethality + localLethality);
-		if (lethality > 0f)
-		{
-			country.TransferPopulation(infected * lethality * DeathsPerLethality, Country.EPopulationType.INFECTED, disease, Country.EPopulationType.DEAD);
-		}
-		if (disease.cureFlag && allInfected > 0L)
-		{
-			country.TransferPopulation(allInfected * CureRate + 1f, Country.EPopulationType.INFECTED, disease, Country.EPopulationType.HEALTHY);
-		}
-	}
-
-	/// <summary>
-	/// 1 plus the disease's modifiers for each trait the country has (e.g. a hot, poor country
-	/// adds the disease's hot and poverty modifiers), at least 0.1.
-	/// </summary>
-	private float GetSuitability()
-	{
-		float suitability = 1f;
-		suitability += country.hot ? disease.hot : 0f;
-		suitability += country.cold ? disease.cold : 0f;
-		suitability += country.humid ? disease.humid : 0f;
-		suitability += country.arid ? disease.arid : 0f;
-		suitability += country.wealthy ? disease.wealthy : 0f;
-		suitability += country.poverty ? disease.poverty : 0f;
-		suitability += country.urban ? disease.urban : 0f;
-		suitability += country.rural ? disease.rural : 0f;
-		return Mathf.Max(0.1f, suitability);
 	}
 
 	/// <summary>

@@ -1,12 +1,16 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using Steamworks;
 using UnityEngine;
 
 /// <summary>
-/// The boot component: builds the game's scene (the managers, the screens with their
-/// subscreens, and the overlays, each under the name the code looks it up with) and starts the
-/// Steam network. CUIManager's Start then runs the splash, the loading screen and the main menu.
+/// The boot component: builds the game's scene (the managers with the map's country views, the
+/// templates the screens copy, the screens with their subscreens and rows of buttons, and the
+/// overlays, each under the name the code looks it up with) and starts the Steam network.
+/// CUIManager's Start then runs the splash, the loading screen and the main menu.
 /// </summary>
 public class Main : MonoBehaviour
 {
@@ -26,9 +30,43 @@ public class Main : MonoBehaviour
 		"Data/Cooperative/Genes/genes",
 		"Data/Disease/abilities",
 		"Data/Disease/cure",
+		"Data/Disease/BACTERIA/disease",
+		"Data/Disease/BACTERIA/technologies",
+		"Data/Disease/VIRUS/disease",
+		"Data/Disease/VIRUS/technologies",
+		"Data/Disease/FUNGUS/disease",
+		"Data/Disease/FUNGUS/technologies",
+		"Data/Disease/PARASITE/disease",
+		"Data/Disease/PARASITE/technologies",
+		"Data/Disease/PRION/disease",
+		"Data/Disease/PRION/technologies",
+		"Data/Disease/NANO_VIRUS/disease",
+		"Data/Disease/NANO_VIRUS/technologies",
+		"Data/Disease/BIO_WEAPON/disease",
+		"Data/Disease/BIO_WEAPON/technologies",
 	};
 
-	/// <summary>Manager objects: name, component class.</summary>
+	/// <summary>Objects made one per block of a data file (its unindented "id:" lines) and named by the id: parent path, data file, component class.</summary>
+	private static readonly string[,] DataChildren =
+	{
+		{ "WorldMapController", "Data/World/countries", "CountryView" },
+	};
+
+	/// <summary>
+	/// Templates the screens copy (prefabs), kept under the inactive object "Prefabs" and linked by
+	/// name to the fields of the same name: name, component classes (added in this order).
+	/// </summary>
+	private static readonly string[,] Prefabs =
+	{
+		{ "diseaseSelectButtonPrefab", "UIImageButton,CGSDiseaseSelectButton" },
+		{ "diseaseSelectButtonPrefabNecroa", "UIImageButton,CGSDiseaseSelectButton" },
+		{ "diseaseSelectButtonPrefabNeurax", "UIImageButton,CGSDiseaseSelectButton" },
+		{ "diseaseSelectButtonPrefabSimian", "UIImageButton,CGSDiseaseSelectButton" },
+		{ "diseaseSelectButtonPrefabVampire", "UIImageButton,CGSDiseaseSelectButton" },
+		{ "chatOverlayPfb", "CChatOverlay" },
+	};
+
+	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
 	private static readonly string[,] Managers =
 	{
 		{ "EncodedResources", "EncodedResources" },
@@ -44,6 +82,8 @@ public class Main : MonoBehaviour
 		{ "WorldMapController", "WorldMapController" },
 		{ "MultiplayerRankings", "MultiplayerRankings" },
 		{ "Camera_Zoom", "Camera_Zoom" },
+		{ "SocialShare", "CSocialShare" },
+		{ "CountryStateCamera", "AmplifyColorEffect,CountryStateCamera" },
 	};
 
 	/// <summary>Screens and their subscreens: path, component class, subscreen category ("" for main; "*" marks an initial subscreen).</summary>
@@ -85,7 +125,14 @@ public class Main : MonoBehaviour
 		{ "GameSetupScreen_Cure/GeneSelection", "CGSGeneSubScreen", "" },
 		{ "GameSetupScreen_Cure/DifficultySelection", "CGSDifficultySubScreen", "" },
 		{ "StartCountryScreen", "CCountrySelect", "" },
+		{ "StartCountryScreen/popupSubscreen", "CHUDPopupSubScreen", "popup" },
+		{ "StartCountryScreen/mpPopupSubscreen", "CHUDMPPopupSubScreen", "mppopup" },
 		{ "HUDScreen", "CHUDScreen", "" },
+		{ "HUDScreen/contextSubscreen", "CHUDContextSubScreen", "context*" },
+		{ "HUDScreen/necroaSubscreen", "CHUDNecroaSubScreen", "context" },
+		{ "HUDScreen/abilitySubscreen", "CHUDAbilitySubScreen", "ability*" },
+		{ "HUDScreen/abilityHelpSubScreen", "CHUDAbilitiesHelpSubScreen", "popup" },
+		{ "HUDScreen/popupSubscreen", "CHUDPopupSubScreen", "popup" },
 		{ "WorldScreen", "CWorldScreen", "" },
 		{ "CountryScreen", "CCountryScreen", "" },
 		{ "DiseaseScreen", "CDiseaseScreen", "" },
@@ -124,6 +171,27 @@ public class Main : MonoBehaviour
 		{ "Tut_Minor_Overlay_Cure", "BravoVel.Tutorial.TutorialPopupOverlay" },
 	};
 
+	/// <summary>
+	/// Values the scene gives fields of its objects before they wake: object path, field (a dotted
+	/// path reaches into a plain serialized class), and the value: names or numbers separated by
+	/// commas for an array of them, "#N" for an array of N empty asset slots, or "" for a field the
+	/// scene leaves empty. The country state camera has an entry per country state
+	/// (CountryView.StateCount); the single player HUD has no chat, co-op bar or gems.
+	/// </summary>
+	private static readonly string[,] Values =
+	{
+		{ "CountryStateCamera", "defaultImageDefinition.textures", "#7" },
+		{ "CountryStateCamera", "glassTextures", "#7" },
+		{ "CountryStateCamera", "glassBumpMaps", "#7" },
+		{ "CountryStateCamera", "fadeLevels", "0,0.2,0.3,0.4,0.5,0.6,0.8" },
+		{ "CountryStateCamera", "fadeAnimationAmount", "0,0.05,0.05,0.05,0.05,0.05,0" },
+		{ "GameSetupScreen/DifficultySelection", "difficultySprites", "Difficulty_Casual,Difficulty_Normal,Difficulty_Brutal,Difficulty_Mega_Brutal" },
+		{ "GameSetupScreen_Cure/DifficultySelection", "difficultySprites", "Difficulty_Casual,Difficulty_Normal,Difficulty_Brutal,Difficulty_Mega_Brutal" },
+		{ "HUDScreen", "chatOverlay", "" },
+		{ "HUDScreen", "coopBar", "" },
+		{ "HUDScreen", "gemSubscreen", "" },
+	};
+
 	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
 	private static readonly Dictionary<string, Type> OptionChoices = new Dictionary<string, Type>
 	{
@@ -141,7 +209,34 @@ public class Main : MonoBehaviour
 		{ "videoAnisotropic", typeof(AnisotropicFiltering) },
 	};
 
+	/// <summary>
+	/// Rows of objects a screen or subscreen holds in an array or list field: owner class, field,
+	/// the row's component classes (added in this order), the row field that takes the row's index
+	/// ("" for none), and the rows' names.
+	/// </summary>
+	private static object[,] Rows()
+	{
+		return new object[,]
+		{
+			{ "CGSDifficultySubScreen", "buttons", "UIImageButton,DifficultySelectButton", "difficulty", CGameManager.Difficulties },
+			{ "CGSGeneSubScreen", "geneTypeButtons", "UIImageButton,GeneTypeButton", "", Numbered("geneSlot", GeneSlots) },
+			{ "CGSGeneSubScreen", "geneSelectButtons", "UIImageButton,GeneSelectButton", "", Numbered("gene", MostGenesInACategory()) },
+			{ "CCountrySelect", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
+			{ "CHUDContextSubScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
+			{ "CCountryScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
+		};
+	}
+
+	/// <summary>The trait icons of a country (Country.Traits): climate, humidity, wealth, land.</summary>
+	private const int TraitIcons = 4;
+
+	/// <summary>The gene slots of the setup: one per gene category a disease has.</summary>
+	private const int GeneSlots = 5;
+
 	private readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
+
+	/// <summary>The entries of Values already given.</summary>
+	private readonly HashSet<int> valuesSet = new HashSet<int>();
 
 	/// <summary>The purchase check of the cure expansion: asks the store whether the user owns it.</summary>
 	public static bool HasCureDLC()
@@ -152,11 +247,18 @@ public class Main : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
+		SPPluginManager.InitialisePluginCallbacks();
 		EngineHost.LoadScene(BuildManagers);
 		CNetworkManager.InitialiseSteam();
 		CNetworkManager.network.Initialize();
+		EngineHost.LoadScene(BuildPrefabs);
 		EngineHost.LoadScene(BuildInterface);
+		BuildRows();
 		SetOptionChoices();
+		AddSubScreenButtons();
+		WireReportForm();
+		WireMenu();
+		SetUpController();
 	}
 
 	/// <summary>The managers and the data: the interface reads them when it wakes.</summary>
@@ -174,6 +276,115 @@ public class Main : MonoBehaviour
 			files.Add(new EncodedResources.Resource { name = path.Substring(path.LastIndexOf('/') + 1), asset = asset, path = path + ".txt" });
 		}
 		resources.resources = files.ToArray();
+		for (int i = 0; i < DataChildren.GetLength(0); i++)
+		{
+			TextAsset asset = Resources.Load<TextAsset>(DataChildren[i, 1]);
+			foreach (string id in BlockIds(asset != null ? asset.text : ""))
+			{
+				Add(DataChildren[i, 0] + "/" + id, DataChildren[i, 2]);
+			}
+		}
+		SetValues();
+	}
+
+	/// <summary>The ids of an id-block file: its unindented "id:" lines ('#' starts a comment).</summary>
+	private static List<string> BlockIds(string text)
+	{
+		List<string> ids = new List<string>();
+		foreach (string line in text.Replace("\r\n", "\n").Split('\n'))
+		{
+			string trimmed = line.Trim();
+			if (trimmed.Length > 1 && !char.IsWhiteSpace(line[0]) && trimmed[0] != '#' && trimmed.EndsWith(":"))
+			{
+				ids.Add(trimmed.Substring(0, trimmed.Length - 1).Trim());
+			}
+		}
+		return ids;
+	}
+
+	/// <summary>The templates, under an inactive root so that only copies of them run.</summary>
+	private void BuildPrefabs()
+	{
+		GameObject root = new GameObject("Prefabs");
+		root.SetActive(false);
+		objects["Prefabs"] = root;
+		for (int i = 0; i < Prefabs.GetLength(0); i++)
+		{
+			Add("Prefabs/" + Prefabs[i, 0], Prefabs[i, 1]);
+		}
+	}
+
+	/// <summary>
+	/// The rows of each screen or subscreen of a row's owner class, made once the scene is loaded so
+	/// that the scene links no other field to them.
+	/// </summary>
+	private void BuildRows()
+	{
+		object[,] rows = Rows();
+		for (int r = 0; r < rows.GetLength(0); r++)
+		{
+			Type owner = FindClass((string)rows[r, 0]);
+			FieldInfo field = owner != null ? owner.GetField((string)rows[r, 1]) : null;
+			string classes = (string)rows[r, 2];
+			Type rowClass = FindClass(classes.Substring(classes.LastIndexOf(',') + 1));
+			if (rowClass == null || field == null)
+			{
+				continue;
+			}
+			FieldInfo indexField = ((string)rows[r, 3]).Length > 0 ? rowClass.GetField((string)rows[r, 3]) : null;
+			IList<string> names = (IList<string>)rows[r, 4];
+			foreach (KeyValuePair<string, GameObject> pair in new List<KeyValuePair<string, GameObject>>(objects))
+			{
+				Component holder = pair.Value.GetComponent(owner);
+				if (holder == null || pair.Key.StartsWith("Prefabs/"))
+				{
+					continue;
+				}
+				IList list = field.FieldType.IsArray ? Array.CreateInstance(rowClass, names.Count) : (IList)Activator.CreateInstance(field.FieldType);
+				for (int i = 0; i < names.Count; i++)
+				{
+					Component row = Add(pair.Key + "/" + names[i], classes);
+					if (indexField != null)
+					{
+						indexField.SetValue(row, i);
+					}
+					if (list.IsFixedSize)
+					{
+						list[i] = row;
+					}
+					else
+					{
+						list.Add(row);
+					}
+				}
+				field.SetValue(holder, list);
+			}
+		}
+	}
+
+	private static List<string> Numbered(string prefix, int count)
+	{
+		List<string> names = new List<string>();
+		for (int i = 1; i <= count; i++)
+		{
+			names.Add(prefix + i);
+		}
+		return names;
+	}
+
+	/// <summary>How many genes the fullest category of the single player genes has: the gene list shows them all.</summary>
+	private static int MostGenesInACategory()
+	{
+		Dictionary<Gene.EGeneCategory, int> counts = new Dictionary<Gene.EGeneCategory, int>();
+		int most = 0;
+		foreach (Gene gene in Gene.LoadGenes("Data/Genes/genes"))
+		{
+			int count;
+			counts.TryGetValue(gene.geneCategory, out count);
+			counts[gene.geneCategory] = ++count;
+			most = Math.Max(most, count);
+		}
+		return most;
 	}
 
 	/// <summary>The screens and overlays under the UI manager.</summary>
@@ -222,6 +433,7 @@ public class Main : MonoBehaviour
 		ui.cureConfirmOverlay = Overlay<CConfirmOverlay>("Cure_Confirm_Overlay");
 		ui.redConfirmImageOverlay = Overlay<CConfirmOverlay>("Red_Confirm_Image_Overlay");
 		ui.popupOverlay = Overlay<CPopupOverlay>("Popup_Overlay");
+		SetValues();
 	}
 
 	/// <summary>Gives each selector of the options screen the values of its enum, named by their own names.</summary>
@@ -244,19 +456,251 @@ public class Main : MonoBehaviour
 		}
 	}
 
-	/// <summary>Creates the object at path (its parent must exist) with the named component, if that class is in the program.</summary>
-	private Component Add(string path, string className, Transform root = null)
+	/// <summary>
+	/// Creates the object at path (its parent must exist) with the named components (comma-separated,
+	/// added in this order; the last is returned), if those classes are in the program.
+	/// </summary>
+	private Component Add(string path, string classNames, Transform root = null)
 	{
-		Type type = Type.GetType(className);
 		int slash = path.LastIndexOf('/');
-		if (type == null || (slash >= 0 && !objects.ContainsKey(path.Substring(0, slash))))
+		if (objects.ContainsKey(path) || (slash >= 0 && !objects.ContainsKey(path.Substring(0, slash))))
 		{
 			return null;
+		}
+		List<Type> types = new List<Type>();
+		foreach (string className in classNames.Split(','))
+		{
+			Type type = FindClass(className);
+			if (type == null)
+			{
+				return null;
+			}
+			types.Add(type);
 		}
 		GameObject go = new GameObject(path.Substring(slash + 1));
 		go.transform.parent = slash < 0 ? root : objects[path.Substring(0, slash)].transform;
 		objects[path] = go;
-		return go.AddComponent(type);
+		Component component = null;
+		foreach (Type type in types)
+		{
+			component = go.AddComponent(type);
+		}
+		return component;
+	}
+
+	/// <summary>Gives the objects made since the last call their values from Values.</summary>
+	private void SetValues()
+	{
+		for (int i = 0; i < Values.GetLength(0); i++)
+		{
+			GameObject go;
+			if (valuesSet.Contains(i) || !objects.TryGetValue(Values[i, 0], out go))
+			{
+				continue;
+			}
+			valuesSet.Add(i);
+			string[] fieldPath = Values[i, 1].Split('.');
+			foreach (MonoBehaviour component in go.GetComponents<MonoBehaviour>())
+			{
+				object target = component;
+				FieldInfo field = null;
+				for (int f = 0; f < fieldPath.Length && target != null; f++)
+				{
+					field = target.GetType().GetField(fieldPath[f]);
+					if (field != null && f < fieldPath.Length - 1)
+					{
+						object inner = field.GetValue(target) ?? Activator.CreateInstance(field.FieldType);
+						field.SetValue(target, inner);
+						target = inner;
+					}
+				}
+				if (field != null && Values[i, 2].Length == 0 && target == component)
+				{
+					EngineHost.LeaveEmpty(component, field.Name);
+				}
+				else if (field != null && field.FieldType.IsArray)
+				{
+					field.SetValue(target, ArrayValue(field.FieldType.GetElementType(), Values[i, 2]));
+				}
+			}
+		}
+	}
+
+	private static Array ArrayValue(Type element, string text)
+	{
+		if (text.StartsWith("#"))
+		{
+			return Array.CreateInstance(element, int.Parse(text.Substring(1)));
+		}
+		string[] items = text.Split(',');
+		Array array = Array.CreateInstance(element, items.Length);
+		for (int i = 0; i < items.Length; i++)
+		{
+			array.SetValue(Convert.ChangeType(items[i].Trim(), element, CultureInfo.InvariantCulture), i);
+		}
+		return array;
+	}
+
+	/// <summary>A class of the game or of the plug-ins, by name.</summary>
+	private static Type FindClass(string className)
+	{
+		return Type.GetType(className) ?? typeof(UIWidget).Assembly.GetType(className);
+	}
+
+	/// <summary>Buttons that open a subscreen (ButtonChooseSubScreen, with a breadcrumb): button path, subscreen path.</summary>
+	private static readonly string[,] SubScreenButtons =
+	{
+		{ "MainMenuScreen/buttonHelp", "MainMenuScreen/Main_Sub_Help" },
+		{ "MainMenuScreen/buttonAbout", "MainMenuScreen/Main_Sub_About" },
+		{ "MainMenuScreen/Main_Sub_Multi/buttonPlayOnline", "MainMenuScreen/Multi_GameMode" },
+	};
+
+	/// <summary>The bug report's categories (localisation keys), as the form's list offers them.</summary>
+	private static readonly string[] ReportCategories =
+	{
+		"FE_Bug_Category_Crash",
+		"FE_Bug_Category_Gameplay",
+		"FE_Bug_Category_Multiplayer",
+		"FE_Bug_Category_Display",
+		"FE_Bug_Category_Other",
+	};
+
+	private void AddSubScreenButtons()
+	{
+		for (int i = 0; i < SubScreenButtons.GetLength(0); i++)
+		{
+			GameObject target;
+			if (!objects.TryGetValue(SubScreenButtons[i, 1], out target))
+			{
+				continue;
+			}
+			ButtonChooseSubScreen button = Child<UIButton>(SubScreenButtons[i, 0]).gameObject.AddComponent<ButtonChooseSubScreen>();
+			button.saveBreadcrumb = true;
+			button.subScreens = new[] { target.GetComponent<IGameSubScreen>() };
+		}
+	}
+
+	/// <summary>
+	/// The bug report form as the scene links it: each input shows its text in the form's label; the
+	/// category list shows the chosen category, translated, in the subject label and its rows
+	/// translate their names; the form's categories and defaults.
+	/// </summary>
+	private void WireReportForm()
+	{
+		GameObject go;
+		if (!objects.TryGetValue("MainMenuScreen/Menu_Sub_ReportBug", out go))
+		{
+			return;
+		}
+		CMainReportSubScreen report = go.GetComponent<CMainReportSubScreen>();
+		report.inputFrom.label = report.reportFrom;
+		report.inputBody.label = report.reportBody;
+		report.reportCatagoryList.titleLabel = report.reportSubject;
+		TranslateList(report.reportCatagoryList);
+		report.reportSubjectAuto = report.reportCatagoryList.titleLabelTranslate;
+		report.catagories = ReportCategories;
+		report.defaultEmail = "you@example.com";
+		report.defaultCatagoryTag = "FE_Bug_Category_Choose";
+		report.defaultDescriptionTag = "FE_Bug_Description_Default";
+		report.submitCooldown = 30f;
+	}
+
+	/// <summary>A list whose names are text keys: its rows and its title show them translated.</summary>
+	private static void TranslateList(UIDropdownPopupList list)
+	{
+		list.autoTranslate = true;
+		list.titleLabelTranslate = list.titleLabel.gameObject.AddComponent<UILabelAutotranslate>();
+		list.prefabElement.autoTranslateLabel = list.prefabElement.nameLabel.gameObject.AddComponent<UILabelAutotranslate>();
+	}
+
+	/// <summary>
+	/// What the loaded scene links up: the menu's merchandise button opens the merchandise page and
+	/// the social buttons their pages; the options screen's category toggles carry the names the
+	/// screen tells them apart by, its anti-aliasing list shows its (key) names translated, and a
+	/// language change translates its selectors at once.
+	/// </summary>
+	private void WireMenu()
+	{
+		CMainMenuScreen menu = objects["MainMenuScreen"].GetComponent<CMainMenuScreen>();
+		EventDelegate.Set(menu.buttonMerchandise.onClick, new EventDelegate(menu, "Merchandise"));
+		CSocialShare.instance.discordPage = "http://links.example/discord";
+		CSocialShare.instance.facebookPage = "http://links.example/facebook";
+		CSocialShare.instance.twitterPage = "http://links.example/twitter";
+		GameObject go;
+		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out go))
+		{
+			return;
+		}
+		CMainOptionsSubScreen options = go.GetComponent<CMainOptionsSubScreen>();
+		options.toggleAccessability.name = "Toggle_Options_Accessability";
+		options.toggleAudio.name = "Toggle_Options_Audio";
+		options.toggleControls.name = "Toggle_Options_Controls";
+		options.toggleGameplay.name = "Toggle_Options_Gameplay";
+		options.toggleVideo.name = "Toggle_Options_Video";
+		TranslateList(options.videoAAPopup);
+		List<UILabelAutotranslate> labels = new List<UILabelAutotranslate>();
+		foreach (OptionsSelector selector in go.GetComponentsInChildren<OptionsSelector>(true))
+		{
+			labels.Add(selector.optionCurrent);
+		}
+		options.translateLabels = labels.ToArray();
+	}
+
+	/// <summary>
+	/// Starts the controller input and lays out the start menu for it: the UI camera sees the
+	/// interface as the screen shows it (orthographic, one unit from the middle to the top), and
+	/// each start menu button, placed in a column below the middle, has a cursor anchor linked to
+	/// the buttons above and below it. An anchor's other references stay empty, as a scene leaves them.
+	/// </summary>
+	private void SetUpController()
+	{
+		CSteamControllerManager controller = CSteamControllerManager.instance;
+		controller.Initialize();
+		controller.uiCamera.orthographic = true;
+		controller.uiCamera.orthographicSize = 1f;
+		GameObject start;
+		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Main", out start))
+		{
+			return;
+		}
+		CMainStartSubScreen menu = start.GetComponent<CMainStartSubScreen>();
+		UIButton[] buttons = { menu.buttonSinglePlayer, menu.buttonMultiPlayer, menu.buttonScenarioCreator, menu.buttonLeaderboard, menu.buttonOptions, menu.buttonLoad, menu.buttonQuit };
+		List<CControllerCursorAnchor> anchors = new List<CControllerCursorAnchor>();
+		foreach (UIButton button in buttons)
+		{
+			int i = anchors.Count;
+			button.transform.localPosition = new Vector3(0f, -0.1f - 0.12f * i, 0f);
+			CControllerCursorAnchor anchor = button.gameObject.AddComponent<CControllerCursorAnchor>();
+			// The engine filled the anchor's empty references (panel, bubble, overlay, list...).
+			foreach (FieldInfo field in typeof(CControllerCursorAnchor).GetFields())
+			{
+				Component filled = field.GetValue(anchor) as Component;
+				if (filled != null)
+				{
+					if (filled.transform.parent == button.transform)
+					{
+						DestroyImmediate(filled.gameObject);
+					}
+					field.SetValue(anchor, null);
+				}
+			}
+			anchors.Add(anchor);
+		}
+		for (int i = 0; i < anchors.Count; i++)
+		{
+			anchors[i].up = i > 0 ? anchors[i - 1] : null;
+			anchors[i].down = i < anchors.Count - 1 ? anchors[i + 1] : null;
+		}
+	}
+
+	/// <summary>Creates the object at path (its parent must exist) with a component of type T.</summary>
+	private T Child<T>(string path) where T : Component
+	{
+		int slash = path.LastIndexOf('/');
+		GameObject go = new GameObject(path.Substring(slash + 1));
+		go.transform.parent = objects[path.Substring(0, slash)].transform;
+		objects[path] = go;
+		return go.AddComponent<T>();
 	}
 
 	private T Overlay<T>(string name) where T : Component

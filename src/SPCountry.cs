@@ -727,4 +727,25 @@ public class SPCountry : Country
 			mData.apeHordeMoving = value;
 		}
 	}
+
+	/// <summary>
+	/// The simulation library decides whether a plane or boat leaving here carries the disease
+	/// (SPDiseaseExternal.AirTransfer / SeaTransfer).
+	/// </summary>
+	protected override bool TravellersInfected(Disease disease, LocalDisease localDisease, Country to, bool air)
+	{
+		SPLocalDisease destination = to.GetLocalDisease(disease) as SPLocalDisease;
+		SPDisease spDisease = disease as SPDisease;
+		SPLocalDisease source = localDisease as SPLocalDisease;
+		SPCountry spTo = to as SPCountry;
+		if (destination == null || spDisease == null || source == null || spTo == null)
+		{
+			return false;
+		}
+		if (air)
+		{
+			return SPDiseaseExternal.AirTransfer(spDisease.diseaseData, source.mData, mData, destination.mData, spTo.mData);
+		}
+		return SPDiseaseExternal.SeaTransfer(spDisease.diseaseData, source.mData, mData, destination.mData, spTo.mData);
+	}
 }

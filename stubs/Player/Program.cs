@@ -1,6 +1,7 @@
 // The engine player's stand-in: creates a program's boot component ("Main"), runs frames and takes typed
 // commands from standard input, one a line (see README). No game logic.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +69,11 @@ public static class Program
 		{
 			return;
 		}
+		if (parts[0] == "click" && parts.Length > 2)
+		{
+			// A click names one object, whose name may hold spaces.
+			parts = new[] { parts[0], parts[1] + " " + parts[2] };
+		}
 		switch (parts[0])
 		{
 		case "click":
@@ -85,13 +91,23 @@ public static class Program
 			else
 			{
 				UIInput input = target.GetComponents<UIInput>().FirstOrDefault();
-				if (input == null)
+				UIProgressBar slider = target.GetComponents<UIProgressBar>().FirstOrDefault();
+				float number;
+				if (input != null)
 				{
-					output.WriteLine(parts[1] + " is no input field");
+					input.value = parts.Length > 2 ? parts[2] : "";
+					input.Submit();
+				}
+				else if (slider != null && parts.Length > 2 && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+				{
+					// A slider takes a value from 0 to 1, as a drag to that point would set it.
+					slider.value = number;
+				}
+				else
+				{
+					output.WriteLine(parts[1] + (slider != null ? " takes a value from 0 to 1" : " is no input field or slider"));
 					return;
 				}
-				input.value = parts.Length > 2 ? parts[2] : "";
-				input.Submit();
 			}
 			Frames(StepFrames);
 			break;
@@ -103,6 +119,22 @@ public static class Program
 				return;
 			}
 			EngineHost.PressKey(key);
+			Frames(StepFrames);
+			break;
+		case "pad":
+			// A controller action (a name of the controller configuration, e.g. menu_down) is pressed
+			// for one frame. The first one plugs the controller in, a frame before its press.
+			if (parts.Length < 2)
+			{
+				output.WriteLine("pad ACTION");
+				return;
+			}
+			if (!Steamworks.SteamInput.StandInConnected)
+			{
+				Steamworks.SteamInput.StandInConnect();
+				Frames(1);
+			}
+			Steamworks.SteamInput.StandInPress(parts[1]);
 			Frames(StepFrames);
 			break;
 		case "wait":
@@ -119,7 +151,7 @@ public static class Program
 			Application.Quit();
 			break;
 		default:
-			output.WriteLine("commands: click NAME-OR-PATH, type NAME-OR-PATH TEXT, key KEYCODE, wait N, show, quit");
+			output.WriteLine("commands: click NAME-OR-PATH, type NAME-OR-PATH TEXT, key KEYCODE, pad ACTION, wait N, show, quit");
 			break;
 		}
 	}

@@ -44,6 +44,12 @@ namespace UnityEngine
 			Lifecycle.LoadScene(build);
 		}
 
+		// The scene leaves the component's field empty: the scene batch does not fill it.
+		public static void LeaveEmpty(Component component, string field)
+		{
+			Lifecycle.LeaveEmpty(component, field);
+		}
+
 		// One frame: Start, FixedUpdate, Update, coroutines and invokes, LateUpdate, end of frame,
 		// pending destroys; then Time advances and the keys pressed for this frame are released.
 		public static void Frame()

@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal static List<Component> s_batch;          // components of the scene batch being built
 		private static readonly List<Object> s_pendingDestroy = new List<Object>();
 		private static readonly List<KeyValuePair<double, Object>> s_delayedDestroy = new List<KeyValuePair<double, Object>>();
-		internal const int FillDepthLimit = 3;
+		internal const int FillDepthLimit = 5;
 
 		// ---------------------------------------------------------------- registry
 
@@ -310,6 +310,7 @@ namespace UnityEngine
 			s_scripts.Clear();
 			s_pendingDestroy.Clear();
 			s_delayedDestroy.Clear();
+			s_leftEmpty.Clear();
 			s_batch = null;
 		}
 
@@ -450,12 +451,20 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters;
 		}
 
+		// Fields a scene leaves empty (EngineHost.LeaveEmpty): the component and the field's name.
+		private static readonly HashSet<KeyValuePair<Component, string>> s_leftEmpty = new HashSet<KeyValuePair<Component, string>>();
+
+		internal static void LeaveEmpty(Component c, string field)
+		{
+			s_leftEmpty.Add(new KeyValuePair<Component, string>(c, field));
+		}
+
 		internal static void Fill(Component c)
 		{
 			int depth = c.m_gameObject.m_fillDepth;
 			foreach (FieldInfo f in ScriptFields(c.GetType()))
 			{
-				if (!IsSerialized(f)) continue;
+				if (!IsSerialized(f) || s_leftEmpty.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
 				Type ft = f.FieldType;
 				object value;
 				try { value = f.GetValue(c); }
@@ -478,7 +487,11 @@ namespace UnityEngine
 				{
 					try
 					{
-						Object link = FindLink(c, f.Name, ft) ?? CreateFilledChild(c, f.Name, ft);
+						Object link = FindLink(c, f.Name, ft);
+						// A new object is made only for a kind not already among the filled objects it
+						// would sit under (a neighbour, a next one): a scene leaves such links empty.
+						if (link == null && !KindAbove(c, ft))
+							link = CreateFilledChild(c, f.Name, ft);
 						if (link != null) f.SetValue(c, link);
 					}
 					catch (Exception e)
@@ -532,8 +545,11 @@ namespace UnityEngine
 				foreach (Component c in own.m_components)
 					if (c != owner && c.IsAlive && ft.IsInstanceOfType(c)) return c;
 			}
+			// By name: the match nearest the owner in the hierarchy (two screens may each hold an
+			// object of that name), an active one before an inactive one.
 			string key = Normalize(fieldName);
-			Object inactiveMatch = null;
+			Object best = null;
+			int bestRank = int.MinValue;
 			foreach (GameObject go in s_objects)
 			{
 				if (go.m_filled || !go.IsAlive || go == own || Normalize(go.name) != key) continue;
@@ -548,19 +564,53 @@ namespace UnityEngine
 					candidate = found;
 				}
 				if (candidate == null) continue;
-				if (go.activeInHierarchy) return candidate;
-				if (inactiveMatch == null) inactiveMatch = candidate;
+				int rank = CommonAncestorDepth(own.transform, go.transform) * 2 + (go.activeInHierarchy ? 1 : 0);
+				if (rank > bestRank)
+				{
+					best = candidate;
+					bestRank = rank;
+				}
 			}
-			if (inactiveMatch != null) return inactiveMatch;
+			if (best != null) return best;
 			if (plain) return null;
-			// Otherwise the first scene object of that type, as a scene links a field to an object it holds.
+			// Otherwise the first scene object of that type, as a scene links a field to an object it
+			// holds; objects under an inactive root (templates kept for copies) are linked by name only.
 			foreach (GameObject go in s_objects)
 			{
-				if (go.m_filled || !go.IsAlive) continue;
+				if (go.m_filled || !go.IsAlive || !RootOf(go).m_activeSelf) continue;
 				foreach (Component c in go.m_components)
 					if (c != owner && c.IsAlive && ft.IsInstanceOfType(c)) return c;
 			}
 			return null;
+		}
+
+		private static GameObject RootOf(GameObject go)
+		{
+			Transform t = go.transform;
+			while (t.m_parent != null) t = t.m_parent;
+			return t.gameObject;
+		}
+
+		// The depth of the deepest object both are under (0: different roots, 1: the same root...).
+		private static int CommonAncestorDepth(Transform a, Transform b)
+		{
+			List<Transform> chain = new List<Transform>();
+			for (Transform t = a; t != null; t = t.m_parent) chain.Insert(0, t);
+			List<Transform> other = new List<Transform>();
+			for (Transform t = b; t != null; t = t.m_parent) other.Insert(0, t);
+			int depth = 0;
+			while (depth < chain.Count && depth < other.Count && chain[depth] == other[depth]) depth++;
+			return depth;
+		}
+
+		// Whether the owner or a filled object above it is of that kind (objects and transforms aside).
+		private static bool KindAbove(Component owner, Type ft)
+		{
+			if (ft == typeof(GameObject) || ft == typeof(Transform)) return false;
+			for (Transform t = owner.transform; t != null && t.gameObject.m_filled; t = t.m_parent)
+				foreach (Component c in t.gameObject.m_components)
+					if (ft.IsInstanceOfType(c)) return true;
+			return ft.IsInstanceOfType(owner);
 		}
 
 		private static Object CreateFilledChild(Component owner, string fieldName, Type ft)

@@ -31,7 +31,8 @@ namespace UnityEngine
 			public Action<Result> done;
 		}
 
-		// GAME_WEB_HOSTS: "host=host:port,..." points the named hosts at other addresses.
+		// GAME_WEB_HOSTS: "host=host:port,..." points the named hosts at other addresses, over plain HTTP
+		// (a stand-in server on this machine has no certificate for the host's name).
 		internal static string Rewrite(string url)
 		{
 			string setting = Environment.GetEnvironmentVariable("GAME_WEB_HOSTS");
@@ -46,6 +47,7 @@ namespace UnityEngine
 				string to = pair.Substring(eq + 1).Trim();
 				if (!string.Equals(uri.Host, from, StringComparison.OrdinalIgnoreCase)) continue;
 				UriBuilder b = new UriBuilder(uri);
+				b.Scheme = Uri.UriSchemeHttp;
 				int colon = to.LastIndexOf(':');
 				int port;
 				if (colon > 0 && int.TryParse(to.Substring(colon + 1), out port))

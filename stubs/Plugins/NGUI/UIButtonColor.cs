@@ -1,4 +1,4 @@
-// Part of the UI widget library stand-in: UIWidgetContainer, UIButtonColor (base of src's UIButton) and UIImageButton.
+// Part of the UI widget library stand-in: UIWidgetContainer and UIButtonColor (base of src's UIButton; UIImageButton is compiled with the game, see UIImageButton.cs).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,69 +50,20 @@ public partial class UIButtonColor : UIWidgetContainer
 		if (isEnabled) SetState(isPressed ? State.Pressed : State.Normal, false);
 	}
 
-	/// <summary>Shows an image button as selected or not.</summary>
-	public static void SetSelected(UIImageButton button, bool selected)
-	{
-		if (button != null) button.OnSelected(selected);
-	}
-}
-
-/// <summary>A button that swaps the sprite of its target for normal, hover, pressed, disabled and selected.</summary>
-public partial class UIImageButton : MonoBehaviour
-{
-	[SerializeField] bool mIsEnabled = true;
 	bool mSelected;
 
-	/// <summary>The sprite to swap; the first sprite of the object or its children when none.</summary>
-	[HideInInspector] public UISprite target;
-	public string normalSprite;
-	public string hoverSprite;
-	public string pressedSprite;
-	public string disabledSprite;
+	/// <summary>Whether the button shows as selected (a chosen entry of a list).</summary>
+	public bool isSelected { get { return mSelected; } }
 
-	public List<EventDelegate> onClick = new List<EventDelegate>();
-
-	public bool isEnabled
-	{
-		get { return enabled && mIsEnabled; }
-		set
-		{
-			mIsEnabled = value;
-			UpdateImage();
-		}
-	}
-
-	UISprite sprite { get { return target != null ? target : GetComponentInChildren<UISprite>(); } }
-
-	void Start() { UpdateImage(); }
-
-	/// <summary>A selected button shows its pressed sprite.</summary>
-	public void OnSelected(bool selected)
+	/// <summary>Shows the button as selected or not (the state is held; an image button swaps its sprite too).</summary>
+	public virtual void OnSelected(bool selected)
 	{
 		mSelected = selected;
-		UpdateImage();
 	}
 
-	void UpdateImage()
+	/// <summary>Shows a button as selected or not.</summary>
+	public static void SetSelected(UIButtonColor button, bool selected)
 	{
-		UISprite s = sprite;
-		if (s == null) return;
-		string name = !isEnabled ? disabledSprite : (mSelected ? pressedSprite : normalSprite);
-		if (!string.IsNullOrEmpty(name)) s.spriteName = name;
-	}
-
-	void OnHover(bool isOver)
-	{
-		UISprite s = sprite;
-		if (s != null && isEnabled && !mSelected)
-		{
-			string name = isOver ? hoverSprite : normalSprite;
-			if (!string.IsNullOrEmpty(name)) s.spriteName = name;
-		}
-	}
-
-	void OnClick()
-	{
-		if (isEnabled) EventDelegate.Execute(onClick);
+		if (button != null) button.OnSelected(selected);
 	}
 }

@@ -36,9 +36,11 @@ namespace Steamworks
 			return true;
 		}
 
+		/// <summary>Drops what is queued and the stats held in memory (what StoreStats wrote stays in the file).</summary>
 		public static void Shutdown()
 		{
 			s_queue.Clear();
+			SteamUserStats.Unload();
 		}
 
 		/// <summary>Delivers everything queued before this call; anything a handler queues waits for the next call.</summary>

@@ -19,6 +19,7 @@ namespace Steamworks
 
 		private static StatsFile s_file;
 		private static StatBlock s_current;
+		private static string s_loadedPath;
 		private static readonly List<string> s_leaderboardNames = new List<string>();
 		private static readonly Dictionary<ulong, List<DownloadedEntry>> s_downloads = new Dictionary<ulong, List<DownloadedEntry>>();
 		private static ulong s_lastDownload;
@@ -83,11 +84,22 @@ namespace Steamworks
 
 		private static void EnsureLoaded()
 		{
-			if (s_file == null)
+			// Another data folder (Application.persistentDataPath moved) holds another user's file.
+			if (s_file == null || s_loadedPath != FilePath)
 			{
+				s_loadedPath = FilePath;
 				s_file = Load();
 				s_current = s_file.Stats.Clone();
 			}
+		}
+
+		/// <summary>Forgets the loaded file and the leaderboard handles (SteamAPI.Shutdown); the next use reads the file again.</summary>
+		internal static void Unload()
+		{
+			s_file = null;
+			s_current = null;
+			s_leaderboardNames.Clear();
+			s_downloads.Clear();
 		}
 
 		private static StatsFile Load()

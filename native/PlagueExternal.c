@@ -1,0 +1,645 @@
+/* PlagueExternal: the single player simulation (see PlagueExternal.h for the calls).
+ *
+ * The model, one day per call sequence:
+ * - The world notices the disease once it has killed, once a quarter of the world is infected,
+ *   or once severity times the infected share reaches 0.5. From then on priority follows the
+ *   infected share weighted by severity and the dead share (four times), awareness climbs with
+ *   priority, and every country researches the cure with its medical budget.
+ * - In a country, each infected person infects BASE_SPREAD_RATE plus SPREAD_PER_INFECTIOUSNESS
+ *   per point of infectiousness (global, local and the government's, at least 0) healthy
+ *   people a day, scaled by how well the disease suits the country's climate, wealth and
+ *   density and by the share of the living still susceptible. Each point of lethality kills
+ *   DEATHS_PER_LETHALITY of the infected a day. Once the cure is out it rolls out over about a
+ *   month; it stops new infections and cures CURE_RATE of the infected a day at full rollout.
+ *   Fractions of a person are rounded up or down at random in proportion.
+ * - The government answers the country's priority: it cuts infectiousness (more in wealthy
+ *   countries) and lethality (with its medical budget), and closes its airports, then its
+ *   ports, then its land borders as priority passes 50, 60 and 70 (10 earlier in a wealthy
+ *   country, 10 later in a poor one).
+ * - The disease crosses a land border with a chance of the neighbour's infected share of its
+ *   living, raised by land transmission; a plane or boat carries infected travellers with the
+ *   chance of the infected share where it leaves, raised by air or sea transmission.
+ * - DNA: INFECTED_DNA_FOR_WORLD for infecting the whole world and CORPSE_DNA_FOR_WORLD for
+ *   killing it, paid in whole points as the day's new infections and deaths add up. */
+#include <math.h>
+#include <stdint.h>
+#include <stdio.h>
+#include "PlagueExternal.h"
+
+/* Disease.EDiseaseType.FAKE_NEWS */
+#define DISEASE_TYPE_FAKE_NEWS 11
+
+#define BASE_SPREAD_RATE 0.1
+#define SPREAD_PER_INFECTIOUSNESS 0.02
+#define DEATHS_PER_LETHALITY 0.002
+#define CURE_RATE 0.1
+/* Days the cure takes to reach everyone in a country with no medical budget; a full budget
+ * halves it. */
+#define CURE_ROLLOUT_DAYS 60.0
+/* A medical budget this large counts as full (the largest in the world data). */
+#define FULL_MEDICAL_BUDGET 20.0
+
+/* The cure requirement of a disease whose data sets none, in research points; a country
+ * researches up to its medical budget in points a day. */
+#define DEFAULT_CURE_REQUIREMENT 20000.0
+/* The share of research a country spends on the cure at no priority; the rest follows priority. */
+#define BASE_RESEARCH_ALLOCATION 0.25
+
+#define NOTICE_INFECTED_SHARE 0.25
+#define NOTICE_SEVERE_SHARE 0.5
+/* Severity at which infection alarms people fully. */
+#define FULL_ALARM_SEVERITY 20.0
+#define DEAD_PRIORITY_WEIGHT 400.0
+
+/* Infectiousness and lethality points the government takes off at full priority. */
+#define GOV_INFECTIOUSNESS_CUT 4.0
+#define GOV_LETHALITY_CUT 2.0
+#define AIRPORT_CLOSE_PRIORITY 50.0
+#define PORT_CLOSE_PRIORITY 60.0
+#define BORDER_CLOSE_PRIORITY 70.0
+
+/* The share of the land spread chance left through a closed border once the disease has the
+ * closedBordersSpreadEnhance trait; without it closed borders stop land spread. */
+#define CLOSED_BORDER_SPREAD 0.25
+
+#define INFECTED_DNA_FOR_WORLD 60.0
+#define CORPSE_DNA_FOR_WORLD 30.0
+
+static PE_DebugFunction debugFunction;
+static PE_FloatRandFunction floatRandFunction;
+static PE_IntRandFunction intRandFunction;
+
+/* Used only until the game hands over its random function, so the library still runs (the
+ * game's turns are then not repeatable from its seed). */
+static uint32_t fallbackRandState = 0x2545F491u;
+static int fallbackWarned;
+
+static void Log(const char *message)
+{
+	if (debugFunction != NULL)
+	{
+		debugFunction(message);
+	}
+	else
+	{
+		fprintf(stderr, "PlagueExternal: %s\n", message);
+	}
+}
+
+PE_EXPORT void SetDebugFunction(PE_DebugFunction fp)
+{
+	debugFunction = fp;
+}
+
+PE_EXPORT void SetFloatRandFunction(PE_FloatRandFunction fp)
+{
+	floatRandFunction = fp;
+}
+
+PE_EXPORT void SetIntRandFunction(PE_IntRandFunction fp)
+{
+	intRandFunction = fp;
+}
+
+/* A random number from 0 to 1. */
+static double RandUnit(void)
+{
+	if (floatRandFunction != NULL)
+	{
+		return floatRandFunction(0.0f, 1.0f);
+	}
+	if (!fallbackWarned)
+	{
+		fallbackWarned = 1;
+		Log("no random function set (SetFloatRandFunction); using the library's own");
+	}
+	fallbackRandState ^= fallbackRandState << 13;
+	fallbackRandState ^= fallbackRandState >> 17;
+	fallbackRandState ^= fallbackRandState << 5;
+	return (double)fallbackRandState / 4294967295.0;
+}
+
+/* True with the given chance. */
+static int Roll(double chance)
+{
+	return chance > 0.0 && RandUnit() < chance;
+}
+
+static double Clamp(double value, double min, double max)
+{
+	return value < min ? min : (value > max ? max : value);
+}
+
+static double Max(double a, double b)
+{
+	return a > b ? a : b;
+}
+
+static int64_t MinPeople(int64_t a, int64_t b)
+{
+	return a < b ? a : b;
+}
+
+/* A number of people: the whole part, plus one with the chance of the fraction. */
+static int64_t RoundPeople(double amount)
+{
+	double whole;
+	int64_t people;
+	if (!(amount > 0.0))
+	{
+		return 0;
+	}
+	whole = floor(amount);
+	people = (int64_t)whole;
+	if (Roll(amount - whole))
+	{
+		people++;
+	}
+	return people;
+}
+
+static int IsFakeNews(const SPDiseaseData *d)
+{
+	return d->_isFakeNews != 0 || d->diseaseType == DISEASE_TYPE_FAKE_NEWS;
+}
+
+static int64_t AllInfected(const SPLocalDiseaseData *ld)
+{
+	return ld->_controlledInfected + ld->uncontrolledInfected;
+}
+
+static int64_t Alive(const SPCountryData *c)
+{
+	return c->healthyPopulation + c->totalInfected + c->totalZombie;
+}
+
+/* The disease's infected share of the country's living, 0 to 1. */
+static double InfectedShare(const SPLocalDiseaseData *ld, const SPCountryData *c)
+{
+	int64_t infected = AllInfected(ld);
+	int64_t alive = Alive(c);
+	if (infected <= 0 || alive <= 0)
+	{
+		return 0.0;
+	}
+	return Clamp((double)infected / (double)alive, 0.0, 1.0);
+}
+
+/* 1 plus the disease's modifier for each climate, wealth and density trait of the country, at
+ * least 0.1. */
+static double Suitability(const SPDiseaseData *d, const SPCountryData *c)
+{
+	double suitability = 1.0;
+	suitability += c->_hot ? d->hot : 0.0;
+	suitability += c->_cold ? d->cold : 0.0;
+	suitability += c->_humid ? d->humid : 0.0;
+	suitability += c->_arid ? d->arid : 0.0;
+	suitability += c->_wealthy ? d->wealthy : 0.0;
+	suitability += c->_poverty ? d->poverty : 0.0;
+	suitability += c->_urban ? d->urban : 0.0;
+	suitability += c->_rural ? d->rural : 0.0;
+	return Max(0.1, suitability);
+}
+
+/* Crowding: 1 at 50 people per square km, the square root of the ratio elsewhere, from 0.5 to
+ * 2; 1 when the density is unknown. */
+static double DensityFactor(const SPCountryData *c)
+{
+	if (c->basePopulationDensity <= 0.0f)
+	{
+		return 1.0;
+	}
+	return Clamp(sqrt(c->basePopulationDensity / 50.0), 0.5, 2.0);
+}
+
+static double MedicalBudgetShare(const SPCountryData *c)
+{
+	return Clamp(c->medicalBudget / FULL_MEDICAL_BUDGET, 0.0, 1.0);
+}
+
+/* How much infection alarms people, 0 to 1, from the severity of the disease here. */
+static double Alarm(const SPDiseaseData *d, const SPLocalDiseaseData *ld, const SPCountryData *c)
+{
+	double severity = (double)d->globalSeverity + ld->localSeverity + c->govLocalSeverity;
+	return Clamp(severity / FULL_ALARM_SEVERITY, 0.0, 1.0);
+}
+
+/* Moves people of the disease between the country's groups, keeping the totals in step. */
+static void Infect(SPCountryData *c, SPLocalDiseaseData *ld, int64_t people)
+{
+	c->healthyPopulation -= people;
+	ld->_controlledInfected += people;
+	c->totalInfected += people;
+}
+
+static void Kill(SPCountryData *c, SPLocalDiseaseData *ld, int64_t people)
+{
+	ld->_controlledInfected -= people;
+	c->totalInfected -= people;
+	c->deadPopulation += people;
+	ld->killedPopulation += people;
+}
+
+static void Cure(SPCountryData *c, SPLocalDiseaseData *ld, int64_t people)
+{
+	ld->_controlledInfected -= people;
+	c->totalInfected -= people;
+	c->healthyPopulation += people;
+	c->healthyRecoveredPopulation += people;
+	c->healthyPopulationImmune += people;
+}
+
+PE_EXPORT void SetEvoPoints(SPDiseaseData *d, int points)
+{
+	d->_evoPoints = points;
+	d->_ep2 = points;
+}
+
+PE_EXPORT void SetTurn(SPDiseaseData *d, int turn)
+{
+	d->_turnNumber = turn;
+	d->_t2 = turn;
+}
+
+PE_EXPORT void DiseaseInitialise(SPDiseaseData *d)
+{
+	if (d->cureBaseMultiplier <= 0.0f)
+	{
+		d->cureBaseMultiplier = 1.0f;
+	}
+	if (d->cureRequirementBase <= 0.0f)
+	{
+		d->cureRequirementBase = (float)DEFAULT_CURE_REQUIREMENT;
+	}
+	/* The win countdown runs only once something sets it; 0 would end the game on day 11. */
+	if (d->daysToGameWin <= 0)
+	{
+		d->daysToGameWin = INT32_MAX;
+	}
+	/* Percent chance a day, less 2, that the game seeds the nexus while the outbreak is tiny. */
+	if (d->nexusMinInfect <= 0.0f)
+	{
+		d->nexusMinInfect = 8.0f;
+	}
+	d->_ep2 = d->_evoPoints;
+	d->_t2 = d->_turnNumber;
+}
+
+/* The global values never exceed their caps (a cap of 0 is one that is not set). */
+static void CapGlobals(SPDiseaseData *d)
+{
+	if (d->globalInfectiousnessMax > 0.0f && d->globalInfectiousness > d->globalInfectiousnessMax)
+	{
+		d->globalInfectiousness = d->globalInfectiousnessMax;
+	}
+	if (d->globalSeverityMax > 0.0f && d->globalSeverity > d->globalSeverityMax)
+	{
+		d->globalSeverity = d->globalSeverityMax;
+	}
+	if (d->globalLethalityMax > 0.0f && d->globalLethality > d->globalLethalityMax)
+	{
+		d->globalLethality = d->globalLethalityMax;
+	}
+}
+
+static void GlobalUpdate(SPDiseaseData *d, int fakeNews)
+{
+	double alarm;
+	CapGlobals(d);
+	if (fakeNews && d->totalInfected > 0)
+	{
+		d->_fakeNewsStarted = 1;
+	}
+	if (!d->_diseaseNoticed && (d->totalKilled > 0 || d->globalInfectedPercent >= NOTICE_INFECTED_SHARE || d->globalSeverity * d->globalInfectedPercent >= NOTICE_SEVERE_SHARE))
+	{
+		d->_diseaseNoticed = 1;
+	}
+	if (d->cureRequirements <= 0.0f)
+	{
+		d->cureRequirements = (float)((d->cureRequirementBase > 0.0f ? d->cureRequirementBase : DEFAULT_CURE_REQUIREMENT) * (d->cureBaseMultiplier > 0.0f ? d->cureBaseMultiplier : 1.0));
+	}
+	if (!d->_diseaseNoticed)
+	{
+		d->globalPriority = 0.0f;
+		return;
+	}
+	alarm = Clamp(d->globalSeverity / FULL_ALARM_SEVERITY, 0.0, 1.0);
+	d->globalPriority = (float)Clamp(100.0 * d->globalInfectedPercent * alarm + Clamp(DEAD_PRIORITY_WEIGHT * d->globalKilledPercent, 0.0, 100.0) + d->bonusPriority, 0.0, 100.0);
+	d->globalAwareness = (float)Clamp(d->globalAwareness + 1.0 + d->globalPriority / 10.0, 0.0, 100.0);
+}
+
+PE_EXPORT void DiseaseUpdate(SPDiseaseData *d)
+{
+	GlobalUpdate(d, 0);
+}
+
+PE_EXPORT void DiseaseUpdate_FakeNews(SPDiseaseData *d)
+{
+	GlobalUpdate(d, 1);
+}
+
+PE_EXPORT void DiseasePrepareTotals(SPDiseaseData *d)
+{
+	d->totalInfected = 0;
+	d->totalControlledInfected = 0;
+	d->totalDead = 0;
+	d->totalKilled = 0;
+	d->totalZombie = 0;
+	d->totalHealthy = 0;
+	d->totalUninfected = 0;
+	d->infectedThisTurn = 0;
+	d->deadThisTurn = 0;
+	d->zombiesThisTurn = 0;
+	d->globalCureResearchThisTurn = 0.0f;
+	d->publicOrderAverage = 0.0f;
+	d->cureResearchAllocationAverage = 0.0f;
+	d->highestLocalPriority = 0.0f;
+}
+
+/* Infection, deaths and cure in the country today. */
+static void Progress(SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	int64_t infected = AllInfected(ld);
+	int64_t alive = Alive(c);
+	int64_t susceptible = c->healthyPopulation - c->healthyPopulationImmune;
+	int64_t people;
+	double rollout;
+	ld->H2I = 0.0f;
+	ld->I2D = 0.0f;
+	if (infected <= 0 || alive <= 0)
+	{
+		return;
+	}
+	if (susceptible < 0)
+	{
+		susceptible = 0;
+	}
+	if (d->_cureFlag)
+	{
+		ld->cureRollout = (float)Clamp(ld->cureRollout + (1.0 + MedicalBudgetShare(c)) / CURE_ROLLOUT_DAYS, 0.0, 1.0);
+	}
+	rollout = Clamp(ld->cureRollout, 0.0, 1.0);
+
+	{
+		double infectiousness = Max(0.0, (double)d->globalInfectiousness + ld->localInfectiousness + c->govLocalInfectiousness);
+		double spread = (double)infected * (BASE_SPREAD_RATE + SPREAD_PER_INFECTIOUSNESS * infectiousness) * Suitability(d, c) * DensityFactor(c) * ((double)susceptible / (double)alive) * (1.0 - rollout);
+		people = MinPeople(RoundPeople(spread), susceptible);
+		Infect(c, ld, people);
+		ld->H2I = (float)people;
+	}
+
+	/* Belief in fake news kills nobody. */
+	if (!IsFakeNews(d))
+	{
+		double lethality = Max(0.0, (double)d->globalLethality + ld->localLethality + c->govLocalLethality);
+		people = MinPeople(RoundPeople((double)infected * lethality * DEATHS_PER_LETHALITY), ld->_controlledInfected);
+		Kill(c, ld, people);
+		ld->I2D = (float)people;
+	}
+
+	if (rollout > 0.0)
+	{
+		people = MinPeople(RoundPeople((double)ld->_controlledInfected * CURE_RATE * rollout), ld->_controlledInfected);
+		Cure(c, ld, people);
+	}
+}
+
+/* The country's and the local disease's figures after the day's changes. */
+static void UpdateFigures(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	int64_t infected = AllInfected(ld);
+	int64_t alive = Alive(c);
+	double original = (double)c->originalPopulation;
+	c->currentPopulation = alive;
+	c->healthyPopulationSusceptible = c->healthyPopulation > c->healthyPopulationImmune ? c->healthyPopulation - c->healthyPopulationImmune : 0;
+	ld->originalPopulation = c->originalPopulation;
+	ld->uninfectedPopulation = c->healthyPopulation + c->totalInfected - infected > 0 ? c->healthyPopulation + c->totalInfected - infected : 0;
+	if (original > 0.0)
+	{
+		c->deadPercent = (float)(c->deadPopulation / original);
+		c->infectedPercent = (float)(c->totalInfected / original);
+		c->zombiePercent = (float)(c->totalZombie / original);
+		c->healthyPercent = (float)(c->healthyPopulation / original);
+		ld->infectedPercent = (float)(infected / original);
+		ld->deadPercent = (float)(ld->killedPopulation / original);
+		ld->zombiePercent = (float)(ld->zombie / original);
+	}
+	ld->localInfectedPercent = (float)InfectedShare(ld, c);
+	c->totalSeverity = (float)(Max(0.0, (double)d->globalSeverity + ld->localSeverity + c->govLocalSeverity) * ld->localInfectedPercent);
+}
+
+/* Whether priority passed the threshold today, going up. */
+static int Crossed(double before, double now, double threshold)
+{
+	return before < threshold && now >= threshold;
+}
+
+/* Priority, public order, the government's answer and the cure research here. */
+static void UpdateResponse(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	double alarm = Alarm(d, ld, c);
+	double before = ld->localPriority;
+	double priority, share, allocation, alive, shift;
+
+	c->publicOrder = (float)Clamp(1.0 - 2.0 * c->deadPercent - c->zombiePercent - 0.5 * c->infectedPercent * alarm + c->govPublicOrder, 0.0, 1.0);
+
+	if (!d->_diseaseNoticed)
+	{
+		ld->localPriority = 0.0f;
+		ld->cureResearchAllocation = 0.0f;
+		ld->localCureResearch = 0.0f;
+		return;
+	}
+	priority = Clamp(Max(100.0 * ld->infectedPercent * alarm + DEAD_PRIORITY_WEIGHT * ld->deadPercent + ld->localBonusPriority, 0.5 * d->globalPriority), 0.0, 100.0);
+	ld->localPriority = (float)priority;
+	share = priority / 100.0;
+
+	if (c->_govActionsAllowed)
+	{
+		c->govLocalInfectiousness = (float)(-GOV_INFECTIOUSNESS_CUT * share * (c->_wealthy ? 1.5 : (c->_poverty ? 0.5 : 1.0)));
+		c->govLocalLethality = (float)(-GOV_LETHALITY_CUT * share * MedicalBudgetShare(c));
+		shift = c->_wealthy ? -10.0 : (c->_poverty ? 10.0 : 0.0);
+		if (Crossed(before, priority, AIRPORT_CLOSE_PRIORITY + shift))
+		{
+			c->_airportStatus = 0;
+		}
+		if (Crossed(before, priority, PORT_CLOSE_PRIORITY + shift))
+		{
+			c->_portStatus = 0;
+		}
+		if (Crossed(before, priority, BORDER_CLOSE_PRIORITY + shift))
+		{
+			c->_borderStatus = 0;
+		}
+	}
+
+	if (d->_cureFlag || c->originalPopulation <= 0)
+	{
+		ld->cureResearchAllocation = 0.0f;
+		ld->localCureResearch = 0.0f;
+		return;
+	}
+	allocation = BASE_RESEARCH_ALLOCATION + (1.0 - BASE_RESEARCH_ALLOCATION) * share;
+	alive = (double)Alive(c) / (double)c->originalPopulation;
+	ld->cureResearchAllocation = (float)allocation;
+	ld->localCureResearch = (float)(Max(0.0, c->medicalBudget) * allocation * Clamp(alive, 0.0, 1.0) * c->publicOrder);
+}
+
+/* Adds the country into the disease's totals; the day's changes count from the figures the
+ * last update left (so arrivals between two updates count too). */
+static void AddToTotals(SPDiseaseData *d, const SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	int64_t infected = AllInfected(ld);
+	d->totalInfected += infected;
+	d->totalControlledInfected += ld->_controlledInfected;
+	d->totalKilled += ld->killedPopulation;
+	d->totalDead += c->deadPopulation;
+	d->totalZombie += ld->zombie;
+	d->totalHealthy += c->healthyPopulation;
+	d->totalUninfected += ld->uninfectedPopulation;
+	d->infectedThisTurn += infected - ld->prevInfected;
+	d->deadThisTurn += ld->killedPopulation - ld->prevKilled;
+	d->zombiesThisTurn += ld->zombie - ld->prevZombie;
+	ld->prevInfected = infected;
+	ld->prevKilled = ld->killedPopulation;
+	ld->prevZombie = ld->zombie;
+	d->globalCureResearchThisTurn += ld->localCureResearch;
+	d->publicOrderAverage += c->publicOrder;
+	d->cureResearchAllocationAverage += ld->cureResearchAllocation;
+	if (ld->localPriority > d->highestLocalPriority)
+	{
+		d->highestLocalPriority = ld->localPriority;
+	}
+}
+
+PE_EXPORT void DiseaseCountryUpdate(SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	Progress(d, c, ld);
+	UpdateFigures(d, c, ld);
+	UpdateResponse(d, c, ld);
+	AddToTotals(d, c, ld);
+}
+
+/* Cure research of the day, less what inefficiency wastes; the cure is out when research meets
+ * the requirement. */
+static void CureProgress(SPDiseaseData *d)
+{
+	if (d->_cureFlag)
+	{
+		d->cureCompletePercent = 1.0f;
+		return;
+	}
+	if (!d->_diseaseNoticed || d->cureRequirements <= 0.0f)
+	{
+		return;
+	}
+	d->globalCureResearch += (float)(d->globalCureResearchThisTurn * (1.0 - Clamp(d->researchInefficiencyMultiplier, 0.0, 1.0)));
+	d->cureCompletePercent = (float)Clamp(d->globalCureResearch / d->cureRequirements, 0.0, 1.0);
+	if (d->cureCompletePercent >= 1.0f)
+	{
+		d->_cureFlag = 1;
+	}
+}
+
+static void PostCountryUpdate(SPDiseaseData *d, int countryCount, int64_t totalPopulation)
+{
+	double population = totalPopulation > 0 ? (double)totalPopulation : 1.0;
+	d->totalPopulation = totalPopulation;
+	d->globalInfectedPercent = (float)(d->totalInfected / population);
+	d->globalDeadPercent = (float)(d->totalDead / population);
+	d->globalKilledPercent = (float)(d->totalKilled / population);
+	d->globalZombiePercent = (float)(d->totalZombie / population);
+	d->globalHealthyPercent = (float)(d->totalHealthy / population);
+	d->globalUninfectedPercent = (float)(d->totalUninfected / population);
+	d->globalSeverityPlusLethality = d->globalSeverity + d->globalLethality;
+	if (countryCount > 0)
+	{
+		d->publicOrderAverage /= (float)countryCount;
+		d->cureResearchAllocationAverage /= (float)countryCount;
+	}
+	CureProgress(d);
+}
+
+PE_EXPORT void DiseasePostCountryUpdate(SPDiseaseData *d, int countryCount, int64_t totalPopulation)
+{
+	PostCountryUpdate(d, countryCount, totalPopulation);
+}
+
+PE_EXPORT void DiseasePostCountryUpdate_FakeNews(SPDiseaseData *d, int countryCount, int64_t totalPopulation)
+{
+	PostCountryUpdate(d, countryCount, totalPopulation);
+}
+
+/* The day's DNA: infectedPointsPot holds the fraction of a point not yet paid, dnaPointsGained
+ * counts every point paid. */
+static void PayDna(SPDiseaseData *d, int64_t totalPopulation, int fakeNews)
+{
+	double population = totalPopulation > 0 ? (double)totalPopulation : 1.0;
+	double dna = Max(0.0, (double)d->infectedThisTurn) / population * INFECTED_DNA_FOR_WORLD;
+	int paid;
+	if (!fakeNews)
+	{
+		dna += Max(0.0, (double)d->deadThisTurn) / population * CORPSE_DNA_FOR_WORLD;
+	}
+	d->infectedPointsPotAll += (float)dna;
+	d->infectedPointsPot += (float)dna;
+	paid = (int)floor(d->infectedPointsPot);
+	if (paid > 0)
+	{
+		d->infectedPointsPot -= (float)paid;
+		d->dnaPointsGained += paid;
+		SetEvoPoints(d, d->_evoPoints + paid);
+	}
+}
+
+PE_EXPORT void DiseasePostLocalUpdate(SPDiseaseData *d, int64_t totalPopulation)
+{
+	PayDna(d, totalPopulation, 0);
+}
+
+PE_EXPORT void DiseasePostLocalUpdate_FakeNews(SPDiseaseData *d, int64_t totalPopulation)
+{
+	PayDna(d, totalPopulation, 1);
+}
+
+PE_EXPORT int LandTransfer(SPDiseaseData *d, SPLocalDiseaseData *ld, SPCountryData *c, SPLocalDiseaseData *sourceLd, SPCountryData *sourceC, double landRoutesMult)
+{
+	double chance;
+	int open = c->_borderStatus && sourceC->_borderStatus;
+	(void)ld;
+	if (Alive(c) <= 0 || (!open && !d->_closedBordersSpreadEnhance))
+	{
+		return 0;
+	}
+	chance = InfectedShare(sourceLd, sourceC) * (1.0 + Max(0.0, d->landTransmission)) * landRoutesMult * (d->globalLandRate > 0.0f ? d->globalLandRate : 1.0);
+	if (!open)
+	{
+		chance *= CLOSED_BORDER_SPREAD;
+	}
+	return Roll(chance);
+}
+
+/* A vehicle from (fromLd, fromC) carries the disease: the infected share where it leaves,
+ * raised by the route's transmission, times the disease's rate for that route type when set,
+ * plus the local chance a vehicle carries infection; nobody catches it where nobody lives. */
+static int RouteTransfer(SPLocalDiseaseData *fromLd, SPCountryData *fromC, SPCountryData *toC, double transmission, double rate)
+{
+	double share = InfectedShare(fromLd, fromC);
+	if (share <= 0.0 || Alive(toC) <= 0)
+	{
+		return 0;
+	}
+	return Roll(share * (1.0 + Max(0.0, transmission)) * (rate > 0.0 ? rate : 1.0) + Max(0.0, fromLd->vehicleInfectionBoostChance));
+}
+
+PE_EXPORT int AirTransfer(SPDiseaseData *d, SPLocalDiseaseData *fromLd, SPCountryData *fromC, SPLocalDiseaseData *toLd, SPCountryData *toC)
+{
+	(void)toLd;
+	return RouteTransfer(fromLd, fromC, toC, d->airTransmission, d->globalAirRate);
+}
+
+PE_EXPORT int SeaTransfer(SPDiseaseData *d, SPLocalDiseaseData *fromLd, SPCountryData *fromC, SPLocalDiseaseData *toLd, SPCountryData *toC)
+{
+	(void)toLd;
+	return RouteTransfer(fromLd, fromC, toC, d->seaTransmission, d->globalSeaRate);
+}

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A new classic single player game, from the main menu to days of play, driven as the player drives it.</summary>
+public class NewGameTests : IDisposable
+{
+	private readonly StringWriter output = new StringWriter();
+
+	public NewGameTests()
+	{
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.Reset();
+		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Directory.Delete(EngineHost.DataPath, true);
+	}
+
+	private static bool Active(string name)
+	{
+		GameObject go = EngineHost.FindObject(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	private void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Program.Run(line, output);
+		}
+	}
+
+	[Fact]
+	public void ClassicGameStartsInTheChosenCountryAndSpreads()
+	{
+		// A new player has only Bacteria; the first gene of the DNA slot is unlocked for the test.
+		Gene helix = Gene.LoadGenes("Data/Genes/genes").Find(g => g.id == "helix_harvest");
+		CGameManager.localPlayerInfo.SetGeneUnlocked(helix);
+
+		// The first start shows the cure expansion's popup; the first setup shows what is unlocked.
+		Run("click CureDLC_Confirm_Overlay/buttonA");
+		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
+		Assert.True(Active("GameSetupScreen/DiseaseSelection"), output.ToString());
+		Run("click Red_Confirm_Overlay_Single/buttonA");
+		Assert.False(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"));
+
+		// Virus is still locked: clicking it leaves Bacteria chosen.
+		Run("click 000002.Disease Select button - VIRUS", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton");
+		Assert.True(Active("GameSetupScreen/GeneSelection"));
+		Assert.Equal(Disease.EDiseaseType.BACTERIA, ((CGSScreen)CUIManager.instance.GetScreen("GameSetupScreen")).DiseaseType);
+
+		// The newly unlocked gene is announced once.
+		Assert.True(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"));
+		Run("click Red_Confirm_Overlay_Single/buttonA");
+		Run("click GeneSelection/geneSlot1", "click GeneSelection/gene1", "click GeneSelection/insertGeneButton", "click GameSetupScreen/nextButton");
+		Assert.True(Active("GameSetupScreen/DifficultySelection"));
+		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
+
+		Assert.Equal("StartCountryScreen", CUIManager.instance.GetCurrentScreen().name);
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		Assert.Equal(Disease.EDiseaseType.BACTERIA, disease.diseaseType);
+		Assert.Contains(disease.genes, g => g.id == "helix_harvest");
+		Assert.Equal(0u, CGameManager.game.Difficulty);
+		Assert.NotNull(disease.GetTechnology("air_1"));
+		Assert.True(disease.globalInfectiousness > 0f);
+
+		// The two start popups, then the country and its start bubble.
+		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa");
+		Assert.True(Active("usa/Bonus_COUNTRY_SELECT"), output.ToString());
+		Run("click usa/Bonus_COUNTRY_SELECT");
+
+		// The screens as shown, for the message should the HUD not open.
+		Run("show");
+		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
+		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
+		Assert.Equal("usa", disease.nexus.id);
+		int startDay = World.instance.DiseaseTurn;
+
+		// Days pass on their own; a popup the world shows is closed as the player would.
+		for (int i = 0; i < 40 && World.instance.DiseaseTurn < startDay + 10; i++)
+		{
+			if (Active("HUDScreen/popupSubscreen"))
+			{
+				Run("click HUDScreen/popupSubscreen/close");
+			}
+			Run("wait 30");
+		}
+		Assert.True(World.instance.DiseaseTurn >= startDay + 10, "day " + World.instance.DiseaseTurn + " after starting on day " + startDay);
+		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
+		Assert.True(disease.GetLocalDisease(disease.nexus).allInfected > 0);
+	}
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The options screen: volume, resolution and key bindings are kept over a restart, and a rebound key fires its action.</summary>
+public class OptionsTests : MenuSession
+{
+	private static CMainOptionsSubScreen Options
+	{
+		get { return (CMainOptionsSubScreen)CUIManager.instance.GetScreen("MainMenuScreen").GetSubScreen("Main_Sub_Options"); }
+	}
+
+	[Fact]
+	public void VolumeResolutionAndKeyBindingAreKeptAfterARestart()
+	{
+		CloseNotice();
+		Run("click Main_Sub_Main/buttonOptions",
+			"type audioMasterSlider/slider 0.4",
+			"click Toggle_Options_Video", "click videoResolutionPopup/toggleButton", "click videoResolutionPopup/containerTable/02",
+			"click videoApplySettings", "click Red_Settings_Overlay/buttonA",
+			"click Toggle_Options_Controls", "click 1_INPUT_EXIT/primaryInput", "key Q", "click controlsApplyButton",
+			"click Main_Sub_Options/buttonBack");
+		Assert.True(Active("Main_Sub_Main"));
+
+		Restart();
+		// (A category is chosen first: the screen listens for its exit key once one is.)
+		Run("click Main_Sub_Main/buttonOptions", "click Toggle_Options_Audio");
+		Assert.Equal(0.4f, CSoundManager.instance.MasterVolume, 3);
+		Assert.Contains("\"40%\"", Run("show"));
+		Assert.Equal("1366x768", Options.videoResolutionPopup.titleLabel.text);
+		Assert.Equal(1366, COptionsManager.instance.videoSettings.windowWidth);
+		Assert.Equal(KeyCode.Q, CActionManager.instance.ActionGetKey("INPUT_EXIT", false));
+		// Escape no longer leaves the screen; Q does.
+		Run("key Escape");
+		Assert.True(Active("Main_Sub_Options"));
+		Run("key Q");
+		Assert.True(Active("Main_Sub_Main"));
+		Assert.False(Active("Main_Sub_Options"));
+	}
+
+	[Fact]
+	public void SettingsAreReadBackAtTheNextStart()
+	{
+		CSoundManager.instance.SetVolumeMusic(0.25f);
+		COptionsManager.instance.BackgroundPause = EState.Off;
+		COptionsManager.instance.videoSettings.vSync = EVSync.Off;
+		COptionsManager.instance.videoSettings.windowMode = EWindowedType.Windowed;
+		COptionsManager.instance.SavePrefs();
+		Restart();
+		Assert.Equal(0.25f, CSoundManager.instance.MusicVolumeBase, 3);
+		Assert.False(COptionsManager.instance.mbBackPause);
+		Assert.Equal(EVSync.Off, COptionsManager.instance.videoSettings.vSync);
+		Assert.Equal(EWindowedType.Windowed, COptionsManager.instance.videoSettings.windowMode);
+	}
+
+	[Fact]
+	public void ARebindingMovesTheActionToTheNewKeyUntilReset()
+	{
+		int exits = 0;
+		GameObject listener = new GameObject("listener");
+		CActionManager.instance.AddListener("INPUT_EXIT", () => exits++, listener, 100L);
+		CActionManager.instance.ActionReplace("INPUT_EXIT", KeyCode.Q, true);
+		Run("key Escape");
+		Assert.Equal(0, exits);
+		Run("key Q");
+		Assert.Equal(1, exits);
+		CActionManager.instance.ResetToDefaultActions();
+		Run("key Q", "key Escape");
+		Assert.Equal(2, exits);
+		Restart();
+		Assert.Equal(KeyCode.Escape, CActionManager.instance.ActionGetKey("INPUT_EXIT", false));
+	}
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What a finished game leaves behind: the statistics, the achievements, the unlocks and the
+/// speed run's time on its board, as the menu screens show them after the program starts again.
+/// </summary>
+public class StatsTests : IDisposable
+{
+	private readonly StringWriter output = new StringWriter();
+
+	public StatsTests()
+	{
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.Reset();
+		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
+	}
+
+	public void Dispose()
+	{
+		CGameManager.ClearGame();
+		EngineHost.Reset();
+		Directory.Delete(EngineHost.DataPath, true);
+	}
+
+	/// <summary>
+	/// A game of the type won: the world judges the game from day 11 on, and a disease with no
+	/// days left to win has won.
+	/// </summary>
+	private static IGame WinGame(IGame.GameType gameType)
+	{
+		IGame game = SaveTests.StartGame(gameType, Disease.EDiseaseType.BACTERIA, 30);
+		game.GetMyDisease().daysToGameWin = 0;
+		for (int i = 0; i < 40 && game.CurrentGameState != IGame.GameState.EndGame; i++)
+		{
+			EngineHost.Frames(30);
+		}
+		Assert.Equal(IGame.GameState.EndGame, game.CurrentGameState);
+		Assert.True(game.world.gameWon);
+		return game;
+	}
+
+	private static IGameSubScreen MenuSubScreen(string name)
+	{
+		return CUIManager.instance.GetScreen("MainMenuScreen").GetSubScreen(name);
+	}
+
+	private static string Text(string key)
+	{
+		return CLocalisationManager.GetText(key);
+	}
+
+	[Fact]
+	public void AWonGameShowsInTheStatisticsAfterARestart()
+	{
+		WinGame(IGame.GameType.Classic);
+		SaveTests.Restart();
+		Program.Run("click Main_Sub_Main/buttonLeaderboard", output);
+		Program.Run("click Main_Sub_Stats_Select/stats", output);
+		Program.Run("click Main_Sub_Stats_Select/show", output);
+
+		CStatsObject won = Array.Find(MenuSubScreen("Main_Sub_Statistics").GetComponentsInChildren<CStatsObject>(), s => s.stat.text == Text("FE_Stats_Games_Won"));
+		Assert.NotNull(won);
+		Assert.Equal("1", won.value.text);
+		Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.SP_DISEASE_BACTERIA);
+	}
+
+	[Fact]
+	public void AClassicWinUnlocksTheNextDiseaseAndSetupOffersIt()
+	{
+		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.BACTERIA), "bacteria is open from the start");
+		Assert.False(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.VIRUS));
+		WinGame(IGame.GameType.Classic);
+		Program.Run("click ResultScreen/continueButton", output);
+		Assert.True(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"), "the end screen shows the unlock");
+		Program.Run("click Red_Confirm_Overlay_Single/buttonA", output);
+		Program.Run("click EndScreen/exitButton", output);
+		Assert.Null(CGameManager.game);
+		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+
+		SaveTests.Restart();
+		CGameManager.InitialiseGame(IGame.GameType.Classic);
+		CGameManager.game.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+		CGSScreen setup = (CGSScreen)CUIManager.instance.GetScreen("GameSetupScreen");
+		setup.Setup();
+		Assert.Contains(Disease.EDiseaseType.VIRUS, setup.DiseaseTypesUnlocked);
+		Assert.DoesNotContain(Disease.EDiseaseType.FUNGUS, setup.DiseaseTypesUnlocked);
+	}
+
+	[Fact]
+	public void AnAchievementEarnedInAGameShowsAsComplete()
+	{
+		IGame game = SaveTests.StartGame(IGame.GameType.Classic, Disease.EDiseaseType.BACTERIA, 30);
+		game.world.AddAchievement(EAchievement.A_onTheFence);
+		EngineHost.Frames(60);
+		SaveTests.Restart();
+
+		// The select screen keeps its achievements choice hidden: the screen is opened directly.
+		CUIManager.instance.SetSubScreen(MenuSubScreen("Main_Sub_Achievements"));
+		EngineHost.Frames(2);
+		Program.Run("click Main_Sub_Achievements/toggleComplete", output);
+		CMainAchievementsSubScreen achievements = (CMainAchievementsSubScreen)MenuSubScreen("Main_Sub_Achievements");
+		List<CAchievementObject> shown = new List<CAchievementObject>(achievements.achievementTable.GetComponentsInChildren<CAchievementObject>()).FindAll(a => a.gameObject.activeInHierarchy);
+		Assert.Single(shown);
+		Assert.Equal(Text(CGameManager.GetAchievementTitle(EAchievement.A_onTheFence)), shown[0].title.text);
+	}
+
+	[Fact]
+	public void AFinishedSpeedRunsDaysAreThePersonalBest()
+	{
+		IGame game = WinGame(IGame.GameType.SpeedRun);
+		int days = game.world.DiseaseTurn;
+		Program.Run("click ResultScreen/continueButton", output);
+		Program.Run("click Red_Confirm_Overlay_Single/buttonA", output);
+		Program.Run("click EndScreen/exitButton", output);
+		CMainSpeedSubScreen speedRuns = (CMainSpeedSubScreen)MenuSubScreen("Menu_Sub_Speedrun");
+		Assert.True(speedRuns.gameObject.activeInHierarchy, "a speed run exits to the speed run menu");
+		Assert.Equal(days.ToString(), speedRuns.bestScoreText.text);
+
+		SaveTests.Restart();
+		Program.Run("click Main_Sub_Main/buttonLeaderboard", output);
+		Program.Run("click Main_Sub_Stats_Select/show", output);
+		Program.Run("click modeList/containerTable/01", output);
+		Program.Run("click plagueList/containerTable/00", output);
+		output.GetStringBuilder().Clear();
+		Program.Run("show", output);
+		Assert.Contains("\"" + days + "\"", output.ToString());
+	}
+
+	[Fact]
+	public void SpeedRunStarsAndTheBoardKeepTheFewestDays()
+	{
+		Assert.Equal(5, CGameManager.GetSpeedrunScore(Disease.EDiseaseType.VIRUS, 300));
+		Assert.Equal(1, CGameManager.GetSpeedrunScore(Disease.EDiseaseType.VIRUS, 650));
+		Assert.Equal(0, CGameManager.GetSpeedrunScore(Disease.EDiseaseType.VIRUS, 0));
+
+		string board = IScores.GetLeaderboardName(IGame.GameType.SpeedRun, Disease.EDiseaseType.VIRUS);
+		Assert.Equal("speedrun_VIRUS", board);
+		foreach (long score in new long[] { 300, 250, 400 })
+		{
+			CGameManager.scores.SubmitScore(board, score);
+			EngineHost.Frames(3);
+		}
+		List<IScores.Score> best = null;
+		CGameManager.scores.LoadPersonalData(IGame.GameType.SpeedRun, new[] { Disease.EDiseaseType.VIRUS }, s => best = s);
+		EngineHost.Frames(3);
+		Assert.NotNull(best);
+		Assert.Single(best);
+		Assert.Equal(250, best[0].score);
+		Assert.Equal(Disease.EDiseaseType.VIRUS, best[0].disease);
+	}
+}
