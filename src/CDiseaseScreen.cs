@@ -28,6 +28,13 @@ public class CDiseaseScreen : IGameScreen
 
 	public UILabel evoPointsLabel;
 
+	/// <summary>The disease's world-wide infectivity, severity and lethality, which its traits change.</summary>
+	public UILabel infectivityLabel;
+
+	public UILabel severityLabel;
+
+	public UILabel lethalityLabel;
+
 	private int shownEvoPoints = int.MinValue;
 
 	private int refreshedTurn = -1;
@@ -77,6 +84,19 @@ public class CDiseaseScreen : IGameScreen
 	}
 
 	/// <summary>
+	/// A subscreen opened while the screen is shown (the body, graph or evolution history) is drawn
+	/// at once rather than on the next game day.
+	/// </summary>
+	public override void SetActiveSubScreen(IGameSubScreen subScreen)
+	{
+		base.SetActiveSubScreen(subScreen);
+		if (subScreen != null && disease != null && gameObject.activeInHierarchy)
+		{
+			subScreen.Refresh();
+		}
+	}
+
+	/// <summary>
 	/// DNA points are redrawn as they change, the rest once per game day.
 	/// </summary>
 	private void Update()
@@ -120,6 +140,17 @@ public class CDiseaseScreen : IGameScreen
 		if (evoPointsLabel != null)
 		{
 			evoPointsLabel.text = shownEvoPoints.ToString();
+		}
+		SetStat(infectivityLabel, disease.globalInfectiousness);
+		SetStat(severityLabel, disease.globalSeverity);
+		SetStat(lethalityLabel, disease.globalLethality);
+	}
+
+	private static void SetStat(UILabel label, float value)
+	{
+		if (label != null)
+		{
+			label.text = value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 

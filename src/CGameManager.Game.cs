@@ -622,7 +622,7 @@ public static partial class CGameManager
 				foreach (string id in OfficialScenarioIds)
 				{
 					string folder = Scenario.OfficialScenariosPath + id + ".scenario";
-					if (EncodedResources.instance == null || EncodedResources.Load(folder + "/" + Scenario.ScenarioFileName) == null)
+					if (Scenario.ReadResource(folder + "/" + Scenario.ScenarioFileName) == null)
 					{
 						continue;
 					}

@@ -24,6 +24,39 @@ public class CHUDScreen : BaseMapScreen
 	/// <summary>The co-op progress bar; null outside co-op.</summary>
 	public CoopBar coopBar;
 
+	[Header("Status")]
+	public UILabel dateLabel;
+
+	/// <summary>The local disease's DNA points.</summary>
+	public UILabel dnaLabel;
+
+	/// <summary>How far the world's cure is, in percent.</summary>
+	public UILabel cureLabel;
+
+	/// <summary>The speed buttons: pause (speed 0) and speeds 1 to 3, as the INPUT_SPEED keys.</summary>
+	[Header("Speed")]
+	public UIButton buttonSpeedPause;
+
+	public UIButton buttonSpeed1;
+
+	public UIButton buttonSpeed2;
+
+	public UIButton buttonSpeed3;
+
+	/// <summary>The news ticker: the world's news items one after another.</summary>
+	[Header("News")]
+	public NewsItemObject newsTicker;
+
+	/// <summary>The news so far, grouped by date; buttonNews opens and closes it.</summary>
+	public NewsHistory newsHistory;
+
+	public UIButton buttonNews;
+
+	/// <summary>The game's news stories taken into the history, and shown on the ticker.</summary>
+	private int collectedNews;
+
+	private int tickerNews;
+
 	private EHudMode hudInterfaceMode = EHudMode.Normal;
 
 	/// <summary>The first country and point of a two-click ability (a horde, a flight).</summary>
@@ -69,6 +102,18 @@ public class CHUDScreen : BaseMapScreen
 		instance = this;
 		enableZoomCamera = true;
 		base.Initialise();
+		EventDelegate.Set(buttonSpeedPause.onClick, () => SetSpeed(0));
+		EventDelegate.Set(buttonSpeed1.onClick, () => SetSpeed(1));
+		EventDelegate.Set(buttonSpeed2.onClick, () => SetSpeed(2));
+		EventDelegate.Set(buttonSpeed3.onClick, () => SetSpeed(3));
+		EventDelegate.Set(buttonNews.onClick, ToggleNews);
+		CActionManager.instance.AddListener("INPUT_SPEED1", type => SpeedKey(type, 1), gameObject);
+		CActionManager.instance.AddListener("INPUT_SPEED2", type => SpeedKey(type, 2), gameObject);
+		CActionManager.instance.AddListener("INPUT_SPEED3", type => SpeedKey(type, 3), gameObject);
+		// Escape opens the pause screen, as on the start country screen; popups and overlays over
+		// the HUD listen with higher priorities and take it first.
+		CActionManager.instance.AddListener("INPUT_EXIT", PressExit, gameObject, 0);
+		newsTicker.onFinishMovement = ShowNextNews;
 	}
 
 	/// <summary>
@@ -82,6 +127,11 @@ public class CHUDScreen : BaseMapScreen
 		shownMessage = null;
 		pausedForPopup = false;
 		refreshedTurn = -1;
+		collectedNews = 0;
+		tickerNews = 0;
+		newsTicker.StopNewsItem();
+		newsHistory.CleanUp();
+		newsHistory.Init();
 	}
 
 	public override void SetActive(bool b)
@@ -112,7 +162,104 @@ public class CHUDScreen : BaseMapScreen
 			refreshedTurn = world.DiseaseTurn;
 			Refresh();
 		}
+		RefreshStatus();
+		CollectNews();
 		ShowNextPopup();
+	}
+
+	/// <summary>
+	/// The date, the local disease's DNA points and the cure's progress as the game has them now.
+	/// </summary>
+	private void RefreshStatus()
+	{
+		Disease disease = CGameManager.localPlayerInfo != null ? CGameManager.localPlayerInfo.disease : null;
+		dateLabel.text = CGameManager.GetDisplayDate();
+		if (disease == null)
+		{
+			return;
+		}
+		dnaLabel.text = disease.evoPoints.ToString();
+		cureLabel.text = Mathf.FloorToInt(Mathf.Clamp01(disease.cureCompletePercent) * 100f) + "%";
+	}
+
+	/// <summary>
+	/// The player's speed: 0 pauses. Only a single-player game in progress takes it here; a network
+	/// game agrees its speed through its own SetSpeed.
+	/// </summary>
+	public void SetSpeed(int speed)
+	{
+		IGame game = CGameManager.game;
+		if (game == null || game.CurrentGameState != IGame.GameState.InProgress || game.IsReplayActive)
+		{
+			return;
+		}
+		game.SetSpeed(speed);
+	}
+
+	private void SpeedKey(CActionManager.ActionType type, int speed)
+	{
+		if (type == CActionManager.ActionType.BUTTON_DOWN)
+		{
+			SetSpeed(speed);
+		}
+	}
+
+	private void PressExit(CActionManager.ActionType type)
+	{
+		if (type != CActionManager.ActionType.BUTTON_DOWN)
+		{
+			return;
+		}
+		if (hudInterfaceMode != EHudMode.Normal)
+		{
+			Default();
+		}
+		else if (CGameManager.IsMultiplayerGame)
+		{
+			CUIManager.instance.OpenMultiplayerPauseScreen(true);
+		}
+		else
+		{
+			CUIManager.instance.OpenPauseScreen(false);
+		}
+	}
+
+	private void ToggleNews()
+	{
+		newsHistory.ToggleNews();
+	}
+
+	/// <summary>
+	/// The game's news stories not seen yet go to the news history under today's date; the
+	/// ticker shows the next one when it is free.
+	/// </summary>
+	private void CollectNews()
+	{
+		List<IGame.NewsItem> stories = CGameManager.game.gameHistory.NewsStories;
+		if (collectedNews > stories.Count)
+		{
+			collectedNews = tickerNews = 0;
+		}
+		while (collectedNews < stories.Count)
+		{
+			newsHistory.AddNewsHistory(stories[collectedNews], CGameManager.GetDisplayDate());
+			collectedNews++;
+			newsHistory.Reposition();
+		}
+		if (!newsTicker.IsDisplaying)
+		{
+			ShowNextNews();
+		}
+	}
+
+	/// <summary>The next news story on the ticker, if one waits.</summary>
+	private void ShowNextNews()
+	{
+		List<IGame.NewsItem> stories = CGameManager.game != null ? CGameManager.game.gameHistory.NewsStories : null;
+		if (stories != null && tickerNews < stories.Count)
+		{
+			newsTicker.SetNewsItem(stories[tickerNews++]);
+		}
 	}
 
 	/// <summary>

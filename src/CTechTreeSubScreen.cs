@@ -215,6 +215,14 @@ public class CTechTreeSubScreen : IGameSubScreen
 		}
 		if (tech == null)
 		{
+			if (evolveButton != null)
+			{
+				evolveButton.gameObject.SetActive(false);
+			}
+			if (devolveButton != null)
+			{
+				devolveButton.gameObject.SetActive(false);
+			}
 			return;
 		}
 		bool researched = disease.IsTechEvolved(tech);

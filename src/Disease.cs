@@ -994,8 +994,9 @@ public abstract partial class Disease : AbilityTypes
 			hot -= 0.3f;
 			cold += 0.5f;
 		}
-		else
+		else if (globalInfectiousnessMax > 0f)
 		{
+			// A temperate start raises a set cap; 0 is no cap, which a cap of 2 would replace.
 			globalInfectiousnessMax += 2f;
 		}
 		if (c.urban)
@@ -1908,127 +1909,8 @@ public abstract partial class Disease : AbilityTypes
 		}
 	}
 
-	/// <summary>
-	/// One day of the disease, the part every mode shares: idle-turn and evoBoost counting,
-	/// the DNA bubble roll, the update of every country's local disease, the infected country
-	/// lists, the totals and percentages summed from the countries, the running averages and
-	/// the local player's statistics. The modes' simulation records (native) add the spread,
-	/// cure and priority models in their overrides.
-	/// </summary>
-	public virtual void GameUpdate()
-	{
-		World world = World.instance;
-		mutatedThisTurn = false;
-		apeTotalPopulation = world.apeTotalPopulation;
-		if (evoPointsPrevTurn == evoPoints)
-		{
-			numTurnsWithoutEvoChange++;
-		}
-		evoPointsPrevTurn = evoPoints;
-		if (world.DiseaseTurn % 3 == 0)
-		{
-			evoBoost++;
-		}
-		if (infectedCountries.Count > 0 && world.DiseaseTurn > 10 && numTurnsWithoutEvoChange > 0 && !dnaBubbleShowing)
-		{
-			bool showBubble = false;
-			if (diseaseType != EDiseaseType.NEURAX || world.DiseaseTurn - wormBubbleLastDay > 25)
-			{
-				showBubble = ModelUtils.IntRand(1, 100) < 10 - numDNABubbles + evoBoost + cureCompletePercent * 10f;
-			}
-			if (showBubble)
-			{
-				numDNABubbles++;
-				numDNABubblesWithoutTouch++;
-				dnaBubbleShowing = true;
-				world.AddBonusIcon(new BonusIcon(this, infectedCountries[UnityEngine.Random.Range(0, infectedCountries.Count)], BonusIcon.EBonusIconType.DNA));
-			}
-		}
-
-		long previousInfected = totalInfected;
-		long previousDead = totalDead;
-		long previousZombie = totalZombie;
-		long previousApes = GetCurrentTotalInfectedApes();
-		infectedCountries = new List<Country>();
-		apeLabCountries = new List<Country>();
-		apeColonyCountries = new List<Country>();
-		for (int i = 0; i < world.countries.Count; i++)
-		{
-			Country country = world.countries[i];
-			LocalDisease localDisease = GetLocalDisease(country);
-			if (localDisease == null)
-			{
-				continue;
-			}
-			localDisease.GameUpdate();
-			if (localDisease.allInfected > 0)
-			{
-				infectedCountries.Add(country);
-			}
-			if (country.hasApeLab)
-			{
-				apeLabCountries.Add(country);
-			}
-			if (country.hasApeColony)
-			{
-				apeColonyCountries.Add(country);
-			}
-		}
-		infectedCountryCount = infectedCountries.Count;
-		uninfectedCountryCount = world.countries.Count - infectedCountryCount;
-		apeTotalLabs = apeLabCountries.Count;
-		apeTotalColonies = apeColonyCountries.Count;
-
-		totalInfected = GetCurrentTotalInfected();
-		totalControlledInfected = GetCurrentTotalControlledInfected();
-		totalDead = GetCurrentTotalKilled();
-		totalKilled = totalDead;
-		totalZombie = GetCurrentTotalZombie() + apeHordeStash;
-		totalHealthy = world.GetTotalHealthy();
-		totalUninfected = Math.Max(0L, world.totalPopulation - totalInfected - totalDead - totalZombie);
-		infectedThisTurn = totalInfected - previousInfected;
-		deadThisTurn = totalDead - previousDead;
-		zombiesThisTurn = totalZombie - previousZombie;
-		infectedApesThisTurn = GetCurrentTotalInfectedApes() - previousApes;
-		zombieDecreaseTurnCount = (totalZombie <= previousZombie) ? zombieDecreaseTurnCount + 1 : 0;
-		if (world.totalPopulation > 0L)
-		{
-			float population = world.totalPopulation;
-			globalInfectedPercent = totalInfected / population;
-			globalDeadPercent = totalDead / population;
-			globalKilledPercent = totalKilled / population;
-			globalZombiePercent = totalZombie / population;
-			globalHealthyPercent = totalHealthy / population;
-			globalUninfectedPercent = totalUninfected / population;
-		}
-
-		UpdateWeeklyChanges(totalInfected, totalDead);
-
-		// Running means over the turns; negative changes (cures) count as none.
-		int turns = Math.Max(1, turnNumber);
-		averageInfected = (averageInfected * (turns - 1) + Math.Max(0L, infectedThisTurn)) / turns;
-		averageDead = (averageDead * (turns - 1) + Math.Max(0L, deadThisTurn)) / turns;
-
-		if (CNetworkManager.network != null && this == CNetworkManager.network.LocalPlayerInfo.disease)
-		{
-			if (infectedThisTurn >= 0L)
-			{
-				accumulatedInfections += infectedThisTurn;
-			}
-			else if (cureFlag)
-			{
-				accumulatedCures += -infectedThisTurn;
-			}
-			if (zombiesThisTurn > 0L && diseaseType == EDiseaseType.NECROA)
-			{
-				accumulatedZombies += zombiesThisTurn;
-			}
-			if (infectedApesThisTurn > 0L && diseaseType == EDiseaseType.SIMIAN_FLU)
-			{
-				accumulatedIntelligentApes += infectedApesThisTurn;
-			}
-		}
-	}
+	/// <summary>One day of the disease; each mode (SPDisease, MPDisease, CoopDisease) writes its own.</summary>
+	public abstract void GameUpdate();
 
 	/// <summary>
 	/// Records a day's infected and dead and sets infectedWeekly and deadWeekly to their change

@@ -17,6 +17,9 @@ public class EndScreen : IGameScreen
 	/// <summary>The days the game lasted.</summary>
 	public UILabel days;
 
+	/// <summary>The game's score (Disease.GetScore; a scenario scores by its own rule).</summary>
+	public UILabel score;
+
 	/// <summary>Shown for a won speed run: its stars (CGameManager.GetSpeedrunScore).</summary>
 	public GameObject speedRun;
 
@@ -45,6 +48,7 @@ public class EndScreen : IGameScreen
 		diseaseName.text = disease != null ? disease.name : string.Empty;
 		diseaseType.text = disease != null ? CGameManager.GetDiseaseNameLoc(disease.diseaseType) : string.Empty;
 		days.text = world.DiseaseTurn.ToString();
+		score.text = disease != null ? disease.GetScore(won, game.CurrentLoadedScenario != null).ToString() : "0";
 		bool speedRunWon = won && disease != null && CGameManager.gameType == IGame.GameType.SpeedRun;
 		speedRun.SetActive(speedRunWon);
 		speedRunStars.text = speedRunWon ? CGameManager.GetSpeedrunScore(disease.diseaseType, world.DiseaseTurn).ToString() : string.Empty;

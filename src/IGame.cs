@@ -722,6 +722,7 @@ public abstract partial class IGame : MonoBehaviour
 		}
 
 		world.StartSimulation();
+		ApplyStartCheats();
 		gameState = GameState.InProgress;
 		timeGameSessionStarted = Time.realtimeSinceStartup;
 
@@ -832,6 +833,10 @@ public abstract partial class IGame : MonoBehaviour
 	{
 		Random.InitState(seed);
 		world.eventTurn++;
+		if (CurrentLoadedScenario != null)
+		{
+			GameEvent.UpdateEvents(world, CurrentLoadedScenario.events);
+		}
 		CollectWorldOutput();
 	}
 
@@ -842,7 +847,9 @@ public abstract partial class IGame : MonoBehaviour
 	public virtual void TriggerGameUpdate(int seed)
 	{
 		Random.InitState(seed);
+		Dictionary<Disease, int> evoPointsBefore = GetEvoPoints();
 		world.DoGameUpdate(world.DiseaseTurn + 1);
+		ApplyDailyCheats(evoPointsBefore);
 
 		CollectWorldOutput();
 		foreach (Disease disease in world.diseases)
@@ -1051,6 +1058,11 @@ public abstract partial class IGame : MonoBehaviour
 	{
 		bonusIcons.Remove(bonusIcon);
 		hidingBonusIcons.Remove(bonusIcon);
+		// The disease offers no new DNA bubble while one shows.
+		if (bonusIcon != null && bonusIcon.type == BonusIcon.EBonusIconType.DNA && bonusIcon.disease != null)
+		{
+			bonusIcon.disease.dnaBubbleShowing = false;
+		}
 	}
 
 	/// <summary>

@@ -205,7 +205,8 @@ public abstract partial class IPlayerInfo
 	#region Scenarios
 	public virtual bool GetScenarioUnlocked(string scenarioName)
 	{
-		return GetIntStat("ScenarioUnlocked_" + scenarioName) == 1;
+		// The default scenarios are open from the start.
+		return CGameManager.DefaultScenarios.Contains(scenarioName) || GetIntStat("ScenarioUnlocked_" + scenarioName) == 1;
 	}
 
 	public virtual void SetScenarioUnlocked(string scenarioName)

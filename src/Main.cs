@@ -44,6 +44,16 @@ public class Main : MonoBehaviour
 		"Data/Disease/NANO_VIRUS/technologies",
 		"Data/Disease/BIO_WEAPON/disease",
 		"Data/Disease/BIO_WEAPON/technologies",
+		"Data/Disease/NEURAX/disease",
+		"Data/Disease/NEURAX/technologies",
+		"Data/Disease/NECROA/disease",
+		"Data/Disease/NECROA/technologies",
+		"Data/Disease/SIMIAN_FLU/disease",
+		"Data/Disease/SIMIAN_FLU/technologies",
+		"Data/Disease/VAMPIRE/disease",
+		"Data/Disease/VAMPIRE/technologies",
+		"Data/Disease/FAKE_NEWS/disease",
+		"Data/Disease/FAKE_NEWS/technologies",
 	};
 
 	/// <summary>Objects made one per block of a data file (its unindented "id:" lines) and named by the id: parent path, data file, component class.</summary>
@@ -64,6 +74,8 @@ public class Main : MonoBehaviour
 		{ "diseaseSelectButtonPrefabSimian", "UIImageButton,CGSDiseaseSelectButton" },
 		{ "diseaseSelectButtonPrefabVampire", "UIImageButton,CGSDiseaseSelectButton" },
 		{ "chatOverlayPfb", "CChatOverlay" },
+		{ "newsTemplate", "NewsHistoryObject" },
+		{ "dateTemplate", "NewsDateObject" },
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -190,6 +202,7 @@ public class Main : MonoBehaviour
 		{ "HUDScreen", "chatOverlay", "" },
 		{ "HUDScreen", "coopBar", "" },
 		{ "HUDScreen", "gemSubscreen", "" },
+		{ "HUDScreen", "newsTicker", "" },
 	};
 
 	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
@@ -254,6 +267,7 @@ public class Main : MonoBehaviour
 		EngineHost.LoadScene(BuildPrefabs);
 		EngineHost.LoadScene(BuildInterface);
 		BuildRows();
+		AddHUDParts();
 		SetOptionChoices();
 		AddSubScreenButtons();
 		WireReportForm();
@@ -285,6 +299,7 @@ public class Main : MonoBehaviour
 			}
 		}
 		SetValues();
+		BuildTutorialModules();
 	}
 
 	/// <summary>The ids of an id-block file: its unindented "id:" lines ('#' starts a comment).</summary>
@@ -434,6 +449,28 @@ public class Main : MonoBehaviour
 		ui.redConfirmImageOverlay = Overlay<CConfirmOverlay>("Red_Confirm_Image_Overlay");
 		ui.popupOverlay = Overlay<CPopupOverlay>("Popup_Overlay");
 		SetValues();
+	}
+
+	/// <summary>
+	/// The HUD's parts that need more than the scene fills, made once it is loaded (so that the
+	/// scene links no other label or button to them): the news ticker is a scrolling label as wide
+	/// as the screen, the news history plays its open and close animations, and the pause button
+	/// opens the pause screen (with a breadcrumb, which a network game's pause menu goes back through).
+	/// The result screen's ending art.
+	/// </summary>
+	private void AddHUDParts()
+	{
+		CHUDScreen hud = objects["HUDScreen"].GetComponent<CHUDScreen>();
+		hud.newsTicker = (NewsItemObject)Add("HUDScreen/newsTicker", "UILabel,NewsItemObject");
+		hud.newsTicker.GetComponent<UILabel>().width = 1920;
+		hud.newsHistory.gameObject.AddComponent<Animator>();
+		hud.newsHistory.gameObject.AddComponent<Animation>();
+		ButtonChooseScreen pause = Child<UIButton>("HUDScreen/buttonPause").gameObject.AddComponent<ButtonChooseScreen>();
+		pause.screenName = "PauseScreen";
+		pause.saveBreadcrumb = true;
+		// The result screen's ending art: the disease won, the disease lost.
+		CResultScreen result = objects["ResultScreen"].GetComponent<CResultScreen>();
+		result.endingSprites = new[] { Child<UISprite>("ResultScreen/endingWon").gameObject, Child<UISprite>("ResultScreen/endingLost").gameObject };
 	}
 
 	/// <summary>Gives each selector of the options screen the values of its enum, named by their own names.</summary>
@@ -691,6 +728,28 @@ public class Main : MonoBehaviour
 			anchors[i].up = i > 0 ? anchors[i - 1] : null;
 			anchors[i].down = i < anchors.Count - 1 ? anchors[i + 1] : null;
 		}
+	}
+
+	/// <summary>
+	/// The tutorial's module objects, one per module of the tutorial data and in its order (a
+	/// module linked to the next shows the next one of this list), named by the module: the engine
+	/// gives each its auto-dismiss timer and the anchor its popup is placed under.
+	/// </summary>
+	private void BuildTutorialModules()
+	{
+		TextAsset asset = Resources.Load<TextAsset>("Data/Tutorial/tutorial");
+		BravoVel.Tutorial.Tutorials data = asset != null ? XMLManager.LoadXMLData<BravoVel.Tutorial.Tutorials>(asset.text) : null;
+		List<TutorialModuleObject> modules = new List<TutorialModuleObject>();
+		if (data != null && data.modules != null)
+		{
+			foreach (BravoVel.Tutorial.Module module in data.modules)
+			{
+				TutorialModuleObject moduleObject = Add("TutorialSystem/" + module.Name, "TutorialModuleObject") as TutorialModuleObject;
+				moduleObject.moduleName = module.Name;
+				modules.Add(moduleObject);
+			}
+		}
+		objects["TutorialSystem"].GetComponent<BravoVel.PIETutorialSystem>().tutorialModuleObjects = modules.ToArray();
 	}
 
 	/// <summary>Creates the object at path (its parent must exist) with a component of type T.</summary>

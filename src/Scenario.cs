@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// A scenario loaded from its folder: the settings of its "scenario" file and the disease
-/// definition of its "disease" file (given to CGameManager.ImportDisease), plus, for a custom
-/// scenario, its icon picture. Official scenarios come from the resources
+/// definition of its "disease" file (given to CGameManager.ImportDisease), its events (the
+/// "events" XML, see GameEvent) and its texts (the "strings" file of "KEY=Text" lines, added to
+/// the game's texts), plus, for a custom scenario, its icon picture. Official scenarios come from the resources
 /// (Data/OfficialScenarios/&lt;id&gt;.scenario/), custom ones from a folder on disk.
 /// </summary>
 public class Scenario
@@ -15,10 +17,17 @@ public class Scenario
 
 	public const string DiseaseFileName = "disease";
 
+	public const string EventsFileName = "events";
+
+	public const string StringsFileName = "strings";
+
 	public ScenarioInformation scenarioInformation;
 
 	/// <summary>The scenario's disease definition, or null when it keeps the standard diseases.</summary>
 	public string diseaseData;
+
+	/// <summary>The scenario's events; empty when it has none.</summary>
+	public List<GameEvent> events = new List<GameEvent>();
 
 	/// <summary>True for the game's own scenarios, false for downloaded ones.</summary>
 	public bool isOfficial;
@@ -59,6 +68,8 @@ public class Scenario
 				scenario.scenarioInformation.id = Path.GetFileNameWithoutExtension(folder);
 			}
 			scenario.diseaseData = ReadResource(folder + "/" + DiseaseFileName);
+			scenario.events = GameEvent.LoadEvents(ReadResource(folder + "/" + EventsFileName));
+			CLocalisationManager.AddScenarioStrings(ReadResource(folder + "/" + StringsFileName));
 			return scenario;
 		}
 
@@ -75,6 +86,8 @@ public class Scenario
 			scenario.scenarioInformation.id = path;
 		}
 		scenario.diseaseData = ReadFile(directory, DiseaseFileName);
+		scenario.events = GameEvent.LoadEvents(ReadFile(directory, EventsFileName) ?? ReadFile(directory, EventsFileName + ".xml"));
+		CLocalisationManager.AddScenarioStrings(ReadFile(directory, StringsFileName));
 		if (loadIcons)
 		{
 			scenario.LoadIcon(directory);
@@ -106,13 +119,14 @@ public class Scenario
 		});
 	}
 
-	private static string ReadResource(string resourcePath)
+	/// <summary>A resource's text: from the encoded resources, else from the plain resources; null when neither has it.</summary>
+	public static string ReadResource(string resourcePath)
 	{
-		if (EncodedResources.instance == null)
+		TextAsset asset = (EncodedResources.instance != null) ? EncodedResources.Load(resourcePath) : null;
+		if (asset == null)
 		{
-			return null;
+			asset = Resources.Load<TextAsset>(resourcePath);
 		}
-		TextAsset asset = EncodedResources.Load(resourcePath);
 		return (asset != null) ? asset.text : null;
 	}
 

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// What the cheats chosen on the setup screen (ChooseCheats) do in a disease game, each as its
+/// name says: LUCKY_DIP evolves LUCKY_DIP_TECHS random traits for free at the start, TURBO doubles
+/// the DNA a day brings, IMMUNE undoes the day's cure research, so the cure never comes.
+/// DOUBLE_STRAIN (a second start country) is StandardGame.ChooseCountry's; SHUFFLE and the cure
+/// cheats are Disease.ApplyCureGenes'.
+/// </summary>
+public abstract partial class IGame
+{
+	public const int LUCKY_DIP_TECHS = 3;
+
+	protected void ApplyStartCheats()
+	{
+		foreach (Disease disease in world.diseases)
+		{
+			if (!disease.HasCheat(Disease.ECheatType.LUCKY_DIP))
+			{
+				continue;
+			}
+			List<Technology> open = disease.technologies.FindAll(t => !disease.IsTechEvolved(t));
+			for (int i = 0; i < LUCKY_DIP_TECHS && open.Count > 0; i++)
+			{
+				Technology tech = open[Random.Range(0, open.Count)];
+				open.Remove(tech);
+				disease.EvolveTech(tech, true);
+			}
+		}
+	}
+
+	private Dictionary<Disease, int> GetEvoPoints()
+	{
+		Dictionary<Disease, int> points = new Dictionary<Disease, int>();
+		foreach (Disease disease in world.diseases)
+		{
+			points[disease] = disease.evoPoints;
+		}
+		return points;
+	}
+
+	protected void ApplyDailyCheats(Dictionary<Disease, int> evoPointsBefore)
+	{
+		foreach (Disease disease in world.diseases)
+		{
+			int before;
+			if (disease.HasCheat(Disease.ECheatType.TURBO) && evoPointsBefore.TryGetValue(disease, out before) && disease.evoPoints > before)
+			{
+				disease.evoPoints += disease.evoPoints - before;
+			}
+			if (disease.HasCheat(Disease.ECheatType.IMMUNE))
+			{
+				disease.globalCureResearch = 0f;
+				disease.cureCompletePercent = 0f;
+			}
+		}
+	}
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The other single player modes, driven as the player drives them: the tutorial, the special
+/// disease types of the classic game, and the cure game behind its purchase check.
+/// </summary>
+public class ModesTests : IDisposable
+{
+	private readonly StringWriter output = new StringWriter();
+
+	public ModesTests()
+	{
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.Reset();
+		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
+		Run("click CureDLC_Confirm_Overlay/buttonA");
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Directory.Delete(EngineHost.DataPath, true);
+	}
+
+	private static bool Active(string name)
+	{
+		GameObject go = EngineHost.FindObject(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	private void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Program.Run(line, output);
+		}
+	}
+
+	/// <summary>Closes the popups a new game shows (unlocks, start popups) as the player would.</summary>
+	private void ClosePopups()
+	{
+		for (int i = 0; i < 5 && CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"); i++)
+		{
+			Run("click Red_Confirm_Overlay_Single/buttonA");
+		}
+		for (int i = 0; i < 5 && Active("StartCountryScreen/popupSubscreen"); i++)
+		{
+			Run("click StartCountryScreen/popupSubscreen/close");
+		}
+	}
+
+	/// <summary>Runs days, closing the popups the world shows, until the day is reached.</summary>
+	private void PlayUntil(int day)
+	{
+		for (int i = 0; i < 80 && World.instance.DiseaseTurn < day; i++)
+		{
+			if (Active("HUDScreen/popupSubscreen"))
+			{
+				Run("click HUDScreen/popupSubscreen/close");
+			}
+			Run("wait 30");
+		}
+		Assert.True(World.instance.DiseaseTurn >= day, "day " + World.instance.DiseaseTurn + "\n" + output);
+	}
+
+	/// <summary>
+	/// A classic game of the type, unlocked in code (as finishing the previous types would unlock
+	/// it), through the setup to its first days in the USA.
+	/// </summary>
+	private Disease StartClassic(Disease.EDiseaseType type)
+	{
+		CGameManager.localPlayerInfo.SetDiseaseUnlocked(type);
+		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
+		ClosePopups();
+		int index = Array.IndexOf(CGameManager.ActiveDiseases, type) + 1;
+		Run("click " + index.ToString("D6") + ".Disease Select button - " + type, "click GameSetupScreen/nextButton");
+		ClosePopups();
+		Run("click GameSetupScreen/nextButton", "click DifficultySelection/casual", "click GameSetupScreen/nextButton");
+		ClosePopups();
+		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		Assert.Equal(type, disease.diseaseType);
+		return disease;
+	}
+
+	[Fact]
+	public void TutorialShowsItsFirstPopupsAndRecordsAFinishedModule()
+	{
+		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonStartTutorial", "wait 10");
+		Assert.Equal(IGame.GameType.Tutorial, CGameManager.gameType);
+		Assert.Equal("StartCountryScreen", CUIManager.instance.GetCurrentScreen().name);
+		ClosePopups();
+
+		// The welcome, then the hint to choose a country.
+		Assert.True(CUIManager.instance.IsActiveOverlay("Tut_Major_Overlay"), output.ToString());
+		Assert.Equal("1A", BravoVel.TutorialSystem.GetActiveModuleName());
+		Run("click Tut_Major_Overlay/okButton", "wait 2");
+		Assert.True(BravoVel.TutorialSystem.IsModuleComplete("1A"));
+		Assert.Equal(1, PlayerPrefs.GetInt("1A", 0));
+		Assert.True(CUIManager.instance.IsActiveOverlay("Tut_Minor_Overlay_Blue"));
+		Assert.Equal("1B", BravoVel.TutorialSystem.GetActiveModuleName());
+
+		// Choosing the country starts the game and tells of patient zero.
+		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT", "wait 30");
+		Assert.Equal("HUDScreen", CUIManager.instance.GetCurrentScreen().name);
+		Assert.True(BravoVel.TutorialSystem.IsModuleComplete("1B"));
+		Assert.Equal("2A", BravoVel.TutorialSystem.GetActiveModuleName());
+		Assert.True(CUIManager.instance.IsActiveOverlay("Tut_Major_Overlay"));
+	}
+
+	[Fact]
+	public void HelpRestartsTheTutorialFromItsFirstModule()
+	{
+		BravoVel.TutorialSystem.MarkModuleComplete("1A");
+		Assert.True(BravoVel.TutorialSystem.IsModuleComplete("1A"));
+		BravoVel.TutorialSystem.Instance.ResetAndRewind();
+		Assert.False(BravoVel.TutorialSystem.IsModuleComplete("1A"));
+		Assert.Equal(BravoVel.Tutorial.Module.EModuleState.eInProgress, BravoVel.TutorialSystem.Instance.TutorialState);
+	}
+
+	[Fact]
+	public void TheSceneHasAModuleObjectPerTutorialModuleInDataOrder()
+	{
+		TextAsset asset = Resources.Load<TextAsset>("Data/Tutorial/tutorial");
+		BravoVel.Tutorial.Tutorials data = XMLManager.LoadXMLData<BravoVel.Tutorial.Tutorials>(asset.text);
+		TutorialModuleObject[] objects = ((BravoVel.PIETutorialSystem)BravoVel.TutorialSystem.Instance).tutorialModuleObjects;
+		Assert.Equal(data.modules.ConvertAll(m => m.Name), new List<TutorialModuleObject>(objects).ConvertAll(o => o.moduleName));
+		Assert.All(objects, o => Assert.NotNull(o.autoDismiss));
+		Assert.All(objects, o => Assert.NotNull(o.tutorialPopupTransform));
+	}
+
+	[Theory]
+	[InlineData(Disease.EDiseaseType.NEURAX)]
+	[InlineData(Disease.EDiseaseType.NECROA)]
+	[InlineData(Disease.EDiseaseType.SIMIAN_FLU)]
+	[InlineData(Disease.EDiseaseType.VAMPIRE)]
+	[InlineData(Disease.EDiseaseType.FAKE_NEWS)]
+	public void SpecialTypePlaysDaysWithItsData(Disease.EDiseaseType type)
+	{
+		Disease disease = StartClassic(type);
+		// The type's own traits, from its data.
+		Assert.NotEmpty(disease.technologies);
+		Assert.DoesNotContain(disease.technologies, t => t.id == "coughing");
+		int startDay = World.instance.DiseaseTurn;
+		PlayUntil(startDay + 5);
+		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
+		Assert.True(disease.totalInfected > 0);
+	}
+
+	[Fact]
+	public void SimianFluInfectsAmongApesOfEachCountry()
+	{
+		Disease disease = StartClassic(Disease.EDiseaseType.SIMIAN_FLU);
+		Assert.True(disease.apeInfectiousness > 0f);
+		Country withApes = World.instance.countries.Find(c => c.apeOriginalPopulation > 0);
+		Assert.NotNull(withApes);
+		Assert.Equal(withApes.apeOriginalPopulation, disease.GetLocalDisease(withApes).apeHealthyPopulation);
+		PlayUntil(World.instance.DiseaseTurn + 3);
+	}
+
+	[Fact]
+	public void FakeNewsKillsNobodyAndIsOfItsOwnKind()
+	{
+		Disease disease = StartClassic(Disease.EDiseaseType.FAKE_NEWS);
+		Assert.True(disease.isFakeNews);
+		PlayUntil(World.instance.DiseaseTurn + 5);
+		Assert.Equal(0, disease.totalDead);
+	}
+
+	[Fact]
+	public void ChoosingCureShowsTheStoreLinkWithoutTheExpansion()
+	{
+		Assert.False(Main.HasCureDLC());
+		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonCure");
+		// The engine prints the page it opens.
+		TextWriter console = Console.Out;
+		StringWriter opened = new StringWriter();
+		Console.SetOut(opened);
+		try
+		{
+			Run("click Main_Sub_NewGame/buttonStartCure");
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("OpenURL: http", opened.ToString());
+		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+		Assert.Null(CGameManager.game);
+	}
+
+	[Fact]
+	public void CureGameCreatedBehindThePurchaseCheckRunsDays()
+	{
+		// The menu only opens the store; the game is created in code as an owner would start it.
+		CGameManager.gameType = IGame.GameType.Cure;
+		CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+		Assert.Equal("GameSetupScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
+		Run("click Red_Confirm_Overlay_Cure/buttonA", "click GameSetupScreen_Cure/nextButton", "click GameSetupScreen_Cure/nextButton");
+		Run("click GameSetupScreen_Cure/DifficultySelection/casual", "click GameSetupScreen_Cure/nextButton");
+		ClosePopups();
+		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		Assert.Equal(Disease.EDiseaseType.CURE, disease.diseaseType);
+		PlayUntil(World.instance.DiseaseTurn + 5);
+		Assert.True(disease.totalInfected > 0);
+	}
+}

@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A classic single player game on the HUD: bubbles, speed and pause, news, and its end, driven as the player drives it.</summary>
+public class PlayTests : IDisposable
+{
+	private readonly StringWriter output = new StringWriter();
+
+	public PlayTests()
+	{
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.Reset();
+		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Directory.Delete(EngineHost.DataPath, true);
+	}
+
+	private static bool Active(string name)
+	{
+		GameObject go = EngineHost.FindObject(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	private string Run(params string[] lines)
+	{
+		StringWriter printed = new StringWriter();
+		foreach (string line in lines)
+		{
+			Program.Run(line, printed);
+		}
+		output.Write(printed.ToString());
+		return printed.ToString();
+	}
+
+	/// <summary>From the menu to the HUD: Bacteria, casual, starting in the USA.</summary>
+	private Disease StartClassicGame()
+	{
+		Run("click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
+		Run("click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton", "click GameSetupScreen/nextButton");
+		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
+		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
+		return CGameManager.localPlayerInfo.disease;
+	}
+
+	/// <summary>Runs the game a second at a time until the condition holds, closing the popups the world shows.</summary>
+	private bool PlayUntil(Func<bool> condition, int seconds)
+	{
+		for (int i = 0; i < seconds && !condition(); i++)
+		{
+			if (Active("HUDScreen/popupSubscreen"))
+			{
+				Run("click HUDScreen/popupSubscreen/close");
+			}
+			Run("wait 30");
+		}
+		return condition();
+	}
+
+	[Fact]
+	public void DnaBubbleIsPoppedByAClickAndOneThatTimesOutMakesWayForTheNext()
+	{
+		Disease disease = StartClassicGame();
+		Run("key Alpha3");
+
+		// The first DNA bubble is left to time out: the disease may then offer another.
+		Assert.True(PlayUntil(() => Active("Bonus_DNA"), 300), "no DNA bubble on day " + World.instance.DiseaseTurn);
+		Assert.True(disease.dnaBubbleShowing);
+		Assert.True(PlayUntil(() => !disease.dnaBubbleShowing, 60), "the timed out bubble still counts as showing");
+
+		Assert.True(PlayUntil(() => Active("Bonus_DNA"), 300), "no second DNA bubble by day " + World.instance.DiseaseTurn);
+		int points = disease.evoPoints;
+		Run("click Bonus_DNA");
+		Assert.True(disease.evoPoints > points, "DNA " + points + " before the click, " + disease.evoPoints + " after");
+		Assert.Contains("\"" + disease.evoPoints + "\"", Run("show"));
+	}
+
+	[Fact]
+	public void SpeedButtonsAndKeysSetTheSpeedAndThePauseScreenPausesResumesAndQuits()
+	{
+		StartClassicGame();
+		IGame game = CGameManager.game;
+		Run("key Alpha2");
+		Assert.Equal(2, game.ActualSpeed);
+
+		// Speed 0 stops the days.
+		Run("click HUDScreen/buttonSpeedPause");
+		int day = World.instance.DiseaseTurn;
+		Run("wait 300");
+		Assert.Equal(0, game.ActualSpeed);
+		Assert.Equal(day, World.instance.DiseaseTurn);
+		Run("click HUDScreen/buttonSpeed1");
+		Assert.Equal(1, game.ActualSpeed);
+
+		// A news item of the world is read on the ticker (%C: its country), and kept in the news history.
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		World.instance.AddNewsItem(new IGame.NewsItem(new ParameterisedString("Doctors in %C puzzled by a new illness"), disease, disease.nexus, 1));
+		Assert.True(PlayUntil(() => Active("HUDScreen/newsTicker"), 10));
+		Assert.Contains("\"Doctors in United States puzzled by a new illness\"", Run("show"));
+		Run("click HUDScreen/buttonNews");
+		Assert.True(Active("HUDScreen/newsHistory"));
+		Assert.Equal(0, game.ActualSpeed);
+		Assert.Contains("puzzled by a new illness", Run("show"));
+		Run("click HUDScreen/buttonNews");
+		Assert.Equal(1, game.ActualSpeed);
+
+		// Escape pauses on the pause screen; Resume goes back at the speed before.
+		Run("key Escape");
+		Assert.Equal("PauseScreen", CUIManager.instance.GetCurrentScreen().name);
+		Assert.Equal(0, game.ActualSpeed);
+		Run("click Pause_Sub_Main/buttonResume");
+		Assert.Equal("HUDScreen", CUIManager.instance.GetCurrentScreen().name);
+		Assert.Equal(1, game.ActualSpeed);
+
+		// The HUD's pause button, then quitting to the main menu.
+		Run("click HUDScreen/buttonPause");
+		Assert.Equal("PauseScreen", CUIManager.instance.GetCurrentScreen().name);
+		Run("click Pause_Sub_Main/buttonQuit", "click Red_Confirm_Overlay/buttonB");
+		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+		Assert.Null(CGameManager.game);
+	}
+
+	[Fact]
+	public void WonGameShowsTheResultAndTheScoreThenReturnsToTheMainMenu()
+	{
+		Disease disease = StartClassicGame();
+		PlayUntil(() => World.instance.DiseaseTurn > 5, 60);
+
+		// The world's clock for the win runs out tomorrow.
+		disease.daysToGameWin = 1;
+		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), output.ToString());
+		Assert.Equal(IGame.GameState.EndGame, CGameManager.game.CurrentGameState);
+		Assert.True(World.instance.gameWon);
+
+		Assert.Contains("\"Victory\"", Run("show"));
+		Assert.True(EngineHost.FindObject("ResultScreen/endingWon").activeSelf);
+
+		// A win scores ten times the game's worth; a loss only ten times its log.
+		long score = disease.GetScore(true, false);
+		Assert.True(score > disease.GetScore(false, false), "won " + score + ", lost " + disease.GetScore(false, false));
+		Run("click ResultScreen/continueButton");
+		Assert.Equal("EndScreen", CUIManager.instance.GetCurrentScreen().name);
+		string shown = Run("show");
+		Assert.Contains("\"" + score + "\"", shown);
+
+		Run("click EndScreen/exitButton");
+		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+	}
+}
