@@ -74,6 +74,8 @@ public class Main : MonoBehaviour
 		{ "diseaseSelectButtonPrefabSimian", "UIImageButton,CGSDiseaseSelectButton" },
 		{ "diseaseSelectButtonPrefabVampire", "UIImageButton,CGSDiseaseSelectButton" },
 		{ "chatOverlayPfb", "CChatOverlay" },
+		{ "hexPrefab", "UIButton,TechHex" },
+		{ "contentPrefab", "EvolutionHistory" },
 		{ "newsTemplate", "NewsHistoryObject" },
 		{ "dateTemplate", "NewsDateObject" },
 	};
@@ -147,8 +149,14 @@ public class Main : MonoBehaviour
 		{ "HUDScreen/popupSubscreen", "CHUDPopupSubScreen", "popup" },
 		{ "WorldScreen", "CWorldScreen", "" },
 		{ "CountryScreen", "CCountryScreen", "" },
+		{ "CountryScreen/countryGraph", "CCountryGraphSubScreen", "graph*" },
 		{ "DiseaseScreen", "CDiseaseScreen", "" },
-		{ "GraphScreen", "SinglePlayerGraphScreen", "" },
+		{ "DiseaseScreen/techTree", "CTechTreeSubScreen", "tree*" },
+		{ "DiseaseScreen/techOverview", "CDiseaseTechOverviewSubScreen", "overview*" },
+		{ "DiseaseScreen/body", "CDiseaseBodySubScreen", "info*" },
+		{ "DiseaseScreen/graph", "CDiseaseGraphSubScreen", "info" },
+		{ "DiseaseScreen/evolutionHistory", "CEvolutionHistorySubScreen", "info" },
+		{ "GraphScreen", "CGraphScreen", "" },
 		{ "PauseScreen", "CPauseScreen", "" },
 		{ "PauseScreen/Pause_Sub_Main", "CPauseMainSubScreen", "*" },
 		{ "PauseScreen/Pause_Sub_Save", "CPauseSaveSubScreen", "" },
@@ -267,6 +275,8 @@ public class Main : MonoBehaviour
 		EngineHost.LoadScene(BuildPrefabs);
 		EngineHost.LoadScene(BuildInterface);
 		BuildRows();
+		AddCheatRows();
+		AddGraphAxisLabels();
 		AddHUDParts();
 		SetOptionChoices();
 		AddSubScreenButtons();
@@ -373,6 +383,36 @@ public class Main : MonoBehaviour
 					}
 				}
 				field.SetValue(holder, list);
+			}
+		}
+	}
+
+	/// <summary>The fixed day labels under each graph's x axis: the first day, the last and evenly between.</summary>
+	private const int GraphAxisLabels = 5;
+
+	/// <summary>
+	/// Each graph (GraphRenderer, inside the screens) gets its fixed x axis labels, which the graph
+	/// screens write the days into.
+	/// </summary>
+	private void AddGraphAxisLabels()
+	{
+		FieldInfo field = typeof(GraphRenderer).GetField("fixedXAxisLabels", BindingFlags.Instance | BindingFlags.NonPublic);
+		foreach (KeyValuePair<string, GameObject> pair in new List<KeyValuePair<string, GameObject>>(objects))
+		{
+			if (pair.Key.IndexOf('/') >= 0)
+			{
+				continue;
+			}
+			foreach (GraphRenderer graph in pair.Value.GetComponentsInChildren<GraphRenderer>(true))
+			{
+				List<UILabel> labels = new List<UILabel>();
+				foreach (string name in Numbered("dayLabel", GraphAxisLabels))
+				{
+					GameObject label = new GameObject(name);
+					label.transform.parent = graph.transform;
+					labels.Add(label.AddComponent<UILabel>());
+				}
+				field.SetValue(graph, labels);
 			}
 		}
 	}
@@ -590,6 +630,21 @@ public class Main : MonoBehaviour
 		{ "MainMenuScreen/buttonHelp", "MainMenuScreen/Main_Sub_Help" },
 		{ "MainMenuScreen/buttonAbout", "MainMenuScreen/Main_Sub_About" },
 		{ "MainMenuScreen/Main_Sub_Multi/buttonPlayOnline", "MainMenuScreen/Multi_GameMode" },
+		{ "DiseaseScreen/buttonBody", "DiseaseScreen/body" },
+		{ "DiseaseScreen/buttonGraph", "DiseaseScreen/graph" },
+		{ "DiseaseScreen/buttonHistory", "DiseaseScreen/evolutionHistory" },
+	};
+
+	/// <summary>Buttons that open a screen (ButtonChooseScreen): button path, screen name, whether Back returns to where it was ("" for no).</summary>
+	private static readonly string[,] ScreenButtons =
+	{
+		{ "HUDScreen/buttonDisease", "DiseaseScreen", "" },
+		{ "HUDScreen/buttonWorld", "WorldScreen", "" },
+		{ "DiseaseScreen/buttonWorld", "WorldScreen", "" },
+		{ "DiseaseScreen/buttonHUD", "HUDScreen", "" },
+		{ "WorldScreen/buttonDisease", "DiseaseScreen", "" },
+		{ "WorldScreen/buttonHUD", "HUDScreen", "" },
+		{ "CountryScreen/buttonHUD", "HUDScreen", "" },
 	};
 
 	/// <summary>The bug report's categories (localisation keys), as the form's list offers them.</summary>
@@ -614,6 +669,12 @@ public class Main : MonoBehaviour
 			ButtonChooseSubScreen button = Child<UIButton>(SubScreenButtons[i, 0]).gameObject.AddComponent<ButtonChooseSubScreen>();
 			button.saveBreadcrumb = true;
 			button.subScreens = new[] { target.GetComponent<IGameSubScreen>() };
+		}
+		for (int i = 0; i < ScreenButtons.GetLength(0); i++)
+		{
+			ButtonChooseScreen button = Child<UIButton>(ScreenButtons[i, 0]).gameObject.AddComponent<ButtonChooseScreen>();
+			button.screenName = ScreenButtons[i, 1];
+			button.saveBreadcrumb = ScreenButtons[i, 2].Length > 0;
 		}
 	}
 
@@ -750,6 +811,37 @@ public class Main : MonoBehaviour
 			}
 		}
 		objects["TutorialSystem"].GetComponent<BravoVel.PIETutorialSystem>().tutorialModuleObjects = modules.ToArray();
+	}
+
+	/// <summary>
+	/// The cheat overlays' rows (made once the scene is loaded, as BuildRows' are), one a cheat, named
+	/// after it: its toggle, with a lock sign, an open sign and the rating sprite. The cure game's
+	/// overlay has the cure cheats.
+	/// </summary>
+	private void AddCheatRows()
+	{
+		Disease.ECheatType[] diseaseCheats = { Disease.ECheatType.IMMUNE, Disease.ECheatType.TURBO, Disease.ECheatType.SHUFFLE, Disease.ECheatType.LUCKY_DIP, Disease.ECheatType.DOUBLE_STRAIN };
+		Disease.ECheatType[] cureCheats = { Disease.ECheatType.ADVANCE_PLANNING, Disease.ECheatType.FULL_SUPPORT, Disease.ECheatType.MAXIMUM_POWER, Disease.ECheatType.THE_AVENGERS, Disease.ECheatType.CURE_SHUFFLE, Disease.ECheatType.CURE_LUCKY_DIP };
+		AddCheatRows("Cheat_Overlay", diseaseCheats, false);
+		AddCheatRows("Cheat_Overlay_Cure", cureCheats, true);
+	}
+
+	private void AddCheatRows(string overlayName, Disease.ECheatType[] cheats, bool isCureScreen)
+	{
+		CGSCheatOverlay overlay = Overlay<CGSCheatOverlay>(overlayName);
+		overlay.isCureScreen = isCureScreen;
+		overlay.toggles = new List<CGSCheatOverlay.CheatButtonLink>();
+		foreach (Disease.ECheatType cheat in cheats)
+		{
+			string path = overlayName + "/" + cheat;
+			CGSCheatOverlay.CheatButtonLink link = new CGSCheatOverlay.CheatButtonLink();
+			link.cheatType = cheat;
+			link.toggle = (UIToggle)Add(path, "UIToggle");
+			link.locked = new GameObject[] { Add(path + "/locked", "UISprite").gameObject };
+			link.unlocked = new GameObject[] { Add(path + "/unlocked", "UISprite").gameObject };
+			link.completionSprite = (UISprite)Add(path + "/completion", "UISprite");
+			overlay.toggles.Add(link);
+		}
 	}
 
 	/// <summary>Creates the object at path (its parent must exist) with a component of type T.</summary>

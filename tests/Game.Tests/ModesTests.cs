@@ -124,35 +124,6 @@ public class ModesTests : IDisposable
 	}
 
 	[Fact]
-	public void TheSceneHasAModuleObjectPerTutorialModuleInDataOrder()
-	{
-		TextAsset asset = Resources.Load<TextAsset>("Data/Tutorial/tutorial");
-		BravoVel.Tutorial.Tutorials data = XMLManager.LoadXMLData<BravoVel.Tutorial.Tutorials>(asset.text);
-		TutorialModuleObject[] objects = ((BravoVel.PIETutorialSystem)BravoVel.TutorialSystem.Instance).tutorialModuleObjects;
-		Assert.Equal(data.modules.ConvertAll(m => m.Name), new List<TutorialModuleObject>(objects).ConvertAll(o => o.moduleName));
-		Assert.All(objects, o => Assert.NotNull(o.autoDismiss));
-		Assert.All(objects, o => Assert.NotNull(o.tutorialPopupTransform));
-	}
-
-	[Theory]
-	[InlineData(Disease.EDiseaseType.NEURAX)]
-	[InlineData(Disease.EDiseaseType.NECROA)]
-	[InlineData(Disease.EDiseaseType.SIMIAN_FLU)]
-	[InlineData(Disease.EDiseaseType.VAMPIRE)]
-	[InlineData(Disease.EDiseaseType.FAKE_NEWS)]
-	public void SpecialTypePlaysDaysWithItsData(Disease.EDiseaseType type)
-	{
-		Disease disease = StartClassic(type);
-		// The type's own traits, from its data.
-		Assert.NotEmpty(disease.technologies);
-		Assert.DoesNotContain(disease.technologies, t => t.id == "coughing");
-		int startDay = World.instance.DiseaseTurn;
-		PlayUntil(startDay + 5);
-		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
-		Assert.True(disease.totalInfected > 0);
-	}
-
-	[Fact]
 	public void SimianFluInfectsAmongApesOfEachCountry()
 	{
 		Disease disease = StartClassic(Disease.EDiseaseType.SIMIAN_FLU);

@@ -129,7 +129,9 @@ public class PlayTests : IDisposable
 	[Fact]
 	public void WonGameShowsTheResultAndTheScoreThenReturnsToTheMainMenu()
 	{
+		// A symptom makes the disease severe, which the score grows with.
 		Disease disease = StartClassicGame();
+		Assert.True(CGameManager.game.EvolveTech(disease.GetTechnology("nausea")));
 		PlayUntil(() => World.instance.DiseaseTurn > 5, 60);
 
 		// The world's clock for the win runs out tomorrow.
