@@ -9,7 +9,8 @@
  *   per point of infectiousness (global, local and the government's, at least 0) healthy
  *   people a day, scaled by how well the disease suits the country's climate, wealth and
  *   density and by the share of the living still susceptible. Each point of lethality kills
- *   DEATHS_PER_LETHALITY of the infected a day. Once the cure is out it rolls out over about a
+ *   DEATHS_PER_LETHALITY of the infected a day, LAST_DEATHS_FACTOR times as many once nobody
+ *   in the country is left to infect (so a lethal disease can end a world it has filled). Once the cure is out it rolls out over about a
  *   month; it stops new infections and cures CURE_RATE of the infected a day at full rollout.
  *   Fractions of a person are rounded up or down at random in proportion.
  * - The government answers the country's priority: it cuts infectiousness (more in wealthy
@@ -32,6 +33,7 @@
 #define BASE_SPREAD_RATE 0.1
 #define SPREAD_PER_INFECTIOUSNESS 0.02
 #define DEATHS_PER_LETHALITY 0.002
+#define LAST_DEATHS_FACTOR 50.0
 #define CURE_RATE 0.1
 /* Days the cure takes to reach everyone in a country with no medical budget; a full budget
  * halves it. */
@@ -392,7 +394,8 @@ static void Progress(SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
 	if (!IsFakeNews(d))
 	{
 		double lethality = Max(0.0, (double)d->globalLethality + ld->localLethality + c->govLocalLethality);
-		people = MinPeople(RoundPeople((double)infected * lethality * DEATHS_PER_LETHALITY), ld->_controlledInfected);
+		double rate = lethality * DEATHS_PER_LETHALITY * (susceptible > 0 ? 1.0 : LAST_DEATHS_FACTOR);
+		people = MinPeople(RoundPeople((double)infected * Clamp(rate, 0.0, 1.0)), ld->_controlledInfected);
 		Kill(c, ld, people);
 		ld->I2D = (float)people;
 	}

@@ -139,6 +139,8 @@ public class CHUDScreen : BaseMapScreen
 		base.SetActive(b);
 		if (b)
 		{
+			// The shown HUD (the classic or the cure one) is the instance.
+			instance = this;
 			Refresh();
 		}
 		else
@@ -498,8 +500,28 @@ public class CHUDScreen : BaseMapScreen
 
 	private void UseWorldAbility(World.EAbilityType worldType, EAbilityType type, Disease disease, Country country, Vector3 hit)
 	{
+		if (!CanAfford(type, disease))
+		{
+			return;
+		}
 		World.instance.UseActiveAbility(worldType, disease, new List<Vector3> { hit }, new List<Country> { country }, -1);
 		AbilityUsed(type);
+	}
+
+	/// <summary>
+	/// An ability costs its DNA (CGameManager.GetActiveAbilityCost); when the disease has less, the
+	/// ability is refused and the HUD returns to its normal mode.
+	/// </summary>
+	private bool CanAfford(EAbilityType type, Disease disease)
+	{
+		int cost = CGameManager.GetActiveAbilityCost(type, disease);
+		if (disease.evoPoints >= cost)
+		{
+			return true;
+		}
+		Debug.Log("HUD: " + type + " needs " + cost + " DNA, the disease has " + disease.evoPoints);
+		Default();
+		return false;
 	}
 
 	/// <summary>
@@ -508,6 +530,10 @@ public class CHUDScreen : BaseMapScreen
 	private void UseRouteAbility(World.EAbilityType worldType, EAbilityType type, Disease disease, Country country, Vector3 hit)
 	{
 		if (abilitySource == null || abilitySource == country)
+		{
+			return;
+		}
+		if (!CanAfford(type, disease))
 		{
 			return;
 		}

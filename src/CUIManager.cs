@@ -248,11 +248,13 @@ public class CUIManager : MonoBehaviour
 	#region Screens
 
 	/// <summary>
-	/// The screen whose GameObject has this name, or null.
+	/// The screen whose GameObject has this name, or null. A cure game shows the cure version of a
+	/// screen (the name with "_Cure") where the scene has one.
 	/// </summary>
 	public IGameScreen GetScreen(string name)
 	{
-		return screens.Find(screen => screen != null && screen.name == name);
+		IGameScreen cure = CGameManager.IsCureGame && !name.EndsWith("_Cure") ? screens.Find(screen => screen != null && screen.name == name + "_Cure") : null;
+		return cure ?? screens.Find(screen => screen != null && screen.name == name);
 	}
 
 	public IGameScreen GetCurrentScreen()

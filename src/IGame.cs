@@ -308,8 +308,8 @@ public abstract partial class IGame : MonoBehaviour
 
 		GameSetupParameters setup = new GameSetupParameters();
 		SetupParameters = setup;
-		IPlayerInfo player = CGameManager.localPlayerInfo;
-		setup.defaultName = player != null && !string.IsNullOrEmpty(player.name) ? player.name : CLocalisationManager.GetText("Disease");
+		// No default name here: a single player disease is named as typed, else at random; the
+		// network games name it after the player themselves.
 
 		switch (overrideDiseaseType)
 		{

@@ -78,6 +78,7 @@ public class Main : MonoBehaviour
 		{ "contentPrefab", "EvolutionHistory" },
 		{ "newsTemplate", "NewsHistoryObject" },
 		{ "dateTemplate", "NewsDateObject" },
+		{ "statSlider", "UISlider,DiseaseXSlider" },
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -150,6 +151,16 @@ public class Main : MonoBehaviour
 		{ "WorldScreen", "CWorldScreen", "" },
 		{ "CountryScreen", "CCountryScreen", "" },
 		{ "CountryScreen/countryGraph", "CCountryGraphSubScreen", "graph*" },
+		// The cure game's own versions, shown in its place in cure games (CUIManager.GetScreen).
+		{ "StartCountryScreen_Cure", "CCountrySelectCure", "" },
+		{ "StartCountryScreen_Cure/popupSubscreen", "CHUDPopupSubScreen", "popup" },
+		{ "HUDScreen_Cure", "CHUDScreen", "" },
+		{ "HUDScreen_Cure/contextSubscreen", "CHUDCureContextSubScreen", "context*" },
+		{ "HUDScreen_Cure/abilitySubscreen", "CHUDAbilitySubScreen", "ability*" },
+		{ "HUDScreen_Cure/popupSubscreen", "CHUDPopupSubScreen", "popup" },
+		{ "WorldScreen_Cure", "CWorldScreenCure", "" },
+		{ "CountryScreen_Cure", "CCountryScreenCure", "" },
+		{ "CountryScreen_Cure/countryGraph", "CCountryGraphSubScreen", "graph*" },
 		{ "DiseaseScreen", "CDiseaseScreen", "" },
 		{ "DiseaseScreen/techTree", "CTechTreeSubScreen", "tree*" },
 		{ "DiseaseScreen/techOverview", "CDiseaseTechOverviewSubScreen", "overview*" },
@@ -194,8 +205,8 @@ public class Main : MonoBehaviour
 	/// <summary>
 	/// Values the scene gives fields of its objects before they wake: object path, field (a dotted
 	/// path reaches into a plain serialized class), and the value: names or numbers separated by
-	/// commas for an array of them, "#N" for an array of N empty asset slots, or "" for a field the
-	/// scene leaves empty. The country state camera has an entry per country state
+	/// commas for an array of them, "#N" for an array of N empty asset slots, a plain value (a
+	/// flag, a number), or "" for a field the scene leaves empty. The country state camera has an entry per country state
 	/// (CountryView.StateCount); the single player HUD has no chat, co-op bar or gems.
 	/// </summary>
 	private static readonly string[,] Values =
@@ -206,11 +217,16 @@ public class Main : MonoBehaviour
 		{ "CountryStateCamera", "fadeLevels", "0,0.2,0.3,0.4,0.5,0.6,0.8" },
 		{ "CountryStateCamera", "fadeAnimationAmount", "0,0.05,0.05,0.05,0.05,0.05,0" },
 		{ "GameSetupScreen/DifficultySelection", "difficultySprites", "Difficulty_Casual,Difficulty_Normal,Difficulty_Brutal,Difficulty_Mega_Brutal" },
+		{ "GameSetupScreen_Cure/DiseaseSelection", "isCureScreen", "true" },
 		{ "GameSetupScreen_Cure/DifficultySelection", "difficultySprites", "Difficulty_Casual,Difficulty_Normal,Difficulty_Brutal,Difficulty_Mega_Brutal" },
 		{ "HUDScreen", "chatOverlay", "" },
 		{ "HUDScreen", "coopBar", "" },
 		{ "HUDScreen", "gemSubscreen", "" },
 		{ "HUDScreen", "newsTicker", "" },
+		{ "HUDScreen_Cure", "chatOverlay", "" },
+		{ "HUDScreen_Cure", "coopBar", "" },
+		{ "HUDScreen_Cure", "gemSubscreen", "" },
+		{ "HUDScreen_Cure", "newsTicker", "" },
 	};
 
 	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
@@ -242,6 +258,7 @@ public class Main : MonoBehaviour
 			{ "CGSDifficultySubScreen", "buttons", "UIImageButton,DifficultySelectButton", "difficulty", CGameManager.Difficulties },
 			{ "CGSGeneSubScreen", "geneTypeButtons", "UIImageButton,GeneTypeButton", "", Numbered("geneSlot", GeneSlots) },
 			{ "CGSGeneSubScreen", "geneSelectButtons", "UIImageButton,GeneSelectButton", "", Numbered("gene", MostGenesInACategory()) },
+			{ "CGSDiseaseXSubScreen", "diseaseXToggles", "UIToggle", "", Numbered("tab", DiseaseXTabs) },
 			{ "CCountrySelect", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
 			{ "CHUDContextSubScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
 			{ "CCountryScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
@@ -250,6 +267,9 @@ public class Main : MonoBehaviour
 
 	/// <summary>The trait icons of a country (Country.Traits): climate, humidity, wealth, land.</summary>
 	private const int TraitIcons = 4;
+
+	/// <summary>The Disease X step's tabs: the type, then the three parts of the stats (CGSDiseaseXSubScreen.LoadDiseaseXTabStats).</summary>
+	private const int DiseaseXTabs = 4;
 
 	/// <summary>The gene slots of the setup: one per gene category a disease has.</summary>
 	private const int GeneSlots = 5;
@@ -500,14 +520,17 @@ public class Main : MonoBehaviour
 	/// </summary>
 	private void AddHUDParts()
 	{
-		CHUDScreen hud = objects["HUDScreen"].GetComponent<CHUDScreen>();
-		hud.newsTicker = (NewsItemObject)Add("HUDScreen/newsTicker", "UILabel,NewsItemObject");
-		hud.newsTicker.GetComponent<UILabel>().width = 1920;
-		hud.newsHistory.gameObject.AddComponent<Animator>();
-		hud.newsHistory.gameObject.AddComponent<Animation>();
-		ButtonChooseScreen pause = Child<UIButton>("HUDScreen/buttonPause").gameObject.AddComponent<ButtonChooseScreen>();
-		pause.screenName = "PauseScreen";
-		pause.saveBreadcrumb = true;
+		foreach (string name in new[] { "HUDScreen", "HUDScreen_Cure" })
+		{
+			CHUDScreen hud = objects[name].GetComponent<CHUDScreen>();
+			hud.newsTicker = (NewsItemObject)Add(name + "/newsTicker", "UILabel,NewsItemObject");
+			hud.newsTicker.GetComponent<UILabel>().width = 1920;
+			hud.newsHistory.gameObject.AddComponent<Animator>();
+			hud.newsHistory.gameObject.AddComponent<Animation>();
+			ButtonChooseScreen pause = Child<UIButton>(name + "/buttonPause").gameObject.AddComponent<ButtonChooseScreen>();
+			pause.screenName = "PauseScreen";
+			pause.saveBreadcrumb = true;
+		}
 		// The result screen's ending art: the disease won, the disease lost.
 		CResultScreen result = objects["ResultScreen"].GetComponent<CResultScreen>();
 		result.endingSprites = new[] { Child<UISprite>("ResultScreen/endingWon").gameObject, Child<UISprite>("ResultScreen/endingLost").gameObject };
@@ -599,6 +622,10 @@ public class Main : MonoBehaviour
 				{
 					field.SetValue(target, ArrayValue(field.FieldType.GetElementType(), Values[i, 2]));
 				}
+				else if (field != null && Values[i, 2].Length > 0 && !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+				{
+					field.SetValue(target, Convert.ChangeType(Values[i, 2], field.FieldType, CultureInfo.InvariantCulture));
+				}
 			}
 		}
 	}
@@ -645,6 +672,11 @@ public class Main : MonoBehaviour
 		{ "WorldScreen/buttonDisease", "DiseaseScreen", "" },
 		{ "WorldScreen/buttonHUD", "HUDScreen", "" },
 		{ "CountryScreen/buttonHUD", "HUDScreen", "" },
+		{ "HUDScreen_Cure/buttonDisease", "DiseaseScreen", "" },
+		{ "HUDScreen_Cure/buttonWorld", "WorldScreen", "" },
+		{ "WorldScreen_Cure/buttonDisease", "DiseaseScreen", "" },
+		{ "WorldScreen_Cure/buttonHUD", "HUDScreen", "" },
+		{ "CountryScreen_Cure/buttonHUD", "HUDScreen", "" },
 	};
 
 	/// <summary>The bug report's categories (localisation keys), as the form's list offers them.</summary>

@@ -748,4 +748,28 @@ public class SPCountry : Country
 		}
 		return SPDiseaseExternal.SeaTransfer(spDisease.diseaseData, source.mData, mData, destination.mData, spTo.mData);
 	}
+	/// <summary>
+	/// The simulation closes airports, ports and borders by clearing their status flags; each
+	/// closure is a government action the country has taken (actionsTaken), so the world's
+	/// CheckGovernmentActions records it and runs its news story.
+	/// </summary>
+	public override void GameUpdate()
+	{
+		base.GameUpdate();
+		MarkAction(World.CloseAirportsAction, airport && !airportStatus);
+		MarkAction(World.ClosePortsAction, hasPorts && !portStatus);
+		MarkAction(World.CloseBordersAction, !borderStatus);
+	}
+
+	private void MarkAction(string id, bool taken)
+	{
+		if (taken && !actionsTaken.Contains(id))
+		{
+			actionsTaken.Add(id);
+		}
+		else if (!taken)
+		{
+			actionsTaken.Remove(id);
+		}
+	}
 }

@@ -16,7 +16,17 @@ public static class Program
 	{
 		string program = args.Length > 0 ? args[0] : "game";
 		string assembly = program == "creator" ? "ScenarioCreator" : "Game";
-		Boot(Assembly.Load(assembly), FindResources(program));
+		Assembly code;
+		try
+		{
+			code = Assembly.Load(assembly);
+		}
+		catch (FileNotFoundException)
+		{
+			Console.WriteLine(assembly + " is not built");
+			return 1;
+		}
+		Boot(code, FindResources(program));
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{

@@ -47,9 +47,12 @@ public class ModesTests : IDisposable
 		{
 			Run("click Red_Confirm_Overlay_Single/buttonA");
 		}
-		for (int i = 0; i < 5 && Active("StartCountryScreen/popupSubscreen"); i++)
+		foreach (string select in new[] { "StartCountryScreen", "StartCountryScreen_Cure" })
 		{
-			Run("click StartCountryScreen/popupSubscreen/close");
+			for (int i = 0; i < 5 && Active(select + "/popupSubscreen"); i++)
+			{
+				Run("click " + select + "/popupSubscreen/close");
+			}
 		}
 	}
 
@@ -58,9 +61,12 @@ public class ModesTests : IDisposable
 	{
 		for (int i = 0; i < 80 && World.instance.DiseaseTurn < day; i++)
 		{
-			if (Active("HUDScreen/popupSubscreen"))
+			foreach (string hud in new[] { "HUDScreen", "HUDScreen_Cure" })
 			{
-				Run("click HUDScreen/popupSubscreen/close");
+				if (Active(hud + "/popupSubscreen"))
+				{
+					Run("click " + hud + "/popupSubscreen/close");
+				}
 			}
 			Run("wait 30");
 		}
@@ -175,10 +181,41 @@ public class ModesTests : IDisposable
 		Run("click Red_Confirm_Overlay_Cure/buttonA", "click GameSetupScreen_Cure/nextButton", "click GameSetupScreen_Cure/nextButton");
 		Run("click GameSetupScreen_Cure/DifficultySelection/casual", "click GameSetupScreen_Cure/nextButton");
 		ClosePopups();
+		// The cure game's own country choice, HUD, world and country screens are shown.
+		Assert.Equal("StartCountryScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
 		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.Equal("HUDScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
+		Assert.True(Active("HUDScreen_Cure/contextSubscreen"), output.ToString());
 		Disease disease = CGameManager.localPlayerInfo.disease;
 		Assert.Equal(Disease.EDiseaseType.CURE, disease.diseaseType);
 		PlayUntil(World.instance.DiseaseTurn + 5);
 		Assert.True(disease.totalInfected > 0);
+		Run("click HUDScreen_Cure/buttonWorld");
+		Assert.Equal("WorldScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
+	}
+
+	[Fact]
+	public void DiseaseXSlidersSetTheSimulatorsStats()
+	{
+		// Disease X opens with a won cure game; here it is unlocked in code, behind the purchase check.
+		CGameManager.localPlayerInfo.SetCureUnlocked(Disease.ECureScenario.Cure_DiseaseX);
+		CGameManager.gameType = IGame.GameType.Cure;
+		CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+		Run("click Red_Confirm_Overlay_Cure/buttonA");
+		int index = Array.IndexOf(CGameManager.ActiveDiseases_Cure, Disease.EDiseaseType.DISEASEX) + 1;
+		Run("click " + index.ToString("D6") + ".Disease Select button - DISEASEX", "click GameSetupScreen_Cure/nextButton");
+		Assert.True(Active("GameSetupScreen_Cure/DiseaseXSelection"), output.ToString());
+		Assert.True(CGameManager.usingDiseaseX);
+
+		// The first stats tab (after the type tab) shows the increment stats as sliders; moving one sets the simulator's value.
+		Run("click GameSetupScreen_Cure/DiseaseXSelection/tab2");
+		DiseaseXSlider[] sliders = EngineHost.FindObject("GameSetupScreen_Cure/DiseaseXSelection").GetComponentsInChildren<DiseaseXSlider>();
+		Assert.Equal(3, sliders.Length);
+		DiseaseSimulator simulator = CGameManager.game.diseaseSimulator;
+		sliders[0].slider.value = 1f;
+		Assert.Equal(simulator.StatValues[0][2], simulator.StatValues[0][1]);
+		sliders[0].slider.value = 0f;
+		Assert.Equal(simulator.StatValues[0][0], simulator.StatValues[0][1]);
+		Assert.Equal("0", sliders[0].text.text);
 	}
 }

@@ -35,6 +35,32 @@ public class NewGameTests : IDisposable
 		}
 	}
 
+
+	/// <summary>From the menu to the HUD: Bacteria, casual, starting in the USA.</summary>
+	private Disease StartClassicGame()
+	{
+		Run("click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
+		Run("click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton", "click GameSetupScreen/nextButton");
+		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
+		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
+		return CGameManager.localPlayerInfo.disease;
+	}
+
+	/// <summary>Runs the game a second at a time until the condition holds, closing the popups the world shows.</summary>
+	private bool PlayUntil(Func<bool> condition, int seconds)
+	{
+		for (int i = 0; i < seconds && !condition(); i++)
+		{
+			if (Active("HUDScreen/popupSubscreen"))
+			{
+				Run("click HUDScreen/popupSubscreen/close");
+			}
+			Run("wait 30");
+		}
+		return condition();
+	}
+
 	[Fact]
 	public void ClassicGameStartsInTheChosenCountryAndSpreads()
 	{
@@ -93,5 +119,68 @@ public class NewGameTests : IDisposable
 		Assert.True(World.instance.DiseaseTurn >= startDay + 10, "day " + World.instance.DiseaseTurn + " after starting on day " + startDay);
 		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
 		Assert.True(disease.GetLocalDisease(disease.nexus).allInfected > 0);
+	}
+
+	[Fact]
+	public void LethalSymptomEvolvedWithDnaBringsDeathsAndTheWorldResearchesTheCure()
+	{
+		Disease disease = StartClassicGame();
+		// Left unnamed, the disease gets a random name, not the player's.
+		Assert.False(string.IsNullOrEmpty(disease.name));
+		Assert.NotEqual(CGameManager.localPlayerInfo.name, disease.name);
+
+		Run("key Alpha3");
+		Assert.True(PlayUntil(() => disease.totalInfected > 1000, 200), "infected " + disease.totalInfected);
+		Assert.Equal(0L, disease.totalKilled);
+
+		// Pneumonia needs coughing first; both are paid in DNA.
+		disease.evoPoints = 30;
+		Assert.True(CGameManager.game.EvolveTech(disease.GetTechnology("coughing")));
+		Assert.True(CGameManager.game.EvolveTech(disease.GetTechnology("pneumonia")));
+		Assert.True(disease.globalLethality > 0f);
+		Assert.True(disease.evoPoints < 30);
+
+		Assert.True(PlayUntil(() => disease.totalKilled > 0, 60), "no deaths by day " + World.instance.DiseaseTurn);
+		Assert.True(PlayUntil(() => disease.cureCompletePercent > 0f, 60), "no cure research by day " + World.instance.DiseaseTurn);
+		float cure = disease.cureCompletePercent;
+		Assert.True(PlayUntil(() => disease.cureCompletePercent > cure, 10));
+		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
+	}
+
+	[Fact]
+	public void TheWorldEndsTheGameWonWhenAllAreDeadLostWhenNoOneIsInfectedOrTheCureIsDone()
+	{
+		Disease disease = StartClassicGame();
+		Run("key Alpha3");
+		Assert.True(PlayUntil(() => World.instance.DiseaseTurn > 11, 60));
+		World world = World.instance;
+		int day = world.DiseaseTurn;
+		long infected = disease.totalInfected;
+		long healthy = disease.totalHealthy;
+
+		// No one infected while people live: lost.
+		disease.totalInfected = 0;
+		disease.totalHealthy = 1000;
+		world.DoGameUpdate(day + 1);
+		Assert.True(world.gameEnded);
+		Assert.False(world.gameWon);
+
+		// Fewer than 3 infected and 3 healthy left: all are dead, won.
+		world.gameEnded = false;
+		disease.totalInfected = 2;
+		disease.totalHealthy = 2;
+		world.DoGameUpdate(day + 2);
+		Assert.True(world.gameEnded);
+		Assert.True(world.gameWon);
+
+		// The cure done: it cures the infected, and the game is lost, cured.
+		world.gameEnded = false;
+		world.gameWon = false;
+		disease.totalInfected = infected;
+		disease.totalHealthy = healthy;
+		disease.cureFlag = true;
+		Assert.True(PlayUntil(() => CGameManager.game.CurrentGameState == IGame.GameState.EndGame, 600), "infected " + disease.totalInfected + " on day " + world.DiseaseTurn);
+		Assert.False(world.gameWon);
+		Assert.Equal(IGame.EndGameResult.Cured, world.gameEndResult);
 	}
 }
