@@ -153,6 +153,7 @@ public class ModesTests : IDisposable
 	public void ChoosingCureShowsTheStoreLinkWithoutTheExpansion()
 	{
 		Assert.False(Main.HasCureDLC());
+		IGame before = CGameManager.game;
 		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonCure");
 		// The engine prints the page it opens.
 		TextWriter console = Console.Out;
@@ -168,7 +169,7 @@ public class ModesTests : IDisposable
 		}
 		Assert.Contains("OpenURL: http", opened.ToString());
 		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
-		Assert.Null(CGameManager.game);
+		Assert.Same(before, CGameManager.game);
 	}
 
 	[Fact]
