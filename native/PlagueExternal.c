@@ -21,7 +21,9 @@
  *   living, raised by land transmission; a plane or boat carries infected travellers with the
  *   chance of the infected share where it leaves, raised by air or sea transmission.
  * - DNA: INFECTED_DNA_FOR_WORLD for infecting the whole world and CORPSE_DNA_FOR_WORLD for
- *   killing it, paid in whole points as the day's new infections and deaths add up. */
+ *   killing it, paid in whole points as the day's new infections and deaths add up.
+ * - In the cure game the player is the cure side (IsCureSide): the countries research from the
+ *   first day, authority falls with panic, deaths and spread, and DNA comes from research. */
 #include <math.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -29,6 +31,20 @@
 
 /* Disease.EDiseaseType.FAKE_NEWS */
 #define DISEASE_TYPE_FAKE_NEWS 11
+/* Disease.EDiseaseType.CURE, DISEASEX and CURETUTORIAL: the cure game, whose player is the cure side. */
+#define DISEASE_TYPE_CURE 12
+#define DISEASE_TYPE_DISEASEX 13
+#define DISEASE_TYPE_CURETUTORIAL 15
+
+/* The cure side: the world researches from the first day, authority (1: full) falls each day by
+ * AUTH_LOSS_* times the infected share (panic), the dead share (deaths) and the share of
+ * countries infected (spread), and regains AUTH_REGAIN on a day without loss; the player's DNA
+ * is CURE_DNA_FOR_CURE for the whole cure requirement, paid as the day's research adds up. */
+#define AUTH_LOSS_INFECTED 0.02
+#define AUTH_LOSS_DEAD 0.1
+#define AUTH_LOSS_SPREAD 0.02
+#define AUTH_REGAIN 0.002
+#define CURE_DNA_FOR_CURE 200.0
 
 #define BASE_SPREAD_RATE 0.1
 #define SPREAD_PER_INFECTIOUSNESS 0.02
@@ -165,6 +181,11 @@ static int IsFakeNews(const SPDiseaseData *d)
 	return d->_isFakeNews != 0 || d->diseaseType == DISEASE_TYPE_FAKE_NEWS;
 }
 
+static int IsCureSide(const SPDiseaseData *d)
+{
+	return d->diseaseType == DISEASE_TYPE_CURE || d->diseaseType == DISEASE_TYPE_DISEASEX || d->diseaseType == DISEASE_TYPE_CURETUTORIAL;
+}
+
 static int64_t AllInfected(const SPLocalDiseaseData *ld)
 {
 	return ld->_controlledInfected + ld->uncontrolledInfected;
@@ -282,6 +303,16 @@ PE_EXPORT void DiseaseInitialise(SPDiseaseData *d)
 	if (d->nexusMinInfect <= 0.0f)
 	{
 		d->nexusMinInfect = 8.0f;
+	}
+	/* The cure side starts with full authority unless its data sets another start. */
+	if (IsCureSide(d))
+	{
+		if (d->startingAuthority <= 0.0f)
+		{
+			d->startingAuthority = 1.0f;
+		}
+		d->authority = d->startingAuthority;
+		d->lowestAuthority = d->authority;
 	}
 	d->_ep2 = d->_evoPoints;
 	d->_t2 = d->_turnNumber;
@@ -446,7 +477,7 @@ static void UpdateResponse(const SPDiseaseData *d, SPCountryData *c, SPLocalDise
 
 	c->publicOrder = (float)Clamp(1.0 - 2.0 * c->deadPercent - c->zombiePercent - 0.5 * c->infectedPercent * alarm + c->govPublicOrder, 0.0, 1.0);
 
-	if (!d->_diseaseNoticed)
+	if (!d->_diseaseNoticed && !IsCureSide(d))
 	{
 		ld->localPriority = 0.0f;
 		ld->cureResearchAllocation = 0.0f;
@@ -532,7 +563,7 @@ static void CureProgress(SPDiseaseData *d)
 		d->cureCompletePercent = 1.0f;
 		return;
 	}
-	if (!d->_diseaseNoticed || d->cureRequirements <= 0.0f)
+	if ((!d->_diseaseNoticed && !IsCureSide(d)) || d->cureRequirements <= 0.0f)
 	{
 		return;
 	}
@@ -541,6 +572,21 @@ static void CureProgress(SPDiseaseData *d)
 	if (d->cureCompletePercent >= 1.0f)
 	{
 		d->_cureFlag = 1;
+	}
+}
+
+/* The cure side's authority after the day (see AUTH_LOSS_*); the day's losses are kept by kind. */
+static void UpdateAuthority(SPDiseaseData *d, int countryCount)
+{
+	d->spreadCountries = d->infectedCountryCount;
+	d->authLossInfected = (float)(AUTH_LOSS_INFECTED * Clamp(d->globalInfectedPercent, 0.0, 1.0));
+	d->authLossDead = (float)(AUTH_LOSS_DEAD * Clamp(d->globalKilledPercent, 0.0, 1.0));
+	d->authLossSpread = countryCount > 0 ? (float)(AUTH_LOSS_SPREAD * d->infectedCountryCount / countryCount) : 0.0f;
+	d->authorityDeduction = d->authLossInfected + d->authLossDead + d->authLossSpread + d->authLossCompliance;
+	d->authority = (float)Clamp(d->authority - d->authorityDeduction + (d->authorityDeduction > 0.0f ? 0.0 : AUTH_REGAIN), 0.0, 1.0);
+	if (d->authority < d->lowestAuthority)
+	{
+		d->lowestAuthority = d->authority;
 	}
 }
 
@@ -561,6 +607,10 @@ static void PostCountryUpdate(SPDiseaseData *d, int countryCount, int64_t totalP
 		d->cureResearchAllocationAverage /= (float)countryCount;
 	}
 	CureProgress(d);
+	if (IsCureSide(d))
+	{
+		UpdateAuthority(d, countryCount);
+	}
 }
 
 PE_EXPORT void DiseasePostCountryUpdate(SPDiseaseData *d, int countryCount, int64_t totalPopulation)
@@ -580,7 +630,12 @@ static void PayDna(SPDiseaseData *d, int64_t totalPopulation, int fakeNews)
 	double population = totalPopulation > 0 ? (double)totalPopulation : 1.0;
 	double dna = Max(0.0, (double)d->infectedThisTurn) / population * INFECTED_DNA_FOR_WORLD;
 	int paid;
-	if (!fakeNews)
+	if (IsCureSide(d))
+	{
+		/* The cure player earns from the day's research, not from the disease's harm. */
+		dna = d->cureRequirements > 0.0f && !d->_cureFlag ? (double)d->globalCureResearchThisTurn / d->cureRequirements * CURE_DNA_FOR_CURE : 0.0;
+	}
+	else if (!fakeNews)
 	{
 		dna += Max(0.0, (double)d->deadThisTurn) / population * CORPSE_DNA_FOR_WORLD;
 	}

@@ -457,6 +457,12 @@ public class CHUDScreen : BaseMapScreen
 			TakeSource(country, hit, EHudMode.SendShelter);
 			return;
 		case EHudMode.SelectVampire:
+			// Only a country with one of the disease's vampires can be the source.
+			if (disease.GetClosestVampire(country, hit) == null)
+			{
+				Debug.Log("HUD: no vampire in " + country.id);
+				return;
+			}
 			TakeSource(country, hit, EHudMode.SendVampire);
 			return;
 		case EHudMode.SelectUnscheduledFlight:
@@ -504,8 +510,24 @@ public class CHUDScreen : BaseMapScreen
 		{
 			return;
 		}
+		int cost = CGameManager.GetActiveAbilityCost(type, disease);
 		World.instance.UseActiveAbility(worldType, disease, new List<Vector3> { hit }, new List<Country> { country }, -1);
+		Pay(type, disease, cost);
 		AbilityUsed(type);
+	}
+
+	/// <summary>
+	/// Pays the cost the ability had when it was used and counts the use (Disease.GetActiveAbilityCost
+	/// grows with the uses). The world's horde case spends its own DNA (SPWorld), so it is not
+	/// charged again here.
+	/// </summary>
+	private void Pay(EAbilityType type, Disease disease, int cost)
+	{
+		if (type != EAbilityType.zombie_horde)
+		{
+			disease.SpendEvoPoints(cost, false);
+		}
+		disease.RecordActiveAbilityUse(type);
 	}
 
 	/// <summary>
@@ -537,7 +559,9 @@ public class CHUDScreen : BaseMapScreen
 		{
 			return;
 		}
+		int cost = CGameManager.GetActiveAbilityCost(type, disease);
 		World.instance.UseActiveAbility(worldType, disease, new List<Vector3> { abilitySourcePosition, hit }, new List<Country> { abilitySource, country }, -1);
+		Pay(type, disease, cost);
 		AbilityUsed(type);
 	}
 

@@ -1895,6 +1895,36 @@ public abstract partial class Disease : AbilityTypes
 		AddTechnology(id, block);
 	}
 
+	/// <summary>
+	/// The Disease X values the player set (simulator) become the disease's stats, each row to the
+	/// member its cure file key names (DiseaseSimulator.SetSimulatorValuesFromDisease): the
+	/// infectiousness and lethality caps, the transmissions, the climate, wealth and land values;
+	/// contact tracing effectiveness is a multiplier. Infection duration and quarantine
+	/// effectiveness have no member here.
+	/// </summary>
+	public void ApplySimulatorValues()
+	{
+		if (simulator == null)
+		{
+			return;
+		}
+		float[][] values = simulator.StatValues;
+		globalInfectiousnessMax = values[0][1];
+		globalLethalityMax = values[1][1];
+		airTransmission = values[3][1];
+		landTransmission = values[4][1];
+		seaTransmission = values[5][1];
+		hot = values[6][1];
+		humid = values[7][1];
+		arid = values[8][1];
+		cold = values[9][1];
+		wealthy = values[10][1];
+		poverty = values[11][1];
+		urban = values[12][1];
+		rural = values[13][1];
+		contactTracingEffectivenessMult = values[14][1];
+	}
+
 	private void AddTechnology(string id, Dictionary<string, string> block)
 	{
 		if (string.IsNullOrEmpty(id))

@@ -684,6 +684,7 @@ public abstract partial class IGame : MonoBehaviour
 				if (disease.diseaseType == Disease.EDiseaseType.CURE)
 				{
 					disease.simulator = diseaseSimulator;
+					disease.ApplySimulatorValues();
 				}
 			}
 		}

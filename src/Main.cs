@@ -79,6 +79,7 @@ public class Main : MonoBehaviour
 		{ "newsTemplate", "NewsHistoryObject" },
 		{ "dateTemplate", "NewsDateObject" },
 		{ "statSlider", "UISlider,DiseaseXSlider" },
+		{ "abilityTemplate", "UIImageButton,AbilityButton" },
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -101,7 +102,7 @@ public class Main : MonoBehaviour
 		{ "CountryStateCamera", "AmplifyColorEffect,CountryStateCamera" },
 	};
 
-	/// <summary>Screens and their subscreens: path, component class, subscreen category ("" for main; "*" marks an initial subscreen).</summary>
+	/// <summary>Screens, their subscreens and the parts of them that are of a subclass of the field's type: path, component class, subscreen category ("" for main; "*" marks an initial subscreen).</summary>
 	private static readonly string[,] Screens =
 	{
 		{ "MainMenuScreen", "CMainMenuScreen", "" },
@@ -144,6 +145,7 @@ public class Main : MonoBehaviour
 		{ "StartCountryScreen/mpPopupSubscreen", "CHUDMPPopupSubScreen", "mppopup" },
 		{ "HUDScreen", "CHUDScreen", "" },
 		{ "HUDScreen/contextSubscreen", "CHUDContextSubScreen", "context*" },
+		{ "HUDScreen/contextSubscreen/humanText", "HudTextObject", "" },
 		{ "HUDScreen/necroaSubscreen", "CHUDNecroaSubScreen", "context" },
 		{ "HUDScreen/abilitySubscreen", "CHUDAbilitySubScreen", "ability*" },
 		{ "HUDScreen/abilityHelpSubScreen", "CHUDAbilitiesHelpSubScreen", "popup" },
@@ -156,6 +158,7 @@ public class Main : MonoBehaviour
 		{ "StartCountryScreen_Cure/popupSubscreen", "CHUDPopupSubScreen", "popup" },
 		{ "HUDScreen_Cure", "CHUDScreen", "" },
 		{ "HUDScreen_Cure/contextSubscreen", "CHUDCureContextSubScreen", "context*" },
+		{ "HUDScreen_Cure/contextSubscreen/humanText", "HudTextObjectCure", "" },
 		{ "HUDScreen_Cure/abilitySubscreen", "CHUDAbilitySubScreen", "ability*" },
 		{ "HUDScreen_Cure/popupSubscreen", "CHUDPopupSubScreen", "popup" },
 		{ "WorldScreen_Cure", "CWorldScreenCure", "" },

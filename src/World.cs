@@ -290,7 +290,8 @@ public class World : AbilityTypes
 	#region Game flow
 	/// <summary>
 	/// Makes the country the disease's start country. A start country with nobody infected yet gets
-	/// its first infected person.
+	/// its first infected person; a vampire disease's first vampire rises there, where the player
+	/// placed the start.
 	/// </summary>
 	public virtual void SetNexus(Disease forDisease, Country forCountry)
 	{
@@ -303,6 +304,14 @@ public class World : AbilityTypes
 		if (localDisease != null && localDisease.allInfected < 1)
 		{
 			forCountry.TransferPopulation(1.0, Country.EPopulationType.HEALTHY, forDisease, Country.EPopulationType.INFECTED);
+		}
+		if (forDisease.diseaseType == Disease.EDiseaseType.VAMPIRE && forDisease.vampires.Count == 0)
+		{
+			Vampire vampire = Vampire.Create();
+			vampire.actingDisease = forDisease;
+			vampire.currentCountry = forCountry;
+			vampire.currentPosition = forCountry.initialSpawnPosition;
+			forDisease.vampires.Add(vampire);
 		}
 	}
 

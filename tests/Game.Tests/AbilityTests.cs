@@ -62,7 +62,7 @@ public class AbilityTests : IDisposable
 	{
 		Disease disease = StartNecroa();
 		
-		Assert.True(Active("2.Action/button"), output.ToString());
+		Assert.True(Active("2.Action"), output.ToString());
 		disease.evoPoints = 30;
 		int cost = CGameManager.GetActiveAbilityCost(AbilityTypes.EAbilityType.zombie_horde, disease);
 		Run("key X");
@@ -73,6 +73,15 @@ public class AbilityTests : IDisposable
 		Assert.Single(World.instance.trackedHordes);
 		Assert.Equal(Vehicle.EVehicleType.ZombieHorde, World.instance.trackedHordes[0].type);
 		Assert.Equal(30 - cost, disease.evoPoints);
+	}
+
+	[Fact]
+	public void TheSecondButtonStartsItsOwnAbility()
+	{
+		Disease disease = StartNecroa();
+		disease.evoPoints = 30;
+		Run("click 2.Action");
+		Assert.Equal(EHudMode.SelectHorde, ((CHUDScreen)CUIManager.instance.GetCurrentScreen()).HudInterfaceMode);
 	}
 
 	[Fact]

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -8,38 +5,13 @@ using Xunit;
 /// IGame.EvolveTech and given up through IGame.DeEvolveTech, as the disease screen's tree calls
 /// them, and the rules they rest on (prices, requirements, devolve costs and refunds).
 /// </summary>
-public class EvolveTests : IDisposable
+public class EvolveTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
 	private readonly Disease disease;
 
 	public EvolveTests()
 	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-		Run("click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic",
-			"click Main_Sub_NewGame/buttonStart", "click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA",
-			"click GameSetupScreen/nextButton", "click GameSetupScreen/nextButton", "click DifficultySelection/casual", "click GameSetupScreen/nextButton",
-			"click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa",
-			"click usa/Bonus_COUNTRY_SELECT");
-		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
-		disease = CGameManager.localPlayerInfo.disease;
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	private void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line, output);
-		}
+		disease = StartClassicGame();
 	}
 
 	[Fact]

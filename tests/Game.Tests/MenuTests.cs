@@ -6,23 +6,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>The boot to the main menu and the menu's navigation, driven as the player drives them.</summary>
-public class MenuTests : IDisposable
+public class MenuTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
-	public MenuTests()
-	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, Resources());
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
 	public static string Resources()
 	{
 		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
@@ -31,12 +16,6 @@ public class MenuTests : IDisposable
 			dir = dir.Parent;
 		}
 		return Path.Combine(dir.FullName, "src", "Resources");
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
 	}
 
 	[Fact]

@@ -189,8 +189,16 @@ public class ModesTests : IDisposable
 		Assert.True(Active("HUDScreen_Cure/contextSubscreen"), output.ToString());
 		Disease disease = CGameManager.localPlayerInfo.disease;
 		Assert.Equal(Disease.EDiseaseType.CURE, disease.diseaseType);
+		// The cure side starts with full authority; from the first day the world researches, the
+		// player earns DNA from the research, and authority falls as the disease spreads.
+		// (the start bubble's click runs a second of play, so at most the first day's loss is gone)
+		Assert.True(disease.authority > 0.99f && disease.authority <= 1f, "authority " + disease.authority);
+		int dna = disease.evoPoints;
 		PlayUntil(World.instance.DiseaseTurn + 5);
 		Assert.True(disease.totalInfected > 0);
+		Assert.True(disease.globalCureResearch > 0f && disease.cureCompletePercent > 0f, "research " + disease.globalCureResearch);
+		Assert.True(disease.evoPoints > dna, "DNA " + disease.evoPoints);
+		Assert.True(disease.authority > 0f && disease.authority < 1f, "authority " + disease.authority);
 		Run("click HUDScreen_Cure/buttonWorld");
 		Assert.Equal("WorldScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
 	}
@@ -218,5 +226,17 @@ public class ModesTests : IDisposable
 		sliders[0].slider.value = 0f;
 		Assert.Equal(simulator.StatValues[0][0], simulator.StatValues[0][1]);
 		Assert.Equal("0", sliders[0].text.text);
+
+		// The values reach the disease when the game starts.
+		sliders[1].slider.value = 1f;
+		Run("click GameSetupScreen_Cure/nextButton", "click GameSetupScreen_Cure/nextButton");
+		Run("click GameSetupScreen_Cure/DifficultySelection/casual", "click GameSetupScreen_Cure/nextButton");
+		ClosePopups();
+		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.Equal("HUDScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		Assert.Same(simulator, disease.simulator);
+		Assert.Equal(simulator.StatValues[1][2], disease.globalLethalityMax);
+		Assert.Equal(simulator.StatValues[0][0], disease.globalInfectiousnessMax);
 	}
 }

@@ -1,65 +1,8 @@
-using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>A new classic single player game, from the main menu to days of play, driven as the player drives it.</summary>
-public class NewGameTests : IDisposable
+public class NewGameTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
-	public NewGameTests()
-	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
-	}
-
-	private void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line, output);
-		}
-	}
-
-
-	/// <summary>From the menu to the HUD: Bacteria, casual, starting in the USA.</summary>
-	private Disease StartClassicGame()
-	{
-		Run("click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		Run("click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton", "click GameSetupScreen/nextButton");
-		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
-		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
-		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
-		return CGameManager.localPlayerInfo.disease;
-	}
-
-	/// <summary>Runs the game a second at a time until the condition holds, closing the popups the world shows.</summary>
-	private bool PlayUntil(Func<bool> condition, int seconds)
-	{
-		for (int i = 0; i < seconds && !condition(); i++)
-		{
-			if (Active("HUDScreen/popupSubscreen"))
-			{
-				Run("click HUDScreen/popupSubscreen/close");
-			}
-			Run("wait 30");
-		}
-		return condition();
-	}
 
 	[Fact]
 	public void ClassicGameStartsInTheChosenCountryAndSpreads()
@@ -108,14 +51,7 @@ public class NewGameTests : IDisposable
 		int startDay = World.instance.DiseaseTurn;
 
 		// Days pass on their own; a popup the world shows is closed as the player would.
-		for (int i = 0; i < 40 && World.instance.DiseaseTurn < startDay + 10; i++)
-		{
-			if (Active("HUDScreen/popupSubscreen"))
-			{
-				Run("click HUDScreen/popupSubscreen/close");
-			}
-			Run("wait 30");
-		}
+		PlayUntil(startDay + 10, 40);
 		Assert.True(World.instance.DiseaseTurn >= startDay + 10, "day " + World.instance.DiseaseTurn + " after starting on day " + startDay);
 		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
 		Assert.True(disease.GetLocalDisease(disease.nexus).allInfected > 0);

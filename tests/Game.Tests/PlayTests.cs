@@ -1,67 +1,9 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>A classic single player game on the HUD: bubbles, speed and pause, news, and its end, driven as the player drives it.</summary>
-public class PlayTests : IDisposable
+public class PlayTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
-	public PlayTests()
-	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
-	}
-
-	private string Run(params string[] lines)
-	{
-		StringWriter printed = new StringWriter();
-		foreach (string line in lines)
-		{
-			Program.Run(line, printed);
-		}
-		output.Write(printed.ToString());
-		return printed.ToString();
-	}
-
-	/// <summary>From the menu to the HUD: Bacteria, casual, starting in the USA.</summary>
-	private Disease StartClassicGame()
-	{
-		Run("click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		Run("click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton", "click GameSetupScreen/nextButton");
-		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
-		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
-		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
-		return CGameManager.localPlayerInfo.disease;
-	}
-
-	/// <summary>Runs the game a second at a time until the condition holds, closing the popups the world shows.</summary>
-	private bool PlayUntil(Func<bool> condition, int seconds)
-	{
-		for (int i = 0; i < seconds && !condition(); i++)
-		{
-			if (Active("HUDScreen/popupSubscreen"))
-			{
-				Run("click HUDScreen/popupSubscreen/close");
-			}
-			Run("wait 30");
-		}
-		return condition();
-	}
 
 	[Fact]
 	public void DnaBubbleIsPoppedByAClickAndOneThatTimesOutMakesWayForTheNext()

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,56 +6,8 @@ using Xunit;
 /// Saving and loading, driven as the player drives them: the pause menu's save screen, the main
 /// menu's load screen, and a saved game going on after the program starts again.
 /// </summary>
-public class SaveTests : IDisposable
+public class SaveTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
-	public SaveTests()
-	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-	}
-
-	public void Dispose()
-	{
-		CGameManager.ClearGame();
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	/// <summary>
-	/// A single-player game started through code, as TestNetwork's QuickStart does: the disease
-	/// "Test" from the USA on casual, then the frames given (a day is about 30 frames).
-	/// </summary>
-	public static IGame StartGame(IGame.GameType gameType, Disease.EDiseaseType diseaseType, int frames)
-	{
-		CGameManager.InitialiseGame(gameType);
-		IGame game = CGameManager.game;
-		game.CreateGame(null, diseaseType);
-		game.Difficulty = 0;
-		game.ChooseDisease("Test", diseaseType);
-		game.ChooseGenes(new Gene[0]);
-		game.ChooseCountry("usa", false);
-		EngineHost.Frames(frames);
-		return game;
-	}
-
-	/// <summary>Quits the program and starts it again on the same data folder.</summary>
-	public static void Restart()
-	{
-		CGameManager.ClearGame();
-		string path = EngineHost.DataPath;
-		EngineHost.Reset();
-		EngineHost.DataPath = path;
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
-	}
 
 	[Fact]
 	public void ASavedGameLoadsFromTheMenuAfterARestartAndGoesOn()

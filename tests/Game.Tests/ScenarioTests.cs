@@ -1,40 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>Official scenarios (their list, locks, settings and events) and the cheats, driven as the player drives them.</summary>
-public class ScenarioTests : IDisposable
+public class ScenarioTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
-	public ScenarioTests()
-	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
-	}
-
-	private void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line, output);
-		}
-	}
 
 	private void OpenOfficialList()
 	{
@@ -43,18 +13,11 @@ public class ScenarioTests : IDisposable
 		Assert.True(Active("MainMenuScreen/Menu_Sub_Official"), output.ToString());
 	}
 
-	/// <summary>Runs days, closing the popups the world shows, until the condition holds or the days run out.</summary>
-	private void PlayUntil(Func<bool> condition, int days)
+	/// <summary>Runs days, closing the popups the world shows, until the condition holds, the days run out or the game ends.</summary>
+	private void PlayDays(Func<bool> condition, int days)
 	{
 		int end = World.instance.DiseaseTurn + days;
-		while (!condition() && World.instance.DiseaseTurn < end && CGameManager.game.CurrentGameState == IGame.GameState.InProgress)
-		{
-			if (Active("HUDScreen/popupSubscreen"))
-			{
-				Run("click HUDScreen/popupSubscreen/close");
-			}
-			Run("wait 30");
-		}
+		PlayUntil(() => condition() || World.instance.DiseaseTurn >= end || CGameManager.game.CurrentGameState != IGame.GameState.InProgress, int.MaxValue);
 	}
 
 	[Fact]
@@ -76,7 +39,7 @@ public class ScenarioTests : IDisposable
 		// The intro popup is the scenario's own text, with the disease's name.
 		Disease disease = CGameManager.localPlayerInfo.disease;
 		Assert.Equal(Disease.EDiseaseType.BACTERIA, disease.diseaseType);
-		Assert.Contains("has reached the ports of the United Kingdom.", Run2("show"));
+		Assert.Contains("has reached the ports of the United Kingdom.", Run("show"));
 		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click Bonus_COUNTRY_SELECT");
 		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
 		Assert.Equal("uk", disease.nexus.id);
@@ -86,7 +49,7 @@ public class ScenarioTests : IDisposable
 		float infectiousness = disease.globalInfectiousness;
 		Country uk = disease.nexus;
 		float ukBudget = uk.medicalBudget;
-		PlayUntil(() => GameEvent.GetFiredCount(World.instance, disease, 1) > 0, 200);
+		PlayDays(() => GameEvent.GetFiredCount(World.instance, disease, 1) > 0, 200);
 		Assert.Equal(1, GameEvent.GetFiredCount(World.instance, disease, 0));
 		Assert.True(disease.globalInfectiousness >= infectiousness + 5f, infectiousness + " -> " + disease.globalInfectiousness);
 		Assert.Contains(World.instance.firedEvents[disease.id.ToString()], p => p.Key == 0);
@@ -95,16 +58,8 @@ public class ScenarioTests : IDisposable
 		// whose medical budget halves.
 		Assert.Equal(1, GameEvent.GetFiredCount(World.instance, disease, 1));
 		Assert.Equal(ukBudget / 2f, uk.medicalBudget, 3);
-		PlayUntil(() => false, 3);
+		PlayDays(() => false, 3);
 		Assert.Equal(1, GameEvent.GetFiredCount(World.instance, disease, 0));
-	}
-
-	private string Run2(string line)
-	{
-		StringWriter printed = new StringWriter();
-		Program.Run(line, printed);
-		output.Write(printed.ToString());
-		return printed.ToString();
 	}
 
 	[Fact]
@@ -169,14 +124,7 @@ public class ScenarioTests : IDisposable
 	public void ChosenCheatsChangeTheGame()
 	{
 		// No cheat is open to a new player: a locked one cannot be chosen.
-		Run("click CureDLC_Confirm_Overlay/buttonA");
-		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		Run("click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton");
-		if (CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"))
-		{
-			Run("click Red_Confirm_Overlay_Single/buttonA");
-		}
-		Run("click GameSetupScreen/nextButton");
+		OpenClassicSetup();
 		Assert.True(Active("GameSetupScreen/DifficultySelection"), output.ToString());
 		Run("click DifficultySelection/cheatButton", "click Cheat_Overlay/TURBO", "click Cheat_Overlay/acceptButton");
 		CGSScreen setup = (CGSScreen)CUIManager.instance.GetScreen("GameSetupScreen");
@@ -193,14 +141,14 @@ public class ScenarioTests : IDisposable
 		Assert.True(disease.HasCheat(Disease.ECheatType.TURBO));
 		Assert.True(disease.HasCheat(Disease.ECheatType.LUCKY_DIP));
 		Assert.False(disease.HasCheat(Disease.ECheatType.DOUBLE_STRAIN));
-		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		StartInTheUsa();
 		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
 
 		// Lucky dip: traits evolved for free at the start.
 		Assert.Equal(IGame.LUCKY_DIP_TECHS, disease.technologies.FindAll(t => disease.IsTechEvolved(t)).Count);
 
 		// Immune: no cure research is kept, whatever the days bring.
-		PlayUntil(() => false, 15);
+		PlayDays(() => false, 15);
 		Assert.Equal(0f, disease.cureCompletePercent);
 		Assert.Equal(0f, disease.globalCureResearch);
 	}
@@ -209,16 +157,10 @@ public class ScenarioTests : IDisposable
 	public void DoubleStrainAsksForASecondStartCountry()
 	{
 		CGameManager.localPlayerInfo.SetIntStat("UNLOCK_MEGA_CHEATS", 1);
-		Run("click CureDLC_Confirm_Overlay/buttonA");
-		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		Run("click Red_Confirm_Overlay_Single/buttonA", "click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton");
-		if (CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"))
-		{
-			Run("click Red_Confirm_Overlay_Single/buttonA");
-		}
-		Run("click GameSetupScreen/nextButton", "click DifficultySelection/cheatButton", "click Cheat_Overlay/DOUBLE_STRAIN", "click Cheat_Overlay/acceptButton");
+		OpenClassicSetup();
+		Run("click DifficultySelection/cheatButton", "click Cheat_Overlay/DOUBLE_STRAIN", "click Cheat_Overlay/acceptButton");
 		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
-		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		StartInTheUsa();
 
 		// The first country does not start the game: a second one is asked for.
 		Disease disease = CGameManager.localPlayerInfo.disease;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,31 +7,16 @@ using Xunit;
 /// What a finished game leaves behind: the statistics, the achievements, the unlocks and the
 /// speed run's time on its board, as the menu screens show them after the program starts again.
 /// </summary>
-public class StatsTests : IDisposable
+public class StatsTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
-	public StatsTests()
-	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
-	}
-
-	public void Dispose()
-	{
-		CGameManager.ClearGame();
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
 
 	/// <summary>
 	/// A game of the type won: the world judges the game from day 11 on, and a disease with no
 	/// days left to win has won.
 	/// </summary>
-	private static IGame WinGame(IGame.GameType gameType)
+	private IGame WinGame(IGame.GameType gameType)
 	{
-		IGame game = SaveTests.StartGame(gameType, Disease.EDiseaseType.BACTERIA, 30);
+		IGame game = StartGame(gameType, Disease.EDiseaseType.BACTERIA, 30);
 		game.GetMyDisease().daysToGameWin = 0;
 		for (int i = 0; i < 40 && game.CurrentGameState != IGame.GameState.EndGame; i++)
 		{
@@ -57,7 +41,7 @@ public class StatsTests : IDisposable
 	public void AWonGameShowsInTheStatisticsAfterARestart()
 	{
 		WinGame(IGame.GameType.Classic);
-		SaveTests.Restart();
+		Restart();
 		Program.Run("click Main_Sub_Main/buttonLeaderboard", output);
 		Program.Run("click Main_Sub_Stats_Select/stats", output);
 		Program.Run("click Main_Sub_Stats_Select/show", output);
@@ -81,7 +65,7 @@ public class StatsTests : IDisposable
 		Assert.Null(CGameManager.game);
 		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 
-		SaveTests.Restart();
+		Restart();
 		CGameManager.InitialiseGame(IGame.GameType.Classic);
 		CGameManager.game.CreateGame(null, Disease.EDiseaseType.BACTERIA);
 		CGSScreen setup = (CGSScreen)CUIManager.instance.GetScreen("GameSetupScreen");
@@ -93,10 +77,10 @@ public class StatsTests : IDisposable
 	[Fact]
 	public void AnAchievementEarnedInAGameShowsAsComplete()
 	{
-		IGame game = SaveTests.StartGame(IGame.GameType.Classic, Disease.EDiseaseType.BACTERIA, 30);
+		IGame game = StartGame(IGame.GameType.Classic, Disease.EDiseaseType.BACTERIA, 30);
 		game.world.AddAchievement(EAchievement.A_onTheFence);
 		EngineHost.Frames(60);
-		SaveTests.Restart();
+		Restart();
 
 		// The select screen keeps its achievements choice hidden: the screen is opened directly.
 		CUIManager.instance.SetSubScreen(MenuSubScreen("Main_Sub_Achievements"));
@@ -120,7 +104,7 @@ public class StatsTests : IDisposable
 		Assert.True(speedRuns.gameObject.activeInHierarchy, "a speed run exits to the speed run menu");
 		Assert.Equal(days.ToString(), speedRuns.bestScoreText.text);
 
-		SaveTests.Restart();
+		Restart();
 		Program.Run("click Main_Sub_Main/buttonLeaderboard", output);
 		Program.Run("click Main_Sub_Stats_Select/show", output);
 		Program.Run("click modeList/containerTable/01", output);
