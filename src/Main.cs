@@ -54,6 +54,8 @@ public class Main : MonoBehaviour
 		"Data/Disease/VAMPIRE/technologies",
 		"Data/Disease/FAKE_NEWS/disease",
 		"Data/Disease/FAKE_NEWS/technologies",
+		"Data/Disease/CURE/disease",
+		"Data/Disease/CURE/technologies",
 	};
 
 	/// <summary>Objects made one per block of a data file (its unindented "id:" lines) and named by the id: parent path, data file, component class.</summary>

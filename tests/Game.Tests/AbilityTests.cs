@@ -4,57 +4,20 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The active abilities of the special disease types, used through the HUD as the player uses them.</summary>
-public class AbilityTests : IDisposable
+public class AbilityTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
 	public AbilityTests()
 	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
 		Run("click CureDLC_Confirm_Overlay/buttonA");
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
-	}
-
-	private void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line, output);
-		}
 	}
 
 	/// <summary>A Necroa game, unlocked in code, from the menu to the HUD in the USA.</summary>
 	private Disease StartNecroa()
 	{
-		CGameManager.localPlayerInfo.SetDiseaseUnlocked(Disease.EDiseaseType.NECROA);
-		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		for (int i = 0; i < 5 && CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"); i++)
-		{
-			Run("click Red_Confirm_Overlay_Single/buttonA");
-		}
-		int index = Array.IndexOf(CGameManager.ActiveDiseases, Disease.EDiseaseType.NECROA) + 1;
-		Run("click " + index.ToString("D6") + ".Disease Select button - NECROA", "click GameSetupScreen/nextButton");
-		Run("click GameSetupScreen/nextButton", "click DifficultySelection/casual", "click GameSetupScreen/nextButton");
-		for (int i = 0; i < 5 && Active("StartCountryScreen/popupSubscreen"); i++)
-		{
-			Run("click StartCountryScreen/popupSubscreen/close");
-		}
-		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT", "wait 5");
+		Disease disease = StartClassicGame(Disease.EDiseaseType.NECROA);
+		Run("wait 5");
 		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
-		return CGameManager.localPlayerInfo.disease;
+		return disease;
 	}
 
 	[Fact]

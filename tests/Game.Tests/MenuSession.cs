@@ -115,14 +115,17 @@ public class MenuSession : IDisposable
 		return disease;
 	}
 
-	/// <summary>Runs the game a second at a time until the condition holds, closing the popups the world shows.</summary>
+	/// <summary>Runs the game a second at a time until the condition holds, closing the popups the world shows (on the HUD of either side).</summary>
 	public bool PlayUntil(Func<bool> condition, int seconds)
 	{
 		for (int i = 0; i < seconds && !condition(); i++)
 		{
-			if (Active("HUDScreen/popupSubscreen"))
+			foreach (string hud in new[] { "HUDScreen", "HUDScreen_Cure" })
 			{
-				Run("click HUDScreen/popupSubscreen/close");
+				if (Active(hud + "/popupSubscreen"))
+				{
+					Run("click " + hud + "/popupSubscreen/close");
+				}
 			}
 			Run("wait 30");
 		}

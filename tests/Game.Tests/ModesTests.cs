@@ -8,36 +8,11 @@ using Xunit;
 /// The other single player modes, driven as the player drives them: the tutorial, the special
 /// disease types of the classic game, and the cure game behind its purchase check.
 /// </summary>
-public class ModesTests : IDisposable
+public class ModesTests : MenuSession
 {
-	private readonly StringWriter output = new StringWriter();
-
 	public ModesTests()
 	{
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
 		Run("click CureDLC_Confirm_Overlay/buttonA");
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(EngineHost.DataPath, true);
-	}
-
-	private static bool Active(string name)
-	{
-		GameObject go = EngineHost.FindObject(name);
-		return go != null && go.activeInHierarchy;
-	}
-
-	private void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line, output);
-		}
 	}
 
 	/// <summary>Closes the popups a new game shows (unlocks, start popups) as the player would.</summary>
@@ -57,41 +32,9 @@ public class ModesTests : IDisposable
 	}
 
 	/// <summary>Runs days, closing the popups the world shows, until the day is reached.</summary>
-	private void PlayUntil(int day)
+	private void PlayUntilDay(int day)
 	{
-		for (int i = 0; i < 80 && World.instance.DiseaseTurn < day; i++)
-		{
-			foreach (string hud in new[] { "HUDScreen", "HUDScreen_Cure" })
-			{
-				if (Active(hud + "/popupSubscreen"))
-				{
-					Run("click " + hud + "/popupSubscreen/close");
-				}
-			}
-			Run("wait 30");
-		}
-		Assert.True(World.instance.DiseaseTurn >= day, "day " + World.instance.DiseaseTurn + "\n" + output);
-	}
-
-	/// <summary>
-	/// A classic game of the type, unlocked in code (as finishing the previous types would unlock
-	/// it), through the setup to its first days in the USA.
-	/// </summary>
-	private Disease StartClassic(Disease.EDiseaseType type)
-	{
-		CGameManager.localPlayerInfo.SetDiseaseUnlocked(type);
-		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		ClosePopups();
-		int index = Array.IndexOf(CGameManager.ActiveDiseases, type) + 1;
-		Run("click " + index.ToString("D6") + ".Disease Select button - " + type, "click GameSetupScreen/nextButton");
-		ClosePopups();
-		Run("click GameSetupScreen/nextButton", "click DifficultySelection/casual", "click GameSetupScreen/nextButton");
-		ClosePopups();
-		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
-		Assert.True(CUIManager.instance.GetCurrentScreen().name == "HUDScreen", output.ToString());
-		Disease disease = CGameManager.localPlayerInfo.disease;
-		Assert.Equal(type, disease.diseaseType);
-		return disease;
+		Assert.True(PlayUntil(day), "day " + World.instance.DiseaseTurn + "\n" + output);
 	}
 
 	[Fact]
@@ -132,20 +75,20 @@ public class ModesTests : IDisposable
 	[Fact]
 	public void SimianFluInfectsAmongApesOfEachCountry()
 	{
-		Disease disease = StartClassic(Disease.EDiseaseType.SIMIAN_FLU);
+		Disease disease = StartClassicGame(Disease.EDiseaseType.SIMIAN_FLU);
 		Assert.True(disease.apeInfectiousness > 0f);
 		Country withApes = World.instance.countries.Find(c => c.apeOriginalPopulation > 0);
 		Assert.NotNull(withApes);
 		Assert.Equal(withApes.apeOriginalPopulation, disease.GetLocalDisease(withApes).apeHealthyPopulation);
-		PlayUntil(World.instance.DiseaseTurn + 3);
+		PlayUntilDay(World.instance.DiseaseTurn + 3);
 	}
 
 	[Fact]
 	public void FakeNewsKillsNobodyAndIsOfItsOwnKind()
 	{
-		Disease disease = StartClassic(Disease.EDiseaseType.FAKE_NEWS);
+		Disease disease = StartClassicGame(Disease.EDiseaseType.FAKE_NEWS);
 		Assert.True(disease.isFakeNews);
-		PlayUntil(World.instance.DiseaseTurn + 5);
+		PlayUntilDay(World.instance.DiseaseTurn + 5);
 		Assert.Equal(0, disease.totalDead);
 	}
 
@@ -194,7 +137,7 @@ public class ModesTests : IDisposable
 		// (the start bubble's click runs a second of play, so at most the first day's loss is gone)
 		Assert.True(disease.authority > 0.99f && disease.authority <= 1f, "authority " + disease.authority);
 		int dna = disease.evoPoints;
-		PlayUntil(World.instance.DiseaseTurn + 5);
+		PlayUntilDay(World.instance.DiseaseTurn + 5);
 		Assert.True(disease.totalInfected > 0);
 		Assert.True(disease.globalCureResearch > 0f && disease.cureCompletePercent > 0f, "research " + disease.globalCureResearch);
 		Assert.True(disease.evoPoints > dna, "DNA " + disease.evoPoints);
