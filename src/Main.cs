@@ -100,6 +100,7 @@ public class Main : MonoBehaviour
 		{ "WorldMapController", "WorldMapController" },
 		{ "MultiplayerRankings", "MultiplayerRankings" },
 		{ "Camera_Zoom", "Camera_Zoom" },
+		{ "MiniMapController", "MiniMapController" },
 		{ "SocialShare", "CSocialShare" },
 		{ "CountryStateCamera", "AmplifyColorEffect,CountryStateCamera" },
 	};
