@@ -31,6 +31,17 @@
 
 /* Disease.EDiseaseType.FAKE_NEWS */
 #define DISEASE_TYPE_FAKE_NEWS 11
+/* Disease.EDiseaseType.NECROA: the dead rise as zombies. */
+#define DISEASE_TYPE_NECROA 8
+
+/* Necroa: zombieConversionMod (ZOMBIE_REANIMATE_SHARE when the data sets none) of each day's
+ * dead rise as zombies; each zombie attacks ZOMBIE_ATTACKS healthy people a day, scaled by
+ * zombieCombatStrength over humanCombatStrength (1 each when unset) and by the healthy share of
+ * the living; zombieInfect (ZOMBIE_INFECT_SHARE when unset) of those attacked are infected, the
+ * rest killed; zombieDecay of the zombies rot away (to the dead) each day. */
+#define ZOMBIE_REANIMATE_SHARE 0.5
+#define ZOMBIE_ATTACKS 0.05
+#define ZOMBIE_INFECT_SHARE 0.5
 /* Disease.EDiseaseType.CURE, DISEASEX and CURETUTORIAL: the cure game, whose player is the cure side. */
 #define DISEASE_TYPE_CURE 12
 #define DISEASE_TYPE_DISEASEX 13
@@ -438,6 +449,47 @@ static void Progress(SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
 	}
 }
 
+/* Necroa's zombies today (see ZOMBIE_*): the day's dead rise, zombies attack the healthy and rot. */
+static void ZombieDay(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	int64_t people;
+	int64_t alive;
+	double reanimate = d->zombieConversionMod > 0.0f ? Clamp(d->zombieConversionMod, 0.0, 1.0) : ZOMBIE_REANIMATE_SHARE;
+	if (d->diseaseType != DISEASE_TYPE_NECROA)
+	{
+		return;
+	}
+	people = MinPeople(RoundPeople(ld->I2D * reanimate), ld->killedPopulation);
+	c->deadPopulation -= people;
+	ld->killedPopulation -= people;
+	ld->zombie += people;
+	c->totalZombie += people;
+
+	alive = Alive(c);
+	if (ld->zombie > 0 && c->healthyPopulation > 0 && alive > 0)
+	{
+		double zombieStrength = d->zombieCombatStrength > 0.0f ? d->zombieCombatStrength : 1.0;
+		double humanStrength = d->humanCombatStrength > 0.0f ? d->humanCombatStrength : 1.0;
+		double infectShare = d->zombieInfect > 0.0f ? Clamp(d->zombieInfect, 0.0, 1.0) : ZOMBIE_INFECT_SHARE;
+		double attacked = (double)ld->zombie * ZOMBIE_ATTACKS * (zombieStrength / humanStrength) * ((double)c->healthyPopulation / (double)alive);
+		int64_t infected;
+		people = MinPeople(RoundPeople(attacked), c->healthyPopulation);
+		infected = RoundPeople(people * infectShare);
+		Infect(c, ld, infected);
+		/* The rest of those attacked are killed. */
+		c->healthyPopulation -= people - infected;
+		c->deadPopulation += people - infected;
+		ld->killedPopulation += people - infected;
+		ld->H2I += (float)infected;
+		ld->I2D += (float)(people - infected);
+	}
+
+	people = MinPeople(RoundPeople((double)ld->zombie * Clamp(d->zombieDecay, 0.0, 1.0)), ld->zombie);
+	ld->zombie -= people;
+	c->totalZombie -= people;
+	c->deadPopulation += people;
+}
+
 /* The country's and the local disease's figures after the day's changes. */
 static void UpdateFigures(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
 {
@@ -549,6 +601,7 @@ static void AddToTotals(SPDiseaseData *d, const SPCountryData *c, SPLocalDisease
 PE_EXPORT void DiseaseCountryUpdate(SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
 {
 	Progress(d, c, ld);
+	ZombieDay(d, c, ld);
 	UpdateFigures(d, c, ld);
 	UpdateResponse(d, c, ld);
 	AddToTotals(d, c, ld);

@@ -182,4 +182,30 @@ public class ModesTests : MenuSession
 		Assert.Equal(simulator.StatValues[1][2], disease.globalLethalityMax);
 		Assert.Equal(simulator.StatValues[0][0], disease.globalInfectiousnessMax);
 	}
+
+	[Fact]
+	public void NecroasDeadRiseAsZombies()
+	{
+		Disease disease = StartClassicGame(Disease.EDiseaseType.NECROA);
+		disease.globalLethality = 20f;
+		Assert.True(PlayUntil(() => disease.totalZombie > 0, 40), "zombies " + disease.totalZombie + "\n" + output);
+		Country country = World.instance.countries.Find(c => disease.GetLocalDisease(c).zombie > 0);
+		Assert.Equal(disease.GetLocalDisease(country).zombie, country.totalZombie);
+	}
+
+	[Fact]
+	public void CureGameWithNoAuthorityLeftEndsLost()
+	{
+		CGameManager.gameType = IGame.GameType.Cure;
+		CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+		Run("click Red_Confirm_Overlay_Cure/buttonA", "click GameSetupScreen_Cure/nextButton", "click GameSetupScreen_Cure/nextButton");
+		Run("click GameSetupScreen_Cure/DifficultySelection/casual", "click GameSetupScreen_Cure/nextButton");
+		ClosePopups();
+		Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		disease.authority = 0.001f;
+		Assert.True(PlayUntil(() => World.instance.gameEnded, 30), "day " + World.instance.DiseaseTurn + " authority " + disease.authority + "\n" + output);
+		Assert.True(disease.authorityFailFlag);
+		Assert.False(World.instance.gameWon);
+	}
 }
