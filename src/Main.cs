@@ -167,6 +167,12 @@ public class Main : MonoBehaviour
 		{ "WorldScreen_Cure", "CWorldScreenCure", "" },
 		{ "CountryScreen_Cure", "CCountryScreenCure", "" },
 		{ "CountryScreen_Cure/countryGraph", "CCountryGraphSubScreen", "graph*" },
+		// Before the classic one, whose screen stays CDiseaseScreen.instance (the co-op game's).
+		{ "DiseaseScreen_Cure", "CDiseaseScreen", "" },
+		{ "DiseaseScreen_Cure/techTree", "CTechTreeSubScreen", "tree*" },
+		{ "DiseaseScreen_Cure/techOverview", "CDiseaseTechOverviewSubScreen", "overview*" },
+		{ "DiseaseScreen_Cure/control", "CDiseaseControlSubScreen", "info*" },
+		{ "DiseaseScreen_Cure/countries", "CDiseaseCureCountrySubScreen", "info" },
 		{ "DiseaseScreen", "CDiseaseScreen", "" },
 		{ "DiseaseScreen/techTree", "CTechTreeSubScreen", "tree*" },
 		{ "DiseaseScreen/techOverview", "CDiseaseTechOverviewSubScreen", "overview*" },
@@ -233,6 +239,7 @@ public class Main : MonoBehaviour
 		{ "HUDScreen_Cure", "coopBar", "" },
 		{ "HUDScreen_Cure", "gemSubscreen", "" },
 		{ "HUDScreen_Cure", "newsTicker", "" },
+		{ "DiseaseScreen_Cure/countries", "countryChangeSpeed", "1" },
 	};
 
 	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
@@ -666,6 +673,8 @@ public class Main : MonoBehaviour
 		{ "DiseaseScreen/buttonBody", "DiseaseScreen/body" },
 		{ "DiseaseScreen/buttonGraph", "DiseaseScreen/graph" },
 		{ "DiseaseScreen/buttonHistory", "DiseaseScreen/evolutionHistory" },
+		{ "DiseaseScreen_Cure/buttonControl", "DiseaseScreen_Cure/control" },
+		{ "DiseaseScreen_Cure/buttonCountries", "DiseaseScreen_Cure/countries" },
 	};
 
 	/// <summary>Buttons that open a screen (ButtonChooseScreen): button path, screen name, whether Back returns to where it was ("" for no).</summary>
@@ -683,6 +692,8 @@ public class Main : MonoBehaviour
 		{ "WorldScreen_Cure/buttonDisease", "DiseaseScreen", "" },
 		{ "WorldScreen_Cure/buttonHUD", "HUDScreen", "" },
 		{ "CountryScreen_Cure/buttonHUD", "HUDScreen", "" },
+		{ "DiseaseScreen_Cure/buttonWorld", "WorldScreen", "" },
+		{ "DiseaseScreen_Cure/buttonHUD", "HUDScreen", "" },
 	};
 
 	/// <summary>The bug report's categories (localisation keys), as the form's list offers them.</summary>

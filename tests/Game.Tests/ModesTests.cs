@@ -142,7 +142,11 @@ public class ModesTests : MenuSession
 		Assert.True(disease.globalCureResearch > 0f && disease.cureCompletePercent > 0f, "research " + disease.globalCureResearch);
 		Assert.True(disease.evoPoints > dna, "DNA " + disease.evoPoints);
 		Assert.True(disease.authority > 0f && disease.authority < 1f, "authority " + disease.authority);
-		Run("click HUDScreen_Cure/buttonWorld");
+		// The cure side's disease screen: a measure is taken from its tree for DNA.
+		Run("click HUDScreen_Cure/buttonDisease", "click DiseaseScreen_Cure/techTree/hexParent/quarantine_1", "click DiseaseScreen_Cure/techTree/evolveButton");
+		Assert.Equal("DiseaseScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
+		Assert.True(disease.IsTechEvolved(disease.GetTechnology("quarantine_1")), output.ToString());
+		Run("click DiseaseScreen_Cure/buttonWorld");
 		Assert.Equal("WorldScreen_Cure", CUIManager.instance.GetCurrentScreen().name);
 	}
 
