@@ -1118,111 +1118,76 @@ public abstract partial class Disease : AbilityTypes
 	// Sums over the disease's countries as they are now (the totals are only updated each turn).
 	public long GetCurrentTotalInfected()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].allInfected;
-		}
-		return total;
+		return SumLocal(local => local.allInfected);
 	}
 
 	public long GetCurrentTotalControlledInfected()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].controlledInfected;
-		}
-		return total;
+		return SumLocal(local => local.controlledInfected);
 	}
 
 	public long GetCurrentTotalUncontrolledInfected()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].uncontrolledInfected;
-		}
-		return total;
+		return SumLocal(local => local.uncontrolledInfected);
 	}
 
 	public long GetCurrentTotalKilled()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].killedPopulation;
-		}
-		return total;
+		return SumLocal(local => local.killedPopulation);
 	}
 
 	public long GetCurrentTotalZombie()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].zombie;
-		}
-		return total;
+		return SumLocal(local => local.zombie);
 	}
 
 	public long GetCurrentTotalInfectedApes()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].apeInfectedPopulation;
-		}
-		return total;
+		return SumLocal(local => local.apeInfectedPopulation);
 	}
 
 	public long GetCurrentTotalDeadApes()
 	{
-		long total = 0L;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			total += localDiseases[i].apeDeadPopulation;
-		}
-		return total;
+		return SumLocal(local => local.apeDeadPopulation);
 	}
 
 	// The highest value among the disease's countries (the map filters scale their colours by it).
 	public float GetHighestAuthorityLoss()
 	{
-		float highest = 0f;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			highest = Mathf.Max(highest, localDiseases[i].totalLocalAuthLoss);
-		}
-		return highest;
+		return HighestLocal(local => local.totalLocalAuthLoss);
 	}
 
 	public float GetHighestDeadPercent()
 	{
-		float highest = 0f;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			highest = Mathf.Max(highest, localDiseases[i].deadPercent);
-		}
-		return highest;
+		return HighestLocal(local => local.deadPercent);
 	}
 
 	public float GetHighestInfectedPercent()
 	{
-		float highest = 0f;
-		for (int i = 0; i < localDiseases.Count; i++)
-		{
-			highest = Mathf.Max(highest, localDiseases[i].infectedPercent);
-		}
-		return highest;
+		return HighestLocal(local => local.infectedPercent);
 	}
 
 	public float GetHighestCureResearch()
 	{
+		return HighestLocal(local => local.localCureResearch);
+	}
+
+	private long SumLocal(Func<LocalDisease, long> value)
+	{
+		long total = 0L;
+		for (int i = 0; i < localDiseases.Count; i++)
+		{
+			total += value(localDiseases[i]);
+		}
+		return total;
+	}
+
+	private float HighestLocal(Func<LocalDisease, float> value)
+	{
 		float highest = 0f;
 		for (int i = 0; i < localDiseases.Count; i++)
 		{
-			highest = Mathf.Max(highest, localDiseases[i].localCureResearch);
+			highest = Mathf.Max(highest, value(localDiseases[i]));
 		}
 		return highest;
 	}
