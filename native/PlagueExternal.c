@@ -23,7 +23,10 @@
  * - DNA: INFECTED_DNA_FOR_WORLD for infecting the whole world and CORPSE_DNA_FOR_WORLD for
  *   killing it, paid in whole points as the day's new infections and deaths add up.
  * - In the cure game the player is the cure side (IsCureSide): the countries research from the
- *   first day, authority falls with panic, deaths and spread, and DNA comes from research. */
+ *   first day, authority falls with panic, deaths and spread, and DNA comes from research.
+ * - Difficulty sets difficultyVariable (see DIFFICULTY_VARIABLE), how hard the world fights the
+ *   disease: it scales the growth of awareness, the governments' cuts and the cure research
+ *   (the cure side's research the other way, as the player is the world there). */
 #include <math.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -90,6 +93,10 @@
 /* The share of the land spread chance left through a closed border once the disease has the
  * closedBordersSpreadEnhance trait; without it closed borders stop land spread. */
 #define CLOSED_BORDER_SPREAD 0.25
+
+/* difficultyVariable for each difficulty (Disease.difficulty: casual, normal, brutal, mega
+ * brutal) when the data sets none. */
+static const float DIFFICULTY_VARIABLE[] = { 0.5f, 1.0f, 1.5f, 2.0f };
 
 #define INFECTED_DNA_FOR_WORLD 60.0
 #define CORPSE_DNA_FOR_WORLD 30.0
@@ -195,6 +202,14 @@ static int IsFakeNews(const SPDiseaseData *d)
 static int IsCureSide(const SPDiseaseData *d)
 {
 	return d->diseaseType == DISEASE_TYPE_CURE || d->diseaseType == DISEASE_TYPE_DISEASEX || d->diseaseType == DISEASE_TYPE_CURETUTORIAL;
+}
+
+/* How hard the world fights back: difficultyVariable for the disease side, its inverse for the
+ * cure side (a harder cure game researches slower). */
+static double WorldEffort(const SPDiseaseData *d)
+{
+	double variable = d->difficultyVariable > 0.0f ? d->difficultyVariable : 1.0;
+	return IsCureSide(d) ? 1.0 / variable : variable;
 }
 
 static int64_t AllInfected(const SPLocalDiseaseData *ld)
@@ -315,6 +330,10 @@ PE_EXPORT void DiseaseInitialise(SPDiseaseData *d)
 	{
 		d->nexusMinInfect = 8.0f;
 	}
+	if (d->difficultyVariable <= 0.0f)
+	{
+		d->difficultyVariable = DIFFICULTY_VARIABLE[d->difficulty < 0 ? 0 : (d->difficulty > 3 ? 3 : d->difficulty)];
+	}
 	/* The cure side starts with full authority unless its data sets another start. */
 	if (IsCureSide(d))
 	{
@@ -369,7 +388,7 @@ static void GlobalUpdate(SPDiseaseData *d, int fakeNews)
 	}
 	alarm = Clamp(d->globalSeverity / FULL_ALARM_SEVERITY, 0.0, 1.0);
 	d->globalPriority = (float)Clamp(100.0 * d->globalInfectedPercent * alarm + Clamp(DEAD_PRIORITY_WEIGHT * d->globalKilledPercent, 0.0, 100.0) + d->bonusPriority, 0.0, 100.0);
-	d->globalAwareness = (float)Clamp(d->globalAwareness + 1.0 + d->globalPriority / 10.0, 0.0, 100.0);
+	d->globalAwareness = (float)Clamp(d->globalAwareness + (1.0 + d->globalPriority / 10.0) * WorldEffort(d), 0.0, 100.0);
 }
 
 PE_EXPORT void DiseaseUpdate(SPDiseaseData *d)
@@ -542,8 +561,8 @@ static void UpdateResponse(const SPDiseaseData *d, SPCountryData *c, SPLocalDise
 
 	if (c->_govActionsAllowed)
 	{
-		c->govLocalInfectiousness = (float)(-GOV_INFECTIOUSNESS_CUT * share * (c->_wealthy ? 1.5 : (c->_poverty ? 0.5 : 1.0)));
-		c->govLocalLethality = (float)(-GOV_LETHALITY_CUT * share * MedicalBudgetShare(c));
+		c->govLocalInfectiousness = (float)(-GOV_INFECTIOUSNESS_CUT * share * WorldEffort(d) * (c->_wealthy ? 1.5 : (c->_poverty ? 0.5 : 1.0)));
+		c->govLocalLethality = (float)(-GOV_LETHALITY_CUT * share * WorldEffort(d) * MedicalBudgetShare(c));
 		shift = c->_wealthy ? -10.0 : (c->_poverty ? 10.0 : 0.0);
 		if (Crossed(before, priority, AIRPORT_CLOSE_PRIORITY + shift))
 		{
@@ -568,7 +587,7 @@ static void UpdateResponse(const SPDiseaseData *d, SPCountryData *c, SPLocalDise
 	allocation = BASE_RESEARCH_ALLOCATION + (1.0 - BASE_RESEARCH_ALLOCATION) * share;
 	alive = (double)Alive(c) / (double)c->originalPopulation;
 	ld->cureResearchAllocation = (float)allocation;
-	ld->localCureResearch = (float)(Max(0.0, c->medicalBudget) * allocation * Clamp(alive, 0.0, 1.0) * c->publicOrder);
+	ld->localCureResearch = (float)(Max(0.0, c->medicalBudget) * allocation * WorldEffort(d) * Clamp(alive, 0.0, 1.0) * c->publicOrder);
 }
 
 /* Adds the country into the disease's totals; the day's changes count from the figures the
