@@ -644,9 +644,31 @@ public class CoopDiseaseData
 	
 	// Coop-specific fields
 	public int coopLabCounter;
-	public bool isDefeated;
+	public bool isDefeated
+	{
+		get
+		{
+			return _isDefeated != 0;
+		}
+		set
+		{
+			_isDefeated = value ? 1 : 0;
+		}
+	}
+	public int _isDefeated;
 	public int defeatType;
-	public bool isPartnerDefeated;
+	public bool isPartnerDefeated
+	{
+		get
+		{
+			return _isPartnerDefeated != 0;
+		}
+		set
+		{
+			_isPartnerDefeated = value ? 1 : 0;
+		}
+	}
+	public int _isPartnerDefeated;
 
 	// Extra debug variables
 	public double debug1;

@@ -175,8 +175,8 @@ public class CoopDiseaseExternal
 	}
 
 	/// <summary>
-	/// The global part of the disease's turn: advances its turn, works out awareness, priority
-	/// and cure research, and the DNA income of the turn.
+	/// The global part of the disease's turn: whether the world notices it, its priority and
+	/// awareness.
 	/// </summary>
 	public static void DiseaseUpdate(CoopDiseaseData d, long totalPop)
 	{
@@ -185,7 +185,8 @@ public class CoopDiseaseExternal
 
 	/// <summary>
 	/// The end of the disease's turn, after every local disease has updated: the world totals and
-	/// percentages of the disease and the changes of the turn. controlledOfTotal is every
+	/// percentages of the disease, the changes of the turn, the cure's progress and the DNA income
+	/// of the turn. controlledOfTotal is every
 	/// controlled infected person in the world (both diseases), corpsesControlled every dead one.
 	/// </summary>
 	public static void DiseasePostLocalUpdate(CoopDiseaseData d, long totalPop, long controlledOfTotal, long corpsesControlled)

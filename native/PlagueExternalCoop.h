@@ -1,0 +1,92 @@
+/* PlagueExternalCoop: the co-op simulation library, two diseases against one cure. The game
+ * (src/CoopWorld.cs, src/CoopDiseaseExternal.cs) registers the addresses of its pinned records
+ * (CoopRecords.h) with SetDiseases, SetCountries and SetLocalDiseases; the library keeps them
+ * until the next registration and reads and writes their fields in place. People move between
+ * the groups of a country only through the game's transfer callback, which keeps the control of
+ * the infected (an infected person is controlled by one disease and may carry the other one
+ * uncontrolled). Random numbers come from the game's callbacks too, so a turn is repeatable from
+ * the game's seed on both players' machines. */
+#ifndef PLAGUE_EXTERNAL_COOP_H
+#define PLAGUE_EXTERNAL_COOP_H
+
+#include <stdint.h>
+#include "CoopRecords.h"
+
+#if defined(_WIN32)
+#define PEC_EXPORT __declspec(dllexport)
+#else
+#define PEC_EXPORT __attribute__((visibility("default")))
+#endif
+
+/* Country.EPopulationType */
+enum { POP_NONE, POP_HEALTHY, POP_INFECTED, POP_INFECTED_SHARED, POP_DEAD, POP_ZOMBIE };
+
+/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates, CoopPluginManager). The int
+ * random function includes max. transfer moves number people of the country from one group to
+ * another for the disease and returns what could not be moved; lethal attack kills among the
+ * people both diseases infect; immune shock and benign mimic are the disease's abilities in
+ * the country. */
+typedef void (*PEC_DebugFunction)(const char *message);
+typedef double (*PEC_DoubleRandFunction)(double min, double max);
+typedef int (*PEC_IntRandFunction)(int min, int max);
+typedef double (*PEC_TransferPopulationFunction)(int countryNumber, double number, int from, int diseaseID, int to);
+typedef void (*PEC_LethalAttackFunction)(int countryNumber, double number, int diseaseID);
+typedef void (*PEC_ImmuneShockFunction)(int countryNumber, int diseaseID);
+typedef void (*PEC_BenignMimicFunction)(int countryNumber, int diseaseID);
+
+PEC_EXPORT int GetHandshake(void);
+PEC_EXPORT void SetDebugFunction(PEC_DebugFunction fp);
+PEC_EXPORT void SetDoubleRandFunction(PEC_DoubleRandFunction fp);
+PEC_EXPORT void SetIntRandFunction(PEC_IntRandFunction fp);
+PEC_EXPORT void SetTransferPopulationFunction(PEC_TransferPopulationFunction fp);
+PEC_EXPORT void SetLethalAttackFunction(PEC_LethalAttackFunction fp);
+PEC_EXPORT void SetImmuneShockFunction(PEC_ImmuneShockFunction fp);
+PEC_EXPORT void SetBenignMimicFunction(PEC_BenignMimicFunction fp);
+
+/* The registered records: diseases by id, countries by countryNumber, local diseases
+ * disease-major (diseaseID * countryCount + countryNumber). */
+PEC_EXPORT void SetDiseases(CoopDiseaseData **d, int num);
+PEC_EXPORT void SetCountries(CoopCountryData **c, int num);
+PEC_EXPORT void SetLocalDiseases(CoopLocalDiseaseData **ld, int num);
+
+/* A disease's turn, in the order the game calls them: DiseaseUpdate (notice, priority,
+ * awareness), then for each country LocalDiseaseUpdate (research, spread, deaths, the cure),
+ * the game's land spread and cure planes, LocalDiseaseUpdateSecond (the local figures), and
+ * last DiseasePostLocalUpdate (totals, the cure's progress, DNA). controlledOfTotal is every
+ * controlled infected person in the world, corpsesControlled every dead one. */
+PEC_EXPORT void DiseaseInitialise(CoopDiseaseData *d);
+PEC_EXPORT void DiseaseUpdate(CoopDiseaseData *d, int64_t totalPop);
+PEC_EXPORT void LocalDiseaseUpdate(CoopLocalDiseaseData *ld, CoopCountryData *c, CoopDiseaseData *d);
+PEC_EXPORT void LocalDiseaseUpdateSecond(CoopLocalDiseaseData *ld, CoopCountryData *c, CoopDiseaseData *d);
+PEC_EXPORT void DiseasePostLocalUpdate(CoopDiseaseData *d, int64_t totalPop, int64_t controlledOfTotal, int64_t corpsesControlled);
+
+/* The country's public order after the day; infectedPublicOrder is the sum of its diseases'
+ * GetPublicOrderEffect. */
+PEC_EXPORT double GetPublicOrderEffect(CoopLocalDiseaseData *ld);
+PEC_EXPORT void UpdatePublicOrder(CoopCountryData *c, double infectedPublicOrder, double difficultyVariable);
+
+/* Spread between countries; each returns 1 when the disease crosses. */
+PEC_EXPORT int LandTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *ld, CoopCountryData *c, CoopLocalDiseaseData *otherLd, CoopCountryData *otherC, double landRoutesMult);
+PEC_EXPORT int AirTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *fromLd, CoopCountryData *fromC, CoopLocalDiseaseData *toLd, CoopCountryData *toC);
+PEC_EXPORT int SeaTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *fromLd, CoopCountryData *fromC, CoopLocalDiseaseData *toLd, CoopCountryData *toC);
+
+/* Evolution price after genetic drift; evo points and turn with their shadow copies (_ep2,
+ * _t2): the Check forms return 1 while the value was only changed through its Set form. */
+PEC_EXPORT int GetGeneticDriftCost(CoopDiseaseData *d, int cost);
+PEC_EXPORT void SetEvoPoints(CoopDiseaseData *d, int points);
+PEC_EXPORT int CheckEvo(CoopDiseaseData *d);
+PEC_EXPORT void SetTurn(CoopDiseaseData *d, int turn);
+PEC_EXPORT int CheckTurn(CoopDiseaseData *d);
+
+/* The marshalling self-tests (CoopDisease, CoopCountry and CoopLocalDisease.TestLibrary): each
+ * changes the record's fields as the C# test expects. */
+PEC_EXPORT void DiseaseTest(CoopDiseaseData *d);
+PEC_EXPORT void CountryTest(CoopCountryData *c);
+PEC_EXPORT void LocalDiseaseTest(CoopLocalDiseaseData *ld);
+
+/* For the layout test: a record's size and a field's offset (record 0 CoopDiseaseData,
+ * 1 CoopLocalDiseaseData, 2 CoopCountryData); -1 for an unknown record or field. */
+PEC_EXPORT int RecordSize(int record);
+PEC_EXPORT int RecordFieldOffset(int record, const char *name);
+
+#endif
