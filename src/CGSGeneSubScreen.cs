@@ -24,7 +24,7 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
     /// least as many entries as geneTypeButtons, and its order decides which button shows which
     /// category.
     /// </summary>
-    private Gene.EGeneCategory[] standardCategories = new Gene.EGeneCategory[]
+    private static Gene.EGeneCategory[] standardCategories = new Gene.EGeneCategory[]
     {
 
         Gene.EGeneCategory.dna,
@@ -34,7 +34,7 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
         Gene.EGeneCategory.evolve
     };
 
-    private Gene.EGeneCategory[] necroaCategories = new Gene.EGeneCategory[]
+    private static Gene.EGeneCategory[] necroaCategories = new Gene.EGeneCategory[]
     {
         Gene.EGeneCategory.dna,
         Gene.EGeneCategory.mutation,
@@ -43,7 +43,7 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
         Gene.EGeneCategory.zombie
     };
 
-    private Gene.EGeneCategory[] simianCategories = new Gene.EGeneCategory[]
+    private static Gene.EGeneCategory[] simianCategories = new Gene.EGeneCategory[]
     {
         Gene.EGeneCategory.dna,
         Gene.EGeneCategory.simian1,
@@ -52,7 +52,7 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
         Gene.EGeneCategory.simian2
     };
 
-    private Gene.EGeneCategory[] vampireCategories = new Gene.EGeneCategory[]
+    private static Gene.EGeneCategory[] vampireCategories = new Gene.EGeneCategory[]
     {
         Gene.EGeneCategory.blood,
         Gene.EGeneCategory.flight,
@@ -61,7 +61,7 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
         Gene.EGeneCategory.shadow
     };
 
-    private Gene.EGeneCategory[] cureCategories = new Gene.EGeneCategory[]
+    private static Gene.EGeneCategory[] cureCategories = new Gene.EGeneCategory[]
     {
         Gene.EGeneCategory.cure_abilities,
         Gene.EGeneCategory.cure_country,
@@ -251,20 +251,24 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
         }
     }
 
+    /// <summary>The gene categories that the slots offer for the disease type, in the current game's mode.</summary>
+    public static Gene.EGeneCategory[] GetCategories(Disease.EDiseaseType diseaseType)
+    {
+        if (CGameManager.IsCureGame)
+            return cureCategories;
+        else if (diseaseType == Disease.EDiseaseType.NECROA)
+            return necroaCategories;
+        else if (diseaseType == Disease.EDiseaseType.SIMIAN_FLU)
+            return simianCategories;
+        else if (diseaseType == Disease.EDiseaseType.VAMPIRE)
+            return vampireCategories;
+        else
+            return standardCategories;
+    }
+
     public override float GetProgress()
     {
-        Gene.EGeneCategory[] currentCategories = null;
-        Disease.EDiseaseType diseaseType = (gameScreen as CGSScreen).DiseaseType;
-        if (CGameManager.IsCureGame)
-            currentCategories = cureCategories;
-        else if (diseaseType == Disease.EDiseaseType.NECROA)
-            currentCategories = necroaCategories;
-        else if (diseaseType == Disease.EDiseaseType.SIMIAN_FLU)
-            currentCategories = simianCategories;
-        else if (diseaseType == Disease.EDiseaseType.VAMPIRE)
-            currentCategories = vampireCategories;
-        else
-            currentCategories = standardCategories;
+        Gene.EGeneCategory[] currentCategories = GetCategories((gameScreen as CGSScreen).DiseaseType);
 
         List<Gene.EGeneCategory> categoryList = new List<Gene.EGeneCategory>(currentCategories);
 

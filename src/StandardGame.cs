@@ -126,7 +126,9 @@ public class StandardGame : IGame
 			}
 		}
 
-		List<Gene> lockedGenes = availableGenes.FindAll(g => !player.GetGeneUnlocked(g));
+		// The new gene is one that the won mode's gene slots offer.
+		List<Gene.EGeneCategory> offered = new List<Gene.EGeneCategory>(CGSGeneSubScreen.GetCategories(disease.diseaseType));
+		List<Gene> lockedGenes = availableGenes.FindAll(g => !player.GetGeneUnlocked(g) && offered.Contains(g.geneCategory));
 		if (lockedGenes.Count > 0)
 		{
 			Gene gene = lockedGenes[Random.Range(0, lockedGenes.Count)];

@@ -37,4 +37,42 @@ public class RulesTests : MenuSession
 		}
 		Assert.True(research[1] > 2f * research[0], "casual " + research[0] + ", mega brutal " + research[1]);
 	}
+
+	/// <summary>Wins the game in play: the world's clock for the win runs out tomorrow.</summary>
+	private void Win(Disease disease)
+	{
+		disease.daysToGameWin = 1;
+		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), output.ToString());
+		Assert.True(World.instance.gameWon);
+		Run("click ResultScreen/continueButton", "click EndScreen/exitButton");
+	}
+
+	[Fact]
+	public void AWonClassicGameUnlocksAGeneThatAClassicSlotTakes()
+	{
+		Win(Start(Disease.EDiseaseType.BACTERIA, "casual"));
+		Gene gene = Gene.LoadGenes("Data/Genes/genes").Find(g => CGameManager.localPlayerInfo.GetGeneUnlocked(g));
+		Assert.NotNull(gene);
+
+		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
+		for (int i = 0; i < 5 && CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"); i++)
+		{
+			Run("click Red_Confirm_Overlay_Single/buttonA");
+		}
+		Run("click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton");
+		for (int i = 0; i < 5 && CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"); i++)
+		{
+			Run("click Red_Confirm_Overlay_Single/buttonA");
+		}
+		CGSScreen setup = (CGSScreen)CUIManager.instance.GetScreen("GameSetupScreen");
+		for (int slot = 1; slot <= 5; slot++)
+		{
+			if (EngineHost.FindObject("GeneSelection/geneSlot" + slot).GetComponent<GeneTypeButton>().category == gene.geneCategory)
+			{
+				int index = setup.AllGenes.FindAll(g => g.geneCategory == gene.geneCategory).FindIndex(g => g.id == gene.id) + 1;
+				Run("click GeneSelection/geneSlot" + slot, "click GeneSelection/gene" + index, "click GeneSelection/insertGeneButton");
+			}
+		}
+		Assert.True(setup.SelectedGenes.TryGetValue(gene.geneCategory, out Gene chosen) && chosen.id == gene.id, output.ToString());
+	}
 }
