@@ -762,9 +762,10 @@ public class Main : MonoBehaviour
 
 	/// <summary>
 	/// What the loaded scene links up: the menu's merchandise button opens the merchandise page and
-	/// the social buttons their pages; the options screen's category toggles carry the names the
-	/// screen tells them apart by, its anti-aliasing list shows its (key) names translated, and a
-	/// language change translates its selectors at once.
+	/// the social buttons their pages; the statistics' tabs and the options screen's category
+	/// toggles carry the names their screens tell them apart by; the high-score lists show their
+	/// (key) names translated, as does the options screen's anti-aliasing list; and a language
+	/// change translates the options screen's selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -773,6 +774,16 @@ public class Main : MonoBehaviour
 		CSocialShare.instance.discordPage = "http://links.example/discord";
 		CSocialShare.instance.facebookPage = "http://links.example/facebook";
 		CSocialShare.instance.twitterPage = "http://links.example/twitter";
+		CMainStatsSubScreen stats = objects["MainMenuScreen/Main_Sub_Statistics"].GetComponent<CMainStatsSubScreen>();
+		stats.toggleSP.name = "Toggle_Stats_SP";
+		stats.toggleVS.name = "Toggle_Stats_VS";
+		stats.toggleCoop.name = "Toggle_Stats_Coop";
+		stats.toggleGlobal.name = "Toggle_Stats_Global";
+		CMainScoresSubScreen scores = objects["MainMenuScreen/Main_Sub_Highscore"].GetComponent<CMainScoresSubScreen>();
+		foreach (UIDropdownPopupList list in new[] { scores.modeList, scores.plagueList, scores.curePlagueList, scores.scenarioList, scores.rankList, scores.difficultyList })
+		{
+			TranslateList(list);
+		}
 		GameObject go;
 		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out go))
 		{
