@@ -28,6 +28,8 @@ public class Main : MonoBehaviour
 		"Data/Genes/genes",
 		"Data/Multiplayer/Genes/genes",
 		"Data/Cooperative/Genes/genes",
+		"Data/Multiplayer/Events/standard_normal_mp",
+		"Data/Cooperative/Events/standard_normal_mp",
 		"Data/Disease/abilities",
 		"Data/Disease/cure",
 		"Data/Disease/BACTERIA/disease",

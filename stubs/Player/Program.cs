@@ -86,6 +86,11 @@ public static class Program
 		}
 		switch (parts[0])
 		{
+		case "type" when parts.Length > 1 && parts[1] == "keyboard" && Steamworks.SteamUtils.StandInGamepadTextInput != null:
+			// The platform's on-screen keyboard, open for the game's text box.
+			Steamworks.SteamUtils.StandInSubmitGamepadText(parts.Length > 2 ? parts[2] : "");
+			Frames(StepFrames);
+			break;
 		case "click":
 		case "type":
 			GameObject target = parts.Length > 1 ? EngineHost.FindObject(parts[1]) : null;
@@ -155,6 +160,10 @@ public static class Program
 			foreach (GameObject root in EngineHost.Roots)
 			{
 				Show(root.transform, 0, output);
+			}
+			if (Steamworks.SteamUtils.StandInGamepadTextInput != null)
+			{
+				output.WriteLine("keyboard \"" + Steamworks.SteamUtils.StandInGamepadTextInput + "\"");
 			}
 			break;
 		case "quit":

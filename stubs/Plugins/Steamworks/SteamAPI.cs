@@ -18,7 +18,7 @@ namespace Steamworks
 	}
 
 	/// <summary>
-	/// One local user is signed in. Results and callbacks queued by the interfaces are delivered on the
+	/// The user the setting names signs in through the shared folder (SteamBackend). Results and callbacks queued by the interfaces are delivered on the
 	/// next RunCallbacks(), as the SDK does (SteamManager calls it every frame).
 	/// </summary>
 	public static partial class SteamAPI
@@ -28,6 +28,7 @@ namespace Steamworks
 
 		public static bool Init()
 		{
+			SteamBackend.SignIn();
 			return true;
 		}
 
@@ -36,16 +37,18 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>Drops what is queued and the stats held in memory (what StoreStats wrote stays in the file).</summary>
+		/// <summary>Signs out, drops what is queued and the stats held in memory (what StoreStats wrote stays in the file).</summary>
 		public static void Shutdown()
 		{
+			SteamBackend.SignOut();
 			s_queue.Clear();
 			SteamUserStats.Unload();
 		}
 
-		/// <summary>Delivers everything queued before this call; anything a handler queues waits for the next call.</summary>
+		/// <summary>Reads what the shared folder brought, then delivers everything queued before this call; anything a handler queues waits for the next call.</summary>
 		public static void RunCallbacks()
 		{
+			SteamBackend.Poll();
 			if (s_queue.Count == 0)
 			{
 				return;

@@ -176,6 +176,7 @@ namespace Steamworks
 	{
 		k_EChatRoomEnterResponseSuccess = 1,
 		k_EChatRoomEnterResponseDoesntExist = 2,
+		k_EChatRoomEnterResponseFull = 4,
 	}
 
 	[System.Flags]

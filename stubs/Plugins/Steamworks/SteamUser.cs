@@ -1,13 +1,17 @@
-// Stand-in for the Steamworks SDK user, friends, utils and apps interfaces: one local user, signed in, no friends, nothing bought.
+// Stand-in for the Steamworks SDK user, friends, utils and apps interfaces: the user signed in by the setting (SteamBackend), the other users of the shared folder as friends, nothing bought.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Steamworks
 {
 	public static partial class SteamUser
 	{
-		/// <summary>The one local user: universe 1 (public), individual account, desktop instance, account id 1.</summary>
-		internal static readonly CSteamID LocalSteamID = new CSteamID(0x0110000100000001UL);
+		/// <summary>The signed-in user: universe 1 (public), individual account, desktop instance, the setting's account id (1 by default).</summary>
+		internal static CSteamID LocalSteamID
+		{
+			get { return SteamBackend.User; }
+		}
 
 		public static CSteamID GetSteamID()
 		{
@@ -22,36 +26,47 @@ namespace Steamworks
 
 	public static partial class SteamFriends
 	{
+		private static List<SteamBackend.UserRecord> s_friends = new List<SteamBackend.UserRecord>();
+
 		public static string GetPersonaName()
 		{
-			return Environment.UserName;
+			return SteamBackend.UserName;
 		}
 
-		/// <summary>Only the local user is known; anyone else has no name.</summary>
+		/// <summary>The name a user of the shared folder signed in with; "" for anyone unknown.</summary>
 		public static string GetFriendPersonaName(CSteamID steamIDFriend)
 		{
-			return steamIDFriend == SteamUser.LocalSteamID ? GetPersonaName() : "";
+			if (steamIDFriend == SteamUser.LocalSteamID)
+			{
+				return GetPersonaName();
+			}
+			SteamBackend.UserRecord user = SteamBackend.ReadUser(steamIDFriend);
+			return user == null ? "" : user.Name;
 		}
 
 		public static EPersonaState GetFriendPersonaState(CSteamID steamIDFriend)
 		{
-			return steamIDFriend == SteamUser.LocalSteamID ? EPersonaState.k_EPersonaStateOnline : EPersonaState.k_EPersonaStateOffline;
+			return SteamBackend.IsOnline(steamIDFriend) ? EPersonaState.k_EPersonaStateOnline : EPersonaState.k_EPersonaStateOffline;
 		}
 
+		/// <summary>The friends are the other users who signed in through the shared folder; counting reads them anew.</summary>
 		public static int GetFriendCount(EFriendFlags iFriendFlags)
 		{
-			return 0;
+			s_friends = SteamBackend.OtherUsers();
+			return s_friends.Count;
 		}
 
 		public static CSteamID GetFriendByIndex(int iFriend, EFriendFlags iFriendFlags)
 		{
-			return CSteamID.Nil;
+			return iFriend >= 0 && iFriend < s_friends.Count ? new CSteamID(s_friends[iFriend].Id) : CSteamID.Nil;
 		}
 
+		/// <summary>A friend whose process runs plays this game.</summary>
 		public static bool GetFriendGamePlayed(CSteamID steamIDFriend, out FriendGameInfo_t pFriendGameInfo)
 		{
-			pFriendGameInfo = new FriendGameInfo_t();
-			return false;
+			bool playing = steamIDFriend != SteamUser.LocalSteamID && SteamBackend.IsOnline(steamIDFriend);
+			pFriendGameInfo = new FriendGameInfo_t { m_gameID = new CGameID { m_GameID = playing ? SteamUtils.StandInAppId : 0 } };
+			return playing;
 		}
 
 		/// <summary>0 means the user has no avatar image (-1 would mean "still loading").</summary>
@@ -117,16 +132,36 @@ namespace Steamworks
 			return false;
 		}
 
-		/// <summary>The gamepad text box needs the Steam overlay, which is not available: it does not open.</summary>
+		private static string s_textInputDescription, s_enteredText = "";
+		private static uint s_textInputCharMax;
+
+		/// <summary>Opens the on-screen keyboard, which a host fills (StandInSubmitGamepadText; the player's `type keyboard TEXT`).</summary>
 		public static bool ShowGamepadTextInput(EGamepadTextInputMode eInputMode, EGamepadTextInputLineMode eLineInputMode, string pchDescription, uint unCharMax, string pchExistingText)
 		{
-			return false;
+			s_textInputDescription = pchDescription ?? "";
+			s_textInputCharMax = unCharMax;
+			s_enteredText = pchExistingText ?? "";
+			return true;
 		}
 
 		public static bool GetEnteredGamepadTextInput(out string pchText, uint cchText)
 		{
-			pchText = "";
-			return false;
+			pchText = s_enteredText.Length > cchText ? s_enteredText.Substring(0, (int)cchText) : s_enteredText;
+			return true;
+		}
+
+		/// <summary>The open on-screen keyboard's description, or null when it is closed.</summary>
+		public static string StandInGamepadTextInput
+		{
+			get { return s_textInputDescription; }
+		}
+
+		/// <summary>Types the text (up to the keyboard's limit) into the open on-screen keyboard and submits it: GamepadTextInputDismissed_t follows.</summary>
+		public static void StandInSubmitGamepadText(string text)
+		{
+			s_enteredText = text.Length > s_textInputCharMax ? text.Substring(0, (int)s_textInputCharMax) : text;
+			s_textInputDescription = null;
+			SteamAPI.QueueCallback(new GamepadTextInputDismissed_t { m_bSubmitted = true });
 		}
 	}
 

@@ -23,6 +23,7 @@ namespace Steamworks
 		private static readonly List<string> s_leaderboardNames = new List<string>();
 		private static readonly Dictionary<ulong, List<DownloadedEntry>> s_downloads = new Dictionary<ulong, List<DownloadedEntry>>();
 		private static ulong s_lastDownload;
+		private static readonly Dictionary<ulong, StatBlock> s_remote = new Dictionary<ulong, StatBlock>();
 
 		internal sealed class StatBlock
 		{
@@ -100,6 +101,7 @@ namespace Steamworks
 			s_current = null;
 			s_leaderboardNames.Clear();
 			s_downloads.Clear();
+			s_remote.Clear();
 		}
 
 		private static StatsFile Load()
@@ -154,10 +156,31 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>Only the local user's stats exist; for anyone else the request fails.</summary>
+		/// <summary>Another user's stats are those it stored last, as published in the shared folder; the request fails for a user that has none.</summary>
 		public static SteamAPICall_t RequestUserStats(CSteamID steamIDUser)
 		{
-			EResult result = IsLocal(steamIDUser) ? EResult.k_EResultOK : EResult.k_EResultFail;
+			EResult result = EResult.k_EResultOK;
+			if (!IsLocal(steamIDUser))
+			{
+				string published = SteamBackend.PublishedStats(steamIDUser);
+				StatsFile stats = null;
+				try
+				{
+					stats = published == null ? null : JsonSerializer.Deserialize<StatsFile>(File.ReadAllText(published));
+				}
+				catch (Exception e) when (e is IOException || e is JsonException)
+				{
+					Debug.LogWarning("Could not read " + published + ": " + e.Message);
+				}
+				if (stats != null && stats.Stats != null)
+				{
+					s_remote[steamIDUser.m_SteamID] = stats.Stats;
+				}
+				else
+				{
+					result = EResult.k_EResultFail;
+				}
+			}
 			return SteamAPI.QueueCallResult(new UserStatsReceived_t { m_nGameID = SteamUtils.StandInAppId, m_eResult = result, m_steamIDUser = steamIDUser });
 		}
 
@@ -203,16 +226,37 @@ namespace Steamworks
 			return true;
 		}
 
+		/// <summary>Another user's stats are known once RequestUserStats has received them.</summary>
 		public static bool GetUserStat(CSteamID steamIDUser, string pchName, out int pData)
 		{
 			pData = 0;
-			return IsLocal(steamIDUser) && GetStat(pchName, out pData);
+			StatBlock remote;
+			if (IsLocal(steamIDUser))
+			{
+				return GetStat(pchName, out pData);
+			}
+			if (!s_remote.TryGetValue(steamIDUser.m_SteamID, out remote) || remote.FloatStats.ContainsKey(pchName))
+			{
+				return false;
+			}
+			remote.IntStats.TryGetValue(pchName, out pData);
+			return true;
 		}
 
 		public static bool GetUserStat(CSteamID steamIDUser, string pchName, out float pData)
 		{
 			pData = 0f;
-			return IsLocal(steamIDUser) && GetStat(pchName, out pData);
+			StatBlock remote;
+			if (IsLocal(steamIDUser))
+			{
+				return GetStat(pchName, out pData);
+			}
+			if (!s_remote.TryGetValue(steamIDUser.m_SteamID, out remote) || remote.IntStats.ContainsKey(pchName))
+			{
+				return false;
+			}
+			remote.FloatStats.TryGetValue(pchName, out pData);
+			return true;
 		}
 
 		public static bool GetAchievement(string pchName, out bool pbAchieved)
@@ -246,6 +290,7 @@ namespace Steamworks
 			{
 				Data.Stats = previous;
 			}
+			SteamBackend.PublishStats(FilePath);
 			SteamAPI.QueueCallback(new UserStatsStored_t { m_nGameID = SteamUtils.StandInAppId, m_eResult = saved ? EResult.k_EResultOK : EResult.k_EResultFail });
 			return saved;
 		}
