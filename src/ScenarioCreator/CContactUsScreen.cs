@@ -129,7 +129,7 @@ public class CContactUsScreen : COverlayWithActions
 
     IEnumerator Cooldown()
     {
-        mpConfirm.ForceShow(CLocalisationManager.GetText("FE_Bug_Report_Title"), CLocalisationManager.GetText("FE_Bug_Report_Text"));
+        mpConfirm.ForceShow(CLocalisationManager.GetText("FE_Bug_Report_Title"), CLocalisationManager.GetText("FE_Bug_Report_Text"), null);
         mpConfirm.m_declineButton.gameObject.SetActive(false);
         mbSendCooldown = true;
         sendButton.isEnabled = false;

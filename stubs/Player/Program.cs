@@ -26,7 +26,12 @@ public static class Program
 			Console.WriteLine(assembly + " is not built");
 			return 1;
 		}
-		Boot(code, FindResources(program));
+		if (program == "creator")
+		{
+			// The creator keeps its settings and scenarios in a folder of its own.
+			EngineHost.DataPath = Path.Combine(EngineHost.DataPath, "ScenarioCreator");
+		}
+		Boot(code, FindResources());
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -45,10 +50,10 @@ public static class Program
 		Frames(BootFrames);
 	}
 
-	/// <summary>The Resources folder of the program's sources, found from the working or the program's folder.</summary>
-	static string FindResources(string program)
+	/// <summary>The Resources folder of the sources (both programs read the game's data), found from the working or the program's folder.</summary>
+	static string FindResources()
 	{
-		string sub = program == "creator" ? Path.Combine("src", "ScenarioCreator", "Resources") : Path.Combine("src", "Resources");
+		string sub = Path.Combine("src", "Resources");
 		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 		{
 			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
