@@ -384,7 +384,17 @@ public static partial class CGameManager
 	/// <summary>Today in the game as "day Month year", the month localised.</summary>
 	public static string GetDisplayDate()
 	{
-		DateTime date = currentGameDate;
+		return GetDisplayDate(currentGameDate);
+	}
+
+	/// <summary>The game's date on a turn (a news story's day), as GetDisplayDate shows today.</summary>
+	public static string GetDisplayDate(int turn)
+	{
+		return GetDisplayDate(currentGameDate.AddDays(turn - (World.instance != null ? World.instance.DiseaseTurn : 0)));
+	}
+
+	private static string GetDisplayDate(DateTime date)
+	{
 		return date.Day + " " + CLocalisationManager.GetText(Months[date.Month - 1]) + " " + date.Year;
 	}
 

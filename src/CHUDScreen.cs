@@ -117,11 +117,20 @@ public class CHUDScreen : BaseMapScreen
 	}
 
 	/// <summary>
-	/// A new game starts with the HUD in its normal mode and no popup on screen.
+	/// A new game starts with the HUD in its normal mode, no popup on screen and the context bar
+	/// on the world.
 	/// </summary>
 	public override void Setup()
 	{
 		base.Setup();
+		foreach (IGameSubScreen subScreen in subScreens)
+		{
+			CHUDContextSubScreen context = subScreen as CHUDContextSubScreen;
+			if (context != null)
+			{
+				context.SetContextWorld();
+			}
+		}
 		hudInterfaceMode = EHudMode.Normal;
 		abilitySource = null;
 		shownMessage = null;
@@ -232,7 +241,7 @@ public class CHUDScreen : BaseMapScreen
 	}
 
 	/// <summary>
-	/// The game's news stories not seen yet go to the news history under today's date; the
+	/// The game's news stories not seen yet go to the news history under their own day's date; the
 	/// ticker shows the next one when it is free.
 	/// </summary>
 	private void CollectNews()
@@ -244,7 +253,7 @@ public class CHUDScreen : BaseMapScreen
 		}
 		while (collectedNews < stories.Count)
 		{
-			newsHistory.AddNewsHistory(stories[collectedNews], CGameManager.GetDisplayDate());
+			newsHistory.AddNewsHistory(stories[collectedNews], CGameManager.GetDisplayDate(stories[collectedNews].turn));
 			collectedNews++;
 			newsHistory.Reposition();
 		}

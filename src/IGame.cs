@@ -1621,7 +1621,7 @@ public abstract partial class IGame : MonoBehaviour
 		if (reason == EndGameReason.COMPLETE)
 		{
 			RecordGameResult(GetMyDisease(), unlock);
-			SubmitSpeedRun(GetMyDisease());
+			SubmitScore(GetMyDisease());
 		}
 		if (CNetworkManager.network != null)
 		{
@@ -1664,16 +1664,47 @@ public abstract partial class IGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A won speed run puts its days (the turn it was won on) on the disease type's speed run
-	/// board, which keeps the player's best.
+	/// Puts a finished single player game on its board (IScores.GetLeaderboardName of its mode),
+	/// which keeps the player's best: a won speed run its days (the turn it was won on) on the
+	/// disease type's board; a classic game the disease's score on the disease type's board, a
+	/// cure game on the board of the disease it fought, an official scenario on the scenario's.
 	/// </summary>
-	protected void SubmitSpeedRun(Disease disease)
+	protected void SubmitScore(Disease disease)
 	{
-		if (CGameManager.gameType != GameType.SpeedRun || disease == null || !world.gameWon || (world.winner != null && world.winner != disease))
+		if (disease == null)
 		{
 			return;
 		}
-		CGameManager.scores.SubmitScore(IScores.GetLeaderboardName(GameType.SpeedRun, disease.diseaseType), world.DiseaseTurn);
+		bool won = world.gameWon && (world.winner == null || world.winner == disease);
+		long score = disease.GetScore(won, CurrentLoadedScenario != null);
+		string board;
+		switch (CGameManager.gameType)
+		{
+		case GameType.SpeedRun:
+			if (!won)
+			{
+				return;
+			}
+			board = IScores.GetLeaderboardName(GameType.SpeedRun, disease.diseaseType);
+			score = world.DiseaseTurn;
+			break;
+		case GameType.Classic:
+			board = IScores.GetLeaderboardName(GameType.Classic, disease.diseaseType);
+			break;
+		case GameType.Cure:
+			board = IScores.GetLeaderboardName(GameType.Cure, SetupParameters.cureScenarioDiseaseType);
+			break;
+		case GameType.Official:
+			if (CurrentLoadedScenario == null || CurrentLoadedScenario.scenarioInformation == null)
+			{
+				return;
+			}
+			board = IScores.GetLeaderboardName(GameType.Official, CurrentLoadedScenario.scenarioInformation.id);
+			break;
+		default:
+			return;
+		}
+		CGameManager.scores.SubmitScore(board, score);
 	}
 
 	/// <summary>The local player's records of a finished game; the game type decides what it records.</summary>

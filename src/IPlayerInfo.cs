@@ -188,10 +188,11 @@ public abstract partial class IPlayerInfo
 		SetIntStat("DiseaseUnlocked_" + diseaseType.ToString(), 1);
 	}
 
+	/// <summary>The playable disease types (CGameManager.ActiveDiseases) the player has unlocked.</summary>
 	public List<Disease.EDiseaseType> GetUnlockedDiseases()
 	{
 		List<Disease.EDiseaseType> unlocked = new List<Disease.EDiseaseType>();
-		foreach (Disease.EDiseaseType type in System.Enum.GetValues(typeof(Disease.EDiseaseType)))
+		foreach (Disease.EDiseaseType type in CGameManager.ActiveDiseases)
 		{
 			if (GetDiseaseUnlocked(type))
 			{

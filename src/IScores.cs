@@ -67,6 +67,12 @@ public class IScores
 		return gameType.ToString().ToLower() + "_" + diseaseType.ToString().ToUpper();
 	}
 
+	/// <summary>The board of a game type and scenario id, e.g. "official_BLACK_DEATH".</summary>
+	public static string GetLeaderboardName(IGame.GameType gameType, string scenario)
+	{
+		return gameType.ToString().ToLower() + "_" + scenario.ToUpper();
+	}
+
 	/// <summary>
 	/// Loads a board: Global gives the top GlobalEntries, User the entries around the player's own,
 	/// Friends the player's friends. onLoaded gets the entries, best first (empty when there are none).

@@ -37,19 +37,55 @@ public class StatsTests : MenuSession
 		return CLocalisationManager.GetText(key);
 	}
 
-	[Fact]
-	public void AWonGameShowsInTheStatisticsAfterARestart()
+	/// <summary>The value of the statistics row shown with the key's text, null if no such row shows.</summary>
+	private static string Row(string key)
 	{
-		WinGame(IGame.GameType.Classic);
-		Restart();
-		Program.Run("click Main_Sub_Main/buttonLeaderboard", output);
-		Program.Run("click Main_Sub_Stats_Select/stats", output);
-		Program.Run("click Main_Sub_Stats_Select/show", output);
+		CStatsObject row = Array.Find(MenuSubScreen("Main_Sub_Statistics").GetComponentsInChildren<CStatsObject>(), s => s.stat.text == Text(key));
+		return row != null ? row.value.text : null;
+	}
 
-		CStatsObject won = Array.Find(MenuSubScreen("Main_Sub_Statistics").GetComponentsInChildren<CStatsObject>(), s => s.stat.text == Text("FE_Stats_Games_Won"));
-		Assert.NotNull(won);
-		Assert.Equal("1", won.value.text);
+	private void OpenStatistics()
+	{
+		Run("click Main_Sub_Main/buttonLeaderboard", "click Main_Sub_Stats_Select/stats", "click Main_Sub_Stats_Select/show");
+	}
+
+	[Fact]
+	public void AWonGameShowsInTheStatisticsAfterARestartAndEachTabShowsItsOwnRows()
+	{
+		// A new player has Bacteria and Simian Flu, 2 of the 12 types.
+		CloseNotice();
+		OpenStatistics();
+		Assert.Equal("17%", Row("FE_Stats_Perc_Diseases_Unlocked"));
+		Run("click Main_Sub_Statistics/buttonBack", "click Main_Sub_Stats_Select/back");
+
+		Disease disease = StartClassicGame();
+		Run("key Alpha3");
+		Assert.True(PlayUntil(() => Active("Bonus_INFECT"), 300), "no bubble by day " + World.instance.DiseaseTurn);
+		Run("click Bonus_INFECT");
+		disease.daysToGameWin = 0;
+		Assert.True(PlayUntil(() => CGameManager.game.CurrentGameState == IGame.GameState.EndGame, 60));
+		Restart();
+		OpenStatistics();
+		Assert.Equal("1", Row("FE_Stats_Games_Won"));
+		Assert.Equal("1", Row("FE_Stats_Bubbles_Popped"));
 		Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.SP_DISEASE_BACTERIA);
+
+		Run("click Toggle_Stats_VS");
+		Assert.Equal("0", Row("FE_Stats_Games_Won"));
+		Assert.Null(Row("FE_Stats_Total_Zombies"));
+		Run("click Toggle_Stats_Global");
+		Assert.Null(Row("FE_Stats_Quickest_Win"));
+		Run("click Toggle_Stats_SP");
+		Assert.Equal("1", Row("FE_Stats_Games_Won"));
+	}
+
+	[Fact]
+	public void AWonClassicGamesScoreIsOnItsBoardAfterARestart()
+	{
+		long score = WinGame(IGame.GameType.Classic).GetMyDisease().GetScore(true, false);
+		Restart();
+		Run("click Main_Sub_Main/buttonLeaderboard", "click Main_Sub_Stats_Select/show", "click modeList/containerTable/00", "click plagueList/containerTable/00");
+		Assert.Contains("\"" + score.ToString("N0") + "\"", Run("show"));
 	}
 
 	[Fact]
