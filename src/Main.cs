@@ -121,8 +121,8 @@ public class Main : MonoBehaviour
 		{ "MainMenuScreen/Main_Sub_Achievements", "CMainAchievementsSubScreen", "" },
 		{ "MainMenuScreen/Main_Sub_HowToPlay", "CMainHowToPlaySubScreen", "" },
 		{ "MainMenuScreen/Main_Sub_HowToPlay_MP", "MultiplayerHowToPlaySubScreen", "" },
-		{ "MainMenuScreen/Main_Sub_Help", "CMainHelpSubScreen", "" },
-		{ "MainMenuScreen/Main_Sub_About", "CMainAboutSubScreen", "" },
+		{ "MainMenuScreen/Main_Sub_Help", "CMainHelpSubScreen", "Start" },
+		{ "MainMenuScreen/Main_Sub_About", "CMainAboutSubScreen", "Start" },
 		{ "MainMenuScreen/Menu_Sub_Load", "CMainLoadSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Official", "CMainOfficialSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Speedrun", "CMainSpeedSubScreen", "" },
@@ -130,7 +130,7 @@ public class Main : MonoBehaviour
 		{ "MainMenuScreen/Menu_Sub_Licenses", "CMainCreditsSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_ReportBug", "CMainReportSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Privacy", "CMainPrivacySubScreen", "" },
-		{ "MainMenuScreen/Menu_Sub_Merchandise", "MerchandiseScreen", "" },
+		{ "MainMenuScreen/Menu_Sub_Merchandise", "MerchandiseScreen", "Start" },
 		{ "MainMenuScreen/MultiplayerLobby", "MultiplayerLobbyScreen", "" },
 		{ "MainMenuScreen/Multi_GameMode", "MultiplayerGameModeScreen", "" },
 		{ "MultiplayerScreen", "CMultiplayerScreen", "" },
@@ -221,7 +221,8 @@ public class Main : MonoBehaviour
 	/// path reaches into a plain serialized class), and the value: names or numbers separated by
 	/// commas for an array of them, "#N" for an array of N empty asset slots, a plain value (a
 	/// flag, a number), or "" for a field the scene leaves empty. The country state camera has an entry per country state
-	/// (CountryView.StateCount); the single player HUD has no chat, co-op bar or gems.
+	/// (CountryView.StateCount); the single player HUD has no chat, co-op bar or gems; a page of
+	/// the rankings holds 100 entries (MultiplayerRankings.PopulatePage).
 	/// </summary>
 	private static readonly string[,] Values =
 	{
@@ -242,6 +243,7 @@ public class Main : MonoBehaviour
 		{ "HUDScreen_Cure", "gemSubscreen", "" },
 		{ "HUDScreen_Cure", "newsTicker", "" },
 		{ "DiseaseScreen_Cure/countries", "countryChangeSpeed", "1" },
+		{ "MultiplayerRankings", "entriesPerPage", "100" },
 	};
 
 	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
@@ -497,6 +499,8 @@ public class Main : MonoBehaviour
 				IGameScreen owner = objects[path.Substring(0, path.IndexOf('/'))].GetComponent<IGameScreen>();
 				string category = Screens[i, 2].TrimEnd('*');
 				subScreen.category = category.Length > 0 ? category : null;
+				// Kept inactive, as the scene holds it, until its screen shows it.
+				subScreen.gameObject.SetActive(false);
 				owner.subScreens.Add(subScreen);
 				if (Screens[i, 2].EndsWith("*"))
 				{
@@ -766,8 +770,9 @@ public class Main : MonoBehaviour
 	/// What the loaded scene links up: the menu's merchandise button opens the merchandise page and
 	/// the social buttons their pages; the statistics' tabs and the options screen's category
 	/// toggles carry the names their screens tell them apart by; the high-score lists show their
-	/// (key) names translated, as does the options screen's anti-aliasing list; and a language
-	/// change translates the options screen's selectors at once.
+	/// (key) names translated, as does the options screen's anti-aliasing list; the New Game
+	/// page's game types are one radio group; the options screen's controls sit in their
+	/// categories; and a language change translates the options screen's selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -787,6 +792,14 @@ public class Main : MonoBehaviour
 			TranslateList(list);
 		}
 		GameObject go;
+		if (objects.TryGetValue("MainMenuScreen/Main_Sub_NewGame", out go))
+		{
+			// The game types are one radio group: one of them is chosen at a time.
+			foreach (UIToggle toggle in go.GetComponentsInChildren<UIToggle>(true))
+			{
+				toggle.group = NewGameToggleGroup;
+			}
+		}
 		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out go))
 		{
 			return;
@@ -804,7 +817,34 @@ public class Main : MonoBehaviour
 			labels.Add(selector.optionCurrent);
 		}
 		options.translateLabels = labels.ToArray();
+		// Each control sits inside its category, which the category's tab shows and hides.
+		for (int i = 0; i < OptionCategories.GetLength(0); i++)
+		{
+			Transform category = ((GameObject)typeof(CMainOptionsSubScreen).GetField(OptionCategories[i, 1]).GetValue(options)).transform;
+			foreach (FieldInfo field in typeof(CMainOptionsSubScreen).GetFields())
+			{
+				object control = field.GetValue(options);
+				Transform part = control is GameObject ? ((GameObject)control).transform : control is Component ? ((Component)control).transform : null;
+				if (field.Name.StartsWith(OptionCategories[i, 0]) && part != null && part.parent == go.transform)
+				{
+					part.parent = category;
+				}
+			}
+		}
 	}
+
+	/// <summary>The radio group of the New Game page's game types.</summary>
+	private const int NewGameToggleGroup = 1;
+
+	/// <summary>The options screen's categories: the start of their controls' names, the category object.</summary>
+	private static readonly string[,] OptionCategories =
+	{
+		{ "access", "catagoryAccessability" },
+		{ "audio", "catagoryAudio" },
+		{ "control", "catagoryControls" },
+		{ "general", "catagoryGameplay" },
+		{ "video", "catagoryVideo" },
+	};
 
 	/// <summary>
 	/// Starts the controller input and lays out the start menu for it: the UI camera sees the

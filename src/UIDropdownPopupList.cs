@@ -375,6 +375,11 @@ public class UIDropdownPopupList : MonoBehaviour
 		List<string> list2 = new List<string>();
 		for (int i = 0; i < names.Length; i++)
 		{
+			// A value with several names is listed once, under the name the enum gives it.
+			if (System.Enum.GetName(typeof(EnumType), array[i]) != names[i])
+			{
+				continue;
+			}
 			list.Add(array[i].ToString());
 			list2.Add(names[i]);
 		}

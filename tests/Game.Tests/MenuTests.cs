@@ -21,6 +21,19 @@ public class MenuTests : MenuSession
 	[Fact]
 	public void BootReachesTheMainMenu()
 	{
+		// The boot logs no exception (the log goes to the console).
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Restart();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 		Assert.True(Active("Main_Sub_Main"));
 		Program.Run("show", output);
@@ -33,13 +46,15 @@ public class MenuTests : MenuSession
 	{
 		foreach (string[] step in new[]
 		{
-			new[] { "buttonSinglePlayer", "Main_Sub_NewGame", "buttonBack" },
-			new[] { "buttonMultiPlayer", "Main_Sub_Multi", "buttonBack" },
-			new[] { "buttonOptions", "Main_Sub_Options", "buttonBack" },
-			new[] { "buttonLeaderboard", "Main_Sub_Stats_Select", "back" },
+			new[] { "Main_Sub_Main/buttonSinglePlayer", "Main_Sub_NewGame", "buttonBack" },
+			new[] { "Main_Sub_Main/buttonMultiPlayer", "Main_Sub_Multi", "buttonBack" },
+			new[] { "Main_Sub_Main/buttonOptions", "Main_Sub_Options", "buttonBack" },
+			new[] { "Main_Sub_Main/buttonLeaderboard", "Main_Sub_Stats_Select", "back" },
+			new[] { "MainMenuScreen/buttonHelp", "Main_Sub_Help", "buttonBack" },
+			new[] { "MainMenuScreen/buttonAbout", "Main_Sub_About", "buttonBack" },
 		})
 		{
-			Program.Run("click Main_Sub_Main/" + step[0], output);
+			Program.Run("click " + step[0], output);
 			Assert.True(Active(step[1]), step[0] + " opens " + step[1]);
 			Assert.False(Active("Main_Sub_Main"));
 			Program.Run("click " + step[1] + "/" + step[2], output);

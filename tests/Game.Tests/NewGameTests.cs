@@ -13,7 +13,9 @@ public class NewGameTests : MenuSession
 
 		// The first start shows the cure expansion's popup; the first setup shows what is unlocked.
 		Run("click CureDLC_Confirm_Overlay/buttonA");
-		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
+		// The game types are one choice: back from the speed runs, Classic replaces Speed Run.
+		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonSpeed", "click Main_Sub_NewGame/buttonStart", "click Menu_Sub_Speedrun/buttonBack");
+		Run("click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
 		Assert.True(Active("GameSetupScreen/DiseaseSelection"), output.ToString());
 		Run("click Red_Confirm_Overlay_Single/buttonA");
 		Assert.False(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"));

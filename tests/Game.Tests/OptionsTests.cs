@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The options screen: volume, resolution and key bindings are kept over a restart, and a rebound key fires its action.</summary>
+/// <summary>The options screen: each tab shows its category; volume, resolution and key bindings are kept over a restart, and a rebound key fires its action.</summary>
 public class OptionsTests : MenuSession
 {
 	private static CMainOptionsSubScreen Options
@@ -13,9 +13,15 @@ public class OptionsTests : MenuSession
 	public void VolumeResolutionAndKeyBindingAreKeptAfterARestart()
 	{
 		CloseNotice();
-		Run("click Main_Sub_Main/buttonOptions",
-			"type audioMasterSlider/slider 0.4",
-			"click Toggle_Options_Video", "click videoResolutionPopup/toggleButton", "click videoResolutionPopup/containerTable/02",
+		Run("click Main_Sub_Main/buttonOptions", "click Toggle_Options_Audio");
+		// A tab shows its own category's controls only.
+		Assert.False(Active("generalReset"));
+		Assert.False(Active("videoApplySettings"));
+		Run("type audioMasterSlider/slider 0.4", "click Toggle_Options_Video");
+		Assert.False(Active("audioMasterSlider"));
+		// The frame rate list names each rate once.
+		Assert.Equal(2, Options.videoFPSPopup.containerTable.transform.childCount);
+		Run("click videoResolutionPopup/toggleButton", "click videoResolutionPopup/containerTable/02",
 			"click videoApplySettings", "click Red_Settings_Overlay/buttonA",
 			"click Toggle_Options_Controls", "click 1_INPUT_EXIT/primaryInput", "key Q", "click controlsApplyButton",
 			"click Main_Sub_Options/buttonBack");
