@@ -771,8 +771,8 @@ public class Main : MonoBehaviour
 	/// the social buttons their pages; the statistics' tabs and the options screen's category
 	/// toggles carry the names their screens tell them apart by; the high-score lists show their
 	/// (key) names translated, as does the options screen's anti-aliasing list; the New Game
-	/// page's game types are one radio group; the options screen's controls sit in their
-	/// categories; and a language change translates the options screen's selectors at once.
+	/// page's game types are one radio group, as are the options screen's categories, whose
+	/// controls sit in them; and a language change translates the options screen's selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -810,6 +810,10 @@ public class Main : MonoBehaviour
 		options.toggleControls.name = "Toggle_Options_Controls";
 		options.toggleGameplay.name = "Toggle_Options_Gameplay";
 		options.toggleVideo.name = "Toggle_Options_Video";
+		foreach (UIToggle toggle in new[] { options.toggleAccessability, options.toggleAudio, options.toggleControls, options.toggleGameplay, options.toggleVideo })
+		{
+			toggle.group = OptionsToggleGroup;
+		}
 		TranslateList(options.videoAAPopup);
 		List<UILabelAutotranslate> labels = new List<UILabelAutotranslate>();
 		foreach (OptionsSelector selector in go.GetComponentsInChildren<OptionsSelector>(true))
@@ -833,8 +837,8 @@ public class Main : MonoBehaviour
 		}
 	}
 
-	/// <summary>The radio group of the New Game page's game types.</summary>
-	private const int NewGameToggleGroup = 1;
+	/// <summary>The radio groups of the New Game page's game types and of the options screen's categories.</summary>
+	private const int NewGameToggleGroup = 1, OptionsToggleGroup = 2;
 
 	/// <summary>The options screen's categories: the start of their controls' names, the category object.</summary>
 	private static readonly string[,] OptionCategories =

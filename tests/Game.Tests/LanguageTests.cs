@@ -8,20 +8,20 @@ public class LanguageTests : MenuSession
 	public void ChoosingALanguageChangesTheVisibleLabels()
 	{
 		CloseNotice();
-		string english = Run("click Main_Sub_Main/buttonOptions", "show");
+		string english = Run("click Main_Sub_Main/buttonOptions", "click Toggle_Options_Controls", "show", "click Toggle_Options_Accessability", "show");
 		Assert.Contains("\"Close / Menu\"", english);
 		Assert.Contains("\"English\"", english);
 		// The language list: English, French.
-		Run("click Toggle_Options_Accessability", "click accessLanguageDropdown/toggleButton", "click accessLanguageDropdown/containerTable/01");
+		Run("click accessLanguageDropdown/toggleButton", "click accessLanguageDropdown/containerTable/01");
 		Assert.Equal("French", CLocalisationManager.ActiveLanguage);
 		// The selectors follow at once; the rest of the screen when it shows again.
-		Assert.Contains("\"Activé\"", Run("show"));
-		string french = Run("click Main_Sub_Options/buttonBack", "click Main_Sub_Main/buttonOptions", "show");
+		Assert.Contains("\"Activé\"", Run("click Toggle_Options_Gameplay", "show"));
+		string french = Run("click Main_Sub_Options/buttonBack", "click Main_Sub_Main/buttonOptions", "click Toggle_Options_Controls", "show");
 		Assert.Contains("\"Fermer / Menu\"", french);
 		Assert.DoesNotContain("\"Close / Menu\"", french);
-		Run("click accessLanguageDropdown/toggleButton", "click accessLanguageDropdown/containerTable/00");
+		Run("click Toggle_Options_Accessability", "click accessLanguageDropdown/toggleButton", "click accessLanguageDropdown/containerTable/00");
 		Assert.Equal("English", CLocalisationManager.ActiveLanguage);
-		Assert.Contains("\"On\"", Run("show"));
+		Assert.Contains("\"On\"", Run("click Toggle_Options_Gameplay", "show"));
 	}
 
 	/// <summary>
