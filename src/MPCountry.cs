@@ -811,6 +811,29 @@ public class MPCountry : Country
 	}
 
 	/// <summary>
+	/// As Country.TransferPopulation; people taken from the acting disease's shared infections are
+	/// the other disease's own (it controls them), so they leave its count too.
+	/// </summary>
+	public override double TransferPopulation(double number, EPopulationType PT_from, Disease acting, EPopulationType PT_to, double defenderKillAttribution = 0.0)
+	{
+		LocalDisease localDisease = (acting != null) ? GetLocalDisease(acting) : null;
+		if (PT_from != EPopulationType.INFECTED_SHARED || number <= 0.0 || localDisease == null)
+		{
+			return base.TransferPopulation(number, PT_from, acting, PT_to, defenderKillAttribution);
+		}
+		long before = localDisease.uncontrolledInfected;
+		double missing = base.TransferPopulation(number, PT_from, acting, PT_to, defenderKillAttribution);
+		LocalDisease other = GetOtherLocalDisease(acting);
+		if (other != null)
+		{
+			long moved = before - localDisease.uncontrolledInfected;
+			other.controlledInfected -= moved;
+			totalInfected -= moved;
+		}
+		return missing;
+	}
+
+	/// <summary>
 	/// The acting disease's lethal attack: of the killed asked for, only the share of all infected
 	/// that are shared infections dies (those the acting disease does not control).
 	/// </summary>

@@ -58,6 +58,42 @@ public class MPWorld : World
 	}
 
 	/// <summary>
+	/// Picks the cure countries and hands the records to the versus library (PlagueExternalMP):
+	/// the diseases by id, the countries by number and the local diseases disease-major (disease
+	/// id * country count + country number), as CoopWorld does. The traits chosen before the
+	/// records were registered (MPDisease.EvolveTech's preload) are evolved now, free.
+	/// </summary>
+	public override void StartSimulation()
+	{
+		base.StartSimulation();
+		MPDiseaseData[] diseasesData = new MPDiseaseData[diseases.Count];
+		MPCountryData[] countriesData = new MPCountryData[countries.Count];
+		MPLocalDiseaseData[] localDiseaseData = new MPLocalDiseaseData[diseases.Count * countries.Count];
+		for (int i = 0; i < diseases.Count; i++)
+		{
+			MPDisease d = (MPDisease)diseases[i];
+			diseasesData[i] = d.mData;
+			for (int j = 0; j < countries.Count; j++)
+			{
+				countriesData[j] = ((MPCountry)countries[j]).mData;
+				localDiseaseData[i * countries.Count + j] = ((MPLocalDisease)d.GetLocalDisease(countries[j])).mData;
+			}
+		}
+		MPDiseaseExternal.SetDiseases(diseasesData);
+		MPDiseaseExternal.SetCountries(countriesData);
+		MPDiseaseExternal.SetLocalDiseases(localDiseaseData);
+		for (int i = 0; i < diseases.Count; i++)
+		{
+			List<Technology> preload = diseases[i].preload;
+			diseases[i].preload = new List<Technology>();
+			for (int j = 0; j < preload.Count; j++)
+			{
+				diseases[i].ApplyEvolveTech(preload[j], true);
+			}
+		}
+	}
+
+	/// <summary>
 	/// One versus turn: after the end check, both diseases update (the first one alternating by
 	/// turn), then every country with its government actions.
 	/// </summary>
@@ -138,6 +174,7 @@ public class MPWorld : World
 	public override void Clear()
 	{
 		base.Clear();
+		MPDiseaseExternal.Cleanup();
 		allHistory.Clear();
 		updatedNexuses.Clear();
 		nexusFinds.Clear();

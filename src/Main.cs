@@ -306,6 +306,7 @@ public class Main : MonoBehaviour
 	{
 		instance = this;
 		SPPluginManager.InitialisePluginCallbacks();
+		MPPluginManager.InitialisePluginCallbacks();
 		EngineHost.LoadScene(BuildManagers);
 		CNetworkManager.InitialiseSteam();
 		CNetworkManager.network.Initialize();
