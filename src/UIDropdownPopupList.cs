@@ -37,6 +37,9 @@ public class UIDropdownPopupList : MonoBehaviour
 
 	public bool autoTranslate;
 
+	/// <summary>Every element's translator ignores a name with no text (the creator's country list).</summary>
+	public bool ignoreAutoTranslateError;
+
 	private bool isInitialised;
 
 	private int ids;
@@ -172,7 +175,7 @@ public class UIDropdownPopupList : MonoBehaviour
 		gameObject.name = contents.Count + 1 + " - Element - " + value;
 		gameObject.SetActive(value: true);
 		UIDropdownPopupElement component = gameObject.GetComponent<UIDropdownPopupElement>();
-		component.SetName(name, this.autoTranslate && autoTranslate, ignoreAutoTranslateError);
+		component.SetName(name, this.autoTranslate && autoTranslate, ignoreAutoTranslateError || this.ignoreAutoTranslateError);
 		component.SetValue(value);
 		component.SetActive(enabled);
 		component.list = this;

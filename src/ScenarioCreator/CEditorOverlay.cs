@@ -69,7 +69,7 @@ public class CEditorOverlay : CNewScenarioOverlay
 		{
 			ScenarioCreatorAPI.Instance.SetNewDiseaseType(Disease.EDiseaseType.BACTERIA);
 			Disease currentDisease = ScenarioCreatorAPI.Instance.CurrentDisease;
-			sidebarOverlay.SetActive(sidebarOverlay.diseaseSection, b: true);
+			sidebarOverlay.SetActive(sidebarOverlay.diseaseSection, active: true);
 			sidebarOverlay.SetGovernmentSections();
 			scenarioScreen.SetDiseaseDataGroupActive(b: false);
 			scenarioScreen.SetCustomWinDisease(currentDisease);
@@ -175,7 +175,7 @@ public class CEditorOverlay : CNewScenarioOverlay
 		ScenarioCreatorAPI.Instance.ResetDiseaseTypes();
 		scenarioScreen.SetDiseaseDataGroupActive(b: true);
 		scenarioScreen.InitialiseCustomWin(null);
-		sidebarOverlay.SetActive(sidebarOverlay.diseaseSection, b: false);
+		sidebarOverlay.SetActive(sidebarOverlay.diseaseSection, active: false);
 		sidebarOverlay.SetGovernmentSections();
 		// Disabling the disease editor widens every event's type condition back to all values of
 		// EDiseaseType.
@@ -214,7 +214,7 @@ public class CEditorOverlay : CNewScenarioOverlay
 			sidebarOverlay.scenarioButton.GetComponent<UIToggle>().value = true;
 		}
 		ScenarioCreatorAPI.Instance.useDefaultWorld = true;
-		sidebarOverlay.SetWorldActive(active: false);
+		sidebarOverlay.SetWorldActive(b: false);
 	}
 
 	private void ResetAndDisableGovernment(bool isDisabled)
@@ -234,7 +234,7 @@ public class CEditorOverlay : CNewScenarioOverlay
 			sidebarOverlay.scenarioButton.GetComponent<UIToggle>().value = true;
 		}
 		ScenarioCreatorAPI.Instance.useDefaultGovernmentActions = true;
-		sidebarOverlay.SetActive(governmentSection, b: false);
+		sidebarOverlay.SetActive(governmentSection, active: false);
 	}
 
 	private void ResetAndDisableEvents(bool isDisabled)
@@ -254,7 +254,7 @@ public class CEditorOverlay : CNewScenarioOverlay
 			CEventScreen.instance.Reset();
 		}
 		ScenarioCreatorAPI.Instance.useDefaultEvents = true;
-		sidebarOverlay.SetActive(eventsSection, b: false);
+		sidebarOverlay.SetActive(eventsSection, active: false);
 	}
 
 	private void ComingSoonEditorMessage()

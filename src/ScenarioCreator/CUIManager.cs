@@ -110,7 +110,12 @@ public class CUIManager : MonoBehaviour
 		}
 	}
 
-	public void HideOverlay(CGameScreen overlay)
+	public void ShowOverlay(CGameScreen overlay)
+	{
+		ShowOverlay(overlay.name);
+	}
+
+	public void HideOverlay(CGameScreen overlay, float fadeTime = -1f)
 	{
 		HideOverlay(overlay.name);
 	}

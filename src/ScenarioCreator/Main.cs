@@ -53,16 +53,27 @@ public class Main : MonoBehaviour
 	private static readonly string[,] Screens =
 	{
 		{ "Title_Screen", "CTitleScreen" },
+		{ "Meta_Data_Panel", "CScenarioScreen" },
 	};
 
 	/// <summary>Overlays (shown above the screen): name, component class.</summary>
 	private static readonly string[,] Overlays =
 	{
 		{ "Taskbar", "CTaskbar" },
+		{ "Sidebar", "CSideBar" },
+		{ "Load_Overlay", "LoadScenarioScreen" },
+		{ "Save_Overlay", "SaveScenarioScreen" },
+		{ "COptionsScreen", "COptionsScreen" },
+		{ "Help_Overlay", "CHelpScreen" },
+		{ "Contact_Overlay", "CContactUsScreen" },
+		{ "Privacy_Overlay", "CPrivacyOverlay" },
 		{ "Confirmation_Modal", "ConfirmationModal" },
 		{ "Error_Modal", "ErrorModal" },
 		{ "Blocker_Modal", "BlockerModal" },
 		{ "MessageModal", "MessageModal" },
+		{ "StatusModal", "StatusModal" },
+		{ "CommentModal", "CommentModal" },
+		{ "RejectionModal", "RejectionModal" },
 	};
 
 	/// <summary>The children the modals find by name (GUIUtils): name, component class.</summary>
@@ -82,6 +93,7 @@ public class Main : MonoBehaviour
 		EngineHost.LoadScene(BuildManagers);
 		EngineHost.LoadScene(BuildInterface);
 		AddModalChildren();
+		AddCloseButtons();
 	}
 
 	private void BuildManagers()
@@ -132,6 +144,17 @@ public class Main : MonoBehaviour
 				}
 			}
 		}
+	}
+
+	/// <summary>The close buttons of the overlays that hold them in an array, made as the modals' children are.</summary>
+	private void AddCloseButtons()
+	{
+		foreach (BaseScenarioScreen screen in objects["UI Root"].GetComponentsInChildren<BaseScenarioScreen>(true))
+		{
+			screen.m_cancelButton = new[] { (UIButton)Add("UI Root/" + screen.name + "/cancelButton", "UIButton") };
+		}
+		COptionsScreen options = objects["UI Root/COptionsScreen"].GetComponent<COptionsScreen>();
+		options.close = new[] { (UIButton)Add("UI Root/COptionsScreen/closeButton", "UIButton") };
 	}
 
 	/// <summary>

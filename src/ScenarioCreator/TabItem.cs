@@ -103,7 +103,7 @@ public class TabItem : MonoBehaviour
             case ETabActionType.OpenTab:
                 if (UIToggle.current.value == true)
                 {
-                    TabManager.instance.OpenTabMenu(data);
+                    TabManager.instance.OpenTabMenu(data, false);
                 }
                 else
                 {

@@ -1,7 +1,8 @@
 using BravoVel.UGC;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
+using Process = System.Diagnostics.Process;
+using ProcessStartInfo = System.Diagnostics.ProcessStartInfo;
 using UnityEngine;
 
 /// <summary>
@@ -268,7 +269,7 @@ public class TabManager : MonoBehaviour
         else
         {
             ScenarioCreatorAPI.Instance.LocalSaveEditing();
-            ExportData data = ScenarioCreatorAPI.Instance.LocalLoadPublish(ScenarioCreatorAPI.Instance.currentlyEditingScenarioFileName);
+            PublishData data = ScenarioCreatorAPI.Instance.LocalLoadPublish(ScenarioCreatorAPI.Instance.currentlyEditingScenarioFileName);
             bool isPublishedAlready = data.visibility != VisibilityStatus.None;
             if (isPublishedAlready)
             {

@@ -157,6 +157,10 @@ public static class Program
 			Steamworks.SteamInput.StandInPress(parts[1]);
 			Frames(StepFrames);
 			break;
+		case "file":
+			// The path the next file window (open or save) picks, as the user would choose it there.
+			UniFileBrowser.StandInNextPath = line.Length > 5 ? line.Substring(5).Trim() : null;
+			break;
 		case "wait":
 			int n;
 			Frames(parts.Length > 1 && int.TryParse(parts[1], out n) ? n : 1);
@@ -175,7 +179,7 @@ public static class Program
 			Application.Quit();
 			break;
 		default:
-			output.WriteLine("commands: click NAME-OR-PATH, type NAME-OR-PATH TEXT, key KEYCODE, pad ACTION, wait N, show, quit");
+			output.WriteLine("commands: click NAME-OR-PATH, type NAME-OR-PATH TEXT, key KEYCODE, pad ACTION, file PATH, wait N, show, quit");
 			break;
 		}
 	}
