@@ -1,6 +1,7 @@
+using UnityEngine;
 using Xunit;
 
-/// <summary>News of a classic game: the government's closures make news stories.</summary>
+/// <summary>News of a classic game: the government's closures make news stories, dated by their own day.</summary>
 public class NewsTests : MenuSession
 {
 
@@ -9,6 +10,8 @@ public class NewsTests : MenuSession
 	{
 		StartClassicGame();
 		Assert.Equal("HUDScreen", CUIManager.instance.GetCurrentScreen().name);
+		// The HUD collects the news when it shows again.
+		Run("click HUDScreen/buttonDisease");
 
 		// The simulation closes the airport as it does when priority climbs.
 		Country usa = World.instance.countries.Find(c => c.id == "usa");
@@ -19,6 +22,12 @@ public class NewsTests : MenuSession
 			Run("wait 30");
 		}
 		Assert.Contains(World.CloseAirportsAction, usa.actionsTaken);
-		Assert.Contains(CGameManager.game.gameHistory.NewsStories, n => n.country == usa);
+		IGame.NewsItem story = CGameManager.game.gameHistory.NewsStories.Find(n => n.country == usa);
+		Assert.NotNull(story);
+		Run("wait 90", "click DiseaseScreen/buttonHUD");
+		Assert.True(World.instance.DiseaseTurn > story.turn);
+		NewsDateObject[] dates = EngineHost.FindObject("HUDScreen/newsHistory").GetComponentsInChildren<NewsDateObject>(true);
+		Assert.Contains(dates, d => d.dateText.text == CGameManager.GetDisplayDate(story.turn));
+		Assert.DoesNotContain(dates, d => d.dateText.text == CGameManager.GetDisplayDate());
 	}
 }
