@@ -218,7 +218,7 @@ public static partial class CGameManager
 		usingDiseaseX = meta.isDiseaseX;
 		try
 		{
-			game.CreateGame(LoadOfficialScenario(meta.scenario), meta.diseaseType);
+			game.CreateGame(meta.gameType == IGame.GameType.Custom ? LoadCustomScenario(meta.scenario) : LoadOfficialScenario(meta.scenario), meta.diseaseType);
 			game.Difficulty = meta.difficulty;
 			game.LoadGameState(data, null);
 		}
@@ -687,6 +687,18 @@ public static partial class CGameManager
 		{
 			scenario.scenarioInformation = info;
 			scenario.isOfficial = true;
+		}
+		return scenario;
+	}
+
+	/// <summary>A downloaded scenario loaded for play from its copy in the scenario cache, by id (null for none).</summary>
+	private static Scenario LoadCustomScenario(string id)
+	{
+		long scenarioId;
+		Scenario scenario = long.TryParse(id, out scenarioId) ? Scenario.LoadScenario(id, false, false, CustomScenarioCache.GetPath(scenarioId)) : null;
+		if (scenario != null)
+		{
+			scenario.scenarioInformation.id = id;
 		}
 		return scenario;
 	}

@@ -41,6 +41,7 @@ public class CUIManager : MonoBehaviour
 	private const string MultiplayerPauseSubScreenName = "Pause_Sub_MP";
 	private const string WorldScreenName = "WorldScreen";
 	private const string GraphScreenName = "GraphScreen";
+	private const string OpenScreenArgument = "OpenScreen-";
 
 	/// <summary>
 	/// Longest time the splash stays up; any key or click skips it sooner.
@@ -202,10 +203,45 @@ public class CUIManager : MonoBehaviour
 		if (initialScreen != null)
 		{
 			SetActiveScreen(initialScreen);
+			OpenLaunchScreen();
 		}
 		else
 		{
 			Debug.LogError("CUIManager has no initial screen.");
+		}
+	}
+
+	/// <summary>
+	/// Opens the screen and subscreen (by class) that an "OpenScreen-&lt;screen&gt;:&lt;subscreen&gt;" launch
+	/// argument names, as the Scenario Creator starts the game on the custom scenarios; Back returns
+	/// to the initial screen.
+	/// </summary>
+	private void OpenLaunchScreen()
+	{
+		foreach (string argument in Environment.GetCommandLineArgs())
+		{
+			if (!argument.StartsWith(OpenScreenArgument))
+			{
+				continue;
+			}
+			string[] names = argument.Substring(OpenScreenArgument.Length).Split(':');
+			IGameScreen screen = screens.Find(s => s != null && s.GetType().Name == names[0]);
+			if (screen == null)
+			{
+				Debug.LogError("No screen " + names[0] + " to open");
+				return;
+			}
+			IGameSubScreen subScreen = names.Length > 1 ? screen.subScreens.Find(s => s != null && s.GetType().Name == names[1]) : null;
+			SaveBreadcrumbCurrent();
+			if (subScreen != null)
+			{
+				SetSubScreen(subScreen);
+			}
+			else
+			{
+				SetActiveScreen(screen);
+			}
+			return;
 		}
 	}
 

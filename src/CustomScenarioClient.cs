@@ -73,3 +73,10 @@ public static class CustomScenarioClient {
         return UnityWebRequest.Get(key);
     }
 }
+
+/// <summary>The scenario server's lists: the ones it features, the newest first, or all of them.</summary>
+public enum CustomScenarioBrowserMode {
+    Featured,
+    New,
+    All
+}

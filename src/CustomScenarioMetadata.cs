@@ -120,3 +120,11 @@ public class CustomScenarioMetadata
         return metadata;
     }
 }
+
+/// <summary>Who the scenario server shows a scenario to (its "visibility" number).</summary>
+public enum CustomScenarioVisibility
+{
+    Public,
+    FriendsOnly,
+    Private
+}

@@ -84,6 +84,8 @@ public class Main : MonoBehaviour
 		{ "dateTemplate", "NewsDateObject" },
 		{ "statSlider", "UISlider,DiseaseXSlider" },
 		{ "abilityTemplate", "UIImageButton,AbilityButton" },
+		{ "tagLabelPrefab", "UILabel" },
+		{ "customScenarioPrefab", "UILabel,UIButton" },
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -105,6 +107,7 @@ public class Main : MonoBehaviour
 		{ "MiniMapController", "MiniMapController" },
 		{ "SocialShare", "CSocialShare" },
 		{ "CountryStateCamera", "AmplifyColorEffect,CountryStateCamera" },
+		{ "PNGLoader", "PNGLoader" },
 	};
 
 	/// <summary>Screens, their subscreens and the parts of them that are of a subclass of the field's type: path, component class, subscreen category ("" for main; "*" marks an initial subscreen).</summary>
@@ -125,6 +128,8 @@ public class Main : MonoBehaviour
 		{ "MainMenuScreen/Main_Sub_About", "CMainAboutSubScreen", "Start" },
 		{ "MainMenuScreen/Menu_Sub_Load", "CMainLoadSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Official", "CMainOfficialSubScreen", "" },
+		{ "MainMenuScreen/Menu_Sub_Custom", "CMainCustomSubScreen", "" },
+		{ "MainMenuScreen/Menu_Sub_ScenarioReport", "CScenarioReportSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Speedrun", "CMainSpeedSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Credits", "CMainCreditsSubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Licenses", "CMainCreditsSubScreen", "" },
@@ -773,7 +778,8 @@ public class Main : MonoBehaviour
 	/// toggles carry the names their screens tell them apart by; the high-score lists show their
 	/// (key) names translated, as does the options screen's anti-aliasing list; the New Game
 	/// page's game types are one radio group, as are the options screen's categories, whose
-	/// controls sit in them; and a language change translates the options screen's selectors at once.
+	/// controls sit in them, and the custom scenarios' tabs (whose icon has its material); and a language change
+	/// translates the options screen's selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -799,6 +805,16 @@ public class Main : MonoBehaviour
 			foreach (UIToggle toggle in go.GetComponentsInChildren<UIToggle>(true))
 			{
 				toggle.group = NewGameToggleGroup;
+			}
+		}
+		if (objects.TryGetValue("MainMenuScreen/Menu_Sub_Custom", out go))
+		{
+			// The custom scenarios' tabs are one radio group too.
+			CMainCustomSubScreen custom = go.GetComponent<CMainCustomSubScreen>();
+			custom.scenarioDetails.scenarioIconTexture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+			foreach (UIToggle tab in new[] { custom.featuredTab, custom.newTab, custom.allTab, custom.downloadedTab })
+			{
+				tab.group = CustomScenarioTabsGroup;
 			}
 		}
 		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out go))
@@ -840,6 +856,8 @@ public class Main : MonoBehaviour
 
 	/// <summary>The radio groups of the New Game page's game types and of the options screen's categories.</summary>
 	private const int NewGameToggleGroup = 1, OptionsToggleGroup = 2;
+
+	private const int CustomScenarioTabsGroup = 3;
 
 	/// <summary>The options screen's categories: the start of their controls' names, the category object.</summary>
 	private static readonly string[,] OptionCategories =

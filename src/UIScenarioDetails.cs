@@ -165,7 +165,7 @@ public class UIScenarioDetails : MonoBehaviour
             // Matching ignores case, but each tag keeps its own spelling. A tag found in both
             // lists appears in both tables.
             List<string> categoryTagz = tags
-                .Where(t => CSCategoryTags.categoryTags.Contains(t, StringComparer.CurrentCultureIgnoreCase))
+                .Where(t => CustomScenarioMetadata.CategoryTags.Contains(t, StringComparer.CurrentCultureIgnoreCase))
                 .ToList();
 
             List<string> languageTagz = tags

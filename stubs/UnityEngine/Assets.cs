@@ -172,15 +172,17 @@ namespace UnityEngine
 					SetPixel(destX + i, destY + j, Color.clear);
 		}
 
-		// Takes the size of a PNG image; the pixels stay blank (no image decoding here).
+		// Takes the size of a PNG image and its format (RGB24 without alpha, else ARGB32); the pixels
+		// stay blank (no image decoding here).
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length < 24) return false;
+			if (data == null || data.Length < 26) return false;
 			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
 			{
 				int w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
 				int h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
 				Resize(w, h);
+				format = data[25] == 2 ? TextureFormat.RGB24 : TextureFormat.ARGB32;
 				return true;
 			}
 			return false;

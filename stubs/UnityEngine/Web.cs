@@ -31,8 +31,8 @@ namespace UnityEngine
 			public Action<Result> done;
 		}
 
-		// GAME_WEB_HOSTS: "host=host:port,..." points the named hosts at other addresses, over plain HTTP
-		// (a stand-in server on this machine has no certificate for the host's name).
+		// GAME_WEB_HOSTS: "host=host:port,..." points the named hosts ("*": any other) at other addresses,
+		// over plain HTTP (a stand-in server on this machine has no certificate for the host's name).
 		internal static string Rewrite(string url)
 		{
 			string setting = Environment.GetEnvironmentVariable("GAME_WEB_HOSTS");
@@ -45,7 +45,7 @@ namespace UnityEngine
 				if (eq <= 0) continue;
 				string from = pair.Substring(0, eq).Trim();
 				string to = pair.Substring(eq + 1).Trim();
-				if (!string.Equals(uri.Host, from, StringComparison.OrdinalIgnoreCase)) continue;
+				if (from != "*" && !string.Equals(uri.Host, from, StringComparison.OrdinalIgnoreCase)) continue;
 				UriBuilder b = new UriBuilder(uri);
 				b.Scheme = Uri.UriSchemeHttp;
 				int colon = to.LastIndexOf(':');

@@ -1,6 +1,7 @@
 // Stand-in for the studio's web servers that the game's menu talks to: the support form that takes bug
 // reports (POST .../gamesupport.php, answered "ok" and kept), and the promo popup (its JSON and its
-// image). It listens on 127.0.0.1; the game reaches it when GAME_WEB_HOSTS points the hosts at it.
+// image), and the scenario server (ScenarioServer.cs). It listens on 127.0.0.1; the game reaches it when
+// GAME_WEB_HOSTS points the hosts at it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,8 +14,8 @@ using System.Threading;
 
 public sealed class WebServer : IDisposable
 {
-	/// <summary>The hosts the game's code names for these services.</summary>
-	public static readonly string[] Hosts = { "www.support-studio.example", "cdn.gamestudio.example" };
+	/// <summary>The hosts the game's code names for these services; "*" stands for the others, the scenario server's among them.</summary>
+	public static readonly string[] Hosts = { "www.support-studio.example", "cdn.gamestudio.example", "*" };
 
 	/// <summary>Where the popup's image is served; the popup's "icon" names it on cdn.gamestudio.example.</summary>
 	public const string ImagePath = "/plague/popup.png";
@@ -22,6 +23,7 @@ public sealed class WebServer : IDisposable
 	private readonly HttpListener listener = new HttpListener();
 	private readonly Thread thread;
 	private readonly object reportsLock = new object();
+	private readonly ScenarioServer scenarios;
 
 	/// <summary>The port it listens on.</summary>
 	public int Port { get; private set; }
@@ -36,6 +38,7 @@ public sealed class WebServer : IDisposable
 	{
 		DataDir = dataDir;
 		Directory.CreateDirectory(dataDir);
+		scenarios = new ScenarioServer(dataDir);
 		Port = port > 0 ? port : FreePort();
 		listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
 		listener.Start();
@@ -150,6 +153,7 @@ public sealed class WebServer : IDisposable
 		HttpListenerRequest request = context.Request;
 		string path = request.Url.AbsolutePath;
 		string method = request.HttpMethod;
+		Tuple<int, string, byte[]> scenario;
 		if (method == "POST" && path.EndsWith("/gamesupport.php", StringComparison.OrdinalIgnoreCase))
 		{
 			string body;
@@ -184,6 +188,11 @@ public sealed class WebServer : IDisposable
 		{
 			Write(context.Response, 200, "image/png", Png(96, 64));
 			Note("200 " + path);
+		}
+		else if (method == "GET" && (scenario = scenarios.Answer(path, ParseForm(request.Url.Query.TrimStart('?')), request.Url.GetLeftPart(UriPartial.Authority))) != null)
+		{
+			Write(context.Response, scenario.Item1, scenario.Item2, scenario.Item3);
+			Note(scenario.Item1 + " GET " + path);
 		}
 		else
 		{
