@@ -99,7 +99,8 @@ public class Main : MonoBehaviour
 		{ "SteamControllerManager", "CSteamControllerManager" },
 		{ "InterfaceManager", "CInterfaceManager" },
 		{ "RandomNameGenerator", "RandomNameGenerator" },
-		{ "SteamNetwork", "CNetworkSteam" },
+		{ "SteamNetwork", "CNetworkSteam,INetworkView" },
+		{ "NetworkRPCCache", "NetworkRPCCache" },
 		{ "TutorialSystem", "BravoVel.PIETutorialSystem" },
 		{ "WorldMapController", "WorldMapController" },
 		{ "MultiplayerRankings", "MultiplayerRankings" },
@@ -312,8 +313,11 @@ public class Main : MonoBehaviour
 		instance = this;
 		SPPluginManager.InitialisePluginCallbacks();
 		MPPluginManager.InitialisePluginCallbacks();
+		CoopPluginManager.InitialisePluginCallbacks();
 		EngineHost.LoadScene(BuildManagers);
 		CNetworkManager.InitialiseSteam();
+		// The network's own RPC view, view id 0, as the scene registers it.
+		CNetworkManager.network.RegisterNetworkView(objects["SteamNetwork"].GetComponent<INetworkView>());
 		CNetworkManager.network.Initialize();
 		EngineHost.LoadScene(BuildPrefabs);
 		EngineHost.LoadScene(BuildInterface);
@@ -343,6 +347,19 @@ public class Main : MonoBehaviour
 			files.Add(new EncodedResources.Resource { name = path.Substring(path.LastIndexOf('/') + 1), asset = asset, path = path + ".txt" });
 		}
 		resources.resources = files.ToArray();
+		// RPCs travel as the index of their method's name: every side lists the [PlagueRPC] methods in one order.
+		SortedSet<string> rpcMethods = new SortedSet<string>(StringComparer.Ordinal);
+		foreach (Type type in typeof(Main).Assembly.GetTypes())
+		{
+			foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (method.IsDefined(typeof(PlagueRPC), false))
+				{
+					rpcMethods.Add(method.Name);
+				}
+			}
+		}
+		objects["NetworkRPCCache"].GetComponent<NetworkRPCCache>().rpcMethodNames = new List<string>(rpcMethods);
 		for (int i = 0; i < DataChildren.GetLength(0); i++)
 		{
 			TextAsset asset = Resources.Load<TextAsset>(DataChildren[i, 1]);

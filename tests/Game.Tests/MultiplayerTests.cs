@@ -120,6 +120,12 @@ public class MultiplayerTests
 			Assert.True(session.Second("MultiplayerLobby", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
 			Assert.True(session.WaitFor(() => lobbies.ConnectedLobbyMembers.Contains(bob.steamID) && MultiplayerSession.Network.GetPlayerInfo(bob.steamID.ToString()) != null), session.output.ToString());
 
+			// The host connects the game session through the network's RPC view: both sides hear of it.
+			Assert.True(MultiplayerSession.Network.IsServer);
+			MultiplayerSession.Network.ConnectGameSession();
+			Assert.True(session.Second("SESSION CONNECTED: " + bob.steamID), session.output.ToString());
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.NetworkState == CNetworkManager.ENetworkState.InGame), session.output.ToString());
+
 			// The second player's process ends: it is gone from the lobby.
 			session.EndSecond();
 			Assert.True(session.WaitFor(() => !lobbies.ConnectedLobbyMembers.Contains(bob.steamID)), session.output.ToString());

@@ -57,7 +57,15 @@ namespace Steamworks
 			s_queue = new List<Action>();
 			foreach (Action deliver in pending)
 			{
-				deliver();
+				// As in the SDK, a handler's exception is logged and the other deliveries go on.
+				try
+				{
+					deliver();
+				}
+				catch (Exception e)
+				{
+					UnityEngine.Debug.LogException(e);
+				}
 			}
 		}
 

@@ -99,11 +99,16 @@ namespace Steamworks
 			return SteamAPI.QueueCallResult(new LobbyCreated_t { m_eResult = EResult.k_EResultOK, m_ulSteamIDLobby = lobby.Id });
 		}
 
-		/// <summary>Completes on the next RunCallbacks: entered, or the lobby does not exist or is full.</summary>
+		/// <summary>Completes on the next RunCallbacks: entered (the lobby's data follows as LobbyDataUpdate_t), or the lobby does not exist or is full.</summary>
 		public static SteamAPICall_t JoinLobby(CSteamID steamIDLobby)
 		{
 			EChatRoomEnterResponse response = SteamBackend.SignedIn ? SteamBackend.Join(steamIDLobby.m_SteamID) : EChatRoomEnterResponse.k_EChatRoomEnterResponseDoesntExist;
-			return SteamAPI.QueueCallResult(new LobbyEnter_t { m_ulSteamIDLobby = steamIDLobby.m_SteamID, m_EChatRoomEnterResponse = (uint)response });
+			SteamAPICall_t call = SteamAPI.QueueCallResult(new LobbyEnter_t { m_ulSteamIDLobby = steamIDLobby.m_SteamID, m_EChatRoomEnterResponse = (uint)response });
+			if (response == EChatRoomEnterResponse.k_EChatRoomEnterResponseSuccess)
+			{
+				SteamAPI.QueueCallback(new LobbyDataUpdate_t { m_ulSteamIDLobby = steamIDLobby.m_SteamID, m_ulSteamIDMember = steamIDLobby.m_SteamID, m_bSuccess = 1 });
+			}
+			return call;
 		}
 
 		public static void LeaveLobby(CSteamID steamIDLobby)
