@@ -244,7 +244,9 @@ public partial class SPDisease : Disease, ITutorial
 			Country country2 = World.instance.countries[j];
 			LocalDisease localDisease2 = GetLocalDisease(country2);
 			// Local updates run only after the post-country totals, so they see this turn's
-			// aggregates.
+			// aggregates. Fake news crosses borders and travels as a disease does.
+			SpreadOverLand(country2, localDisease2);
+			country2.GameUpdate();
 			localDisease2.GameUpdate();
 			World.instance.CheckGovernmentActions(country2);
 			diseaseData.hiZombifiedPopulation += localDisease2.H2Z + localDisease2.I2Z + localDisease2.D2Z;

@@ -75,4 +75,47 @@ public class RulesTests : MenuSession
 		}
 		Assert.True(setup.SelectedGenes.TryGetValue(gene.geneCategory, out Gene chosen) && chosen.id == gene.id, output.ToString());
 	}
+
+	/// <summary>
+	/// Plays as a player out to win would: pops the DNA bubbles and evolves each trait that the DNA
+	/// pays for, to a won game's end, then leaves it.
+	/// </summary>
+	private void PlayToTheEnd(Disease disease)
+	{
+		Assert.True(PlayUntil(() =>
+		{
+			if (Active("Bonus_DNA"))
+			{
+				Run("click Bonus_DNA");
+			}
+			foreach (Technology tech in disease.technologies)
+			{
+				if (!disease.IsTechEvolved(tech))
+				{
+					CGameManager.game.EvolveTech(tech);
+				}
+			}
+			return CUIManager.instance.GetCurrentScreen().name == "ResultScreen";
+		}, 600), "day " + World.instance.DiseaseTurn + ", infected " + disease.totalInfected + ", healthy " + disease.totalHealthy);
+		Assert.True(World.instance.gameWon);
+		Run("click ResultScreen/continueButton", "click EndScreen/exitButton");
+	}
+
+	[Fact]
+	public void NeuraxEnslavesTheWorldAndUnlocksNecroa()
+	{
+		// The types before Neurax were won already.
+		foreach (Disease.EDiseaseType type in CGameManager.ActiveDiseases)
+		{
+			if (type == Disease.EDiseaseType.NEURAX)
+			{
+				break;
+			}
+			CGameManager.localPlayerInfo.SetDiseaseUnlocked(type);
+		}
+		Disease disease = Start(Disease.EDiseaseType.NEURAX, "casual");
+		PlayToTheEnd(disease);
+		Assert.Equal(0, disease.totalDead);
+		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.NECROA));
+	}
 }
