@@ -710,6 +710,8 @@ public class MPDisease : Disease
 	/// </summary>
 	public override void Initialise()
 	{
+		// The type's starting values and traits (Disease.Initialise), then the library's.
+		base.Initialise();
 		MPDiseaseExternal.DiseaseInitialise(mData);
 		transmissionDevolveCostIncrease = 2;
 		symptomDevolveCostIncrease = 2;
