@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The partner of a co-op practice game (CooperativeGame.IsAIGame): CooperativeGame adds it to
-/// its own GameObject and calls AIUpdate once per game turn, after it has popped the partner
-/// disease's bubbles. The AI evolves the partner disease (CooperativeGame.GetTheirDisease) with
-/// the DNA it has, through CooperativeGame.AIEvolveTech so the evolution is recorded for replays.
+/// The computer player of a practice game: the partner of a co-op one (CooperativeGame.IsAIGame)
+/// or the opponent of a versus one (MultiplayerGame.IsAIGame). The game adds it to its own
+/// GameObject and calls AIUpdate once per game turn, after it has popped the computer disease's
+/// bubbles. The AI evolves that disease (the game's GetTheirDisease) with the DNA it has, through
+/// the game's AIEvolveTech so the evolution is recorded for replays.
 /// It waits a few turns between evolutions, as a player would. While the disease has reached less
 /// than half of the world it prefers transmissions, then abilities, then symptoms; afterwards
 /// symptoms come first, then abilities, then transmissions. Within the preferred tree it takes the
@@ -36,8 +37,9 @@ public class CoopAIController : MonoBehaviour
 	public void AIUpdate()
 	{
 		CooperativeGame game = CGameManager.game as CooperativeGame;
+		MultiplayerGame versus = CGameManager.game as MultiplayerGame;
 		World world = World.instance;
-		if (game == null || world == null || world.gameEnded)
+		if ((game == null && versus == null) || world == null || world.gameEnded)
 		{
 			return;
 		}
@@ -46,8 +48,8 @@ public class CoopAIController : MonoBehaviour
 			return;
 		}
 		lastTurn = world.DiseaseTurn;
-		CoopDisease disease = game.GetTheirDisease() as CoopDisease;
-		if (disease == null || disease.isDefeated)
+		Disease disease = CGameManager.game.GetTheirDisease();
+		if (disease == null || (disease is CoopDisease && ((CoopDisease)disease).isDefeated))
 		{
 			return;
 		}
@@ -61,7 +63,14 @@ public class CoopAIController : MonoBehaviour
 		{
 			return;
 		}
-		game.AIEvolveTech(disease, technology);
+		if (game != null)
+		{
+			game.AIEvolveTech(disease, technology);
+		}
+		else
+		{
+			versus.AIEvolveTech(disease, technology);
+		}
 		turnsUntilNextEvolution = ModelUtils.IntRand(minTurnsBetweenEvolutions, maxTurnsBetweenEvolutions);
 	}
 

@@ -81,6 +81,9 @@ public class MultiplayerGame : IGame
 
 	private Coroutine pingCoroutine;
 
+	/// <summary>The computer opponent of a practice game.</summary>
+	private CoopAIController aiController;
+
 	private DateTime pingSent = DateTime.MinValue;
 
 	/// <summary>The other player left and the game goes on as a single-player game.</summary>
@@ -612,8 +615,30 @@ public class MultiplayerGame : IGame
 		base.TriggerEventUpdate(seed);
 	}
 
+	/// <summary>
+	/// The day; in a practice game the computer first pops its disease's bubbles and evolves it
+	/// (CoopAIController).
+	/// </summary>
 	public override void TriggerGameUpdate(int seed)
 	{
+		if (IsAIGame && !IsReplayActive)
+		{
+			for (int i = bonusIcons.Count - 1; i >= 0; i--)
+			{
+				BonusIcon icon = bonusIcons[i];
+				if (icon.disease == theirDisease && world.DiseaseTurn > icon.bornTurn && world.ClickBonusIcon(icon, theirDisease))
+				{
+					bonusIcons.Remove(icon);
+					CInterfaceManager.instance.ClickBonus(icon);
+					replayData.AddEvent(ReplayData.ReplayEventType.BONUS_ICON_PRESSED, world.DiseaseTurn, world.eventTurn, theirDisease, icon.id);
+				}
+			}
+			if (aiController == null)
+			{
+				aiController = gameObject.AddComponent<CoopAIController>();
+			}
+			aiController.AIUpdate();
+		}
 		base.TriggerGameUpdate(seed);
 		if (!IsReplayActive && !IsAIGame && IsHost && !IsSPContinue)
 		{
@@ -682,6 +707,13 @@ public class MultiplayerGame : IGame
 	#endregion
 
 	#region Actions
+
+	/// <summary>The computer evolves its disease in a practice game; the replay records it.</summary>
+	public void AIEvolveTech(Disease disease, Technology technology)
+	{
+		disease.EvolveTech(technology);
+		replayData.AddEvent(ReplayData.ReplayEventType.TECH_EVOLVED, world.DiseaseTurn, world.eventTurn, disease, technology.id);
+	}
 
 	public override bool EvolveTech(Technology technology)
 	{
