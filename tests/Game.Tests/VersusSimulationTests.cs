@@ -25,7 +25,7 @@ public class VersusSimulationTests : MenuSession
 		CGameManager.InitialiseGame(IGame.GameType.VersusMP);
 		CGameManager.game.CreateGame(null, Disease.EDiseaseType.BACTERIA);
 		first = (MPDisease)CGameManager.game.AddDisease("First", Disease.EDiseaseType.BACTERIA, null, 0);
-		second = (MPDisease)CGameManager.game.AddDisease("Second", Disease.EDiseaseType.VIRUS, null, 0);
+		second = (MPDisease)CGameManager.game.AddDisease("Second", Disease.EDiseaseType.BACTERIA, null, 0);
 		World.instance.StartSimulation();
 		UnityEngine.Random.InitState(20261214);
 	}
