@@ -1,3 +1,4 @@
+extern alias GameAssembly;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -94,6 +95,7 @@ public class Main : MonoBehaviour
 		EngineHost.LoadScene(BuildInterface);
 		AddModalChildren();
 		AddCloseButtons();
+		WireOverview();
 	}
 
 	private void BuildManagers()
@@ -144,6 +146,83 @@ public class Main : MonoBehaviour
 				}
 			}
 		}
+	}
+
+	/// <summary>The overview's settings typed as text, each a row of its table bound by name (the last three are the victory's texts).</summary>
+	private static readonly string[,] OverviewTexts =
+	{
+		{ "Title", "scenTitle" },
+		{ "Description", "scenDescription" },
+		{ "Victory_Title", "scenEndMessageTitle" },
+		{ "Victory_Text", "scenEndMessageText" },
+		{ "Victory_Tagline", "scenEndGameTagline" },
+	};
+
+	/// <summary>
+	/// The overview "Meta_Data_Panel" as the scene links it: its table's rows (the texts, the start
+	/// country's list), the month list (shown on the start month's button, which the date is read
+	/// back from), the day and year fields' labels, a toggle for each difficulty and each disease type the game offers.
+	/// </summary>
+	private void WireOverview()
+	{
+		CScenarioScreen overview = objects["UI Root/Meta_Data_Panel"].GetComponent<CScenarioScreen>();
+		string table = Register("UI Root/Meta_Data_Panel/variableTable", overview.variableTable);
+		List<VariableSetter> victory = new List<VariableSetter>();
+		for (int i = 0; i < OverviewTexts.GetLength(0); i++)
+		{
+			StringSetter setter = (StringSetter)Add(table + "/" + OverviewTexts[i, 0], "StringSetter");
+			setter.variable = OverviewTexts[i, 1];
+			setter.input.label = (UILabel)Add(Register(table + "/" + OverviewTexts[i, 0] + "/input", setter.input) + "/label", "UILabel");
+			if (i >= 2)
+			{
+				victory.Add(setter);
+			}
+		}
+		overview.customWinInputs = victory.ToArray();
+		ListSetter country = (ListSetter)Add(table + "/Start_Country", "ListSetter");
+		Destroy(country.list.gameObject);
+		country.list = overview.startCountryList;
+		country.variable = "scenNexus";
+		country.failedValue = "";
+		overview.countryListSetter = country;
+		Destroy(overview.monthsList.gameObject);
+		overview.monthsList = overview.startMonthDropdown;
+		overview.startMonthDropdown.titleLabel = (UILabel)Add(Register("UI Root/Meta_Data_Panel/startMonth", overview.startMonth) + "/month", "UILabel");
+		UI_Meta_Months_List months = overview.startMonthDropdown.gameObject.AddComponent<UI_Meta_Months_List>();
+		months.list = overview.startMonthDropdown;
+		months.ScenarioScreen = overview;
+		overview.startDay.label = overview.startDayLabel;
+		// The victory's switch is the lock of the custom win; the default icons are blank placeholders.
+		Destroy(overview.customWinLockParent);
+		overview.customWinLockParent = overview.victoryToggle.gameObject;
+		overview.defaultIconTexture = new Texture2D(1, 1) { name = "Scenario_Icon_Default" };
+		overview.victoryDefaultIconTexture = new Texture2D(1, 1) { name = "Victory_Icon_Default" };
+		string difficulties = Register("UI Root/Meta_Data_Panel/difficultyObjects", overview.difficultyObjects);
+		foreach (string difficulty in GameAssembly::CGameManager.Difficulties)
+		{
+			ToggleSelector toggle = (ToggleSelector)Add(difficulties + "/" + difficulty, "ToggleSelector");
+			toggle.variable = difficulty;
+			overview.difficultyToggles.Add(toggle);
+		}
+		string diseases = Register("UI Root/Meta_Data_Panel/diseaseDropdownParent", overview.diseaseDropdownParent);
+		foreach (Disease.EDiseaseType type in GameAssembly::CGameManager.ActiveDiseases)
+		{
+			DiseaseUnlockHelper toggle = (DiseaseUnlockHelper)Add(diseases + "/" + type, "UIToggle,DiseaseUnlockHelper");
+			toggle.buttonDiseaseType = type;
+			overview.diseaseToggleObjects.Add(toggle);
+		}
+	}
+
+	/// <summary>An object the scene filled in, under its path, for Add to put children under.</summary>
+	private string Register(string path, Component component)
+	{
+		return Register(path, component.gameObject);
+	}
+
+	private string Register(string path, GameObject go)
+	{
+		objects[path] = go;
+		return path;
 	}
 
 	/// <summary>The close buttons of the overlays that hold them in an array, made as the modals' children are.</summary>

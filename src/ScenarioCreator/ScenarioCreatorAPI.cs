@@ -33,14 +33,6 @@ public partial class ScenarioCreatorAPI
 		}
 	}
 
-	/// <summary>The disease types a scenario allows when its disease is not locked: all that the game's setup offers.</summary>
-	private static readonly Disease.EDiseaseType[] PlagueTypes =
-	{
-		Disease.EDiseaseType.BACTERIA, Disease.EDiseaseType.VIRUS, Disease.EDiseaseType.FUNGUS, Disease.EDiseaseType.PARASITE,
-		Disease.EDiseaseType.PRION, Disease.EDiseaseType.NANO_VIRUS, Disease.EDiseaseType.BIO_WEAPON, Disease.EDiseaseType.NEURAX,
-		Disease.EDiseaseType.NECROA, Disease.EDiseaseType.SIMIAN_FLU, Disease.EDiseaseType.VAMPIRE,
-	};
-
 	/// <summary>True once a new scenario is created or one is loaded, until it is closed.</summary>
 	public bool scenarioCreated;
 
@@ -94,7 +86,7 @@ public partial class ScenarioCreatorAPI
 
 	#region New scenario
 
-	/// <summary>A fresh scenario: the game's world and events, every disease type allowed, no start date.</summary>
+	/// <summary>A fresh scenario: the game's world, every disease type allowed, no start date.</summary>
 	public void LoadDefaults()
 	{
 		ScenarioData = new ScenarioInformation();
@@ -131,9 +123,10 @@ public partial class ScenarioCreatorAPI
 		ScenarioData.scenPlagueType = GetDefaultPlagueTypes();
 	}
 
+	/// <summary>The disease types of a scenario whose disease is not locked: no list, which the game reads as every type allowed.</summary>
 	public string GetDefaultPlagueTypes()
 	{
-		return string.Join(",", Array.ConvertAll(PlagueTypes, t => t.ToString()));
+		return string.Empty;
 	}
 
 	/// <summary>The creation date, and the version, of a scenario just made.</summary>

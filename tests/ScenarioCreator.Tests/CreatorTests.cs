@@ -100,6 +100,63 @@ public class CreatorTests : IDisposable
 		Assert.Equal("NECROA", api.ScenarioData.scenPlagueType);
 	}
 
+	[Fact]
+	public void OverviewWritesItsFieldsAndShowsThemAgainAfterALoad()
+	{
+		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
+		api.LoadDefaults();
+		api.FinialiseNewScenario();
+		Creator::CUIManager.instance.SetActiveScreen("Meta_Data_Panel");
+		Run("wait 2");
+		Run("type Meta_Data_Panel/variableTable/Title/input Outbreak",
+			"type Meta_Data_Panel/variableTable/Description/input It starts small.",
+			"click Meta_Data_Panel/dateToggle/on",
+			"type Meta_Data_Panel/startDay 14",
+			"click Meta_Data_Panel/startMonthDropdown/containerTable/04",
+			"type Meta_Data_Panel/startYear 2031",
+			"click Meta_Data_Panel/startCountryToggle/on");
+		Run("click " + ElementNamed("Meta_Data_Panel/startCountryList", "Peru"),
+			"click Meta_Data_Panel/difficultyLockToggle/on",
+			"click Meta_Data_Panel/difficultyObjects/brutal/on",
+			"click Meta_Data_Panel/diseaseDropdownToggle/on",
+			"click Meta_Data_Panel/diseaseDropdownParent/VIRUS");
+		ScenarioInformation data = api.ScenarioData;
+		Assert.Equal("Outbreak", data.scenTitle);
+		Assert.Equal("It starts small.", data.scenDescription);
+		Assert.Equal(new DateTime(2031, 5, 14).Ticks, data.scenStartDate);
+		Assert.Equal("peru", data.scenNexus);
+		Assert.Equal("brutal", data.scenDifficulty);
+		Assert.DoesNotContain(Disease.EDiseaseType.VIRUS, data.GetDiseaseTypes());
+		Assert.Contains(Disease.EDiseaseType.NECROA, data.GetDiseaseTypes());
+
+		// A day past the month's end is held to its last day.
+		Run("type Meta_Data_Panel/startDay 31", "click Meta_Data_Panel/startMonthDropdown/containerTable/05");
+		Assert.Equal(new DateTime(2031, 6, 30).Ticks, data.scenStartDate);
+
+		api.LocalSaveCurrent("Outbreak");
+		Boot();
+		Run("click loadScenarioButton", "type Load_Overlay/m_filenameInput Outbreak", "click Load_Overlay/m_loadButton", "wait 2");
+		string shown = Run("show");
+		Assert.Contains("\"Outbreak\"", shown);
+		Assert.Contains("\"It starts small.\"", shown);
+		Assert.Contains("\"2031\"", shown);
+		Assert.Contains("\"June\"", shown);
+		Assert.True(EngineHost.FindObject("Meta_Data_Panel/startCountryToggle/on").GetComponent<UIToggle>().value);
+	}
+
+	/// <summary>The path of a list's element whose label shows the text.</summary>
+	private static string ElementNamed(string list, string text)
+	{
+		foreach (UILabel label in EngineHost.FindObject(list + "/containerTable").GetComponentsInChildren<UILabel>())
+		{
+			if (label.text == text)
+			{
+				return list + "/containerTable/" + label.transform.parent.name;
+			}
+		}
+		return text;
+	}
+
 	private static bool MenuActive(string name)
 	{
 		GameObject go = EngineHost.FindObject(name);
