@@ -233,14 +233,7 @@ public class CUIManager : MonoBehaviour
 			}
 			IGameSubScreen subScreen = names.Length > 1 ? screen.subScreens.Find(s => s != null && s.GetType().Name == names[1]) : null;
 			SaveBreadcrumbCurrent();
-			if (subScreen != null)
-			{
-				SetSubScreen(subScreen);
-			}
-			else
-			{
-				SetActiveScreen(screen);
-			}
+			SetActiveScreen(screen, -1f, -1f, subScreen != null ? new List<IGameSubScreen> { subScreen } : null);
 			return;
 		}
 	}

@@ -159,6 +159,7 @@ public class CustomScenarioTests : MenuSession
 			string printed = player.StandardOutput.ReadToEnd();
 			player.WaitForExit();
 			Assert.Contains("CMainCustomSubScreen Menu_Sub_Custom", printed);
+			Assert.DoesNotContain("CMainStartSubScreen", printed);
 		}
 	}
 }
