@@ -148,8 +148,12 @@ public class CHUDScreen : BaseMapScreen
 		base.SetActive(b);
 		if (b)
 		{
-			// The shown HUD (the classic or the cure one) is the instance.
+			// The shown HUD (the classic, the cure or the network games' one) is the instance.
 			instance = this;
+			if (coopBar != null)
+			{
+				coopBar.gameObject.SetActive(CGameManager.IsCoopMPGame);
+			}
 			Refresh();
 		}
 		else

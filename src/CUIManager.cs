@@ -278,12 +278,14 @@ public class CUIManager : MonoBehaviour
 
 	/// <summary>
 	/// The screen whose GameObject has this name, or null. A cure game shows the cure version of a
-	/// screen (the name with "_Cure") where the scene has one.
+	/// screen (the name with "_Cure") where the scene has one, a versus or co-op game the network
+	/// games' version (the name with "MP", as HUDScreenMP).
 	/// </summary>
 	public IGameScreen GetScreen(string name)
 	{
-		IGameScreen cure = CGameManager.IsCureGame && !name.EndsWith("_Cure") ? screens.Find(screen => screen != null && screen.name == name + "_Cure") : null;
-		return cure ?? screens.Find(screen => screen != null && screen.name == name);
+		string version = CGameManager.IsCureGame ? "_Cure" : (CGameManager.IsMultiplayerGame ? "MP" : null);
+		IGameScreen own = version != null && !name.EndsWith(version) ? screens.Find(screen => screen != null && screen.name == name + version) : null;
+		return own ?? screens.Find(screen => screen != null && screen.name == name);
 	}
 
 	public IGameScreen GetCurrentScreen()

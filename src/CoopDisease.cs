@@ -3411,6 +3411,8 @@ public class CoopDisease : Disease
 
 	public override void Initialise()
 	{
+		// The type's starting values and traits (Disease.Initialise), then the library's.
+		base.Initialise();
 		CoopDiseaseExternal.DiseaseInitialise(this.mData);
 		// Resets devolve growth after the native initialise, which may otherwise overwrite it.
 		if (this.difficulty == 2)

@@ -79,12 +79,11 @@ public class CoopWorld : World
 				numNoticedDiseases++;
 			}
 
-			// Picks the highest-priority disease that is both noticed and not defeated. continue
-			// skips that disease's GameUpdate for this pass.
+			// Picks the highest-priority disease that is both noticed and not defeated; it updates
+			// as the other one does.
 			if (labPriorityDisease == null || disease.globalPriority > labPriorityDisease.globalPriority) {
 				if (!disease.isDefeated && disease.diseaseNoticed) {
 					labPriorityDisease = disease;
-					continue;
 				}
 			}
 

@@ -175,6 +175,14 @@ public class Main : MonoBehaviour
 		{ "WorldScreen_Cure", "CWorldScreenCure", "" },
 		{ "CountryScreen_Cure", "CCountryScreenCure", "" },
 		{ "CountryScreen_Cure/countryGraph", "CCountryGraphSubScreen", "graph*" },
+		// The network games' own versions, shown in their place in versus and co-op games.
+		{ "HUDScreenMP", "CHUDScreen", "" },
+		{ "HUDScreenMP/contextSubscreen", "CHUDContextSubScreen", "context*" },
+		{ "HUDScreenMP/contextSubscreen/humanText", "HudTextObject", "" },
+		{ "HUDScreenMP/abilitySubscreen", "CHUDAbilitySubScreen", "ability*" },
+		{ "HUDScreenMP/popupSubscreen", "CHUDPopupSubScreen", "popup" },
+		{ "HUDScreenMP/eventsPopup", "MultiplayerEventsPopup", "events*" },
+		{ "WorldScreenMP", "CWorldScreenMP", "" },
 		// Before the classic one, whose screen stays CDiseaseScreen.instance (the co-op game's).
 		{ "DiseaseScreen_Cure", "CDiseaseScreen", "" },
 		{ "DiseaseScreen_Cure/techTree", "CTechTreeSubScreen", "tree*" },
@@ -191,6 +199,7 @@ public class Main : MonoBehaviour
 		{ "PauseScreen", "CPauseScreen", "" },
 		{ "PauseScreen/Pause_Sub_Main", "CPauseMainSubScreen", "*" },
 		{ "PauseScreen/Pause_Sub_Save", "CPauseSaveSubScreen", "" },
+		{ "PauseScreen/Pause_Sub_MP", "CPauseMPSubScreen", "" },
 		{ "ResultScreen", "CResultScreen", "" },
 		{ "EndScreen", "EndScreen", "" },
 		{ "MP_EndScreen", "MultiplayerEndScreen", "" },
@@ -248,6 +257,9 @@ public class Main : MonoBehaviour
 		{ "HUDScreen_Cure", "coopBar", "" },
 		{ "HUDScreen_Cure", "gemSubscreen", "" },
 		{ "HUDScreen_Cure", "newsTicker", "" },
+		{ "HUDScreenMP", "chatOverlay", "" },
+		{ "HUDScreenMP", "gemSubscreen", "" },
+		{ "HUDScreenMP", "newsTicker", "" },
 		{ "DiseaseScreen_Cure/countries", "countryChangeSpeed", "1" },
 		{ "MultiplayerRankings", "entriesPerPage", "100" },
 	};
@@ -539,6 +551,10 @@ public class Main : MonoBehaviour
 				ui.overlays.Add(overlay);
 			}
 		}
+		// The network games' HUD has the co-op bar with its lab bar, shown in co-op games only
+		// (CHUDScreen.SetActive).
+		Child<CoopBar>("HUDScreenMP/coopBar").gameObject.SetActive(false);
+		Child<CoopLabBar>("HUDScreenMP/coopBar/labBar");
 		ui.initialScreen = objects["MainMenuScreen"].GetComponent<IGameScreen>();
 		ui.redConfirmOverlay = Overlay<CConfirmOverlay>("Red_Confirm_Overlay");
 		ui.redConfirmOverlayCure = Overlay<CConfirmOverlay>("Red_Confirm_Overlay_Cure");
@@ -562,7 +578,7 @@ public class Main : MonoBehaviour
 	/// </summary>
 	private void AddHUDParts()
 	{
-		foreach (string name in new[] { "HUDScreen", "HUDScreen_Cure" })
+		foreach (string name in new[] { "HUDScreen", "HUDScreen_Cure", "HUDScreenMP" })
 		{
 			CHUDScreen hud = objects[name].GetComponent<CHUDScreen>();
 			hud.newsTicker = (NewsItemObject)Add(name + "/newsTicker", "UILabel,NewsItemObject");

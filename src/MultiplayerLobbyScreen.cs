@@ -7,7 +7,7 @@ using UnityEngine;
 /// arrive, and a log of the matchmaking steps. Joining a lobby creates the game that the
 /// match's messages then reach.
 /// </summary>
-public class MultiplayerLobbyScreen : IGameSubScreen
+public partial class MultiplayerLobbyScreen : IGameSubScreen
 {
 	public static MultiplayerLobbyScreen instance;
 
@@ -42,6 +42,7 @@ public class MultiplayerLobbyScreen : IGameSubScreen
 	{
 		instance = this;
 		base.Initialise();
+		InitialisePractice();
 	}
 
 	/// <summary>

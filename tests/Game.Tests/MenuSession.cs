@@ -120,7 +120,7 @@ public class MenuSession : IDisposable
 	{
 		for (int i = 0; i < seconds && !condition(); i++)
 		{
-			foreach (string hud in new[] { "HUDScreen", "HUDScreen_Cure" })
+			foreach (string hud in new[] { "HUDScreen", "HUDScreen_Cure", "HUDScreenMP" })
 			{
 				if (Active(hud + "/popupSubscreen"))
 				{
