@@ -272,6 +272,8 @@ public class CooperativeGame : IGame {
 		// no cheats available on coop
 		this.cheatsUsed = new Disease.ECheatType[]{};
 
+		gemAbilities = MultiplayerGame.LoadGems();
+
 		// can't pick a start country
 		SetupParameters.fixedStartCountry = false;
 		SetupParameters.startCountryID = "";

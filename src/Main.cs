@@ -551,6 +551,9 @@ public class Main : MonoBehaviour
 				ui.overlays.Add(overlay);
 			}
 		}
+		// The network games' events popup wakes with the scene: the game reaches it
+		// (MultiplayerEventsPopup.instance) before its HUD shows.
+		objects["HUDScreenMP/eventsPopup"].SetActive(true);
 		// The network games' HUD has the co-op bar with its lab bar, shown in co-op games only
 		// (CHUDScreen.SetActive).
 		Child<CoopBar>("HUDScreenMP/coopBar").gameObject.SetActive(false);

@@ -232,20 +232,20 @@ public class MultiplayerGame : IGame
 		SetupParameters.fixedStartCountry = false;
 		SetupParameters.startCountryID = "";
 		cheatsUsed = new Disease.ECheatType[0];
-		LoadGems();
+		gemAbilities = LoadGems();
 	}
 
 	/// <summary>
-	/// The gems from Data/Multiplayer/Gems/gems: a block per gem type, its GemAbility values
-	/// (name, description, icon, cost) below.
+	/// The gems from Data/Multiplayer/Gems/gems (of versus and co-op games): a block per gem
+	/// type, its GemAbility values (name, description, icon, cost) below.
 	/// </summary>
-	private void LoadGems()
+	public static Dictionary<string, GemAbility> LoadGems()
 	{
-		gemAbilities = new Dictionary<string, GemAbility>();
+		Dictionary<string, GemAbility> gemAbilities = new Dictionary<string, GemAbility>();
 		TextAsset asset = EncodedResources.Load("Data/Multiplayer/Gems/gems") as TextAsset;
 		if (asset == null || string.IsNullOrEmpty(asset.text))
 		{
-			return;
+			return gemAbilities;
 		}
 		GemAbility current = null;
 		foreach (string raw in asset.text.Replace("\r\n", "\n").Replace("\r", "\n").Split('\n'))
@@ -267,6 +267,7 @@ public class MultiplayerGame : IGame
 				ApplyDataValue(current, line.Substring(0, colon).Trim(), line.Substring(colon + 1).Trim());
 			}
 		}
+		return gemAbilities;
 	}
 
 	public override void UpdateExtraPopups(bool enabled)
