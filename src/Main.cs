@@ -810,12 +810,13 @@ public class Main : MonoBehaviour
 
 	/// <summary>
 	/// What the loaded scene links up: the menu's merchandise button opens the merchandise page and
-	/// the social buttons their pages; the statistics' tabs and the options screen's category
-	/// toggles carry the names their screens tell them apart by; the high-score lists show their
-	/// (key) names translated, as does the options screen's anti-aliasing list; the New Game
-	/// page's game types are one radio group, as are the options screen's categories, whose
-	/// controls sit in them, and the custom scenarios' tabs (whose icon has its material); and a language change
-	/// translates the options screen's selectors at once.
+	/// the social buttons their pages; the statistics' tabs (one radio group, as is the choice of
+	/// statistics or leaderboards) and the options screen's category toggles carry the names their
+	/// screens tell them apart by; the high-score lists show their (key) names translated, as does
+	/// the options screen's anti-aliasing list; the New Game page's game types are one radio group,
+	/// as are the options screen's categories, whose controls sit in them, and the custom scenarios'
+	/// tabs (whose icon has its material); and a language change translates the options screen's
+	/// selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -829,6 +830,15 @@ public class Main : MonoBehaviour
 		stats.toggleVS.name = "Toggle_Stats_VS";
 		stats.toggleCoop.name = "Toggle_Stats_Coop";
 		stats.toggleGlobal.name = "Toggle_Stats_Global";
+		foreach (UIToggle toggle in new[] { stats.toggleSP, stats.toggleVS, stats.toggleCoop, stats.toggleGlobal })
+		{
+			toggle.group = StatsToggleGroup;
+		}
+		StatsLeaderboardsSelectScreen select = objects["MainMenuScreen/Main_Sub_Stats_Select"].GetComponent<StatsLeaderboardsSelectScreen>();
+		foreach (UIToggle toggle in new[] { select.leaderboards, select.stats, select.achievements })
+		{
+			toggle.group = StatsSelectToggleGroup;
+		}
 		CMainScoresSubScreen scores = objects["MainMenuScreen/Main_Sub_Highscore"].GetComponent<CMainScoresSubScreen>();
 		foreach (UIDropdownPopupList list in new[] { scores.modeList, scores.plagueList, scores.curePlagueList, scores.scenarioList, scores.rankList, scores.difficultyList })
 		{
@@ -894,6 +904,9 @@ public class Main : MonoBehaviour
 	private const int NewGameToggleGroup = 1, OptionsToggleGroup = 2;
 
 	private const int CustomScenarioTabsGroup = 3;
+
+	/// <summary>The radio groups of the statistics' tabs and of the statistics and leaderboards choice.</summary>
+	private const int StatsToggleGroup = 4, StatsSelectToggleGroup = 5;
 
 	/// <summary>The options screen's categories: the start of their controls' names, the category object.</summary>
 	private static readonly string[,] OptionCategories =
