@@ -5,8 +5,9 @@ using UnityEngine;
 /// What the cheats chosen on the setup screen (ChooseCheats) do in a disease game, each as its
 /// name says: LUCKY_DIP evolves LUCKY_DIP_TECHS random traits for free at the start, TURBO doubles
 /// the DNA a day brings, IMMUNE undoes the day's cure research, so the cure never comes.
-/// DOUBLE_STRAIN (a second start country) is StandardGame.ChooseCountry's; SHUFFLE and the cure
-/// cheats are Disease.ApplyCureGenes'.
+/// SHUFFLE and CURE_SHUFFLE move the traits to other places on their trees at the start.
+/// DOUBLE_STRAIN (a second start country) is StandardGame.ChooseCountry's; SHUFFLE's and the cure
+/// cheats' free start trait is Disease.ApplyCureGenes'.
 /// </summary>
 public abstract partial class IGame
 {
@@ -16,6 +17,10 @@ public abstract partial class IGame
 	{
 		foreach (Disease disease in world.diseases)
 		{
+			if (disease.HasCheat(Disease.ECheatType.SHUFFLE) || disease.HasCheat(Disease.ECheatType.CURE_SHUFFLE))
+			{
+				ShuffleTechnologies(disease);
+			}
 			if (!disease.HasCheat(Disease.ECheatType.LUCKY_DIP))
 			{
 				continue;
@@ -26,6 +31,30 @@ public abstract partial class IGame
 				Technology tech = open[Random.Range(0, open.Count)];
 				open.Remove(tech);
 				disease.EvolveTech(tech, true);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The traits of each tree take each other's places at random (a place keeps its start point);
+	/// the new places are kept in shuffleMap and shuffleStartMap, which a saved game restores.
+	/// </summary>
+	private static void ShuffleTechnologies(Disease disease)
+	{
+		disease.shuffleMap = new Dictionary<string, int>();
+		disease.shuffleStartMap = new Dictionary<string, int>();
+		foreach (Technology.ETechType type in System.Enum.GetValues(typeof(Technology.ETechType)))
+		{
+			List<Technology> tree = disease.technologies.FindAll(t => t.gridType == type);
+			List<int[]> places = tree.ConvertAll(t => new int[] { t.gridPosition, t.startPoint });
+			foreach (Technology tech in tree)
+			{
+				int[] place = places[Random.Range(0, places.Count)];
+				places.Remove(place);
+				tech.gridPosition = place[0];
+				tech.startPoint = place[1];
+				disease.shuffleMap[tech.id] = place[0];
+				disease.shuffleStartMap[tech.id] = place[1];
 			}
 		}
 	}

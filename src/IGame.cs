@@ -1818,7 +1818,8 @@ public abstract partial class IGame : MonoBehaviour
 
 	/// <summary>
 	/// A disease the loader made (not set up as a new one) takes its type's traits, as a new
-	/// disease of the type gets them; the save says which are evolved and which locked.
+	/// disease of the type gets them; the save says which are evolved and which locked, and where
+	/// the shuffle cheats put them.
 	/// </summary>
 	private void RestoreTechnologies(Disease disease)
 	{
@@ -1837,6 +1838,15 @@ public abstract partial class IGame : MonoBehaviour
 		disease.technologies = fresh.technologies;
 		foreach (Technology tech in disease.technologies)
 		{
+			int place;
+			if (disease.shuffleMap != null && disease.shuffleMap.TryGetValue(tech.id, out place))
+			{
+				tech.gridPosition = place;
+			}
+			if (disease.shuffleStartMap != null && disease.shuffleStartMap.TryGetValue(tech.id, out place))
+			{
+				tech.startPoint = place;
+			}
 			if (disease.hasInitialTechLock)
 			{
 				tech.eventLocked = disease.initialTechLock.Contains(tech.id);

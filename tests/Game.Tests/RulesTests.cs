@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -117,5 +119,47 @@ public class RulesTests : MenuSession
 		PlayToTheEnd(disease);
 		Assert.Equal(0, disease.totalDead);
 		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.NECROA));
+	}
+
+	[Fact]
+	public void ShuffleMovesTheTraitsOnTheTreeAndASavedGameKeepsTheirPlaces()
+	{
+		CGameManager.localPlayerInfo.SetIntStat("UNLOCK_MEGA_CHEATS", 1);
+		OpenClassicSetup();
+		Run("click DifficultySelection/cheatButton", "click Cheat_Overlay/SHUFFLE", "click Cheat_Overlay/acceptButton");
+		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
+		StartInTheUsa();
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		Assert.True(disease.HasCheat(Disease.ECheatType.SHUFFLE));
+
+		// Each tree holds the same places, but traits are moved.
+		Dictionary<string, int> data = new Dictionary<string, int>();
+		string id = null;
+		foreach (string line in EncodedResources.Load("Data/Disease/BACTERIA/technologies").text.Split('\n'))
+		{
+			if (line.Length > 0 && line[0] != '#' && !char.IsWhiteSpace(line[0]))
+			{
+				id = line.Trim().TrimEnd(':');
+			}
+			else if (line.Trim().StartsWith("grid_position:"))
+			{
+				data[id] = int.Parse(line.Trim().Substring(14));
+			}
+		}
+		
+		Dictionary<string, int> places = new Dictionary<string, int>();
+		disease.technologies.ForEach(t => places[t.id] = t.gridPosition);
+		Assert.Contains(disease.technologies, t => t.gridPosition != data[t.id]);
+		foreach (Technology.ETechType type in Enum.GetValues(typeof(Technology.ETechType)))
+		{
+			List<Technology> tree = disease.technologies.FindAll(t => t.gridType == type);
+			Assert.Equal(tree.ConvertAll(t => data[t.id]).OrderBy(p => p), tree.ConvertAll(t => t.gridPosition).OrderBy(p => p));
+		}
+
+		CGameManager.game.SaveGame(0);
+		Restart();
+		Run("click Main_Sub_Main/buttonLoad", "click Menu_Sub_Load/loadGameButton");
+		disease = CGameManager.game.GetMyDisease();
+		Assert.All(disease.technologies, t => Assert.Equal(places[t.id], t.gridPosition));
 	}
 }
