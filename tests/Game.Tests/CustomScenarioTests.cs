@@ -100,9 +100,10 @@ public class CustomScenarioTests : MenuSession
 		AssertListed("Flu Season");
 		Run("click Menu_Sub_Custom/allTab");
 		AssertListed("Flu Season", "Zombie Town");
+		Run("click Menu_Sub_Custom/scenarioTable/Zombie Town");
+		Assert.Contains("\"Bob\"", Run("show"));
 		Run("type Menu_Sub_Custom/searchInput zombie");
 		AssertListed("Zombie Town");
-		Assert.Contains("\"Bob\"", Run("show"));
 		Run("type Menu_Sub_Custom/searchInput");
 		AssertListed("Flu Season", "Zombie Town");
 		Run("click languageList/toggleButton", "click languageList/containerTable/02");
