@@ -1,6 +1,8 @@
 extern alias GameAssembly;
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -48,13 +50,28 @@ public class Main : MonoBehaviour
 		{ "ActionManager", "CActionManager" },
 		{ "OptionsManager", "OptionsManager" },
 		{ "PNGLoader", "PNGLoader" },
+		{ "TabManager", "TabManager" },
 	};
 
-	/// <summary>Screens (one shown at a time): name, component class.</summary>
+	/// <summary>Screens (one shown at a time): name, component class (left out while the class is not in the program).</summary>
 	private static readonly string[,] Screens =
 	{
 		{ "Title_Screen", "CTitleScreen" },
 		{ "Meta_Data_Panel", "CScenarioScreen" },
+		{ "Disease_Panel", "CDiseaseScreen" },
+		{ "Transmissions_Panel", "CTransmissionScreen" },
+		{ "Symptoms_Panel", "CSymptomsScreen" },
+		{ "Abilities_Panel", "CAbilitiesScreen" },
+		{ "Country_Data_Panel", "CWorldScreen" },
+		{ "Air_Routes_Panel", "CAirRoutesScreen" },
+		{ "Sea_Routes_Panel", "CSeaRoutesScreen" },
+		{ "Gov_Actions_Standard", "CGovActionsBase" },
+		{ "Gov_Actions_Necroa", "CGovActionsNecroa" },
+		{ "Gov_Actions_Neurax", "CGovActionsNeurax" },
+		{ "Gov_Actions_Simian", "CGovActionsSimian" },
+		{ "Gov_Actions_Vampire", "CGovActionsVampire" },
+		{ "Event_Standard", "CEventScreen" },
+		{ "Translations_Panel", "CTranslationScreen" },
 	};
 
 	/// <summary>Overlays (shown above the screen): name, component class.</summary>
@@ -62,8 +79,12 @@ public class Main : MonoBehaviour
 	{
 		{ "Taskbar", "CTaskbar" },
 		{ "Sidebar", "CSideBar" },
+		{ "New_Overlay", "CNewScenarioOverlay" },
+		{ "Editor_Overlay", "CEditorOverlay" },
+		{ "CDiseaseSelectOverlay", "CDiseaseSelectOverlay" },
 		{ "Load_Overlay", "LoadScenarioScreen" },
 		{ "Save_Overlay", "SaveScenarioScreen" },
+		{ "Publish_Overlay", "PublishScenarioScreen" },
 		{ "COptionsScreen", "COptionsScreen" },
 		{ "Help_Overlay", "CHelpScreen" },
 		{ "Contact_Overlay", "CContactUsScreen" },
@@ -75,6 +96,30 @@ public class Main : MonoBehaviour
 		{ "StatusModal", "StatusModal" },
 		{ "CommentModal", "CommentModal" },
 		{ "RejectionModal", "RejectionModal" },
+		{ "Append_Overwrite_Modal", "AppendOverwriteModal" },
+		{ "Create_New_Action_Modal", "GameItemCreateNewOverlay" },
+		{ "Edit_Name_Modal", "GameItemRenameOverlay" },
+	};
+
+	/// <summary>
+	/// The taskbar's menus and their items (TabItem: the action, its data, whether it needs a
+	/// scenario): menu, item, action, data, "scenario" for an item that needs one.
+	/// </summary>
+	private static readonly string[,] MenuItems =
+	{
+		{ "File", "New", "CallFunction", "NewScenario", "" },
+		{ "File", "Load", "OpenOverlay", "Load_Overlay", "" },
+		{ "File", "Save", "CallFunction", "SaveScenario", "scenario" },
+		{ "File", "Close", "CallFunction", "BackToStartMenu", "scenario" },
+		{ "File", "Options", "OpenOverlay", "COptionsScreen", "" },
+		{ "File", "Main_Game", "CallFunction", "OpenMainGame", "" },
+		{ "File", "Quit", "CallFunction", "CloseApplication", "" },
+		{ "Edit", "Editors", "OpenOverlay", "Editor_Overlay", "scenario" },
+		{ "Edit", "Add_Trait", "CallFunction", "AddEmptyTech", "scenario" },
+		{ "Edit", "Delete_Trait", "CallFunction", "DeleteSelectedTech", "scenario" },
+		{ "Help", "Help", "OpenOverlay", "Help_Overlay", "" },
+		{ "Help", "Contact", "OpenOverlay", "Contact_Overlay", "" },
+		{ "Help", "Privacy", "OpenOverlay", "Privacy_Overlay", "" },
 	};
 
 	/// <summary>The children the modals find by name (GUIUtils): name, component class.</summary>
@@ -84,7 +129,9 @@ public class Main : MonoBehaviour
 		{ "Text_Header", "UILabel" },
 		{ "Text_Content", "UILabel" },
 		{ "Button_Action_A", "UIButton" },
+		{ "Button_Action_A/Label", "UILabel" },
 		{ "Button_Action_B", "UIButton" },
+		{ "Button_Action_B/Label", "UILabel" },
 	};
 
 	private readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
@@ -96,6 +143,8 @@ public class Main : MonoBehaviour
 		AddModalChildren();
 		AddCloseButtons();
 		WireOverview();
+		WireContact();
+		EngineHost.LoadScene(BuildMenuBar);
 	}
 
 	private void BuildManagers()
@@ -120,14 +169,24 @@ public class Main : MonoBehaviour
 		CUIManager ui = uiRoot.AddComponent<CUIManager>();
 		for (int i = 0; i < Screens.GetLength(0); i++)
 		{
-			ui.screens.Add((CGameScreen)Add("UI Root/" + Screens[i, 0], Screens[i, 1]));
+			AddView(ui.screens, Screens[i, 0], Screens[i, 1]);
 		}
 		for (int i = 0; i < Overlays.GetLength(0); i++)
 		{
-			ui.overlays.Add((CGameScreen)Add("UI Root/" + Overlays[i, 0], Overlays[i, 1]));
+			AddView(ui.overlays, Overlays[i, 0], Overlays[i, 1]);
 		}
 		ui.initialScreen = "Title_Screen";
 		ui.initialOverlays.Add("Taskbar");
+	}
+
+	/// <summary>A screen or overlay under the UI manager, if its class is in the program (a creator screen, not the game's class of that name).</summary>
+	private void AddView(List<CGameScreen> views, string name, string className)
+	{
+		Type type = FindClass(className);
+		if (type != null && typeof(CGameScreen).IsAssignableFrom(type))
+		{
+			views.Add((CGameScreen)Add("UI Root/" + name, className));
+		}
 	}
 
 	/// <summary>
@@ -138,12 +197,17 @@ public class Main : MonoBehaviour
 	{
 		for (int i = 0; i < Overlays.GetLength(0); i++)
 		{
-			if (objects["UI Root/" + Overlays[i, 0]].GetComponent<ModalMessageBox>() != null)
+			GameObject overlay;
+			ModalMessageBox modal = objects.TryGetValue("UI Root/" + Overlays[i, 0], out overlay) ? overlay.GetComponent<ModalMessageBox>() : null;
+			if (modal != null)
 			{
 				for (int c = 0; c < ModalChildren.GetLength(0); c++)
 				{
 					Add("UI Root/" + Overlays[i, 0] + "/" + ModalChildren[c, 0], ModalChildren[c, 1]);
 				}
+				// The buttons' labels are the ones a modal writes their texts to.
+				LinkLabel(modal, "m_acceptButtonLabel", "UI Root/" + Overlays[i, 0] + "/Button_Action_A/Label");
+				LinkLabel(modal, "m_declineButtonLabel", "UI Root/" + Overlays[i, 0] + "/Button_Action_B/Label");
 			}
 		}
 	}
@@ -213,6 +277,92 @@ public class Main : MonoBehaviour
 		}
 	}
 
+	/// <summary>The support form's categories (localisation keys), as its list offers them: the game's.</summary>
+	private static readonly string[] ContactCategories =
+	{
+		"FE_Bug_Category_Crash",
+		"FE_Bug_Category_Gameplay",
+		"FE_Bug_Category_Display",
+		"FE_Bug_Category_Other",
+	};
+
+	/// <summary>The contact form as the scene links it (as the game's bug report form): each input shows its text, the category list its choice; its categories and defaults.</summary>
+	private void WireContact()
+	{
+		CContactUsScreen contact = objects["UI Root/Contact_Overlay"].GetComponent<CContactUsScreen>();
+		string path = "UI Root/Contact_Overlay";
+		contact.emailInput.label = (UILabel)Add(Register(path + "/emailInput", contact.emailInput) + "/label", "UILabel");
+		contact.textInput.label = (UILabel)Add(Register(path + "/textInput", contact.textInput) + "/label", "UILabel");
+		// The form's messages show in the shared confirmation modal; its categories are text keys, shown translated.
+		contact.mpConfirm = objects["UI Root/Confirmation_Modal"].GetComponent<ConfirmationModal>();
+		UIDropdownPopupList list = contact.reportCatagoryList;
+		list.autoTranslate = true;
+		list.titleLabelTranslate = list.titleLabel.gameObject.AddComponent<UILabelAutotranslate>();
+		list.prefabElement.autoTranslateLabel = list.prefabElement.nameLabel.gameObject.AddComponent<UILabelAutotranslate>();
+		contact.catagories = ContactCategories;
+		contact.defaultEmail = "you@example.com";
+		contact.defaultCatagoryTag = "FE_Bug_Category_Choose";
+		contact.defaultDescriptionTag = "FE_Bug_Description_Default";
+		contact.submitCooldown = 30f;
+	}
+
+	/// <summary>
+	/// The taskbar's menu bar: a tab for each menu (a toggle opening it) and the menu with its items
+	/// (buttons), made in a scene load of their own after the rest, so that no other field is linked
+	/// to their toggles and buttons. The classes are set by name: the menu bar joins once TabManager
+	/// is in the program.
+	/// </summary>
+	private void BuildMenuBar()
+	{
+		Dictionary<string, Component> menus = new Dictionary<string, Component>();
+		for (int i = 0; i < MenuItems.GetLength(0); i++)
+		{
+			string menu = "UI Root/Taskbar/" + MenuItems[i, 0];
+			Component tabMenu;
+			if (!menus.TryGetValue(menu, out tabMenu))
+			{
+				Component tab = Add(menu, "UIToggle,TabItem");
+				tabMenu = Add(menu + "_Menu", "TabMenu");
+				if (tab == null || tabMenu == null)
+				{
+					return;
+				}
+				SetTabItem(tab, "OpenTab", MenuItems[i, 0] + "_Menu", false, "button");
+				SetField(tabMenu, "id", MenuItems[i, 0] + "_Menu");
+				SetField(tabMenu, "openingButton", tab);
+				menus[menu] = tabMenu;
+			}
+			Component item = Add(menu + "_Menu/" + MenuItems[i, 1], "UIButton,TabItem");
+			SetTabItem(item, MenuItems[i, 2], MenuItems[i, 3], MenuItems[i, 4].Length > 0, "toggle");
+			((IList)tabMenu.GetType().GetField("items").GetValue(tabMenu) ?? NewList(tabMenu, "items")).Add(item);
+		}
+	}
+
+	private static void SetTabItem(Component item, string action, string data, bool requireScenario, string emptyField)
+	{
+		SetField(item, "actionType", Enum.Parse(typeof(ETabActionType), action));
+		SetField(item, "data", data);
+		SetField(item, "dataParams", new List<string>());
+		SetField(item, "requireScenario", requireScenario);
+		EngineHost.LeaveEmpty(item, emptyField);
+		if (emptyField == "button")
+		{
+			EngineHost.LeaveEmpty(item, "buttonColor");
+		}
+	}
+
+	private static void SetField(Component component, string field, object value)
+	{
+		component.GetType().GetField(field).SetValue(component, value);
+	}
+
+	private static IList NewList(Component component, string field)
+	{
+		IList list = (IList)Activator.CreateInstance(component.GetType().GetField(field).FieldType);
+		SetField(component, field, list);
+		return list;
+	}
+
 	/// <summary>An object the scene filled in, under its path, for Add to put children under.</summary>
 	private string Register(string path, Component component)
 	{
@@ -223,6 +373,16 @@ public class Main : MonoBehaviour
 	{
 		objects[path] = go;
 		return path;
+	}
+
+	private void LinkLabel(Component modal, string field, string path)
+	{
+		FieldInfo info = modal.GetType().GetField(field);
+		if (info != null)
+		{
+			Destroy(((Component)info.GetValue(modal)).gameObject);
+			info.SetValue(modal, objects[path].GetComponent<UILabel>());
+		}
 	}
 
 	/// <summary>The close buttons of the overlays that hold them in an array, made as the modals' children are.</summary>
@@ -238,10 +398,20 @@ public class Main : MonoBehaviour
 
 	/// <summary>
 	/// Creates the object at path (its parent must exist) with the named components (comma-separated,
-	/// added in this order; the last is returned).
+	/// added in this order; the last is returned), if those classes are in the program.
 	/// </summary>
 	private Component Add(string path, string classNames)
 	{
+		List<Type> types = new List<Type>();
+		foreach (string className in classNames.Split(','))
+		{
+			Type type = FindClass(className);
+			if (type == null)
+			{
+				return null;
+			}
+			types.Add(type);
+		}
 		int slash = path.LastIndexOf('/');
 		GameObject go = new GameObject(path.Substring(slash + 1));
 		if (slash >= 0)
@@ -250,9 +420,9 @@ public class Main : MonoBehaviour
 		}
 		objects[path] = go;
 		Component component = null;
-		foreach (string className in classNames.Split(','))
+		foreach (Type type in types)
 		{
-			component = go.AddComponent(FindClass(className));
+			component = go.AddComponent(type);
 		}
 		return component;
 	}

@@ -1,5 +1,6 @@
 extern alias Creator;
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -142,6 +143,45 @@ public class CreatorTests : IDisposable
 		Assert.Contains("\"2031\"", shown);
 		Assert.Contains("\"June\"", shown);
 		Assert.True(EngineHost.FindObject("Meta_Data_Panel/startCountryToggle/on").GetComponent<UIToggle>().value);
+	}
+
+	[Fact]
+	public void OptionsAreKeptAfterARestart()
+	{
+		Creator::CUIManager.instance.ShowOverlay("COptionsScreen");
+		Run("wait 2", "click COptionsScreen/audioToggle/off", "click COptionsScreen/allowElvotixUploadToggle/off");
+		Boot();
+		Assert.Equal(0f, NGUITools.soundVolume);
+		Assert.False(Creator::OptionsManager.instance.AllowElvotixScenarioUpload);
+		Creator::CUIManager.instance.ShowOverlay("COptionsScreen");
+		Run("wait 2");
+		Assert.True(EngineHost.FindObject("COptionsScreen/audioToggle/off").GetComponent<UIToggle>().value);
+	}
+
+	[Fact]
+	public void ContactFormReachesTheSupportServer()
+	{
+		WebServer server = WebServer.Start(0, Path.Combine(dataPath, "web"));
+		Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
+		try
+		{
+			Creator::CUIManager.instance.ShowOverlay("Contact_Overlay");
+			Run("wait 2", "type Contact_Overlay/emailInput me@example.com", "type Contact_Overlay/textInput The country list is long",
+				"click Contact_Overlay/reportCatagoryList/toggleButton", "click Contact_Overlay/reportCatagoryList/containerTable/01", "click Contact_Overlay/sendButton");
+			Stopwatch watch = Stopwatch.StartNew();
+			while (server.Reports().Count == 0 && watch.Elapsed.TotalSeconds < 10)
+			{
+				Run("wait 1");
+			}
+			Assert.Single(server.Reports());
+			Assert.Equal("Gameplay", server.Reports()[0]["cat"]);
+			Assert.Equal("The country list is long", server.Reports()[0]["desc"]);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", null);
+			server.Dispose();
+		}
 	}
 
 	/// <summary>The path of a list's element whose label shows the text.</summary>

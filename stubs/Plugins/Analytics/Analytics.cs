@@ -11,6 +11,11 @@ public static partial class Analytics
 		Event(eventName, null, logToDevelopmentAnalytics);
 	}
 
+	public static void Event(string eventName, int value, bool logToDevelopmentAnalytics = false)
+	{
+		Event(eventName, value.ToString(), logToDevelopmentAnalytics);
+	}
+
 	public static void Event(string eventName, string value, bool logToDevelopmentAnalytics = false)
 	{
 		Debug.Log("Analytics: " + eventName + (value != null ? " = " + value : ""));

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Open/SaveFileWindow "show" the window; on the next frame it closes. If a host set StandInNextPath,
 /// that path is picked (for Save, a folder gets defaultFileName and a path without extension the first
-/// file extension); otherwise the window is closed without a pick and the close message is sent.
+/// file extension); otherwise the window is closed without a pick. Either way the close message is sent.
 /// </summary>
 public partial class UniFileBrowser : MonoBehaviour
 {
@@ -92,6 +92,11 @@ public partial class UniFileBrowser : MonoBehaviour
 		if (m_PendingPick != null)
 		{
 			m_PendingPick(path);
+		}
+		// The window closes after a pick too.
+		if (m_CloseMessage != null)
+		{
+			m_CloseMessage();
 		}
 	}
 }
