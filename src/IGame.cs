@@ -274,6 +274,8 @@ public abstract partial class IGame : MonoBehaviour
 		cheatsUsed = new Disease.ECheatType[0];
 		previousGameTime = 0;
 		EnsureColourSets();
+		// The multiplayer lobby's plague editor offers the genes before the game is created.
+		LoadGenes();
 	}
 
 	public virtual World CreateWorld()

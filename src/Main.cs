@@ -86,6 +86,8 @@ public class Main : MonoBehaviour
 		{ "abilityTemplate", "UIImageButton,AbilityButton" },
 		{ "tagLabelPrefab", "UILabel" },
 		{ "customScenarioPrefab", "UILabel,UIButton" },
+		{ "friendCellPrefab", "MPFriendTableCell" },
+		{ "entryPrefab", "MultiplayerRankingsEntryItem" },
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -138,6 +140,14 @@ public class Main : MonoBehaviour
 		{ "MainMenuScreen/Menu_Sub_Privacy", "CMainPrivacySubScreen", "" },
 		{ "MainMenuScreen/Menu_Sub_Merchandise", "MerchandiseScreen", "Start" },
 		{ "MainMenuScreen/MultiplayerLobby", "MultiplayerLobbyScreen", "" },
+		{ "MainMenuScreen/MultiplayerLobby/rankingsWidget", "MultiplayerRankingsWidget", "" },
+		{ "MainMenuScreen/MultiplayerLobby/statusUI", "LobbyGameModeStatusUI", "" },
+		{ "MainMenuScreen/MultiplayerLobby/mySlot", "LobbyPlayerMySlotUI", "" },
+		{ "MainMenuScreen/MultiplayerLobby/mySlot/statsUI", "LobbyPlayerStatsUI", "" },
+		{ "MainMenuScreen/MultiplayerLobby/mySlot/plagueDetailsUI", "LobbyPlayerPlagueDetailsUI", "" },
+		{ "MainMenuScreen/MultiplayerLobby/opponentSlot", "LobbyPlayerOpponentSlotUI", "" },
+		{ "MainMenuScreen/MultiplayerLobby/opponentSlot/statsUI", "LobbyPlayerStatsUI", "" },
+		{ "MainMenuScreen/MultiplayerLobby/opponentSlot/plagueDetailsUI", "LobbyPlayerPlagueDetailsUI", "" },
 		{ "MainMenuScreen/Multi_GameMode", "MultiplayerGameModeScreen", "" },
 		{ "MultiplayerScreen", "CMultiplayerScreen", "" },
 		{ "MultiplayerScreen/Multi_Prototype", "MultiplayerPrototypeScreen", "*" },
@@ -262,6 +272,7 @@ public class Main : MonoBehaviour
 		{ "HUDScreenMP", "newsTicker", "" },
 		{ "DiseaseScreen_Cure/countries", "countryChangeSpeed", "1" },
 		{ "MultiplayerRankings", "entriesPerPage", "100" },
+		{ "MainMenuScreen/MultiplayerLobby/rankingsWidget", "entriesToShow", "10" },
 	};
 
 	/// <summary>The options screen's selectors and the enum whose values each one offers.</summary>
@@ -296,6 +307,10 @@ public class Main : MonoBehaviour
 			{ "CGSDiseaseXSubScreen", "diseaseXToggles", "UIToggle", "", Numbered("tab", DiseaseXTabs) },
 			{ "CCountrySelect", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
 			{ "CHUDContextSubScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
+			{ "LobbyPlayerPlagueDetailsUI", "geneItems", "LobbyPlayerGeneItem", "", Numbered("gene", LobbyGenes) },
+			{ "LobbyPlayerStatsUI", "geneItems", "LobbyPlayerGeneItem", "", Numbered("gene", LobbyGenes) },
+			{ "LobbyGameModeStatusUI", "difficultyToggles", "UIToggle,LobbyDifficultyToggle", "difficulty", CGameManager.GetCoopDifficulties().ConvertAll(d => CGameManager.Difficulties[d]) },
+			{ "MPFriendTableCell", "statusIcons", "UISprite", "", new[] { "offline", "online" } },
 			{ "CCountryScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
 		};
 	}
@@ -305,6 +320,9 @@ public class Main : MonoBehaviour
 
 	/// <summary>The Disease X step's tabs: the type, then the three parts of the stats (CGSDiseaseXSubScreen.LoadDiseaseXTabStats).</summary>
 	private const int DiseaseXTabs = 4;
+
+	/// <summary>The genes of a plague in the multiplayer lobby (LobbyPlagueEditorUI.insertedGenes).</summary>
+	private const int LobbyGenes = 3;
 
 	/// <summary>The gene slots of the setup: one per gene category a disease has.</summary>
 	private const int GeneSlots = 5;
@@ -433,11 +451,13 @@ public class Main : MonoBehaviour
 			foreach (KeyValuePair<string, GameObject> pair in new List<KeyValuePair<string, GameObject>>(objects))
 			{
 				Component holder = pair.Value.GetComponent(owner);
-				if (holder == null || pair.Key.StartsWith("Prefabs/"))
+				if (holder == null)
 				{
 					continue;
 				}
-				IList list = field.FieldType.IsArray ? Array.CreateInstance(rowClass, names.Count) : (IList)Activator.CreateInstance(field.FieldType);
+				// A GameObject array holds the rows' objects.
+				bool objectRows = field.FieldType == typeof(GameObject[]);
+				IList list = field.FieldType.IsArray ? Array.CreateInstance(objectRows ? typeof(GameObject) : rowClass, names.Count) : (IList)Activator.CreateInstance(field.FieldType);
 				for (int i = 0; i < names.Count; i++)
 				{
 					Component row = Add(pair.Key + "/" + names[i], classes);
@@ -447,7 +467,7 @@ public class Main : MonoBehaviour
 					}
 					if (list.IsFixedSize)
 					{
-						list[i] = row;
+						list[i] = objectRows ? (object)row.gameObject : row;
 					}
 					else
 					{

@@ -1700,6 +1700,13 @@ public class MultiplayerGame : IGame
 		}
 	}
 
+	/// <summary>The other player in the lobby marked ready or not, with the plague they will play.</summary>
+	[PlagueRPC]
+	private void RPCToggleReady(bool val, string diseaseName, int diseaseType, string[] geneIDs)
+	{
+		MultiplayerLobbyScreen.instance.HandleOtherToggleReady(val, diseaseName, diseaseType, geneIDs);
+	}
+
 	[PlagueRPC]
 	private void RPCReceiveChat(IPlayerInfo player, string message)
 	{

@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
-using BravoVel.Matchmaking;
 using Steamworks;
 using Xunit;
 
@@ -101,34 +101,60 @@ public class MultiplayerSession : MenuSession
 
 public class MultiplayerTests
 {
+	/// <summary>From the menu to the lobby of the mode given, as the player clicks through it.</summary>
+	private static string[] ToLobby(string mode)
+	{
+		return new[] { "click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/" + mode, "click Multi_GameMode/play" };
+	}
+
 	[Fact]
-	public void FriendsInviteAndLeave()
+	public void FriendsLobbyInviteReadyAndStart()
 	{
 		using (MultiplayerSession session = new MultiplayerSession())
 		{
 			Assert.True(session.Second("Main_Sub_Main"), session.output.ToString());
+			session.Run(ToLobby("quickMatch"));
+			session.Run("click inviteFriendButton");
+			// The friends list holds the other player, online; its row invites.
+			Assert.Contains("[button]", session.Run("show"));
 			CPlayerInfoSteam bob = MultiplayerSession.Network.GetAllFriends().Single();
-			Assert.Equal("Bob", bob.name);
-			Assert.True(bob.isOnline && bob.isInGame);
-
-			SteamLobbyHandler lobbies = MultiplayerSession.Network.LobbyHandler;
-			lobbies.CreateLobby(new GameParameters { friendMode = INetwork.FriendMode.Private, multiplayerGameVersion = MultiplayerSession.Network.GameNetworkVersion });
-			Assert.True(session.WaitFor(() => lobbies.IsOwner), session.output.ToString());
-			lobbies.InviteUserToLobby(bob.steamID);
+			Assert.True(bob.name == "Bob" && bob.isOnline && bob.isInGame);
+			session.Run("click Bob/button");
 
 			Assert.True(session.Second("MP_PopUp_Lobby_Invite_Title"), session.output.ToString());
-			Assert.True(session.Second("MultiplayerLobby", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
-			Assert.True(session.WaitFor(() => lobbies.ConnectedLobbyMembers.Contains(bob.steamID) && MultiplayerSession.Network.GetPlayerInfo(bob.steamID.ToString()) != null), session.output.ToString());
-
-			// The host connects the game session through the network's RPC view: both sides hear of it.
+			Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
+			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
+			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
 			Assert.True(MultiplayerSession.Network.IsServer);
-			MultiplayerSession.Network.ConnectGameSession();
-			Assert.True(session.Second("SESSION CONNECTED: " + bob.steamID), session.output.ToString());
-			Assert.True(session.WaitFor(() => MultiplayerSession.Network.NetworkState == CNetworkManager.ENetworkState.InGame), session.output.ToString());
 
-			// The second player's process ends: it is gone from the lobby.
-			session.EndSecond();
-			Assert.True(session.WaitFor(() => !lobbies.ConnectedLobbyMembers.Contains(bob.steamID)), session.output.ToString());
+			// Ready reaches the other side with the plague; both ready start the session.
+			Assert.True(session.Second("\"Bob\"", "click p1StatusToggle"));
+			Assert.True(session.WaitFor(() => lobby.isOtherReady && lobby.opponentSlot.plagueDetailsUI.diseaseNameLabel.text == "Bob"), session.output.ToString());
+			session.Run("click p1StatusToggle");
+			Assert.True(session.Second("SESSION CONNECTED"), session.output.ToString());
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.NetworkState == CNetworkManager.ENetworkState.InGame), session.output.ToString());
+		}
+	}
+
+	[Fact]
+	public void QuickMatchPairsAndLeavingEndsTheLobby()
+	{
+		using (MultiplayerSession session = new MultiplayerSession())
+		{
+			Assert.True(session.Second("Main_Sub_Main"), session.output.ToString());
+			session.Run(ToLobby("coop"));
+			session.Run("click quickMatchButton");
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.IsOwner), session.output.ToString());
+			List<string> bobToLobby = new List<string>(ToLobby("coop")) { "click quickMatchButton" };
+			Assert.True(session.Second("\"Alice\"", bobToLobby.ToArray()), session.output.ToString());
+			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
+			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
+
+			// Co-op difficulty reaches the other side; leaving takes both back to the menu.
+			Assert.True(session.Second("\"Alice\"", "click brutal"));
+			Assert.True(session.WaitFor(() => lobby.otherDifficulty == 2), session.output.ToString());
+			Assert.True(session.Second("Multi_GameMode", "click quitGameButton"), session.output.ToString());
+			Assert.True(session.WaitFor(() => MenuSession.Active("Multi_GameMode")), session.output.ToString());
 		}
 	}
 }

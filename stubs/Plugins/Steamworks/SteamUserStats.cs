@@ -156,7 +156,7 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>Another user's stats are those it stored last, as published in the shared folder; the request fails for a user that has none.</summary>
+		/// <summary>Another user's stats are those it stored last, as published in the shared folder (none stored: all 0); the request fails for a user that never signed in.</summary>
 		public static SteamAPICall_t RequestUserStats(CSteamID steamIDUser)
 		{
 			EResult result = EResult.k_EResultOK;
@@ -175,6 +175,10 @@ namespace Steamworks
 				if (stats != null && stats.Stats != null)
 				{
 					s_remote[steamIDUser.m_SteamID] = stats.Stats;
+				}
+				else if (published == null && SteamBackend.ReadUser(steamIDUser) != null)
+				{
+					s_remote[steamIDUser.m_SteamID] = new StatBlock();
 				}
 				else
 				{
