@@ -193,6 +193,10 @@ public class CGSDiseaseSubScreen : IGameSetupSubScreen {
 
 	private void CheckUnlockPopups() {
 
+		// In scenarios and the tutorials every type is open to play: only the player's own unlocks are announced.
+		if (CGameManager.gameType != IGame.GameType.Classic && CGameManager.gameType != IGame.GameType.SpeedRun && CGameManager.gameType != IGame.GameType.Cure) {
+			return;
+		}
 		foreach (Disease.EDiseaseType d in allDiseases) {
 			if (gameSetupScreen.DiseaseTypesUnlocked.Contains(d)) {
 				// Cure and classic keep separate flags, so each unlock popup shows once per mode.

@@ -801,7 +801,9 @@ public class CUIManager : MonoBehaviour
 		}
 		if (unlock.disease.HasValue)
 		{
-			LocalisedConfirmOverlay(overlay, "FE_Unlock_Popup_Title", "FE_Unlock_Popup_Disease_" + unlock.disease.Value, "OK", null, null);
+			// A gene unlocked with the disease is shown next.
+			Unlock gene = unlock.gene != null ? new Unlock() { gene = unlock.gene, gameType = unlock.gameType } : null;
+			LocalisedConfirmOverlay(overlay, "FE_Unlock_Popup_Title", "FE_Unlock_Popup_Disease_" + unlock.disease.Value, "OK", null, gene != null ? () => ShowUnlockPopup(gene) : (Action)null);
 		}
 		else
 		{

@@ -57,6 +57,15 @@ public class EndScreen : IGameScreen
 		if (unlock != null && (unlock.disease.HasValue || unlock.gene != null))
 		{
 			CUIManager.instance.ShowUnlockPopup(unlock);
+			// Announced here, so the setup screens don't announce it again.
+			if (unlock.disease.HasValue)
+			{
+				PlayerPrefs.SetInt((CGameManager.IsCureGame ? "CureUnlockPopupShown-" : "UnlockPopupShown-") + unlock.disease.Value, 1);
+			}
+			if (unlock.gene != null)
+			{
+				PlayerPrefs.SetInt("UnlockPopupGeneShown-" + unlock.gene.id, 1);
+			}
 		}
 	}
 

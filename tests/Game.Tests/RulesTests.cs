@@ -40,32 +40,28 @@ public class RulesTests : MenuSession
 		Assert.True(research[1] > 2f * research[0], "casual " + research[0] + ", mega brutal " + research[1]);
 	}
 
-	/// <summary>Wins the game in play: the world's clock for the win runs out tomorrow.</summary>
-	private void Win(Disease disease)
+	[Fact]
+	public void AWonClassicGameAnnouncesItsUnlocksOnceAndTheNewGeneFitsAClassicSlot()
 	{
-		disease.daysToGameWin = 1;
+		// The world's clock for the win runs out tomorrow.
+		Start(Disease.EDiseaseType.BACTERIA, "casual").daysToGameWin = 1;
 		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), output.ToString());
 		Assert.True(World.instance.gameWon);
-		Run("click ResultScreen/continueButton", "click EndScreen/exitButton");
-	}
-
-	[Fact]
-	public void AWonClassicGameUnlocksAGeneThatAClassicSlotTakes()
-	{
-		Win(Start(Disease.EDiseaseType.BACTERIA, "casual"));
 		Gene gene = Gene.LoadGenes("Data/Genes/genes").Find(g => CGameManager.localPlayerInfo.GetGeneUnlocked(g));
 		Assert.NotNull(gene);
 
+		// The end screen tells of the next disease, then of the gene.
+		Run("click ResultScreen/continueButton");
+		Assert.Contains("You can now play as Virus.", Run("show"));
+		Run("click Red_Confirm_Overlay_Single/buttonA");
+		Assert.Contains("\"" + CLocalisationManager.GetText(gene.geneName) + "\"", Run("show"));
+		Run("click Red_Confirm_Overlay_Single/buttonA", "click EndScreen/exitButton");
+
+		// The setup does not tell of them again; the gene goes into the slot of its category.
 		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
-		for (int i = 0; i < 5 && CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"); i++)
-		{
-			Run("click Red_Confirm_Overlay_Single/buttonA");
-		}
+		Assert.False(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"), output.ToString());
 		Run("click 000001.Disease Select button - BACTERIA", "click GameSetupScreen/nextButton");
-		for (int i = 0; i < 5 && CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"); i++)
-		{
-			Run("click Red_Confirm_Overlay_Single/buttonA");
-		}
+		Assert.False(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"), output.ToString());
 		CGSScreen setup = (CGSScreen)CUIManager.instance.GetScreen("GameSetupScreen");
 		for (int slot = 1; slot <= 5; slot++)
 		{
