@@ -13,33 +13,11 @@ using UnityEngine;
 /// </summary>
 public class Main : MonoBehaviour
 {
-	/// <summary>The game's data files the creator reads through EncodedResources (paths under Resources, without extension).</summary>
+	/// <summary>The game's data files the creator reads through EncodedResources (paths under Resources, without extension), besides each disease type's "disease" and "technologies".</summary>
 	private static readonly string[] DataFiles =
 	{
 		"Data/World/countries",
 		"Data/Disease/abilities",
-		"Data/Disease/BACTERIA/disease",
-		"Data/Disease/BACTERIA/technologies",
-		"Data/Disease/VIRUS/disease",
-		"Data/Disease/VIRUS/technologies",
-		"Data/Disease/FUNGUS/disease",
-		"Data/Disease/FUNGUS/technologies",
-		"Data/Disease/PARASITE/disease",
-		"Data/Disease/PARASITE/technologies",
-		"Data/Disease/PRION/disease",
-		"Data/Disease/PRION/technologies",
-		"Data/Disease/NANO_VIRUS/disease",
-		"Data/Disease/NANO_VIRUS/technologies",
-		"Data/Disease/BIO_WEAPON/disease",
-		"Data/Disease/BIO_WEAPON/technologies",
-		"Data/Disease/NEURAX/disease",
-		"Data/Disease/NEURAX/technologies",
-		"Data/Disease/NECROA/disease",
-		"Data/Disease/NECROA/technologies",
-		"Data/Disease/SIMIAN_FLU/disease",
-		"Data/Disease/SIMIAN_FLU/technologies",
-		"Data/Disease/VAMPIRE/disease",
-		"Data/Disease/VAMPIRE/technologies",
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -154,7 +132,13 @@ public class Main : MonoBehaviour
 			Add(Managers[i, 0], Managers[i, 1]);
 		}
 		List<EncodedResources.Resource> files = new List<EncodedResources.Resource>();
-		foreach (string path in DataFiles)
+		List<string> paths = new List<string>(DataFiles);
+		foreach (Disease.EDiseaseType type in GameAssembly::CGameManager.ActiveDiseases)
+		{
+			paths.Add("Data/Disease/" + type + "/disease");
+			paths.Add("Data/Disease/" + type + "/technologies");
+		}
+		foreach (string path in paths)
 		{
 			TextAsset asset = Resources.Load<TextAsset>(path);
 			files.Add(new EncodedResources.Resource { name = path.Substring(path.LastIndexOf('/') + 1), asset = asset, path = path + ".txt" });
