@@ -1,6 +1,6 @@
 // Stand-in for the studio's web servers that the game's menu talks to: the support form that takes bug
 // reports (POST .../gamesupport.php, answered "ok" and kept), and the promo popup (its JSON and its
-// image), and the scenario server (ScenarioServer.cs). It listens on 127.0.0.1; the game reaches it when
+// image), the scenario server (ScenarioServer.cs) and the multiplayer rankings (RankingsServer.cs). It listens on 127.0.0.1; the game reaches it when
 // GAME_WEB_HOSTS points the hosts at it.
 using System;
 using System.Collections.Generic;
@@ -24,6 +24,7 @@ public sealed class WebServer : IDisposable
 	private readonly Thread thread;
 	private readonly object reportsLock = new object();
 	private readonly ScenarioServer scenarios;
+	private readonly RankingsServer rankings;
 
 	/// <summary>The port it listens on.</summary>
 	public int Port { get; private set; }
@@ -39,6 +40,7 @@ public sealed class WebServer : IDisposable
 		DataDir = dataDir;
 		Directory.CreateDirectory(dataDir);
 		scenarios = new ScenarioServer(dataDir);
+		rankings = new RankingsServer(dataDir);
 		Port = port > 0 ? port : FreePort();
 		listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
 		listener.Start();
@@ -154,6 +156,7 @@ public sealed class WebServer : IDisposable
 		string path = request.Url.AbsolutePath;
 		string method = request.HttpMethod;
 		Tuple<int, string, byte[]> scenario;
+		string ranktable;
 		if (method == "POST" && path.EndsWith("/gamesupport.php", StringComparison.OrdinalIgnoreCase))
 		{
 			string body;
@@ -188,6 +191,10 @@ public sealed class WebServer : IDisposable
 		{
 			Write(context.Response, 200, "image/png", Png(96, 64));
 			Note("200 " + path);
+		}
+		else if (method == "GET" && (ranktable = rankings.Answer(path, ParseForm(request.Url.Query.TrimStart('?')))) != null)
+		{
+			Respond(context, 200, ranktable, path, "application/json");
 		}
 		else if (method == "GET" && (scenario = scenarios.Answer(path, ParseForm(request.Url.Query.TrimStart('?')), request.Url.GetLeftPart(UriPartial.Authority))) != null)
 		{
