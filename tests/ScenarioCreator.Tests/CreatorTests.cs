@@ -73,6 +73,12 @@ public class CreatorTests : IDisposable
 		api.LoadDefaults();
 		api.SetNewDiseaseType(Disease.EDiseaseType.NECROA);
 		api.FinialiseNewScenario();
+		// Without a title there is no name to save under: Save stays off and the scenario gets the default title.
+		Creator::CUIManager.instance.ShowOverlay("Save_Overlay");
+		Run("wait 2");
+		Assert.False(EngineHost.FindObject("Save_Overlay/m_saveButton").GetComponent<UIButton>().isEnabled);
+		Assert.Equal("Untitled scenario", api.ScenarioData.scenTitle);
+		Run("click Save_Overlay/cancelButton");
 		api.ScenarioData.scenTitle = "Night of the Dead";
 		api.ScenarioData.scenDescription = "They rise in Peru.";
 		api.ScenarioData.scenNexus = "peru";
