@@ -129,13 +129,13 @@ public static partial class CGameManager
 
 	/// <summary>
 	/// A new game of the current gameType: the game component, its world and setup, then the setup
-	/// screen (the cure game's for cure games).
+	/// screen (the cure game's for cure games; the tutorials' callers open it themselves).
 	/// </summary>
 	public static void CreateGame(Scenario scenario, Disease.EDiseaseType diseaseType)
 	{
 		InitialiseGame(gameType);
 		game.CreateGame(scenario, diseaseType);
-		if (CUIManager.instance != null)
+		if (CUIManager.instance != null && !IsTutorialGame)
 		{
 			CUIManager.instance.SetActiveScreen(IsCureGame ? "GameSetupScreen_Cure" : "GameSetupScreen");
 		}

@@ -45,8 +45,6 @@ public class CMainHelpSubScreen : CMainSubScreen
 
     private void StartTutorial()
     {
-        IGameScreen screen = CUIManager.instance.GetScreen("GameSetupScreen") as CGSScreen;
-
-        CUIManager.instance.SetActiveScreen(screen);
+        (gameScreen.GetSubScreen("Main_Sub_NewGame") as CMainNewSubScreen).StartTutorial();
     }
 }

@@ -445,6 +445,13 @@ public class CMainNewSubScreen : CMainSubScreen, ITutorial
 		spriteTypeGlow.MakePixelPerfect();
 	}
 
+	/// <summary>Starts the tutorial from its first module, as its button does (Help's Tutorial restarts it so).</summary>
+	public void StartTutorial()
+	{
+		CGameManager.gameType = IGame.GameType.Tutorial;
+		Forward();
+	}
+
 	protected override void Forward()
 	{
 		switch (CGameManager.gameType)

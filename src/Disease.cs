@@ -1824,7 +1824,9 @@ public abstract partial class Disease : AbilityTypes
 		{
 			return;
 		}
-		string folder = "Data/Disease/" + diseaseType + "/";
+		// The tutorials' diseases are their mode's first type.
+		EDiseaseType dataType = diseaseType == EDiseaseType.TUTORIAL ? EDiseaseType.BACTERIA : (diseaseType == EDiseaseType.CURETUTORIAL ? EDiseaseType.CURE : diseaseType);
+		string folder = "Data/Disease/" + dataType + "/";
 		TextAsset values = EncodedResources.Load(folder + "disease");
 		if (values != null && !string.IsNullOrEmpty(values.text))
 		{

@@ -60,11 +60,11 @@ namespace BravoVel
 		public bool StandaloneTutorialMode { get; set; }
 
 		/// <summary>
-		/// In the cure tutorial a module on show pauses the simulation; completing it unpauses.
+		/// In the tutorials a module on show pauses the simulation; completing it unpauses.
 		/// </summary>
 		public bool CureTutorialModulesPauseSimulation
 		{
-			get { return CGameManager.gameType == IGame.GameType.CureTutorial; }
+			get { return CGameManager.IsTutorialGame; }
 		}
 
 		protected List<ITutorial> tutorialInterfaces
@@ -146,7 +146,7 @@ namespace BravoVel
 		}
 
 		/// <summary>
-		/// Called when a module begins: tells the registered objects, and pauses the cure tutorial.
+		/// Called when a module begins: tells the registered objects, and pauses the tutorial game.
 		/// Subclasses show the module, then call this.
 		/// </summary>
 		protected virtual void OnModuleUpdate(Module module)

@@ -158,4 +158,30 @@ public class RulesTests : MenuSession
 		disease = CGameManager.game.GetMyDisease();
 		Assert.All(disease.technologies, t => Assert.Equal(places[t.id], t.gridPosition));
 	}
+
+	[Fact]
+	public void TheTutorialRestartedFromHelpPlaysOnFromItsFirstModules()
+	{
+		BravoVel.TutorialSystem.MarkModuleComplete("1A");
+		Run("click buttonHelp", "click Main_Sub_Help/buttonTutorial", "click Red_Confirm_Overlay/buttonB", "wait 10");
+		Assert.Equal(IGame.GameType.Tutorial, CGameManager.gameType);
+		Assert.Equal("StartCountryScreen", CUIManager.instance.GetCurrentScreen().name);
+		// No unlock is announced: every type is open in the tutorial.
+		Assert.False(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"), output.ToString());
+		for (int i = 0; i < 5 && Active("StartCountryScreen/popupSubscreen"); i++)
+		{
+			Run("click StartCountryScreen/popupSubscreen/close");
+		}
+		Assert.Equal("1A", BravoVel.TutorialSystem.GetActiveModuleName());
+		Run("click Tut_Major_Overlay/okButton", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT", "wait 30");
+
+		// Patient zero, then "Time is running": the game goes on, the disease spreads and the next step comes.
+		Run("click Tut_Major_Overlay/okButton", "wait 2");
+		Assert.Equal("3A", BravoVel.TutorialSystem.GetActiveModuleName());
+		Run("click Tut_Minor_Overlay_Red/okButton");
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		Assert.True(PlayUntil(() => BravoVel.TutorialSystem.GetActiveModuleName() == "3B", 20), "day " + World.instance.DiseaseTurn + ", infected " + disease.totalInfected + "\n" + output);
+		Assert.True(disease.totalInfected > 1);
+		Assert.NotEmpty(disease.technologies);
+	}
 }
