@@ -431,6 +431,9 @@ public class CHUDScreen : BaseMapScreen
 				Default();
 			}
 			return;
+		case EHudMode.Reanimate:
+			UseWorldAbility(World.EAbilityType.reanimate, EAbilityType.reanimate, disease, country, hit);
+			return;
 		case EHudMode.ApeCreateColony:
 			UseWorldAbility(World.EAbilityType.create_colony, EAbilityType.create_colony, disease, country, hit);
 			return;
@@ -498,7 +501,7 @@ public class CHUDScreen : BaseMapScreen
 			}
 			return;
 		default:
-			// Reanimate, investigation teams, priority and economic support act through their own
+			// Investigation teams, priority and economic support act through their own
 			// screens; a click on the map only leaves the mode.
 			Debug.Log("HUD: no map action for " + hudInterfaceMode);
 			Default();

@@ -354,6 +354,11 @@ public class  SPWorld : World, ITutorial
 		{
 		case World.EAbilityType.zombie_horde:
 			{
+				// A country without zombies sends no horde.
+				if (presetInt < 0 && targetCountries[0].GetLocalDisease(disease).zombie < 1)
+				{
+					break;
+				}
 				// spend evo points
 				int cost = CGameManager.GetActiveAbilityCost(abilityType, disease);
 				disease.SpendEvoPoints(cost, false);
@@ -390,6 +395,16 @@ public class  SPWorld : World, ITutorial
 				this.TrackHorde(vehicle);
 				break;
 			}
+
+		case World.EAbilityType.reanimate:
+		{
+			// The country's dead of the disease rise as zombies: reanimateSize of them when the
+			// data sets it, else all.
+			LocalDisease local = targetCountries[0].GetLocalDisease(disease);
+			long rise = disease.reanimateSize > 0f ? System.Math.Min(local.killedPopulation, (long)disease.reanimateSize) : local.killedPopulation;
+			targetCountries[0].TransferPopulation(rise, Country.EPopulationType.DEAD, disease, Country.EPopulationType.ZOMBIE);
+			break;
+		}
 
 		case World.EAbilityType.neurax:
 		{

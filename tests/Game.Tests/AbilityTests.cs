@@ -26,6 +26,7 @@ public class AbilityTests : MenuSession
 		Disease disease = StartNecroa();
 		
 		Assert.True(Active("2.Action"), output.ToString());
+		World.instance.GetCountry("usa").TransferPopulation(100, Country.EPopulationType.HEALTHY, disease, Country.EPopulationType.ZOMBIE);
 		disease.evoPoints = 30;
 		int cost = CGameManager.GetActiveAbilityCost(AbilityTypes.EAbilityType.zombie_horde, disease);
 		Run("key X");

@@ -184,4 +184,28 @@ public class RulesTests : MenuSession
 		Assert.True(disease.totalInfected > 1);
 		Assert.NotEmpty(disease.technologies);
 	}
+
+	[Fact]
+	public void NecroasReanimateRaisesACountrysDeadAndOnlyACountryWithZombiesSendsAHorde()
+	{
+		Disease disease = Start(Disease.EDiseaseType.NECROA, "casual");
+		Country usa = World.instance.GetCountry("usa");
+		LocalDisease local = disease.GetLocalDisease(usa);
+		disease.globalLethality = 20f;
+		Assert.True(PlayUntil(() => local.killedPopulation > 100, 40), output.ToString());
+		Run("click HUDScreen/buttonSpeedPause");
+
+		// With no zombies yet in Canada, no horde leaves it.
+		disease.evoPoints = 100;
+		Run("click 2.Action", "click WorldMapController/canada", "click WorldMapController/usa");
+		Assert.Empty(World.instance.trackedHordes);
+
+		long dead = local.killedPopulation;
+		long zombies = local.zombie;
+		int cost = CGameManager.GetActiveAbilityCost(AbilityTypes.EAbilityType.reanimate, disease);
+		Run("click 1.Action", "click WorldMapController/usa");
+		Assert.Equal(zombies + dead, local.zombie);
+		Assert.Equal(0, local.killedPopulation);
+		Assert.Equal(100 - cost, disease.evoPoints);
+	}
 }
