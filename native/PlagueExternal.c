@@ -463,7 +463,9 @@ static void Progress(SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
 
 	if (rollout > 0.0)
 	{
-		people = MinPeople(RoundPeople((double)ld->_controlledInfected * CURE_RATE * rollout), ld->_controlledInfected);
+		/* The truth, once out, informs fakeNewsInformDropPercent of the believers a day. */
+		double cureRate = IsFakeNews(d) && d->fakeNewsInformDropPercent > 0.0f ? d->fakeNewsInformDropPercent : CURE_RATE;
+		people = MinPeople(RoundPeople((double)ld->_controlledInfected * cureRate * rollout), ld->_controlledInfected);
 		Cure(c, ld, people);
 	}
 }

@@ -345,6 +345,32 @@ public class  SPWorld : World, ITutorial
 				--disease.preSimulate;
 			disease.GameUpdate();
 		}
+		SendWormPlane(disease);
+	}
+
+	/// <summary>
+	/// Neurax sends planes of its own: each day, with wormPlaneChance percent, a worm plane of
+	/// infected leaves an infected country for another, and a worm bubble (DNA) shows over the
+	/// country it leaves; DNA bubbles wait 25 days after it (SPDisease).
+	/// </summary>
+	private void SendWormPlane(Disease disease)
+	{
+		if (disease.diseaseType != Disease.EDiseaseType.NEURAX || disease.infectedCountries.Count == 0 || countries.Count < 2 || ModelUtils.FloatRand(0f, 100f) >= disease.wormPlaneChance)
+		{
+			return;
+		}
+		Country from = disease.infectedCountries[ModelUtils.IntRand(0, disease.infectedCountries.Count - 1)];
+		Country to = countries.FindAll(c => c != from)[ModelUtils.IntRand(0, countries.Count - 2)];
+		UseActiveAbility(World.EAbilityType.neurax, disease, new List<Vector3> { MapPosition(from), MapPosition(to) }, new List<Country> { from, to });
+		disease.wormBubbleLastDay = DiseaseTurn;
+		disease.numWormBubblesWithoutTouch++;
+		AddBonusIcon(new BonusIcon(disease, from, BonusIcon.EBonusIconType.DNA));
+	}
+
+	private static Vector3 MapPosition(Country country)
+	{
+		CountryView view = CInterfaceManager.instance != null ? CInterfaceManager.instance.GetCountryView(country.id) : null;
+		return view != null ? view.transform.position : Vector3.zero;
 	}
 
 

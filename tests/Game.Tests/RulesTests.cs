@@ -208,4 +208,12 @@ public class RulesTests : MenuSession
 		Assert.Equal(0, local.killedPopulation);
 		Assert.Equal(100 - cost, disease.evoPoints);
 	}
+
+	[Fact]
+	public void NeuraxSendsWormPlanesOfItsOwnWithAWormBubble()
+	{
+		Disease disease = Start(Disease.EDiseaseType.NEURAX, "casual");
+		Assert.True(PlayUntil(() => CGameManager.game.vehicles.Exists(v => v.subType == Vehicle.EVehicleSubType.Neurax), 60), "day " + World.instance.DiseaseTurn);
+		Assert.True(disease.wormBubbleLastDay > 0);
+	}
 }
