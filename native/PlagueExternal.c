@@ -45,6 +45,24 @@
 #define ZOMBIE_REANIMATE_SHARE 0.5
 #define ZOMBIE_ATTACKS 0.05
 #define ZOMBIE_INFECT_SHARE 0.5
+/* Disease.EDiseaseType.SIMIAN_FLU: apes catch the flu from each other and from humans. */
+#define DISEASE_TYPE_SIMIAN_FLU 9
+
+/* Simian Flu's apes, each day in a country: each infected ape infects APE_SPREAD healthy apes
+ * per point of ape infectiousness (times 1 plus colonyInfectionBoost where a colony stands),
+ * healthy apes catch it from humans with the infected humans' share times
+ * apeXSpeciesInfectiousness, all scaled by the healthy share of the apes; APE_DEATHS per point of
+ * ape lethality of the infected apes die a day, divided by apeSurvival (when set); each infected
+ * ape infects APE_HUMAN_ATTACKS healthy humans a day times apeStrength, APE_RAMPAGE_FACTOR times
+ * as many on a rampage, which lasts APE_RAMPAGE_DAYS. */
+#define APE_SPREAD 0.05
+#define APE_DEATHS 0.01
+#define APE_HUMAN_ATTACKS 0.02
+#define APE_RAMPAGE_FACTOR 10.0
+#define APE_RAMPAGE_DAYS 5
+/* Country.apeColonyStatus: EApeColonyState.APE_COLONY_ACTIVE */
+#define APE_COLONY_ACTIVE 1
+
 /* Disease.EDiseaseType.CURE, DISEASEX and CURETUTORIAL: the cure game, whose player is the cure side. */
 #define DISEASE_TYPE_CURE 12
 #define DISEASE_TYPE_DISEASEX 13
@@ -413,6 +431,10 @@ PE_EXPORT void DiseasePrepareTotals(SPDiseaseData *d)
 	d->infectedThisTurn = 0;
 	d->deadThisTurn = 0;
 	d->zombiesThisTurn = 0;
+	d->apeTotalHealthy = 0.0f;
+	d->apeTotalInfected = 0.0f;
+	d->apeTotalDead = 0.0f;
+	d->infectedApesThisTurn = 0;
 	d->globalCureResearchThisTurn = 0.0f;
 	d->publicOrderAverage = 0.0f;
 	d->cureResearchAllocationAverage = 0.0f;
@@ -511,6 +533,52 @@ static void ZombieDay(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseDa
 	c->deadPopulation += people;
 }
 
+/* Simian Flu's apes today (see APE_*). */
+static void ApeDay(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
+{
+	int64_t apes = ld->apeHealthyPopulation + ld->apeInfectedPopulation;
+	int64_t people;
+	ld->apeH2I = 0.0f;
+	ld->apeI2D = 0.0f;
+	if (d->diseaseType != DISEASE_TYPE_SIMIAN_FLU || apes <= 0)
+	{
+		return;
+	}
+	{
+		double infectiousness = Max(0.0, (double)d->apeInfectiousness + ld->localApeInfectiousness + c->govLocalApeInfectiousness);
+		double colony = c->apeColonyStatus == APE_COLONY_ACTIVE ? 1.0 + Max(0.0, d->colonyInfectionBoost) : 1.0;
+		double caught = ((double)ld->apeInfectedPopulation * APE_SPREAD * infectiousness * colony + (double)ld->apeHealthyPopulation * InfectedShare(ld, c) * Max(0.0, d->apeXSpeciesInfectiousness)) * ((double)ld->apeHealthyPopulation / (double)apes);
+		people = MinPeople(RoundPeople(caught), ld->apeHealthyPopulation);
+		ld->apeHealthyPopulation -= people;
+		ld->apeInfectedPopulation += people;
+		ld->apeH2I = (float)people;
+	}
+	{
+		double lethality = Max(0.0, (double)d->apeLethality + ld->localApeLethality + c->govLocalApeLethality);
+		double rate = Clamp(lethality * APE_DEATHS / (d->apeSurvival > 0.0f ? d->apeSurvival : 1.0), 0.0, 1.0);
+		people = MinPeople(RoundPeople((double)ld->apeInfectedPopulation * rate), ld->apeInfectedPopulation);
+		ld->apeInfectedPopulation -= people;
+		ld->apeDeadPopulation += people;
+		ld->apeI2D = (float)people;
+	}
+	if (ld->apeStatusRampage && ++ld->apeRampageCounter >= APE_RAMPAGE_DAYS)
+	{
+		ld->apeStatusRampage = 0;
+	}
+	if (ld->apeInfectedPopulation > 0 && c->healthyPopulation > 0 && Alive(c) > 0)
+	{
+		double attacks = (double)ld->apeInfectedPopulation * APE_HUMAN_ATTACKS * (d->apeStrength > 0.0f ? d->apeStrength : 1.0) * (ld->apeStatusRampage ? APE_RAMPAGE_FACTOR : 1.0);
+		people = MinPeople(RoundPeople(attacks * (double)c->healthyPopulation / (double)Alive(c)), c->healthyPopulation - c->healthyPopulationImmune > 0 ? c->healthyPopulation - c->healthyPopulationImmune : 0);
+		Infect(c, ld, people);
+		ld->H2I += (float)people;
+	}
+	apes = ld->apeHealthyPopulation + ld->apeInfectedPopulation + ld->apeDeadPopulation;
+	ld->apeTotalAlivePopulation = (float)(ld->apeHealthyPopulation + ld->apeInfectedPopulation);
+	ld->apeHealthyPercent = apes > 0 ? (float)((double)ld->apeHealthyPopulation / apes) : 0.0f;
+	ld->apeInfectedPercent = apes > 0 ? (float)((double)ld->apeInfectedPopulation / apes) : 0.0f;
+	ld->apeDeadPercent = apes > 0 ? (float)((double)ld->apeDeadPopulation / apes) : 0.0f;
+}
+
 /* The country's and the local disease's figures after the day's changes. */
 static void UpdateFigures(const SPDiseaseData *d, SPCountryData *c, SPLocalDiseaseData *ld)
 {
@@ -602,6 +670,11 @@ static void AddToTotals(SPDiseaseData *d, const SPCountryData *c, SPLocalDisease
 	d->totalKilled += ld->killedPopulation;
 	d->totalDead += c->deadPopulation;
 	d->totalZombie += ld->zombie;
+	d->apeTotalHealthy += (float)ld->apeHealthyPopulation;
+	d->apeTotalInfected += (float)ld->apeInfectedPopulation;
+	d->apeTotalDead += (float)ld->apeDeadPopulation;
+	d->infectedApesThisTurn += ld->apeInfectedPopulation - ld->prevInfectedApes;
+	ld->prevInfectedApes = ld->apeInfectedPopulation;
 	d->totalHealthy += c->healthyPopulation;
 	d->totalUninfected += ld->uninfectedPopulation;
 	d->infectedThisTurn += infected - ld->prevInfected;
@@ -623,6 +696,7 @@ PE_EXPORT void DiseaseCountryUpdate(SPDiseaseData *d, SPCountryData *c, SPLocalD
 {
 	Progress(d, c, ld);
 	ZombieDay(d, c, ld);
+	ApeDay(d, c, ld);
 	UpdateFigures(d, c, ld);
 	UpdateResponse(d, c, ld);
 	AddToTotals(d, c, ld);
@@ -675,6 +749,14 @@ static void PostCountryUpdate(SPDiseaseData *d, int countryCount, int64_t totalP
 	d->globalHealthyPercent = (float)(d->totalHealthy / population);
 	d->globalUninfectedPercent = (float)(d->totalUninfected / population);
 	d->globalSeverityPlusLethality = d->globalSeverity + d->globalLethality;
+	d->apeTotalAliveGlobal = d->apeTotalHealthy + d->apeTotalInfected;
+	if (d->apeTotalHealthy + d->apeTotalInfected + d->apeTotalDead > 0.0f)
+	{
+		double apes = (double)d->apeTotalHealthy + d->apeTotalInfected + d->apeTotalDead;
+		d->apeTotalHealthyPercent = (float)(d->apeTotalHealthy / apes);
+		d->apeTotalInfectedPercent = (float)(d->apeTotalInfected / apes);
+		d->apeTotalDeadPercent = (float)(d->apeTotalDead / apes);
+	}
 	if (countryCount > 0)
 	{
 		d->publicOrderAverage /= (float)countryCount;

@@ -346,6 +346,28 @@ public class  SPWorld : World, ITutorial
 			disease.GameUpdate();
 		}
 		SendWormPlane(disease);
+		FormApeColony(disease);
+	}
+
+	/// <summary>
+	/// Simian Flu's infected apes found colonies of their own: each day, with apeColonyChance
+	/// percent, one in a country with infected apes and none yet, while the colonies are fewer
+	/// than apeMaxColonies.
+	/// </summary>
+	private void FormApeColony(Disease disease)
+	{
+		if (disease.diseaseType != Disease.EDiseaseType.SIMIAN_FLU || disease.apeTotalColonies >= disease.apeMaxColonies || ModelUtils.IntRand(0, 99) >= disease.apeColonyChance)
+		{
+			return;
+		}
+		List<Country> open = countries.FindAll(c => !c.hasApeColony && c.GetLocalDisease(disease).apeInfectedPopulation > 0);
+		if (open.Count > 0)
+		{
+			Country country = open[ModelUtils.IntRand(0, open.Count - 1)];
+			country.apeColonyPosition = MapPosition(country);
+			country.ChangeApeColonyStateF(EApeColonyState.APE_COLONY_ACTIVE);
+			disease.apeTotalColonies++;
+		}
 	}
 
 	/// <summary>
@@ -502,6 +524,9 @@ public class  SPWorld : World, ITutorial
 				long moveDead =  ld.apeDeadPopulation; // remove all dead when leaving
 
 				vehicle.AddApes(disease, numInfected, moveDead, factor);
+				// The apes leave the country with the horde.
+				ld.apeInfectedPopulation -= numInfected;
+				ld.apeDeadPopulation -= moveDead;
 				AddVehicle(vehicle);
 				this.TrackHorde(vehicle);
 		}

@@ -216,4 +216,28 @@ public class RulesTests : MenuSession
 		Assert.True(PlayUntil(() => CGameManager.game.vehicles.Exists(v => v.subType == Vehicle.EVehicleSubType.Neurax), 60), "day " + World.instance.DiseaseTurn);
 		Assert.True(disease.wormBubbleLastDay > 0);
 	}
+
+	[Fact]
+	public void SimianFlusApesCatchItDieGoOnARampageAndMove()
+	{
+		OpenClassicSetup(Disease.EDiseaseType.SIMIAN_FLU);
+		Run("click DifficultySelection/casual", "click GameSetupScreen/nextButton");
+		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/central_africa", "click central_africa/Bonus_COUNTRY_SELECT", "key Alpha3");
+		Disease disease = CGameManager.localPlayerInfo.disease;
+		LocalDisease apes = disease.GetLocalDisease(World.instance.GetCountry("central_africa"));
+		Assert.True(PlayUntil(() => apes.apeInfectedPopulation > 100 && apes.apeDeadPopulation > 0, 60), "apes " + apes.apeHealthyPopulation + "/" + apes.apeInfectedPopulation + "\n" + output);
+		Assert.Equal(apes.apeInfectedPopulation, disease.GetCurrentTotalInfectedApes());
+		Run("click HUDScreen/buttonSpeedPause");
+
+		// A rampage, then the infected apes move to a neighbour.
+		disease.evoPoints = 100;
+		Run("click 3.Action", "click WorldMapController/central_africa");
+		Assert.Equal(1, apes.apeStatusRampage);
+		long infected = apes.apeInfectedPopulation;
+		Run("click 1.Action", "click WorldMapController/central_africa", "click WorldMapController/egypt");
+		Vehicle horde = World.instance.trackedHordes.Find(v => v.apes != null);
+		Assert.NotNull(horde);
+		Assert.Equal(infected, horde.apes[0]);
+		Assert.Equal(0, apes.apeInfectedPopulation);
+	}
 }
