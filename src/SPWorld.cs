@@ -347,6 +347,92 @@ public class  SPWorld : World, ITutorial
 		}
 		SendWormPlane(disease);
 		FormApeColony(disease);
+		VampireDay(disease);
+	}
+
+	/// <summary>Healthy people a vampire kills a day by feeding; blood rage multiplies it.</summary>
+	private const long VampireFeed = 200;
+	private const long BloodRageFeedFactor = 20;
+	/// <summary>Fort health a raging vampire takes a day (before fortDamageBonus).</summary>
+	private const float BloodRageFortDamage = 25f;
+	/// <summary>Healthy people a castle turns a day, and the health it gives the vampires in its country.</summary>
+	private const long CastleConversion = 100;
+	private const float CastleHealing = 10f;
+	/// <summary>Days between two forts the humans build, one in the country of highest priority without one.</summary>
+	private const int FortSpawnDays = 20;
+	private const float FortHealth = 100f;
+
+	/// <summary>
+	/// The vampires' day: each vampire in a country feeds on its healthy people (many more while
+	/// its blood rage lasts, the day it was called) and the fort there takes damage from the rage;
+	/// a castle turns healthy people and heals its country's vampires; the humans build forts
+	/// (vampire labs, at most maxVampLabs) that wound the vampires of their country; once nobody is
+	/// healthy, the shadow day comes after shadowDayLength days (a win).
+	/// </summary>
+	private void VampireDay(Disease disease)
+	{
+		if (disease.diseaseType != Disease.EDiseaseType.VAMPIRE)
+		{
+			return;
+		}
+		foreach (Vampire vampire in disease.vampires)
+		{
+			Country country = vampire.currentCountry;
+			if (country == null)
+			{
+				continue;
+			}
+			LocalDisease local = country.GetLocalDisease(disease);
+			bool rage = local.consumeFlag > 0;
+			country.TransferPopulation(VampireFeed * (rage ? BloodRageFeedFactor : 1), Country.EPopulationType.HEALTHY, disease, Country.EPopulationType.DEAD);
+			if (rage && country.HasFort())
+			{
+				local.fortHealth -= Mathf.Max(1f, BloodRageFortDamage + disease.fortDamageBonus);
+				if (local.fortHealth <= 0f)
+				{
+					country.fortState = Country.EFortState.DESTROYED;
+				}
+			}
+			if (local.castleState == ECastleState.CASTLE_ALIVE)
+			{
+				vampire.vampireHealth = Mathf.Min(vampire.vampireHealthMax, vampire.vampireHealth + CastleHealing);
+			}
+			if (country.HasFort())
+			{
+				vampire.vampireHealth -= Mathf.Max(1f, -disease.fortDamageBonus);
+			}
+		}
+		disease.vampires.RemoveAll(v => v.vampireHealth <= 0f);
+		foreach (Country country in countries)
+		{
+			LocalDisease local = country.GetLocalDisease(disease);
+			local.consumeFlag = 0;
+			if (local.castleState == ECastleState.CASTLE_ALIVE)
+			{
+				country.TransferPopulation(CastleConversion, Country.EPopulationType.HEALTHY, disease, Country.EPopulationType.INFECTED);
+			}
+		}
+		Country target = null;
+		if (DiseaseTurn % FortSpawnDays == 0 && countries.FindAll(c => c.fortState == Country.EFortState.ACTIVE).Count < disease.maxVampLabs)
+		{
+			foreach (Country country in countries)
+			{
+				if (country.fortState == Country.EFortState.INACTIVE && country.healthyPopulation > 0 && (target == null || country.GetLocalDisease(disease).localPriority > target.GetLocalDisease(disease).localPriority))
+				{
+					target = country;
+				}
+			}
+		}
+		if (target != null)
+		{
+			target.fortState = Country.EFortState.ACTIVE;
+			target.GetLocalDisease(disease).fortHealth = target.GetLocalDisease(disease).fortHealthMax = FortHealth;
+		}
+		SPDiseaseData data = ((SPDisease)disease).diseaseData;
+		if (disease.totalHealthy < 1 && disease.totalInfected > 0 && !disease.shadowDayDone && ++data.shadowDayCounter >= disease.shadowDayLength)
+		{
+			disease.shadowDayDone = true;
+		}
 	}
 
 	/// <summary>

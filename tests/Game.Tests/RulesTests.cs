@@ -240,4 +240,39 @@ public class RulesTests : MenuSession
 		Assert.Equal(infected, horde.apes[0]);
 		Assert.Equal(0, apes.apeInfectedPopulation);
 	}
+
+	/// <summary>The HUD's button of the ability.</summary>
+	private static string AbilityButton(AbilityTypes.EAbilityType type)
+	{
+		for (int i = 1; EngineHost.FindObject(i + ".Action") != null; i++)
+		{
+			if (EngineHost.FindObject(i + ".Action").GetComponent<AbilityButton>().abilityType == type)
+			{
+				return i + ".Action";
+			}
+		}
+		return null;
+	}
+
+	[Fact]
+	public void VampiresFeedRageAndBuildCastles()
+	{
+		Disease disease = Start(Disease.EDiseaseType.VAMPIRE, "casual");
+		LocalDisease usa = disease.GetLocalDisease(World.instance.GetCountry("usa"));
+		Assert.True(PlayUntil(() => usa.killedPopulation > 0, 20), output.ToString());
+		Run("click HUDScreen/buttonSpeedPause");
+
+		// A castle, then a blood rage: the vampire feeds far more, and the castle turns people.
+		disease.evoPoints = 100;
+		Run("click " + AbilityButton(AbilityTypes.EAbilityType.castle), "click WorldMapController/usa");
+		Run("click " + AbilityButton(AbilityTypes.EAbilityType.bloodrage), "click WorldMapController/usa");
+		Assert.Equal(ECastleState.CASTLE_ALIVE, usa.castleState);
+		Assert.Equal(1, usa.consumeFlag);
+		long dead = usa.killedPopulation;
+		int day = World.instance.DiseaseTurn;
+		Run("click HUDScreen/buttonSpeed1");
+		Assert.True(PlayUntil(day + 1, 10));
+		Assert.True(usa.killedPopulation - dead >= 4000, "fed on " + (usa.killedPopulation - dead));
+		Assert.Equal(0, usa.consumeFlag);
+	}
 }
