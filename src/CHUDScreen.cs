@@ -24,6 +24,9 @@ public class CHUDScreen : BaseMapScreen
 	/// <summary>The co-op progress bar; null outside co-op.</summary>
 	public CoopBar coopBar;
 
+	/// <summary>The versus bar of both diseases' figures; null outside the network games' HUD.</summary>
+	public GeneticDominanceBar dominanceBar;
+
 	[Header("Status")]
 	public UILabel dateLabel;
 
@@ -141,6 +144,17 @@ public class CHUDScreen : BaseMapScreen
 		newsTicker.StopNewsItem();
 		newsHistory.CleanUp();
 		newsHistory.Init();
+		// The chat of a game against another player.
+		if (chatOverlay != null)
+		{
+			bool chat = CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame;
+			chatOverlay.gameObject.SetActive(chat);
+			if (chat)
+			{
+				chatOverlay.Init(CGameManager.game);
+				chatOverlay.Clear();
+			}
+		}
 	}
 
 	public override void SetActive(bool b)
@@ -153,6 +167,10 @@ public class CHUDScreen : BaseMapScreen
 			if (coopBar != null)
 			{
 				coopBar.gameObject.SetActive(CGameManager.IsCoopMPGame);
+			}
+			if (dominanceBar != null)
+			{
+				dominanceBar.gameObject.SetActive(CGameManager.IsVersusMPGame);
 			}
 			Refresh();
 		}
@@ -176,6 +194,10 @@ public class CHUDScreen : BaseMapScreen
 		{
 			refreshedTurn = world.DiseaseTurn;
 			Refresh();
+			if (dominanceBar != null && dominanceBar.gameObject.activeSelf)
+			{
+				dominanceBar.Refresh();
+			}
 		}
 		RefreshStatus();
 		CollectNews();

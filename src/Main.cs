@@ -246,7 +246,7 @@ public class Main : MonoBehaviour
 	/// path reaches into a plain serialized class), and the value: names or numbers separated by
 	/// commas for an array of them, "#N" for an array of N empty asset slots, a plain value (a
 	/// flag, a number), or "" for a field the scene leaves empty. The country state camera has an entry per country state
-	/// (CountryView.StateCount); the single player HUD has no chat, co-op bar or gems; a page of
+	/// (CountryView.StateCount); the single player HUD has no chat, co-op bar, gems or dominance bar; a page of
 	/// the rankings holds 100 entries (MultiplayerRankings.PopulatePage).
 	/// </summary>
 	private static readonly string[,] Values =
@@ -265,9 +265,10 @@ public class Main : MonoBehaviour
 		{ "HUDScreen", "newsTicker", "" },
 		{ "HUDScreen_Cure", "chatOverlay", "" },
 		{ "HUDScreen_Cure", "coopBar", "" },
+		{ "HUDScreen", "dominanceBar", "" },
+		{ "HUDScreen_Cure", "dominanceBar", "" },
 		{ "HUDScreen_Cure", "gemSubscreen", "" },
 		{ "HUDScreen_Cure", "newsTicker", "" },
-		{ "HUDScreenMP", "chatOverlay", "" },
 		{ "HUDScreenMP", "gemSubscreen", "" },
 		{ "HUDScreenMP", "newsTicker", "" },
 		{ "DiseaseScreen_Cure/countries", "countryChangeSpeed", "1" },

@@ -543,6 +543,10 @@ public class MultiplayerGame : IGame
 		}
 
 		base.DoStartGame(seed);
+		if (CHUDScreen.instance != null && CHUDScreen.instance.dominanceBar != null && myDisease != null && theirDisease != null)
+		{
+			CHUDScreen.instance.dominanceBar.SetNames(myDisease.name, theirDisease.name);
+		}
 
 		if (!IsReplayActive)
 		{
