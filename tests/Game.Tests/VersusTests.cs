@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Versus games, driven as the player drives them: the practice game against the computer from
+/// the lobby.
+/// </summary>
+public class VersusTests : MenuSession
+{
+	public VersusTests()
+	{
+		CloseNotice();
+	}
+
+	[Fact]
+	public void PracticeGameAgainstTheComputerShowsBothDiseasesAndEndsWithTheWinner()
+	{
+		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play");
+		Run("click practiceMatchButton", "click startPracticeGameButton");
+		MultiplayerGame game = CGameManager.game as MultiplayerGame;
+		Assert.True(game != null && game.IsAIGame, output.ToString());
+		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.Equal("HUDScreenMP", CUIManager.instance.GetCurrentScreen().name);
+		Disease mine = game.GetMyDisease();
+		Disease computer = game.GetTheirDisease();
+		Assert.Equal("usa", mine.nexus.id);
+		Assert.NotNull(computer.nexus);
+
+		// The computer's disease spreads from its own start and evolves with its DNA; the
+		// dominance bar shows both diseases' infected.
+		Run("click HUDScreenMP/buttonSpeed3");
+		Assert.True(PlayUntil(() => computer.techEvolved.Count > 0 && computer.totalInfected > 1000 && mine.totalInfected > 1000, 120), computer.evoPoints + " dna, " + computer.totalInfected + " infected, day " + World.instance.DiseaseTurn);
+		string hud = Run("click HUDScreenMP/buttonSpeedPause", "show");
+		Assert.Contains("\"" + computer.name + "\"", hud);
+		Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(mine, PlayerDataContext.World).ToString("N0") + "\"", hud);
+		Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(computer, PlayerDataContext.World).ToString("N0") + "\"", hud);
+
+		// The computer's cure comes out at once: its disease is cured away and the player wins.
+		computer.diseaseNoticed = true;
+		computer.cureRequirementBase = 1f;
+		Run("click HUDScreenMP/buttonSpeed3");
+		Assert.True(PlayUntil(() => World.instance.gameEnded, 300), computer.totalInfected + " infected, cure " + computer.cureCompletePercent);
+		Assert.Same(mine, World.instance.winner);
+		Assert.Equal(IGame.EndGameResult.Cured, World.instance.gameEndResult);
+		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), Run("show"));
+		Run("click ResultScreen/continueButton");
+		string shown = Run("show");
+		Assert.Contains("MultiplayerEndScreen MP_EndScreen", shown);
+		Assert.Contains("\"" + computer.name + "\"", shown);
+		Run("click MP_EndScreen/exit");
+		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+	}
+}
