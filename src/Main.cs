@@ -579,6 +579,8 @@ public class Main : MonoBehaviour
 		// (CHUDScreen.SetActive).
 		Child<CoopBar>("HUDScreenMP/coopBar").gameObject.SetActive(false);
 		Child<CoopLabBar>("HUDScreenMP/coopBar/labBar");
+		// Its versus bar too, shown in versus games only (CHUDScreen.SetActive).
+		Child<GeneticDominanceBar>("HUDScreenMP/dominanceBar").gameObject.SetActive(false);
 		ui.initialScreen = objects["MainMenuScreen"].GetComponent<IGameScreen>();
 		ui.redConfirmOverlay = Overlay<CConfirmOverlay>("Red_Confirm_Overlay");
 		ui.redConfirmOverlayCure = Overlay<CConfirmOverlay>("Red_Confirm_Overlay_Cure");
