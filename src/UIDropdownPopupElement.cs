@@ -7,6 +7,12 @@ public class UIDropdownPopupElement : MonoBehaviour
 {
 	internal UIDropdownPopupList list;
 
+	/// <summary>The list this element belongs to.</summary>
+	public UIDropdownPopupList List
+	{
+		get { return list; }
+	}
+
 	public UILabel nameLabel;
 
 	public UILabelAutotranslate autoTranslateLabel;

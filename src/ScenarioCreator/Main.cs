@@ -11,7 +11,7 @@ using UnityEngine;
 /// modals' children by the names they look them up with, and the menu bar), then CUIManager's
 /// Start shows the title screen with the taskbar.
 /// </summary>
-public class Main : MonoBehaviour
+public partial class Main : MonoBehaviour
 {
 	/// <summary>The game's data files the creator reads through EncodedResources (paths under Resources, without extension), besides each disease type's "disease" and "technologies".</summary>
 	private static readonly string[] DataFiles =
@@ -117,12 +117,14 @@ public class Main : MonoBehaviour
 	private void Awake()
 	{
 		EngineHost.LoadScene(BuildManagers);
+		EngineHost.LoadScene(BuildEditorPrefabs);
 		EngineHost.LoadScene(BuildInterface);
 		AddModalChildren();
 		AddCloseButtons();
 		WireOverview();
 		WireContact();
 		EngineHost.LoadScene(BuildMenuBar);
+		WireEditors();
 	}
 
 	private void BuildManagers()
@@ -159,6 +161,7 @@ public class Main : MonoBehaviour
 		{
 			AddView(ui.overlays, Overlays[i, 0], Overlays[i, 1]);
 		}
+		BuildEditorScreens(ui);
 		ui.initialScreen = "Title_Screen";
 		ui.initialOverlays.Add("Taskbar");
 	}

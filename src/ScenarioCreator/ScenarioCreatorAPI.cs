@@ -98,7 +98,7 @@ public partial class ScenarioCreatorAPI
 		ExportData = new ExportData();
 		UiStringReplacement = new List<KeyValuePair<string, string>>();
 		CurrentDisease = null;
-		Countries = new List<Country>(new World().countries);
+		LoadDefaultWorld();
 		GameEvents = new List<GameEvent>();
 		useDefaultDisease = useDefaultWorld = useDefaultGovernmentActions = useDefaultEvents = useDefaultUIStrings = true;
 		currentlyEditingScenarioFileName = null;
@@ -217,6 +217,7 @@ public partial class ScenarioCreatorAPI
 		ExportData.scenarioDataText = ScenarioToText(ScenarioData);
 		ExportData.metaDataText = MetaDataToText();
 		ExportData.uiStringsDataText = useDefaultUIStrings ? null : PairsToText(UiStringReplacement);
+		ExportData.countryDataText = useDefaultWorld ? null : WorldToText();
 		if (Directory.Exists(folder))
 		{
 			Directory.Delete(folder, true);
@@ -258,7 +259,7 @@ public partial class ScenarioCreatorAPI
 		useDefaultGovernmentActions = data.governmentActionsDataText == null && data.govNecroaDataText == null && data.govNeuraxDataText == null && data.govVampireDataText == null && data.govSimianDataText == null;
 		useDefaultEvents = data.eventDataText == null;
 		CurrentDisease = null;
-		Countries = new List<Country>(new World().countries);
+		LoadWorld(data.countryDataText);
 		GameEvents = new List<GameEvent>();
 		currentlyEditingScenarioFileName = fileName;
 		if (onScenarioLoaded != null)

@@ -7,7 +7,7 @@ using Xunit;
 using ScenarioCreatorAPI = Creator::ScenarioCreatorAPI;
 
 /// <summary>The Scenario Creator as the player drives it: its start, and a scenario saved and loaded again after a restart.</summary>
-public class CreatorTests : IDisposable
+public partial class CreatorTests : IDisposable
 {
 	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "creator-tests-" + Guid.NewGuid().ToString("N"));
 

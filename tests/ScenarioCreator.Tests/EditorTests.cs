@@ -1,0 +1,47 @@
+extern alias Creator;
+using Xunit;
+using ScenarioCreatorAPI = Creator::ScenarioCreatorAPI;
+
+/// <summary>The disease, world and government actions editors, each driven through the sidebar's buttons and kept through a save and a load.</summary>
+public partial class CreatorTests
+{
+	/// <summary>A new scenario with the editors switched on, as the editor overlay leaves it, and the sidebar shown.</summary>
+	private static ScenarioCreatorAPI NewScenarioWithEditors()
+	{
+		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
+		api.LoadDefaults();
+		api.FinialiseNewScenario();
+		api.useDefaultWorld = false;
+		Creator::CUIManager.instance.ShowOverlay("Sidebar");
+		Creator::CSideBar.instance.SetWorldActive(true);
+		return api;
+	}
+
+	private void SaveAndLoad(ScenarioCreatorAPI api, string name)
+	{
+		api.LocalSaveCurrent(name);
+		Boot();
+		Run("click loadScenarioButton", "type Load_Overlay/m_filenameInput " + name, "click Load_Overlay/m_loadButton", "wait 2");
+	}
+
+	[Fact]
+	public void WorldEditorChangesACountryAndAnAirRoute()
+	{
+		ScenarioCreatorAPI api = NewScenarioWithEditors();
+		Run("click Country_Data_Button", "wait 2", "click Country_Data_Panel/countryTable/peru", "wait 2",
+			"type Country_Data_Panel/variableTable/originalPopulation/input 50000000",
+			"click Country_Data_Panel/variableTable/wealthy/toggleSelector/on");
+		Run("click Air_Routes_Button", "wait 2", "click Air_Routes_Panel/countryTable/usa", "wait 2",
+			"click Air_Routes_Panel/addRouteButton", "wait 2",
+			"click Air_Routes_Panel/routeTable/Route: -/destination/toggleButton");
+		Run("click " + ElementNamed("Air_Routes_Panel/routeTable/Route: -/destination", "Peru"),
+			"click Air_Routes_Panel/routeTable/Route: canada/removeButton");
+
+		SaveAndLoad(api, "World");
+		Country peru = api.Countries.Find(c => c.id == "peru");
+		Assert.Equal(50000000L, peru.originalPopulation);
+		Assert.True(peru.wealthy);
+		Assert.Contains(api.SelectedAirRoutes, r => r.source.id == "usa" && r.destination == peru);
+		Assert.DoesNotContain(api.SelectedAirRoutes, r => r.destination != null && r.destination.id == "canada");
+	}
+}
