@@ -2,20 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The editors' part of the creator's scene: the world editor's screens with the minimap (a mesh a
+/// The editors' part of the creator's scene: the minimap of the world editor's screens (a mesh a
 /// country, named by its id), their templates (prefabs), the country values' rows, and the sidebar's
 /// buttons that open each editor's screens.
 /// </summary>
 public partial class Main
 {
-	/// <summary>The editors' screens: name, component class.</summary>
-	private static readonly string[,] EditorScreens =
-	{
-		{ "Country_Data_Panel", "CWorldScreen" },
-		{ "Air_Routes_Panel", "CAirRoutesScreen" },
-		{ "Sea_Routes_Panel", "CSeaRoutesScreen" },
-	};
-
 	/// <summary>The sidebar's buttons: section field, button name, the screen it opens.</summary>
 	private static readonly string[,] MenuButtons =
 	{
@@ -57,13 +49,9 @@ public partial class Main
 		Add(Group("Prefabs/Sea") + "/routePrefab", "SeaRoutePrefab");
 	}
 
-	/// <summary>The editors' screens and the minimap the country screens select on.</summary>
-	private void BuildEditorScreens(CUIManager ui)
+	/// <summary>The minimap the country screens select on.</summary>
+	private void BuildMinimap()
 	{
-		for (int i = 0; i < EditorScreens.GetLength(0); i++)
-		{
-			ui.screens.Add((CGameScreen)Add("UI Root/" + EditorScreens[i, 0], EditorScreens[i, 1]));
-		}
 		MinimapView minimap = (MinimapView)Add("UI Root/Minimap", "MinimapView");
 		foreach (Country country in new World().countries)
 		{

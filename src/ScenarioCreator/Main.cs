@@ -161,7 +161,7 @@ public partial class Main : MonoBehaviour
 		{
 			AddView(ui.overlays, Overlays[i, 0], Overlays[i, 1]);
 		}
-		BuildEditorScreens(ui);
+		BuildMinimap();
 		ui.initialScreen = "Title_Screen";
 		ui.initialOverlays.Add("Taskbar");
 	}
