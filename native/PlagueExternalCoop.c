@@ -43,7 +43,7 @@
 #define FULL_MEDICAL_BUDGET 20.0
 /* Research points a day per point of medical budget, at full allocation, public order and
  * population. */
-#define RESEARCH_PER_BUDGET 1000.0
+#define RESEARCH_PER_BUDGET 2500.0
 #define BASE_RESEARCH_ALLOCATION 0.25
 #define DEFAULT_CURE_REQUIREMENT 2.5e7
 

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,5 +44,75 @@ public class CoopTests : MenuSession
 		Assert.Contains("\"" + partner.name + "\"", shown);
 		Run("click MP_EndScreen/exit");
 		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+	}
+}
+
+/// <summary>A co-op match between two player processes (MultiplayerSession), from the lobby to its end screen.</summary>
+public class CoopMatchTests
+{
+	private static readonly string[] ToCoopLobby = { "click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/coop", "click Multi_GameMode/play" };
+
+	[Fact]
+	public void TwoPlayersPlayACoopMatchFromTheLobbyToItsEndScreen()
+	{
+		using (MultiplayerSession session = new MultiplayerSession())
+		{
+			Assert.True(session.Second("Main_Sub_Main"), session.output.ToString());
+			session.Run(ToCoopLobby);
+			session.Run("click quickMatchButton");
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.IsOwner), session.output.ToString());
+			Assert.True(session.Second("\"Alice\"", ToCoopLobby.Concat(new[] { "click quickMatchButton" }).ToArray()), session.output.ToString());
+			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
+			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
+
+			// Both choose normal and are ready: the match starts on both sides at the start country screen.
+			session.Run("click statusUI/normal");
+			Assert.True(session.Second("\"Alice\"", "click statusUI/normal", "click p1StatusToggle"));
+			Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
+			session.Run("click p1StatusToggle");
+			Assert.True(session.Second("CCountrySelect StartCountryScreen"), session.output.ToString());
+			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen", 30), session.output.ToString());
+
+			// Each picks a start country; both are in the game, on the network games' HUD.
+			session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+			Assert.True(session.Second("CHUDScreen HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
+			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), session.output.ToString());
+
+			// Both at the fastest speed; Alice evolves what she can afford each day. The days run in
+			// step on both sides (the second player's desync check passes each day) until the game ends.
+			session.Run("click HUDScreenMP/buttonSpeed3");
+			session.Second("", "click HUDScreenMP/buttonSpeed3");
+			CooperativeGame game = (CooperativeGame)CGameManager.game;
+			Disease mine = game.GetMyDisease();
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			while (!World.instance.gameEnded && watch.Elapsed.TotalSeconds < 150)
+			{
+				Technology tech = mine.technologies.Where(t => !mine.IsTechEvolved(t) && mine.CanEvolve(t) && mine.GetEvolveCost(t) <= mine.evoPoints).OrderBy(t => mine.GetEvolveCost(t)).FirstOrDefault();
+				if (tech != null)
+				{
+					game.EvolveTech(tech);
+				}
+				session.Second("", "wait 30");
+				session.Run("wait 30");
+			}
+			Assert.True(World.instance.gameEnded, "day " + World.instance.DiseaseTurn);
+			Assert.DoesNotContain("OUT OF SYNC", session.output.ToString());
+
+			// Both see the outcome, then the end screen with both diseases; the co-op statistics count the game.
+			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 20), session.output.ToString());
+			Assert.True(session.Second("CResultScreen ResultScreen"), session.output.ToString());
+			Assert.True(session.Second("MultiplayerEndScreen MP_EndScreen", "click ResultScreen/continueButton"), session.output.ToString());
+			session.Run("click ResultScreen/continueButton");
+			string shown = session.Run("show");
+			Assert.Contains("MultiplayerEndScreen MP_EndScreen", shown);
+			Assert.Contains("\"Bob\"", shown);
+			PlayerStats stats = CGameManager.localPlayerInfo.playerStats;
+			Assert.Equal(1, stats.MP_Coop_GamesPlayed);
+			Assert.True(stats.MP_Coop_Lifetime_Killed > 0f);
+			bool achieved;
+			Assert.True(Steamworks.SteamUserStats.GetAchievement("A_MP_Brief_Acquaintance", out achieved) && achieved);
+			session.Run("click MP_EndScreen/exit");
+			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+		}
 	}
 }
