@@ -347,7 +347,45 @@ public class  SPWorld : World, ITutorial
 		}
 		SendWormPlane(disease);
 		FormApeColony(disease);
+		RunApeLabs(disease);
 		VampireDay(disease);
+	}
+
+	/// <summary>
+	/// Simian Flu: once the world's priority reaches labSpawnThreshold, the humans build an ape lab
+	/// a day in the country of highest priority without one, while the labs are fewer than
+	/// apeMaxLabs; each lab researches labBaseResearch toward the cure a day, and the labs send a
+	/// drone a day at the infected apes of a country with a colony.
+	/// </summary>
+	private void RunApeLabs(Disease disease)
+	{
+		if (disease.diseaseType != Disease.EDiseaseType.SIMIAN_FLU)
+		{
+			return;
+		}
+		List<Country> labs = countries.FindAll(c => c.hasApeLab);
+		if (disease.globalPriority >= disease.labSpawnThreshold && labs.Count < disease.apeMaxLabs)
+		{
+			Country site = null;
+			foreach (Country country in countries)
+			{
+				if (!country.hasApeLab && (site == null || country.GetLocalDisease(disease).localPriority > site.GetLocalDisease(disease).localPriority))
+				{
+					site = country;
+				}
+			}
+			if (site != null)
+			{
+				site.apeLabStatus = EApeLabState.APE_LAB_ACTIVE;
+				labs.Add(site);
+			}
+		}
+		disease.globalCureResearch += labs.Count * disease.labBaseResearch;
+		List<Country> colonies = countries.FindAll(c => c.hasApeColony);
+		if (labs.Count > 0 && colonies.Count > 0)
+		{
+			colonies[ModelUtils.IntRand(0, colonies.Count - 1)].DroneAttack(disease, false);
+		}
 	}
 
 	/// <summary>Healthy people a vampire kills a day by feeding; blood rage multiplies it.</summary>
