@@ -121,7 +121,7 @@ public class MultiplayerTests
 			Assert.True(bob.name == "Bob" && bob.isOnline && bob.isInGame);
 			session.Run("click Bob/button");
 
-			Assert.True(session.Second("MP_PopUp_Lobby_Invite_Title"), session.output.ToString());
+			Assert.True(session.Second("\"Versus invite\""), session.output.ToString());
 			Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
 			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
 			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
