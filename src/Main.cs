@@ -25,6 +25,7 @@ public class Main : MonoBehaviour
 		"Data/Game/randomnames",
 		"Data/Tutorial/tutorial",
 		"Data/World/countries",
+		"Data/World/governmentActions",
 		"Data/Genes/genes",
 		"Data/Multiplayer/Genes/genes",
 		"Data/Cooperative/Genes/genes",

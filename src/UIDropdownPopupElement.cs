@@ -31,6 +31,11 @@ public class UIDropdownPopupElement : MonoBehaviour
 
 	private UIButton _button;
 
+	public UIButton Button
+	{
+		get { return button; }
+	}
+
 	private UIButton button
 	{
 		get

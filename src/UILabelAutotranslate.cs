@@ -85,6 +85,12 @@ public class UILabelAutotranslate : MonoBehaviour
 		eatResetEvent = eatFirstResetEvent;
 	}
 
+	/// <summary>AutoTranslate as a handler of an event that passes its sender and arguments.</summary>
+	public void AutoTranslate(object sender, System.EventArgs e)
+	{
+		AutoTranslate();
+	}
+
 	public void AutoTranslate()
 	{
 		if (label == null)

@@ -86,13 +86,8 @@ public class World : AbilityTypes
 	public const string ClosePortsAction = "close_ports";
 	public const string CloseBordersAction = "close_borders";
 
-	/// <summary>The closures' actions with their news stories (%C: the country), for games whose scenario gives none.</summary>
-	private static readonly GovernmentAction[] closureActions = new GovernmentAction[]
-	{
-		new GovernmentAction { id = CloseAirportsAction, actionName = "Airports closed", newsContent = "%C closes its airports", newsFlag = true },
-		new GovernmentAction { id = ClosePortsAction, actionName = "Ports closed", newsContent = "%C closes its ports", newsFlag = true },
-		new GovernmentAction { id = CloseBordersAction, actionName = "Borders closed", newsContent = "%C closes its borders", newsFlag = true }
-	};
+	/// <summary>The default (standard) actions with their news stories (%C: the country), for games whose scenario gives none; read once.</summary>
+	private static List<GovernmentAction> defaultActions;
 
 	/// <summary>Government actions the scenario knows, by id in CheckGovernmentActions, for their news stories.</summary>
 	public List<GovernmentAction> governmentActions = new List<GovernmentAction>();
@@ -382,7 +377,7 @@ public class World : AbilityTypes
 			active[id] = true;
 			country.governmentActionEvents.Add(new Country.GovernmentActionEvent(id, DiseaseTurn, false));
 
-			GovernmentAction action = governmentActions.Find((GovernmentAction a) => a.id == id) ?? Array.Find(closureActions, (GovernmentAction a) => a.id == id);
+			GovernmentAction action = governmentActions.Find((GovernmentAction a) => a.id == id) ?? (defaultActions ?? (defaultActions = GovernmentAction.LoadDefaults(GovernmentAction.EActionDiseaseType.STANDARD))).Find((GovernmentAction a) => a.id == id);
 			if (action != null && action.newsFlag && CUtils.IsValidScenarioText(action.newsContent))
 			{
 				Disease disease = (diseases.Count > 0) ? diseases[0] : null;

@@ -110,7 +110,7 @@ public class CUIManager : MonoBehaviour
 		}
 	}
 
-	public void ShowOverlay(CGameScreen overlay)
+	public void ShowOverlay(CGameScreen overlay, float fadeTime = -1f)
 	{
 		ShowOverlay(overlay.name);
 	}

@@ -17,6 +17,7 @@ public partial class Main : MonoBehaviour
 	private static readonly string[] DataFiles =
 	{
 		"Data/World/countries",
+		"Data/World/governmentActions",
 		"Data/Disease/abilities",
 	};
 

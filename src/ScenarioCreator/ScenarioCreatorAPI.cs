@@ -99,6 +99,7 @@ public partial class ScenarioCreatorAPI
 		UiStringReplacement = new List<KeyValuePair<string, string>>();
 		CurrentDisease = null;
 		LoadDefaultWorld();
+		govActions.Clear();
 		GameEvents = new List<GameEvent>();
 		useDefaultDisease = useDefaultWorld = useDefaultGovernmentActions = useDefaultEvents = useDefaultUIStrings = true;
 		currentlyEditingScenarioFileName = null;
@@ -218,6 +219,7 @@ public partial class ScenarioCreatorAPI
 		ExportData.metaDataText = MetaDataToText();
 		ExportData.uiStringsDataText = useDefaultUIStrings ? null : PairsToText(UiStringReplacement);
 		ExportData.countryDataText = useDefaultWorld ? null : WorldToText();
+		SaveGovActions();
 		if (Directory.Exists(folder))
 		{
 			Directory.Delete(folder, true);
@@ -260,6 +262,7 @@ public partial class ScenarioCreatorAPI
 		useDefaultEvents = data.eventDataText == null;
 		CurrentDisease = null;
 		LoadWorld(data.countryDataText);
+		LoadGovActions(data);
 		GameEvents = new List<GameEvent>();
 		currentlyEditingScenarioFileName = fileName;
 		if (onScenarioLoaded != null)
