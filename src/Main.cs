@@ -78,6 +78,7 @@ public class Main : MonoBehaviour
 		{ "diseaseSelectButtonPrefabNeurax", "UIImageButton,CGSDiseaseSelectButton" },
 		{ "diseaseSelectButtonPrefabSimian", "UIImageButton,CGSDiseaseSelectButton" },
 		{ "diseaseSelectButtonPrefabVampire", "UIImageButton,CGSDiseaseSelectButton" },
+		{ "diseaseTemplate", "UIImageButton,UIToggle,CMainDiseaseSelectButton" },
 		{ "chatOverlayPfb", "CChatOverlay" },
 		{ "hexPrefab", "UIButton,TechHex" },
 		{ "contentPrefab", "EvolutionHistory" },
@@ -109,6 +110,8 @@ public class Main : MonoBehaviour
 		{ "MultiplayerRankings", "MultiplayerRankings" },
 		{ "Camera_Zoom", "Camera_Zoom" },
 		{ "MiniMapController", "MiniMapController" },
+		{ "MapEffects", "EffectsManager" },
+		{ "MapEffects/flow", "FlowController,FlowSpeedController" },
 		{ "SocialShare", "CSocialShare" },
 		{ "CountryStateCamera", "AmplifyColorEffect,CountryStateCamera" },
 		{ "PNGLoader", "PNGLoader" },
@@ -262,6 +265,7 @@ public class Main : MonoBehaviour
 		{ "CountryStateCamera", "glassBumpMaps", "#7" },
 		{ "CountryStateCamera", "fadeLevels", "0,0.2,0.3,0.4,0.5,0.6,0.8" },
 		{ "CountryStateCamera", "fadeAnimationAmount", "0,0.05,0.05,0.05,0.05,0.05,0" },
+		{ "MultiplayerRankings", "entriesPerPage", "100" },
 		{ "GameSetupScreen/DifficultySelection", "difficultySprites", "Difficulty_Casual,Difficulty_Normal,Difficulty_Brutal,Difficulty_Mega_Brutal" },
 		{ "GameSetupScreen_Cure/DiseaseSelection", "isCureScreen", "true" },
 		{ "GameSetupScreen_Cure/DifficultySelection", "difficultySprites", "Difficulty_Casual,Difficulty_Normal,Difficulty_Brutal,Difficulty_Mega_Brutal" },
@@ -278,7 +282,6 @@ public class Main : MonoBehaviour
 		{ "HUDScreenMP", "gemSubscreen", "" },
 		{ "HUDScreenMP", "newsTicker", "" },
 		{ "DiseaseScreen_Cure/countries", "countryChangeSpeed", "1" },
-		{ "MultiplayerRankings", "entriesPerPage", "100" },
 		{ "MainMenuScreen/MultiplayerLobby/rankingsWidget", "entriesToShow", "10" },
 	};
 
@@ -309,6 +312,7 @@ public class Main : MonoBehaviour
 		return new object[,]
 		{
 			{ "CGSDifficultySubScreen", "buttons", "UIImageButton,DifficultySelectButton", "difficulty", CGameManager.Difficulties },
+			{ "CMainSpeedSubScreen", "ranks", "SpeedRankObject", "", Numbered("rank", SpeedRanks) },
 			{ "CGSGeneSubScreen", "geneTypeButtons", "UIImageButton,GeneTypeButton", "", Numbered("geneSlot", GeneSlots) },
 			{ "CGSGeneSubScreen", "geneSelectButtons", "UIImageButton,GeneSelectButton", "", Numbered("gene", MostGenesInACategory()) },
 			{ "CGSDiseaseXSubScreen", "diseaseXToggles", "UIToggle", "", Numbered("tab", DiseaseXTabs) },
@@ -333,6 +337,9 @@ public class Main : MonoBehaviour
 
 	/// <summary>The gene slots of the setup: one per gene category a disease has.</summary>
 	private const int GeneSlots = 5;
+
+	/// <summary>The rows of a speed run board the speed run page lists: its top ten.</summary>
+	private const int SpeedRanks = 10;
 
 	private readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
 
@@ -359,6 +366,7 @@ public class Main : MonoBehaviour
 		EngineHost.LoadScene(BuildPrefabs);
 		EngineHost.LoadScene(BuildInterface);
 		BuildRows();
+		AddPromotions();
 		AddCheatRows();
 		AddGraphAxisLabels();
 		AddHUDParts();
@@ -366,6 +374,7 @@ public class Main : MonoBehaviour
 		AddSubScreenButtons();
 		WireReportForm();
 		WireMenu();
+		NestParts();
 		SetUpController();
 	}
 
@@ -578,6 +587,8 @@ public class Main : MonoBehaviour
 				ui.overlays.Add(overlay);
 			}
 		}
+		// The promotions' carousel wakes once its panels are made (AddPromotions).
+		Add("MainMenuScreen/promoRotation", "UIPromoRotation").gameObject.SetActive(false);
 		// The network games' events popup wakes with the scene: the game reaches it
 		// (MultiplayerEventsPopup.instance) before its HUD shows.
 		objects["HUDScreenMP/eventsPopup"].SetActive(true);
@@ -599,6 +610,33 @@ public class Main : MonoBehaviour
 		ui.redConfirmImageOverlay = Overlay<CConfirmOverlay>("Red_Confirm_Image_Overlay");
 		ui.popupOverlay = Overlay<CPopupOverlay>("Popup_Overlay");
 		SetValues();
+	}
+
+	/// <summary>The main menu's promotions, shown one at a time: name, link, analytics event.</summary>
+	private static readonly string[,] Promotions =
+	{
+		{ "promoCureDLC", "http://game.example/getcureevolved", "Click Promo CureDLC" },
+		{ "promoMobile", "http://links.example/?http://www.game.example", "Click Promo Mobile" },
+		{ "promoSoundtrack", "steam://store/315960", "Click Promo Soundtrack" },
+	};
+
+	/// <summary>
+	/// The promotions' carousel's panels (blank art), each opening its link, with their selection
+	/// buttons, made once the scene is loaded (as BuildRows' rows are); then the carousel wakes.
+	/// </summary>
+	private void AddPromotions()
+	{
+		UIPromoRotation rotation = objects["MainMenuScreen/promoRotation"].GetComponent<UIPromoRotation>();
+		rotation.panels = new UIPromoRotation.PanelInfo[Promotions.GetLength(0)];
+		for (int i = 0; i < rotation.panels.Length; i++)
+		{
+			string path = "MainMenuScreen/promoRotation/" + Promotions[i, 0];
+			rotation.panels[i].panel = (UIImageButton)Add(path, "UIImageButton");
+			rotation.panels[i].selectionButton = (UIImageButton)Add(path + "Button", "UIImageButton");
+			rotation.panels[i].link = Promotions[i, 1];
+			rotation.panels[i].analyticsEvent = Promotions[i, 2];
+		}
+		rotation.gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -626,9 +664,16 @@ public class Main : MonoBehaviour
 		result.endingSprites = new[] { Child<UISprite>("ResultScreen/endingWon").gameObject, Child<UISprite>("ResultScreen/endingLost").gameObject };
 	}
 
-	/// <summary>Gives each selector of the options screen the values of its enum, named by their own names.</summary>
+	/// <summary>
+	/// Gives each selector of the options screen the values of its enum, named by their own names,
+	/// and the speed run page's ranking selector the boards the high scores offer (friends, around the player).
+	/// </summary>
 	private void SetOptionChoices()
 	{
+		OptionsSelector ranks = objects["MainMenuScreen/Menu_Sub_Speedrun"].GetComponent<CMainSpeedSubScreen>().rankSelector;
+		ranks.enumName = typeof(ERank).Name;
+		ranks.optionEnum = new List<string> { ERank.Friends.ToString(), ERank.User.ToString() };
+		ranks.optionLoc = new List<string> { CMainScoresSubScreen.RankNames[ERank.Friends], CMainScoresSubScreen.RankNames[ERank.User] };
 		GameObject options;
 		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out options))
 		{
@@ -913,20 +958,6 @@ public class Main : MonoBehaviour
 			labels.Add(selector.optionCurrent);
 		}
 		options.translateLabels = labels.ToArray();
-		// Each control sits inside its category, which the category's tab shows and hides.
-		for (int i = 0; i < OptionCategories.GetLength(0); i++)
-		{
-			Transform category = ((GameObject)typeof(CMainOptionsSubScreen).GetField(OptionCategories[i, 1]).GetValue(options)).transform;
-			foreach (FieldInfo field in typeof(CMainOptionsSubScreen).GetFields())
-			{
-				object control = field.GetValue(options);
-				Transform part = control is GameObject ? ((GameObject)control).transform : control is Component ? ((Component)control).transform : null;
-				if (field.Name.StartsWith(OptionCategories[i, 0]) && part != null && part.parent == go.transform)
-				{
-					part.parent = category;
-				}
-			}
-		}
 	}
 
 	/// <summary>The radio groups of the New Game page's game types and of the options screen's categories.</summary>
@@ -937,21 +968,80 @@ public class Main : MonoBehaviour
 	/// <summary>The radio groups of the statistics' tabs and of the statistics and leaderboards choice.</summary>
 	private const int StatsToggleGroup = 4, StatsSelectToggleGroup = 5;
 
-	/// <summary>The options screen's categories: the start of their controls' names, the category object.</summary>
-	private static readonly string[,] OptionCategories =
+	/// <summary>
+	/// Parts that the code shows and hides together, nested as the scene holds them: owner class,
+	/// its fields (comma-separated; "name*" for every field whose name starts so) and the field of
+	/// the part they sit in ("" for a template the code copies, kept inactive).
+	/// </summary>
+	private static readonly string[,] NestedParts =
 	{
-		{ "access", "catagoryAccessability" },
-		{ "audio", "catagoryAudio" },
-		{ "control", "catagoryControls" },
-		{ "general", "catagoryGameplay" },
-		{ "video", "catagoryVideo" },
+		{ "CMainOptionsSubScreen", "access*", "catagoryAccessability" },
+		{ "CMainOptionsSubScreen", "audio*", "catagoryAudio" },
+		{ "CMainOptionsSubScreen", "control*", "catagoryControls" },
+		{ "CMainOptionsSubScreen", "general*", "catagoryGameplay" },
+		{ "CMainOptionsSubScreen", "video*", "catagoryVideo" },
+		{ "CConfirmOverlay", "buttonAText", "buttonA" },
+		{ "CConfirmOverlay", "buttonBText", "buttonB" },
+		{ "CLoadSaveSubScreen", "picture,cureProgress,deathPercent,infectedPercent,difficulty,gameName,diseaseName,plagueType,gameType", "saveDescriptionPanel" },
+		{ "CLoadSaveSubScreen", "buttonPrefab,buttonPrefabCure", "" },
+		{ "CMainScoresSubScreen", "rankList", "rankingParent" },
+		{ "CMainScoresSubScreen", "plagueList", "plagueParent" },
+		{ "CMainScoresSubScreen", "curePlagueList", "curePlagueParent" },
+		{ "CMainScoresSubScreen", "scenarioList", "scenarioParent" },
+		{ "CMainScoresSubScreen", "difficultyList", "difficultyParent" },
+		{ "CMainScoresSubScreen", "mpCurrentPageLabel,mpTotalPagesLabel,mpPrevPageButton,mpNextPageButton", "mpPagesObject" },
+		{ "CMainScoresSubScreen", "mpRankLabel,mpBadgeSprite,mpGoToRankButton", "mpViewerRankObject" },
+		{ "CTechTreeSubScreen", "techName,techDescription,techCost", "detailPanel" },
 	};
+
+	/// <summary>Moves each part of NestedParts that the scene made beside its container into it.</summary>
+	private void NestParts()
+	{
+		for (int i = 0; i < NestedParts.GetLength(0); i++)
+		{
+			Type owner = FindClass(NestedParts[i, 0]);
+			List<string> names = new List<string>(NestedParts[i, 1].Split(','));
+			foreach (GameObject go in objects.Values)
+			{
+				Component component = go.GetComponent(owner);
+				if (component == null)
+				{
+					continue;
+				}
+				Transform container = NestedParts[i, 2].Length > 0 ? PartOf(owner.GetField(NestedParts[i, 2]).GetValue(component)) : null;
+				foreach (FieldInfo field in owner.GetFields())
+				{
+					Transform part = PartOf(field.GetValue(component));
+					if (part == null || part.parent != go.transform || !names.Exists(n => n == field.Name || (n.EndsWith("*") && field.Name.StartsWith(n.TrimEnd('*')))))
+					{
+						continue;
+					}
+					if (container != null)
+					{
+						part.parent = container;
+					}
+					else
+					{
+						part.gameObject.SetActive(false);
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>The transform of a field's object or component; null for other values.</summary>
+	private static Transform PartOf(object value)
+	{
+		return value is GameObject ? ((GameObject)value).transform : value is Component ? ((Component)value).transform : null;
+	}
 
 	/// <summary>
 	/// Starts the controller input and lays out the start menu for it: the UI camera sees the
-	/// interface as the screen shows it (orthographic, one unit from the middle to the top), and
-	/// each start menu button, placed in a column below the middle, has a cursor anchor linked to
-	/// the buttons above and below it. An anchor's other references stay empty, as a scene leaves them.
+	/// interface as the screen shows it (orthographic, one unit from the middle to the top) and
+	/// holds the widget library's event camera, which clicks what is under the cursor; each start
+	/// menu button, placed in a column below the middle, has a cursor anchor linked to the buttons
+	/// above and below it, and each confirm overlay's two buttons (A left, B right, below the
+	/// middle) have anchors of that overlay.
 	/// </summary>
 	private void SetUpController()
 	{
@@ -959,6 +1049,19 @@ public class Main : MonoBehaviour
 		controller.Initialize();
 		controller.uiCamera.orthographic = true;
 		controller.uiCamera.orthographicSize = 1f;
+		controller.uiCamera.gameObject.AddComponent<UICamera>();
+		for (int i = 0; i < Overlays.GetLength(0); i++)
+		{
+			CConfirmOverlay overlay = Overlay<CGameOverlay>(Overlays[i, 0]) as CConfirmOverlay;
+			if (overlay != null)
+			{
+				CControllerCursorAnchor a = AddCursorAnchor(overlay.buttonA, new Vector3(-0.2f, -0.5f, 0f));
+				CControllerCursorAnchor b = AddCursorAnchor(overlay.buttonB, new Vector3(0.2f, -0.5f, 0f));
+				a.overlay = b.overlay = overlay;
+				a.right = b;
+				b.left = a;
+			}
+		}
 		GameObject start;
 		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Main", out start))
 		{
@@ -969,29 +1072,34 @@ public class Main : MonoBehaviour
 		List<CControllerCursorAnchor> anchors = new List<CControllerCursorAnchor>();
 		foreach (UIButton button in buttons)
 		{
-			int i = anchors.Count;
-			button.transform.localPosition = new Vector3(0f, -0.1f - 0.12f * i, 0f);
-			CControllerCursorAnchor anchor = button.gameObject.AddComponent<CControllerCursorAnchor>();
-			// The engine filled the anchor's empty references (panel, bubble, overlay, list...).
-			foreach (FieldInfo field in typeof(CControllerCursorAnchor).GetFields())
-			{
-				Component filled = field.GetValue(anchor) as Component;
-				if (filled != null)
-				{
-					if (filled.transform.parent == button.transform)
-					{
-						DestroyImmediate(filled.gameObject);
-					}
-					field.SetValue(anchor, null);
-				}
-			}
-			anchors.Add(anchor);
+			anchors.Add(AddCursorAnchor(button, new Vector3(0f, -0.1f - 0.12f * anchors.Count, 0f)));
 		}
 		for (int i = 0; i < anchors.Count; i++)
 		{
 			anchors[i].up = i > 0 ? anchors[i - 1] : null;
 			anchors[i].down = i < anchors.Count - 1 ? anchors[i + 1] : null;
 		}
+	}
+
+	/// <summary>Places the button and gives it a cursor anchor whose references stay empty, as a scene leaves them.</summary>
+	private static CControllerCursorAnchor AddCursorAnchor(UIButton button, Vector3 position)
+	{
+		button.transform.localPosition = position;
+		CControllerCursorAnchor anchor = button.gameObject.AddComponent<CControllerCursorAnchor>();
+		// The engine filled the anchor's empty references (panel, bubble, overlay, list...).
+		foreach (FieldInfo field in typeof(CControllerCursorAnchor).GetFields())
+		{
+			Component filled = field.GetValue(anchor) as Component;
+			if (filled != null)
+			{
+				if (filled.transform.parent == button.transform)
+				{
+					DestroyImmediate(filled.gameObject);
+				}
+				field.SetValue(anchor, null);
+			}
+		}
+		return anchor;
 	}
 
 	/// <summary>

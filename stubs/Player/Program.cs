@@ -207,7 +207,8 @@ public static class Program
 		}
 		if (components.Any(c => c is UIButton || c is UIToggle || c is UIImageButton))
 		{
-			output.WriteLine(new string(' ', depth * 2) + "[" + t.name + "]");
+			// The button under the (controller's) cursor is marked.
+			output.WriteLine(new string(' ', depth * 2) + "[" + t.name + "]" + (t.gameObject == UICamera.hoveredObject ? " <" : ""));
 		}
 		foreach (Transform child in t)
 		{

@@ -80,6 +80,12 @@ namespace UnityEngine
 			Input.Press(key);
 		}
 
+		// The mouse cursor is at this screen position (pixels, origin bottom-left) from now on.
+		public static void MoveMouse(Vector2 position)
+		{
+			Input.MoveMouse(position);
+		}
+
 		// Root objects, active or not.
 		public static IEnumerable<GameObject> Roots
 		{

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: Input, fed by the host (keys pressed for one frame); no mouse or axes.
+// Part of the engine stand-in: Input, fed by the host (keys and mouse buttons pressed for one frame, the mouse's position); no axes.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,7 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> s_released = new HashSet<KeyCode>();
 		private static string s_inputString = "";
+		private static Vector3 s_mousePosition;
 
 		public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
@@ -23,10 +24,11 @@ namespace UnityEngine
 		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 		public static string inputString { get { return s_inputString; } }
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		// Mouse buttons are the keys Mouse0 (left), Mouse1 (right)...
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static Vector3 mousePosition { get { return s_mousePosition; } }
 		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static float GetAxisRaw(string axisName) { return 0f; }
@@ -72,6 +74,8 @@ namespace UnityEngine
 
 		internal static void Press(KeyCode key) { s_pending.Add(key); }
 
+		internal static void MoveMouse(Vector2 position) { s_mousePosition = position; }
+
 		internal static void BeginFrame()
 		{
 			s_up.Clear();
@@ -105,6 +109,7 @@ namespace UnityEngine
 			s_up.Clear();
 			s_released.Clear();
 			s_inputString = "";
+			s_mousePosition = Vector3.zero;
 		}
 	}
 }

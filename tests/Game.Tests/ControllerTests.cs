@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The controller (Steam Input): its actions move the cursor between the menu's buttons; without one the keys work the menu.</summary>
+/// <summary>The controller (Steam Input): its actions move the cursor between the menu's buttons and select presses the one under it; without one the keys work the menu.</summary>
 public class ControllerTests : MenuSession
 {
 	private static string Selected
@@ -29,6 +29,18 @@ public class ControllerTests : MenuSession
 		Assert.Equal(new Vector2(Mathf.Round(onScreen.x), Mathf.Round(onScreen.y)), ProMouse.Instance.CursorPosition);
 		Run("pad menu_down");
 		Assert.Equal("buttonLoad", Selected);
+
+		// Select clicks the button under the cursor, which `show` marks: Options opens.
+		Run("pad menu_up");
+		Assert.Contains("[buttonOptions] <", Run("show"));
+		Run("pad menu_select");
+		Assert.True(Active("Main_Sub_Options"));
+		// Back on the menu the cursor is where it was: a first press takes the button under it again.
+		// Quit and its Yes are pressed with the controller.
+		Run("click Main_Sub_Options/buttonBack", "pad menu_down", "pad menu_down", "pad menu_down", "pad menu_select");
+		Assert.True(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay"));
+		Run("pad menu_right", "pad menu_select");
+		Assert.True(EngineHost.QuitRequested);
 	}
 
 	[Fact]

@@ -20,6 +20,12 @@ public class EvolveTests : MenuSession
 		CUIManager.instance.SetActiveScreen("DiseaseScreen");
 		Assert.Equal("DiseaseScreen", CUIManager.instance.GetCurrentScreen().name);
 		Assert.Same(disease, CDiseaseScreen.instance.disease);
+		// A trait's details show while it is chosen, and go with the tab.
+		CTechTreeSubScreen tree = (CTechTreeSubScreen)CDiseaseScreen.instance.GetSubScreen("techTree");
+		Run("click DiseaseScreen/transmissionButton", "click air_1");
+		Assert.True(tree.techName.gameObject.activeInHierarchy);
+		Run("click DiseaseScreen/symptomButton");
+		Assert.False(tree.techName.gameObject.activeInHierarchy);
 
 		// Air 1 costs 9: with 5 points it is refused and nothing changes.
 		Technology air = disease.GetTechnology("air_1");

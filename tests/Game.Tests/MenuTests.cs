@@ -39,6 +39,13 @@ public class MenuTests : MenuSession
 		Program.Run("show", output);
 		Assert.Contains("CMainMenuScreen MainMenuScreen", output.ToString());
 		Assert.Contains("[buttonSinglePlayer]", output.ToString());
+		// The promotions show one at a time; prev and next go round them.
+		Assert.True(Active("promoRotation/promoCureDLC"));
+		Program.Run("click promoRotation/prev", output);
+		Assert.True(Active("promoRotation/promoSoundtrack"));
+		Assert.False(Active("promoRotation/promoCureDLC"));
+		Program.Run("click promoRotation/next", output);
+		Assert.True(Active("promoRotation/promoCureDLC"));
 	}
 
 	[Fact]

@@ -17,6 +17,8 @@ public class NewGameTests : MenuSession
 		Run("click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonSpeed", "click Main_Sub_NewGame/buttonStart", "click Menu_Sub_Speedrun/buttonBack");
 		Run("click Main_Sub_NewGame/buttonClassic", "click Main_Sub_NewGame/buttonStart");
 		Assert.True(Active("GameSetupScreen/DiseaseSelection"), output.ToString());
+		// The notice has one button: the hidden second one shows no label.
+		Assert.DoesNotContain("\"unset\"", Run("show"));
 		Run("click Red_Confirm_Overlay_Single/buttonA");
 		Assert.False(CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay_Single"));
 

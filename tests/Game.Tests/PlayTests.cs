@@ -30,6 +30,8 @@ public class PlayTests : MenuSession
 		IGame game = CGameManager.game;
 		Run("key Alpha2");
 		Assert.Equal(2, game.ActualSpeed);
+		// The map's particle flow follows the speed.
+		Assert.Equal(2f, Object.FindObjectOfType<FlowController>().speed);
 
 		// Speed 0 stops the days.
 		Run("click HUDScreen/buttonSpeedPause");

@@ -82,6 +82,10 @@ public class SaveTests : MenuSession
 		Program.Run("click Pause_Sub_Save/deleteGameButton", output);
 		Program.Run("click Red_Confirm_Overlay/buttonB", output);
 		Assert.Equal(new[] { 2 }, CGameManager.saves.GetSavedGames().ConvertAll(s => s.saveSlot));
+		// Its details go with it.
+		CLoadSaveSubScreen saveScreen = (CLoadSaveSubScreen)CUIManager.instance.GetScreen("PauseScreen").GetSubScreen("Pause_Sub_Save");
+		Assert.False(saveScreen.gameName.gameObject.activeInHierarchy);
+		Assert.False(saveScreen.cureProgress.gameObject.activeInHierarchy);
 
 		// Quit to the menu: its load list holds the one save left.
 		Program.Run("click Pause_Sub_Save/buttonBack", output);
@@ -95,6 +99,7 @@ public class SaveTests : MenuSession
 		Program.Run("show", output);
 		Assert.Contains("[000001.Save]", output.ToString());
 		Assert.DoesNotContain("[000002.Save]", output.ToString());
+		Assert.DoesNotContain("[buttonPrefab", output.ToString());
 	}
 
 	[Fact]

@@ -139,6 +139,15 @@ public class StatsTests : MenuSession
 		CMainSpeedSubScreen speedRuns = (CMainSpeedSubScreen)MenuSubScreen("Menu_Sub_Speedrun");
 		Assert.True(speedRuns.gameObject.activeInHierarchy, "a speed run exits to the speed run menu");
 		Assert.Equal(days.ToString(), speedRuns.bestScoreText.text);
+		// The board's top rows: the run is first among the friends, then the ranks around the player.
+		Run("wait 3");
+		Assert.Equal(new[] { "1", days.ToString() }, new[] { speedRuns.ranks[0].rankNum.text, speedRuns.ranks[0].rankDays.text });
+		Assert.Contains("\"Global\"", Run("click Menu_Sub_Speedrun/rankSelector/optionNext", "show"));
+		Assert.Equal(days.ToString(), speedRuns.ranks[0].rankDays.text);
+		Assert.Contains("\"Friends\"", Run("click Menu_Sub_Speedrun/rankSelector/optionPrev", "show"));
+		// A click on another disease chooses it.
+		Run("click 000001.Disease Select button - VIRUS");
+		Assert.Equal(CGameManager.GetDiseaseNameLoc(Disease.EDiseaseType.VIRUS), speedRuns.diseaseTypeText.text);
 
 		Restart();
 		Program.Run("click Main_Sub_Main/buttonLeaderboard", output);
@@ -148,6 +157,9 @@ public class StatsTests : MenuSession
 		output.GetStringBuilder().Clear();
 		Program.Run("show", output);
 		Assert.Contains("\"" + days + "\"", output.ToString());
+		// The speed runs' board has no scenario, cure disease or difficulty list, and no multiplayer pages.
+		Assert.True(Active("plagueList"));
+		Assert.False(Active("scenarioList") || Active("curePlagueList") || Active("difficultyList") || Active("mpPrevPageButton"));
 	}
 
 	[Fact]

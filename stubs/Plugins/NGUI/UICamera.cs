@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds the event state of the interface. There is no mouse or touch: events reach objects only as messages
-/// (the player's click sends OnClick; Notify sends an event to an object the way a click would).
+/// Holds the event state of the interface. Events reach objects as messages (the player's click sends OnClick;
+/// Notify sends an event to an object the way a click would). The mouse (moved by ProMouse) hovers the button
+/// or toggle under it, seen through this camera, and its left button clicks it.
 /// </summary>
 public partial class UICamera : MonoBehaviour
 {
@@ -27,8 +28,39 @@ public partial class UICamera : MonoBehaviour
 	/// <summary>True while a text field has the keyboard.</summary>
 	public static bool inputHasFocus { get { return UIInput.selection != null && UIInput.selection.gameObject.activeInHierarchy; } }
 
+	/// <summary>How far from its middle (pixels) a button without a widget size takes the mouse.</summary>
+	const float DefaultHalfSize = 20f;
+
+	bool mMouseMoved;
+
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
+
+	/// <summary>What is under the mouse is hovered (looked for each frame once the mouse has moved from where it starts); a left click goes to it.</summary>
+	void Update()
+	{
+		bool click = Input.GetMouseButtonUp(0);
+		mMouseMoved |= Input.mousePosition != Vector3.zero;
+		if (mMouseMoved || click) hoveredObject = Raycast(Input.mousePosition);
+		if (click && hoveredObject != null) Notify(hoveredObject, "OnClick", null);
+	}
+
+	/// <summary>The last shown button or toggle whose area (its widget's size, around its middle) holds the screen point.</summary>
+	public GameObject Raycast(Vector3 screenPos)
+	{
+		Camera cam = GetComponent<Camera>();
+		GameObject hit = null;
+		foreach (UIWidgetContainer c in FindObjectsOfType<UIWidgetContainer>())
+		{
+			if (!(c is UIButtonColor || c is UIToggle)) continue;
+			UIWidget[] widgets = c.GetComponents<UIWidget>();
+			float halfWidth = widgets.Length > 0 && widgets[0].width > 0 ? widgets[0].width / 2f : DefaultHalfSize;
+			float halfHeight = widgets.Length > 0 && widgets[0].height > 0 ? widgets[0].height / 2f : DefaultHalfSize;
+			Vector3 p = cam.WorldToScreenPoint(c.transform.position);
+			if (Mathf.Abs(p.x - screenPos.x) <= halfWidth && Mathf.Abs(p.y - screenPos.y) <= halfHeight) hit = c.gameObject;
+		}
+		return hit;
+	}
 
 	public Ray ScreenPointToRay(Vector3 screenPos)
 	{

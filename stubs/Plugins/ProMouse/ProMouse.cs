@@ -1,4 +1,4 @@
-// Stand-in for ProMouse, the plug-in that moves the operating system's mouse cursor: it records the position asked for.
+// Stand-in for ProMouse, the plug-in that moves the operating system's mouse cursor: the engine's mouse is put there.
 using UnityEngine;
 
 public partial class ProMouse
@@ -22,5 +22,6 @@ public partial class ProMouse
 	public void SetCursorPosition(int x, int y)
 	{
 		CursorPosition = new Vector2(x, y);
+		EngineHost.MoveMouse(CursorPosition);
 	}
 }

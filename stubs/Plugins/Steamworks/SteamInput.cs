@@ -174,10 +174,18 @@ namespace Steamworks
 			s_analog.Clear();
 		}
 
-		/// <summary>Presses the digital action for the given number of frames, then releases it.</summary>
+		/// <summary>
+		/// Presses the digital action for the given number of frames, then releases it. The controller's
+		/// configuration binds a select action to the left mouse button too, which clicks where the game
+		/// has put the cursor (through ProMouse).
+		/// </summary>
 		public static void StandInPress(string actionName, int frames = 1)
 		{
 			s_pendingPresses[actionName] = frames < 1 ? 1 : frames;
+			if (actionName.EndsWith("_select"))
+			{
+				EngineHost.PressKey(KeyCode.Mouse0);
+			}
 		}
 
 		/// <summary>Holds the digital action down (true) until released (false).</summary>
