@@ -164,4 +164,20 @@ public class SimulationTests
 		Assert.True(ld.controlledInfected < infectedAtCure / 10, ld.controlledInfected + " of " + infectedAtCure + " still infected");
 		Assert.True(c.healthyRecoveredPopulation > 0L);
 	}
+
+	[Fact]
+	public void OnceTheTruthIsOutFakeNewsBelieversAreInformedAtTheirTypesRate()
+	{
+		// With the cure fully rolled out, half the believers a day instead of a disease's tenth.
+		SPDiseaseData d = new SPDiseaseData();
+		d.isFakeNews = true;
+		d.fakeNewsInformDropPercent = 0.5f;
+		d.cureFlag = true;
+		SPCountryData c = NewCountry(1000000L);
+		c.medicalBudget = 0f;
+		SPLocalDiseaseData ld = Infected(c, 100000L);
+		ld.cureRollout = 1f;
+		Day(d, c, ld);
+		Assert.InRange(ld.controlledInfected, 45000L, 55000L);
+	}
 }
