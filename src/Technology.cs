@@ -206,6 +206,16 @@ public class Technology
 		}
 	}
 
+	/// <summary>A copy with every value of this technology; its lists and data values are its own.</summary>
+	public Technology Clone()
+	{
+		Technology copy = (Technology)MemberwiseClone();
+		copy.requiredTechAND = new List<string>(requiredTechAND);
+		copy.requiredTechOR = new List<string>(requiredTechOR);
+		copy.dataValues = new Dictionary<string, string>(dataValues);
+		return copy;
+	}
+
 	/// <summary>
 	/// The number badge sprite ("tech_1".."tech_5"...), or null when the hex has none: techOverlay,
 	/// else an overlay that is a number, else the "_N" ending of the id (N from 1 to 5).

@@ -35,6 +35,9 @@ public class UIDropdownPopupList : MonoBehaviour
 
 	public List<EventDelegate> onSelect = new List<EventDelegate>();
 
+	/// <summary>Runs as the popup opens, with the list, for listeners that fill it then.</summary>
+	public UnityEngine.Events.UnityEvent<UIDropdownPopupList> onShow = new UnityEngine.Events.UnityEvent<UIDropdownPopupList>();
+
 	public bool autoTranslate;
 
 	/// <summary>Every element's translator ignores a name with no text (the creator's country list).</summary>
@@ -196,6 +199,7 @@ public class UIDropdownPopupList : MonoBehaviour
 		{
 			// Every registered popup, this one included, is closed before this one reopens.
 			CloseLists();
+			onShow.Invoke(this);
 			containerTable.Reposition();
 		}
 		NGUITools.SetActive(dropdownContainer, b);

@@ -16,6 +16,7 @@ public abstract class BaseDiseaseScreen : CSimpleBindingScreen
 
     public override void Initialise()
     {
+        base.Initialise();
         ScenarioCreatorAPI.Instance.onScenarioLoaded += HandleImportCompleted;
     }
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -11,30 +13,17 @@ public partial class Main
 	/// <summary>The sidebar's buttons: section field, button name, the screen it opens.</summary>
 	private static readonly string[,] MenuButtons =
 	{
+		{ "diseaseSection", "Disease_Button", "Disease_Panel" },
 		{ "worldSection", "Country_Data_Button", "Country_Data_Panel" },
 		{ "worldSection", "Air_Routes_Button", "Air_Routes_Panel" },
 		{ "worldSection", "Sea_Routes_Button", "Sea_Routes_Panel" },
 	};
 
-	/// <summary>The country values' rows: Country member, setter class.</summary>
-	private static readonly string[,] CountryRows =
+	/// <summary>The country values' rows (Country members).</summary>
+	private static readonly string[] CountryRows =
 	{
-		{ "name", "StringSetter" },
-		{ "originalPopulation", "LongSetter" },
-		{ "importance", "IntSetter" },
-		{ "medicalBudget", "IntSetter" },
-		{ "startCountryEvoBonus", "IntSetter" },
-		{ "wealthy", "BoolSetter" },
-		{ "poverty", "BoolSetter" },
-		{ "urban", "BoolSetter" },
-		{ "rural", "BoolSetter" },
-		{ "hot", "BoolSetter" },
-		{ "cold", "BoolSetter" },
-		{ "humid", "BoolSetter" },
-		{ "arid", "BoolSetter" },
-		{ "airport", "BoolSetter" },
-		{ "hasPorts", "BoolSetter" },
-		{ "isNuclear", "BoolSetter" },
+		"name", "originalPopulation", "importance", "medicalBudget", "startCountryEvoBonus", "wealthy", "poverty",
+		"urban", "rural", "hot", "cold", "humid", "arid", "airport", "hasPorts", "isNuclear",
 	};
 
 	/// <summary>The editors' templates, under an inactive root so that only their copies run; the screens link them by field name.</summary>
@@ -59,6 +48,38 @@ public partial class Main
 		}
 	}
 
+	/// <summary>
+	/// A row in the screen's variable table for each member, its setter by the member's type: a yes/no
+	/// switch for a bool, a text field for the others (whole numbers for an int or a long).
+	/// </summary>
+	private void AddRows(string screen, Type owner, string[] members)
+	{
+		string table = Register(screen + "/variableTable", objects[screen].GetComponent<CSimpleBindingScreen>().variableTable);
+		foreach (string member in members)
+		{
+			PropertyInfo property = owner.GetProperty(member);
+			Type type = property != null ? property.PropertyType : owner.GetField(member).FieldType;
+			string row = table + "/" + member;
+			VariableSetter setter = (VariableSetter)Add(row, type == typeof(bool) ? "BoolSetter" : type == typeof(long) ? "LongSetter" : type == typeof(int) ? "IntSetter" : "StringSetter");
+			setter.variable = member;
+			if (setter is BoolSetter)
+			{
+				EngineHost.LoadScene(() =>
+				{
+					ToggleSelector selector = (ToggleSelector)Add(row + "/toggleSelector", "ToggleSelector");
+					selector.on = (UIToggle)Add(row + "/toggleSelector/on", "UIToggle");
+					selector.off = (UIToggle)Add(row + "/toggleSelector/off", "UIToggle");
+					((BoolSetter)setter).toggleSelector = selector;
+				});
+			}
+			else
+			{
+				UIInput input = setter is LongSetter ? ((LongSetter)setter).input : ((StringSetter)setter).input;
+				input.label = (UILabel)Add(Register(row + "/input", input) + "/label", "UILabel");
+			}
+		}
+	}
+
 	/// <summary>An object with no component of its own at path (its parent must exist), for others to sit under.</summary>
 	private string Group(string path)
 	{
@@ -75,31 +96,8 @@ public partial class Main
 		objects["UI Root/Minimap"].GetComponent<MinimapView>().Initialise();
 		AirRoutePrefab air = objects["Prefabs/Air/routePrefab"].GetComponent<AirRoutePrefab>();
 		air.destination.toggleButton.gameObject.AddComponent<RouteHelper>().list = air.destination;
-		CWorldScreen world = objects["UI Root/Country_Data_Panel"].GetComponent<CWorldScreen>();
-		string table = Register("UI Root/Country_Data_Panel/variableTable", world.variableTable);
-		for (int i = 0; i < CountryRows.GetLength(0); i++)
-		{
-			VariableSetter setter = (VariableSetter)Add(table + "/" + CountryRows[i, 0], CountryRows[i, 1]);
-			setter.variable = CountryRows[i, 0];
-			StringSetter text = setter as StringSetter;
-			LongSetter number = setter as LongSetter;
-			UIInput input = text != null ? text.input : number != null ? number.input : null;
-			if (setter is BoolSetter)
-			{
-				string row = table + "/" + CountryRows[i, 0];
-				EngineHost.LoadScene(() =>
-				{
-					ToggleSelector selector = (ToggleSelector)Add(row + "/toggleSelector", "ToggleSelector");
-					selector.on = (UIToggle)Add(row + "/toggleSelector/on", "UIToggle");
-					selector.off = (UIToggle)Add(row + "/toggleSelector/off", "UIToggle");
-					((BoolSetter)setter).toggleSelector = selector;
-				});
-			}
-			if (input != null)
-			{
-				input.label = (UILabel)Add(Register(table + "/" + CountryRows[i, 0] + "/input", input) + "/label", "UILabel");
-			}
-		}
+		AddRows("UI Root/Country_Data_Panel", typeof(Country), CountryRows);
+		AddRows("UI Root/Disease_Panel", typeof(Disease), ScenarioCreatorAPI.DiseaseValues);
 		CSideBar sidebar = objects["UI Root/Sidebar"].GetComponent<CSideBar>();
 		for (int i = 0; i < MenuButtons.GetLength(0); i++)
 		{

@@ -219,6 +219,7 @@ public partial class ScenarioCreatorAPI
 		ExportData.metaDataText = MetaDataToText();
 		ExportData.uiStringsDataText = useDefaultUIStrings ? null : PairsToText(UiStringReplacement);
 		ExportData.countryDataText = useDefaultWorld ? null : WorldToText();
+		ExportData.diseaseDataText = useDefaultDisease || CurrentDisease == null ? null : DiseaseToText(CurrentDisease);
 		SaveGovActions();
 		if (Directory.Exists(folder))
 		{
@@ -260,7 +261,7 @@ public partial class ScenarioCreatorAPI
 		useDefaultWorld = data.countryDataText == null;
 		useDefaultGovernmentActions = data.governmentActionsDataText == null && data.govNecroaDataText == null && data.govNeuraxDataText == null && data.govVampireDataText == null && data.govSimianDataText == null;
 		useDefaultEvents = data.eventDataText == null;
-		CurrentDisease = null;
+		LoadDisease(data.diseaseDataText);
 		LoadWorld(data.countryDataText);
 		LoadGovActions(data);
 		GameEvents = new List<GameEvent>();

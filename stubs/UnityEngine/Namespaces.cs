@@ -14,6 +14,16 @@ namespace UnityEngine.Events
 		public void RemoveAllListeners() { m_listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
 	}
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_listeners.ToArray()) a(arg0); }
+	}
 }
 
 namespace UnityEngine.UI

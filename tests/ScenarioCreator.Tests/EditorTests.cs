@@ -14,6 +14,7 @@ public partial class CreatorTests
 		api.useDefaultWorld = false;
 		Creator::CUIManager.instance.ShowOverlay("Sidebar");
 		Creator::CSideBar.instance.SetWorldActive(true);
+		Creator::CSideBar.instance.SetDiseaseActive(true);
 		return api;
 	}
 
@@ -43,5 +44,34 @@ public partial class CreatorTests
 		Assert.True(peru.wealthy);
 		Assert.Contains(api.SelectedAirRoutes, r => r.source.id == "usa" && r.destination == peru);
 		Assert.DoesNotContain(api.SelectedAirRoutes, r => r.destination != null && r.destination.id == "canada");
+	}
+
+	[Fact]
+	public void DiseaseEditorChangesTheDiseaseAndKeepsItsTraits()
+	{
+		ScenarioCreatorAPI api = NewScenarioWithEditors();
+		api.SetNewDiseaseType(Disease.EDiseaseType.VIRUS);
+		Technology coughing = api.CurrentDisease.technologies.Find(t => t.id == "coughing");
+		coughing.cost = -4;
+		coughing.description = "A dry cough.";
+		coughing.requiredTechOR = new System.Collections.Generic.List<string> { "air_1" };
+		Run("click Disease_Button", "wait 2",
+			"type Disease_Panel/variableTable/name/input Red Fever",
+			"type Disease_Panel/variableTable/evoPoints/input 12",
+			"type Disease_Panel/variableTable/airTransmission/input 0.5");
+
+		SaveAndLoad(api, "Fever");
+		Disease disease = api.CurrentDisease;
+		Assert.Equal(Disease.EDiseaseType.VIRUS, disease.diseaseType);
+		Assert.Equal("Red Fever", disease.name);
+		Assert.Equal(12, disease.evoPoints);
+		Assert.Equal(0.5f, disease.airTransmission);
+		Technology loaded = disease.technologies.Find(t => t.id == "coughing");
+		Assert.Equal(-4, loaded.cost);
+		Assert.Equal("A dry cough.", loaded.description);
+		Assert.Equal(new[] { "air_1" }, loaded.requiredTechOR);
+		Assert.Equal(coughing.gridType, loaded.gridType);
+		Assert.Equal(coughing.gridPosition, loaded.gridPosition);
+		Assert.Equal(api.GetDiseaseTechs(Disease.EDiseaseType.VIRUS).Count, disease.technologies.Count);
 	}
 }

@@ -1,0 +1,23 @@
+/// <summary>
+/// The disease editor's "Disease_Panel": the scenario's disease's values in the variable table, each
+/// row bound to the Disease member its setter names.
+/// </summary>
+public class CDiseaseScreen : BaseDiseaseScreen
+{
+    public override void Enter()
+    {
+        base.Enter();
+        SetDisease(GetCurrentlySelectedDisease());
+    }
+
+    /// <summary>The rows show and change this disease; with none, they keep their last one.</summary>
+    public void SetDisease(Disease disease)
+    {
+        RunWithoutEvents(() => SetObject(disease));
+    }
+
+    protected override void UpdateUIFromLoadedDisease(Disease selected)
+    {
+        SetDisease(selected);
+    }
+}
