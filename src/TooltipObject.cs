@@ -31,6 +31,15 @@ public class TooltipObject : TooltipBase
 		return Text;
 	}
 
+	/// <summary>Fills the text's variables: each name (e.g. "%date") with the value at its index.</summary>
+	public void SetParameters(string[] names, string[] values)
+	{
+		for (int i = 0; i < names.Length && i < values.Length; i++)
+		{
+			Variables[names[i].TrimStart('%')] = values[i];
+		}
+	}
+
 	/// <summary>
 	/// Sent by NGUI when the pointer rests on this object or leaves it. A disabled tooltip (the
 	/// options can turn tooltips off) shows nothing.

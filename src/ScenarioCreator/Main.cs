@@ -21,13 +21,14 @@ public partial class Main : MonoBehaviour
 		"Data/Disease/abilities",
 	};
 
-	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
+	/// <summary>Manager objects: name, component classes (comma-separated, added in this order); COptionsManager is the game's, which the game's tooltips register with.</summary>
 	private static readonly string[,] Managers =
 	{
 		{ "EncodedResources", "EncodedResources" },
 		{ "GameManager", "CGameManager" },
 		{ "ActionManager", "CActionManager" },
 		{ "OptionsManager", "OptionsManager" },
+		{ "COptionsManager", "COptionsManager" },
 		{ "PNGLoader", "PNGLoader" },
 		{ "TabManager", "TabManager" },
 	};
@@ -124,6 +125,7 @@ public partial class Main : MonoBehaviour
 		AddCloseButtons();
 		WireOverview();
 		WireContact();
+		WireTranslations();
 		EngineHost.LoadScene(BuildMenuBar);
 		WireEditors();
 	}
