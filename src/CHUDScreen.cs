@@ -144,10 +144,18 @@ public class CHUDScreen : BaseMapScreen
 		newsTicker.StopNewsItem();
 		newsHistory.CleanUp();
 		newsHistory.Init();
-		// The chat of a game against another player.
-		if (chatOverlay != null)
+		ShowChat();
+	}
+
+	/// <summary>
+	/// The chat of a game against another player: shown, and set up for the game, when the HUD
+	/// first shows in such a game; hidden otherwise.
+	/// </summary>
+	private void ShowChat()
+	{
+		bool chat = CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame;
+		if (chatOverlay != null && chatOverlay.gameObject.activeSelf != chat)
 		{
-			bool chat = CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame;
 			chatOverlay.gameObject.SetActive(chat);
 			if (chat)
 			{
@@ -168,6 +176,7 @@ public class CHUDScreen : BaseMapScreen
 			{
 				coopBar.gameObject.SetActive(CGameManager.IsCoopMPGame);
 			}
+			ShowChat();
 			if (dominanceBar != null)
 			{
 				dominanceBar.gameObject.SetActive(CGameManager.IsVersusMPGame);
