@@ -171,8 +171,9 @@ public partial class MultiplayerLobbyScreen : IGameSubScreen
 		string time = ((int)searchTime / 60).ToString("00") + ":" + ((int)searchTime % 60).ToString("00");
 		statusUI.gameStatusTimerLabel.text = time;
 		opponentSlot.searchingTimeLabel.text = time;
-		// A player not hosting a lobby yet searches again, wider for the wait; a host waits to be found.
-		if (searchTime >= nextSearchTime && network.LobbyHandler.CurrentLobbyID == CSteamID.Nil && network.NetworkState != CNetworkManager.ENetworkState.JoiningLobby)
+		// Until paired, the search is made again, wider for the wait; a host alone in its lobby moves to
+		// another player's lobby if it finds one.
+		if (searchTime >= nextSearchTime && network.LobbyHandler.ConnectedLobbyMembers.Count < 2 && network.NetworkState != CNetworkManager.ENetworkState.JoiningLobby && network.NetworkState != CNetworkManager.ENetworkState.CreatingLobby)
 		{
 			Search(true);
 		}
