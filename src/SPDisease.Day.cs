@@ -21,7 +21,7 @@ public partial class SPDisease
 
 	/// <summary>
 	/// One day: the idle-turn counter and evoBoost, the DNA bubble roll, the library's global
-	/// step, seeding the nexus while the outbreak is tiny, each country's step in the library
+	/// step (a bio-weapon first gains its daily lethality), seeding the nexus while the outbreak is tiny, each country's step in the library
 	/// (which adds it into the totals) and the infected country lists, world percentages and cure
 	/// progress, then for each country the spread over land into it, its traffic (the planes and
 	/// boats it sends), its local disease's day and its government actions, then the day's DNA,
@@ -53,6 +53,12 @@ public partial class SPDisease
 			diseaseData.evoBoost++;
 		}
 		RollDnaBubble(world);
+		// The bio-weapon grows ever deadlier by itself, day by day.
+		if (diseaseType == EDiseaseType.BIO_WEAPON)
+		{
+			globalLethality += bioweaponLethalityGain;
+			globalInfectiousness += bioweaponInfectivityGain;
+		}
 
 		SPDiseaseExternal.DiseaseUpdate(diseaseData);
 

@@ -100,17 +100,20 @@ public class RulesTests : MenuSession
 	}
 
 	[Fact]
-	public void NeuraxEnslavesTheWorldAndUnlocksNecroa()
+	public void BioWeaponIsWonByPlayAndUnlocksNeuraxWhichEnslavesTheWorldAndUnlocksNecroa()
 	{
-		// The types before Neurax were won already.
+		// The types before Bio-Weapon were won already.
 		foreach (Disease.EDiseaseType type in CGameManager.ActiveDiseases)
 		{
-			if (type == Disease.EDiseaseType.NEURAX)
+			if (type == Disease.EDiseaseType.BIO_WEAPON)
 			{
 				break;
 			}
 			CGameManager.localPlayerInfo.SetDiseaseUnlocked(type);
 		}
+		PlayToTheEnd(Start(Disease.EDiseaseType.BIO_WEAPON, "casual"));
+		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.NEURAX));
+
 		Disease disease = Start(Disease.EDiseaseType.NEURAX, "casual");
 		PlayToTheEnd(disease);
 		Assert.Equal(0, disease.totalDead);
