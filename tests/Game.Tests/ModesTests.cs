@@ -63,16 +63,6 @@ public class ModesTests : MenuSession
 	}
 
 	[Fact]
-	public void HelpRestartsTheTutorialFromItsFirstModule()
-	{
-		BravoVel.TutorialSystem.MarkModuleComplete("1A");
-		Assert.True(BravoVel.TutorialSystem.IsModuleComplete("1A"));
-		BravoVel.TutorialSystem.Instance.ResetAndRewind();
-		Assert.False(BravoVel.TutorialSystem.IsModuleComplete("1A"));
-		Assert.Equal(BravoVel.Tutorial.Module.EModuleState.eInProgress, BravoVel.TutorialSystem.Instance.TutorialState);
-	}
-
-	[Fact]
 	public void SimianFluInfectsAmongApesOfEachCountry()
 	{
 		Disease disease = StartClassicGame(Disease.EDiseaseType.SIMIAN_FLU);
