@@ -26,6 +26,11 @@ public partial class Main
 		"urban", "rural", "hot", "cold", "humid", "arid", "airport", "hasPorts", "isNuclear",
 	};
 
+	/// <summary>The trait screens' rows (Technology members) and the screen's fields that hold them.</summary>
+	private static readonly string[] TraitRows = { "name", "description", "cost" };
+
+	private static readonly string[] TraitFields = { "techName", "techDescription", "techCost" };
+
 	/// <summary>The editors' templates, under an inactive root so that only their copies run; the screens link them by field name.</summary>
 	private void BuildEditorPrefabs()
 	{
@@ -34,13 +39,34 @@ public partial class Main
 		objects["Prefabs"] = root;
 		Add("Prefabs/countryButtonPrefab", "UIToggle");
 		Add("Prefabs/countryButtonPrefab/Text", "UILabel");
+		if (FindClass("TechTree") != null)
+		{
+			Add("Prefabs/techHexPrefab", "BoxCollider,UIButton,TechHex");
+		}
 		Add(Group("Prefabs/Air") + "/routePrefab", "AirRoutePrefab");
 		Add(Group("Prefabs/Sea") + "/routePrefab", "SeaRoutePrefab");
 	}
 
-	/// <summary>The minimap the country screens select on.</summary>
+	/// <summary>The trait screens' trees: screen, the kind of trait its tree holds.</summary>
+	private static readonly string[,] TraitTrees =
+	{
+		{ "Symptoms_Panel", "symptom" },
+		{ "Transmissions_Panel", "transmission" },
+		{ "Abilities_Panel", "ability" },
+	};
+
+	/// <summary>The minimap the country screens select on, and the trait screens' trees.</summary>
 	private void BuildMinimap()
 	{
+		GameObject screen;
+		for (int i = 0; i < TraitTrees.GetLength(0); i++)
+		{
+			if (objects.TryGetValue("UI Root/" + TraitTrees[i, 0], out screen))
+			{
+				Component tree = screen.AddComponent(FindClass("TechTree"));
+				tree.GetType().GetField("technologyType").SetValue(tree, Enum.Parse(typeof(Technology.ETechType), TraitTrees[i, 1]));
+			}
+		}
 		MinimapView minimap = (MinimapView)Add("UI Root/Minimap", "MinimapView");
 		foreach (Country country in new World().countries)
 		{
@@ -80,6 +106,19 @@ public partial class Main
 		}
 	}
 
+	/// <summary>A trait screen's rows of the selected trait's name, description and cost, which the screen fills and the setters write.</summary>
+	private void AddTraitRows(string screen)
+	{
+		AddRows(screen, typeof(Technology), TraitRows);
+		Component traits = objects[screen].GetComponent(FindClass("TechManagementScreen"));
+		for (int i = 0; i < TraitRows.Length; i++)
+		{
+			FieldInfo field = traits.GetType().GetField(TraitFields[i]);
+			Destroy(((Component)field.GetValue(traits)).gameObject);
+			field.SetValue(traits, objects[screen + "/variableTable/" + TraitRows[i]].GetComponent<VariableSetter>());
+		}
+	}
+
 	/// <summary>An object with no component of its own at path (its parent must exist), for others to sit under.</summary>
 	private string Group(string path)
 	{
@@ -98,6 +137,13 @@ public partial class Main
 		air.destination.toggleButton.gameObject.AddComponent<RouteHelper>().list = air.destination;
 		AddRows("UI Root/Country_Data_Panel", typeof(Country), CountryRows);
 		AddRows("UI Root/Disease_Panel", typeof(Disease), ScenarioCreatorAPI.DiseaseValues);
+		for (int i = 0; i < TraitTrees.GetLength(0); i++)
+		{
+			if (objects.ContainsKey("UI Root/" + TraitTrees[i, 0]))
+			{
+				AddTraitRows("UI Root/" + TraitTrees[i, 0]);
+			}
+		}
 		CSideBar sidebar = objects["UI Root/Sidebar"].GetComponent<CSideBar>();
 		for (int i = 0; i < MenuButtons.GetLength(0); i++)
 		{

@@ -88,10 +88,11 @@ public class TechHex : MonoBehaviour
 		NGUITools.SetActive(selected.gameObject, b);
 	}
 
-	/// <summary>The hex takes the place and moves there; its trait goes with it.</summary>
+	/// <summary>The hex takes the place (and its name, "Hex_" and the place) and moves there; its trait goes with it.</summary>
 	public void SetGridPosition(int id)
 	{
 		gridID = id;
+		name = "Hex_" + id;
 		if (tech != null)
 		{
 			tech.gridPosition = id;
