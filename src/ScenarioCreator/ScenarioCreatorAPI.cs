@@ -221,6 +221,7 @@ public partial class ScenarioCreatorAPI
 		ExportData.countryDataText = useDefaultWorld ? null : WorldToText();
 		ExportData.diseaseDataText = useDefaultDisease || CurrentDisease == null ? null : DiseaseToText(CurrentDisease);
 		SaveGovActions();
+		ExportData.eventDataText = useDefaultEvents ? null : EventsToXML();
 		if (Directory.Exists(folder))
 		{
 			Directory.Delete(folder, true);
@@ -264,7 +265,7 @@ public partial class ScenarioCreatorAPI
 		LoadDisease(data.diseaseDataText);
 		LoadWorld(data.countryDataText);
 		LoadGovActions(data);
-		GameEvents = new List<GameEvent>();
+		GameEvents = EventsFromXML(data.eventDataText);
 		currentlyEditingScenarioFileName = fileName;
 		if (onScenarioLoaded != null)
 		{
