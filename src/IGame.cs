@@ -1620,9 +1620,14 @@ public abstract partial class IGame : MonoBehaviour
 
 		EndGameResult result = GetEndGameResult(reason);
 		world.gameEndResult = result;
-		if (reason == EndGameReason.COMPLETE)
+		// A versus game cut short (the other player left, the connection was lost) is recorded
+		// too: MultiplayerGame.RecordGameResult decides whether it counts.
+		if (reason == EndGameReason.COMPLETE || CGameManager.IsVersusMPGame)
 		{
 			RecordGameResult(GetMyDisease(), unlock);
+		}
+		if (reason == EndGameReason.COMPLETE)
+		{
 			SubmitScore(GetMyDisease());
 		}
 		if (CNetworkManager.network != null)

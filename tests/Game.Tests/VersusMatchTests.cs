@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// A versus match between two player processes (MultiplayerSession: this process is Alice, the
+/// child process Bob), from the menu through the lobby to the end screen, by typed commands.
+/// </summary>
+public class VersusMatchTests
+{
+	[Fact]
+	public void TwoPlayersMatchChatAndTheOneWhoStaysWins()
+	{
+		using (MultiplayerSession session = new MultiplayerSession())
+		{
+			string[] toLobby = { "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play" };
+			Assert.True(session.Second("Main_Sub_Main", "click CureDLC_Confirm_Overlay/buttonA"), session.output.ToString());
+			session.Run("click CureDLC_Confirm_Overlay/buttonA");
+			session.Run(toLobby);
+			session.Run("click inviteFriendButton", "click Bob/button");
+			Assert.True(session.Second("MP_PopUp_Lobby_Invite_Title"), session.output.ToString());
+			Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
+			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
+			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
+			Assert.True(session.Second("\"Bob\"", "click p1StatusToggle"), session.output.ToString());
+			Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
+			session.Run("click p1StatusToggle");
+
+			// Each picks a start country; the match starts on both sides once both have.
+			Assert.True(session.Second("StartCountryScreen"), session.output.ToString());
+			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen"), session.output.ToString());
+			session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+			Assert.True(session.Second("HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
+			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP"), session.output.ToString());
+			MultiplayerGame game = (MultiplayerGame)CGameManager.game;
+			Disease alice = game.GetMyDisease();
+			Disease bob = game.GetTheirDisease();
+			Assert.Equal("usa", alice.nexus.id);
+			Assert.Equal("china", bob.nexus.id);
+
+			// Days run on both sides at the speed both ask for; each HUD shows both diseases.
+			session.Run("click HUDScreenMP/buttonSpeed3");
+			Assert.True(session.Second("Game speed 3", "click HUDScreenMP/buttonSpeed3"), session.output.ToString());
+			Assert.True(session.WaitFor(() => World.instance.DiseaseTurn >= 20 && bob.totalInfected > 1, 60), "day " + World.instance.DiseaseTurn);
+			session.Run("click HUDScreenMP/buttonSpeedPause");
+			string hud = session.Run("wait 2", "show");
+			Assert.Contains("\"Bob\"", hud);
+			Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(alice, PlayerDataContext.World).ToString("N0") + "\"", hud);
+			Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(bob, PlayerDataContext.World).ToString("N0") + "\"", hud);
+			Assert.NotEqual(alice.totalInfected, bob.totalInfected);
+			Assert.True(session.Second("\"Alice\"", "show"), session.output.ToString());
+
+			// A chat line typed on one side shows on the other.
+			Assert.True(session.Second("hello from Bob", "type HUDScreenMP/chatOverlay/chatIpt hello from Bob"), session.output.ToString());
+			Assert.True(session.WaitFor(() => game.chatHistory.Any(c => c.message == "hello from Bob")), session.output.ToString());
+			Assert.Contains("hello from Bob", session.Run("show"));
+
+			// Bob quits the match: it ends for Alice, who stayed and wins.
+			Assert.True(session.Second("Pause_Sub_MP", "click HUDScreenMP/buttonPause"), session.output.ToString());
+			Assert.True(session.Second("Main_Sub_Multi", "click Pause_Sub_MP/buttonQuit", "click Red_Confirm_Overlay/buttonB"), session.output.ToString());
+			Assert.True(session.WaitFor(() => World.instance == null || World.instance.gameEnded, 30), session.output.ToString());
+			Assert.True(session.PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), session.Run("show"));
+			Assert.Same(alice, World.instance.winner);
+			session.Run("click ResultScreen/continueButton");
+			string end = session.Run("show");
+			Assert.Contains("MultiplayerEndScreen MP_EndScreen", end);
+			Assert.Contains("\"Victory\"", end);
+
+			// The replay runs the match again on the end screen.
+			session.Run("click MP_EndScreen/playReplay");
+			Assert.True(session.WaitFor(() => game.IsReplayActive && World.instance.DiseaseTurn >= 5, 30), session.output.ToString());
+
+			// Exit leaves for the menu; the versus statistics count the won game.
+			session.Run("click MP_EndScreen/exit");
+			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+			Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.MP_VS_Lifetime_Games_Won);
+		}
+	}
+}
