@@ -18,7 +18,7 @@ public class VersusMatchTests
 			session.Run("click CureDLC_Confirm_Overlay/buttonA");
 			session.Run(toLobby);
 			session.Run("click inviteFriendButton", "click Bob/button");
-			Assert.True(session.Second("MP_PopUp_Lobby_Invite_Title"), session.output.ToString());
+			Assert.True(session.Second("\"Versus invite\""), session.output.ToString());
 			Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
 			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
 			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
