@@ -65,8 +65,7 @@ public class LobbyPlagueEditorDiseaseDetailsUI : MonoBehaviour
                 break;
             case LobbyPlagueEditorDiseaseItem.EState.INSERTED:
                 confirmBtn.isEnabled = false;
-                // The key ends in a space and is passed as written.
-                confirmBtnLbl.text = CLocalisationManager.GetText("MP_Selected ", CLocalisationManager.ETextType.EAllText);
+                confirmBtnLbl.text = CLocalisationManager.GetText("MP_Selected", CLocalisationManager.ETextType.EAllText);
                 break;
         }
 
