@@ -167,6 +167,17 @@ public class CHUDScreen : BaseMapScreen
 
 	public override void SetActive(bool b)
 	{
+		if (b)
+		{
+			// A Simian Flu game's context bar is the one with the apes' view, in the plain one's place.
+			IGameSubScreen apeContext = subScreens.Find(subScreen => subScreen is CHUDSimianContextSubScreen);
+			if (apeContext != null)
+			{
+				bool simian = CGameManager.localPlayerInfo != null && CGameManager.localPlayerInfo.disease != null && CGameManager.localPlayerInfo.disease.diseaseType == Disease.EDiseaseType.SIMIAN_FLU;
+				initialSubScreens.RemoveAll(subScreen => subScreen.category == apeContext.category);
+				initialSubScreens.Add(simian ? apeContext : subScreens.Find(subScreen => subScreen.GetType() == typeof(CHUDContextSubScreen)));
+			}
+		}
 		base.SetActive(b);
 		if (b)
 		{

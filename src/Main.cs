@@ -172,11 +172,16 @@ public class Main : MonoBehaviour
 		{ "HUDScreen/contextSubscreen", "CHUDContextSubScreen", "context*" },
 		{ "HUDScreen/contextSubscreen/humanText", "HudTextObject", "" },
 		{ "HUDScreen/necroaSubscreen", "CHUDNecroaSubScreen", "context" },
+		// A Simian Flu game's context bar, in the plain one's place (CHUDScreen.SetActive).
+		{ "HUDScreen/simianSubscreen", "CHUDSimianContextSubScreen", "context" },
+		{ "HUDScreen/simianSubscreen/humanText", "HudTextObject", "" },
+		{ "HUDScreen/simianSubscreen/secondText", "HudTextObject", "" },
+		{ "HUDScreen/simianSubscreen/apeText", "HudTextObject", "" },
 		{ "HUDScreen/abilitySubscreen", "CHUDAbilitySubScreen", "ability*" },
 		{ "HUDScreen/abilityHelpSubScreen", "CHUDAbilitiesHelpSubScreen", "popup" },
 		{ "HUDScreen/popupSubscreen", "CHUDPopupSubScreen", "popup" },
-		{ "WorldScreen", "CWorldScreen", "" },
-		{ "CountryScreen", "CCountryScreen", "" },
+		{ "WorldScreen", "CWorldScreenApe", "" },
+		{ "CountryScreen", "CCountryScreenApe", "" },
 		{ "CountryScreen/countryGraph", "CCountryGraphSubScreen", "graph*" },
 		// The cure game's own versions, shown in its place in cure games (CUIManager.GetScreen).
 		{ "StartCountryScreen_Cure", "CCountrySelectCure", "" },
@@ -323,8 +328,17 @@ public class Main : MonoBehaviour
 			{ "LobbyGameModeStatusUI", "difficultyToggles", "UIToggle,LobbyDifficultyToggle", "difficulty", CGameManager.GetCoopDifficulties().ConvertAll(d => CGameManager.Difficulties[d]) },
 			{ "MPFriendTableCell", "statusIcons", "UISprite", "", new[] { "offline", "online" } },
 			{ "CCountryScreen", "mpIcons", "CountryIcon", "", Numbered("trait", TraitIcons) },
+			// The human and ape tabs of the Simian Flu's world and country screens.
+			{ "CWorldScreenApe", "humanAndApeToggle", "UIToggle", "", ApeTabs },
+			{ "CWorldScreenApe", "humanAndApeStats", "UIWidget", "", new[] { "humanStats", "apeStats" } },
+			{ "CWorldScreenApe", "humanAndApeCountryStateIcons", "UIWidget", "", new[] { "humanCountryStateIcons", "apeCountryStateIcons" } },
+			{ "CCountryScreenApe", "humanAndApeToggle", "UIToggle", "", ApeTabs },
+			{ "CCountryScreenApe", "humanAndApeStats", "UIWidget", "", new[] { "humanStats", "apeStats" } },
 		};
 	}
+
+	/// <summary>The toggles of the human and ape tabs, by the names CCountryScreenApe.ToggleTab knows them.</summary>
+	private static readonly string[] ApeTabs = { "Button_Graph_Toggle_Infected", "Button_Graph_Toggle_Apes" };
 
 	/// <summary>The trait icons of a country (Country.Traits): climate, humidity, wealth, land.</summary>
 	private const int TraitIcons = 4;

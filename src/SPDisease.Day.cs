@@ -99,6 +99,12 @@ public partial class SPDisease
 		diseaseData.uninfectedCountryCount = world.countries.Count - diseaseData.infectedCountryCount;
 		diseaseData.apeTotalLabs = apeLabCountries.Count + world.trackedLabPlanes.Count;
 		diseaseData.apeTotalColonies = apeColonyCountries.Count;
+		// Simian Flu's apes have escaped once the first are infected, and are established once
+		// they have founded a colony.
+		if (diseaseType == EDiseaseType.SIMIAN_FLU)
+		{
+			apeEscapeFlag = Mathf.Max(apeEscapeFlag, (int)(diseaseData.apeTotalColonies > 0 ? ESimianFluApes.ESTABLISHED : (diseaseData.apeTotalInfected > 0f ? ESimianFluApes.ESCAPED : ESimianFluApes.NONE)));
+		}
 		diseaseData.totalZombie += diseaseData.apeHordeStash;
 		// Equal counts also count as a decrease turn, so a stagnant horde counts like a shrinking one.
 		if (totalZombieBefore >= diseaseData.totalZombie)

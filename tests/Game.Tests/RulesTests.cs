@@ -232,6 +232,17 @@ public class RulesTests : MenuSession
 		Assert.Equal(apes.apeInfectedPopulation, disease.GetCurrentTotalInfectedApes());
 		Run("click HUDScreen/buttonSpeedPause");
 
+		// The apes are out: the HUD's ape view, the world's and the country's ape tabs show them.
+		Assert.True(disease.apeEscapeFlag > (int)Disease.ESimianFluApes.NONE);
+		string infectedApes = "\"" + apes.apeInfectedPopulation + "\"";
+		Run("click HUDScreen/simianSubscreen/apeToggle");
+		Assert.Contains(infectedApes, Run("show"));
+		Run("click HUDScreen/simianSubscreen/buttonContext", "click WorldScreen/Button_Graph_Toggle_Apes");
+		Assert.Contains(infectedApes, Run("show"));
+		Run("click WorldScreen/buttonHUD", "click WorldMapController/central_africa", "click HUDScreen/simianSubscreen/buttonContext", "click CountryScreen/Button_Graph_Toggle_Apes");
+		Assert.Contains(infectedApes, Run("show"));
+		Run("click CountryScreen/buttonHUD");
+
 		// A rampage, then the infected apes move to a neighbour.
 		disease.evoPoints = 100;
 		Run("click 3.Action", "click WorldMapController/central_africa");
