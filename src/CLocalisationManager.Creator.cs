@@ -63,6 +63,13 @@ public static partial class CLocalisationManager
 		importedLanguages[language] = new Dictionary<string, string>(pairs, System.StringComparer.OrdinalIgnoreCase);
 	}
 
+	/// <summary>Forgets the languages of the scenario made before.</summary>
+	public static void ClearCustomLanguages(string main)
+	{
+		mainLanguage = main;
+		importedLanguages.Clear();
+	}
+
 	public static bool HasImportedLanguage(string language)
 	{
 		return importedLanguages.ContainsKey(language);
@@ -86,8 +93,11 @@ public static partial class CLocalisationManager
 		{
 			return false;
 		}
-		Directory.CreateDirectory(Path.GetDirectoryName(storePath));
-		File.Copy(importPath, storePath, true);
+		if (Path.GetFullPath(storePath) != Path.GetFullPath(importPath))
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(storePath));
+			File.Copy(importPath, storePath, true);
+		}
 		importedLanguages[language] = pairs;
 		return true;
 	}

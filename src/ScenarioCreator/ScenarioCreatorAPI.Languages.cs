@@ -110,6 +110,20 @@ public partial class ScenarioCreatorAPI
 		ScenarioData.scenMainLanguage = language;
 	}
 
+	/// <summary>The language files kept for the scenario (its main language's and the imported translations) become its languages.</summary>
+	private void LoadLanguageFiles()
+	{
+		CLocalisationManager.ClearCustomLanguages(ScenarioData.scenMainLanguage);
+		foreach (string language in CLocalisationManager.GetLanguages())
+		{
+			string path = Path.Combine(GetScenarioDataPath(), currentlyEditingScenarioFileName, CLocalisationManager.GetLanguageCode(language) + ".txt");
+			if (File.Exists(path))
+			{
+				CLocalisationManager.ImportCustomLanguageFile(language, path, path);
+			}
+		}
+	}
+
 	/// <summary>The texts the scenario's events show: popups' titles and messages, news.</summary>
 	private IEnumerable<string> EventTexts()
 	{

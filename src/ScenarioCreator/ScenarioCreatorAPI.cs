@@ -267,6 +267,7 @@ public partial class ScenarioCreatorAPI
 		LoadGovActions(data);
 		GameEvents = EventsFromXML(data.eventDataText);
 		currentlyEditingScenarioFileName = fileName;
+		LoadLanguageFiles();
 		if (onScenarioLoaded != null)
 		{
 			onScenarioLoaded();

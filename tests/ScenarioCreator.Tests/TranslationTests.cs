@@ -29,5 +29,12 @@ public partial class CreatorTests
 		Assert.True(api.ExportPublishData.HasImportData("French"));
 		Assert.Equal("Ciel rouge", CLocalisationManager.GetImportedLanguagePairs("French")["Red Sky"]);
 		Assert.True(EngineHost.FindObject("Translations_Panel/languageTagTable/French").activeSelf);
+
+		// After a restart (nothing kept in memory) the scenario has its languages again.
+		CLocalisationManager.ClearCustomLanguages(null);
+		Boot();
+		Run("click loadScenarioButton", "type Load_Overlay/m_filenameInput Red", "click Load_Overlay/m_loadButton", "wait 2");
+		Assert.True(CLocalisationManager.HasImportedLanguage("English"));
+		Assert.Equal("Ciel rouge", CLocalisationManager.GetImportedLanguagePairs("French")["Red Sky"]);
 	}
 }
