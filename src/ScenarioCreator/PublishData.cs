@@ -1,13 +1,28 @@
+using System;
 using System.Collections.Generic;
+using BravoVel.UGC;
+using Newtonsoft.Json;
 
 /// <summary>
-/// What the creator keeps about a scenario's translations for publishing: the languages it is
-/// tagged with, when each language's strings were last exported for translation and last imported
-/// (dates as "dd/MM/yyyy HH:mm:ss"), and whether the scenario was published since the last import.
-/// Saved beside the scenario by ScenarioCreatorAPI.LocalSaveEditingPublish.
+/// What the creator keeps about a scenario's publishing, beside the scenario: its workshop id
+/// (empty while unpublished), its owner and visibility there, its category and language tags, when
+/// each language's strings were last exported for translation and imported (dates as
+/// "dd/MM/yyyy HH:mm:ss"), and whether it was published since the last import. Saved by
+/// ScenarioCreatorAPI.LocalSavePublish, and LocalSaveEditingPublish for the scenario being edited.
 /// </summary>
 public class PublishData
 {
+	public string publishId = "";
+
+	public ulong ownerID;
+
+	public VisibilityStatus visibility = VisibilityStatus.None;
+
+	/// <summary>True once the scenario has been taken off the workshop.</summary>
+	public bool isDeleted;
+
+	public string categoryTag;
+
 	public List<string> languageTags = new List<string>();
 
 	public int hasPublished;
@@ -15,6 +30,9 @@ public class PublishData
 	public Dictionary<string, string> exportDates = new Dictionary<string, string>();
 
 	public Dictionary<string, string> importDates = new Dictionary<string, string>();
+
+	/// <summary>Called when a publish, republish or visibility change has changed the data.</summary>
+	[JsonIgnore] public Action<PublishData> onDataUpdated;
 
 	public bool HasExportData(string language)
 	{

@@ -45,7 +45,7 @@ public partial class ScenarioCreatorAPI
 
 	private string PublishDataPath()
 	{
-		return string.IsNullOrEmpty(currentlyEditingScenarioFileName) ? null : Path.Combine(GetScenarioDataPath(), currentlyEditingScenarioFileName, "publish.json");
+		return string.IsNullOrEmpty(currentlyEditingScenarioFileName) ? null : PublishFile(currentlyEditingScenarioFileName);
 	}
 
 	/// <summary>Saves the scenario, and its publish data beside it.</summary>

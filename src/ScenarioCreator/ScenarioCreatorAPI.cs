@@ -277,7 +277,12 @@ public partial class ScenarioCreatorAPI
 
 	private ExportData ReadLocal(string fileName)
 	{
-		string folder = LocalFolder(fileName);
+		return ReadFolder(LocalFolder(fileName));
+	}
+
+	/// <summary>The scenario files of a folder, one a part, and its icons.</summary>
+	private static ExportData ReadFolder(string folder)
+	{
 		ExportData data = new ExportData();
 		foreach (FieldInfo field in TextFields())
 		{

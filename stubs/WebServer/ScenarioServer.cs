@@ -1,7 +1,8 @@
 // Stand-in for the studio's scenario server (the paths CustomScenarioClient asks): lists of community
 // scenarios, their downloads, update checks and votes, from the scenarios kept in the web server's data
 // folder: scenarios/<id>.zip (the scenario's files) and scenarios/<id>.json (its title, description,
-// author, tags, featured, ...; the votes are kept there too).
+// author, tags, featured, ...; the votes are kept there too). The creator's studio upload (POST scenarios_publish)
+// puts a scenario there, or takes it out when it is no longer public.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -74,6 +75,44 @@ public sealed class ScenarioServer
 		int rating;
 		int.TryParse(Get(query, "rating"), out rating);
 		return Json(Vote(id, rating, baseUrl));
+	}
+
+	/// <summary>
+	/// The creator's upload (POST .../scenarios_publish), a form: the scenario's "id", its
+	/// "visibility", its "metadata" (JSON: title, description, author, tags) and its zipped files
+	/// ("file", base64). A public one is kept (with the votes it had), any other is taken out of the
+	/// list. Null for another path.
+	/// </summary>
+	public Tuple<int, string, byte[]> Publish(string path, Dictionary<string, string> form)
+	{
+		if (!path.EndsWith("/scenarios_publish", StringComparison.Ordinal))
+		{
+			return null;
+		}
+		long id;
+		if (!long.TryParse(Get(form, "id"), out id) || id <= 0)
+		{
+			return Tuple.Create(400, "text/plain", System.Text.Encoding.UTF8.GetBytes("missing id"));
+		}
+		string zip = Path.Combine(Folder, id + ".zip"), file = Path.Combine(Folder, id + ".json");
+		lock (votesLock)
+		{
+			if (Get(form, "visibility") != "Public")
+			{
+				File.Delete(zip);
+				File.Delete(file);
+				return Tuple.Create(200, "text/plain", System.Text.Encoding.UTF8.GetBytes("removed"));
+			}
+			JsonObject kept = File.Exists(file) ? (JsonObject)JsonNode.Parse(File.ReadAllText(file)) : new JsonObject();
+			JsonObject metadata = (JsonObject)JsonNode.Parse(Get(form, "metadata") ?? "{}");
+			metadata["voteUps"] = (int?)kept["voteUps"] ?? 0;
+			metadata["voteDowns"] = (int?)kept["voteDowns"] ?? 0;
+			metadata["dateCreated"] = (string)kept["dateCreated"] ?? DateTime.UtcNow.ToString(DateFormat, CultureInfo.InvariantCulture);
+			metadata["dateUpdated"] = DateTime.UtcNow.ToString(DateFormat, CultureInfo.InvariantCulture);
+			File.WriteAllBytes(zip, Convert.FromBase64String(Get(form, "file") ?? ""));
+			File.WriteAllText(file, metadata.ToJsonString());
+		}
+		return Tuple.Create(200, "text/plain", System.Text.Encoding.UTF8.GetBytes("ok"));
 	}
 
 	/// <summary>

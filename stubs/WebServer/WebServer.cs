@@ -179,6 +179,11 @@ public sealed class WebServer : IDisposable
 			}
 			Respond(context, 200, "ok", path);
 		}
+		else if (method == "POST" && (scenario = scenarios.Publish(path, ParseForm(new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd()))) != null)
+		{
+			Write(context.Response, scenario.Item1, scenario.Item2, scenario.Item3);
+			Note(scenario.Item1 + " POST " + path);
+		}
 		else if (method == "GET" && path == "/reports")
 		{
 			Respond(context, 200, JsonSerializer.Serialize(Reports()), path, "application/json");

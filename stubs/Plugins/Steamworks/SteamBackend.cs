@@ -2,7 +2,7 @@
 // Setting GAME_STEAM_USER ("ACCOUNT-ID:NAME") names the signed-in user (default: account 1, the machine's user
 // name); setting GAME_STEAM_FOLDER names the shared folder (default: "platform" in the player's data folder).
 // The folder holds users/ (who is signed in, by process), stats/ (each user's stored stats), lobbies/ (one JSON
-// file a lobby) and inbox/<account>/ (invites and P2P packets, one file a message).
+// file a lobby), inbox/<account>/ (invites and P2P packets, one file a message) and workshop/ (SteamUGC's items).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -116,6 +116,12 @@ namespace Steamworks
 			s_folder = null;
 		}
 
+		/// <summary>The workshop's items: a JSON file and a content folder an item (SteamUGC).</summary>
+		internal static string WorkshopFolder
+		{
+			get { return s_folder == null ? null : Directory.CreateDirectory(PathOf("workshop")).FullName; }
+		}
+
 		internal static bool SignedIn
 		{
 			get { return s_folder != null; }
@@ -123,7 +129,7 @@ namespace Steamworks
 
 		// Files: whole-file writes through a rename, so a reader never sees half a file; lobby changes under one lock.
 
-		private static void WriteJson<T>(string path, T value)
+		internal static void WriteJson<T>(string path, T value)
 		{
 			WriteBytes(path, JsonSerializer.SerializeToUtf8Bytes(value));
 		}
@@ -135,7 +141,7 @@ namespace Steamworks
 			File.Move(temp, path, true);
 		}
 
-		private static T ReadJson<T>(string path) where T : class
+		internal static T ReadJson<T>(string path) where T : class
 		{
 			try
 			{
@@ -151,7 +157,7 @@ namespace Steamworks
 			}
 		}
 
-		private static T Locked<T>(Func<T> change)
+		internal static T Locked<T>(Func<T> change)
 		{
 			for (int attempt = 0; ; attempt++)
 			{
