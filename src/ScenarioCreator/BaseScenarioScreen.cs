@@ -55,10 +55,53 @@ public class BaseScenarioScreen : CGameScreen
 		buttons.Clear();
 	}
 
-	/// <summary>A scenario of the list is chosen: its details show.</summary>
+	/// <summary>A scenario of the list is chosen: its details show, and its button is the one a publish updates.</summary>
 	public virtual void SelectScenario(string filename)
 	{
+		updatingButton = buttons.Find(b => b.filename == filename);
 		OnScenarioItemClicked(filename);
+	}
+
+	/// <summary>Shows the chosen scenario's actions as its state allows.</summary>
+	protected virtual void SetButtons()
+	{
+		m_settingsTab.gameObject.SetActive(!string.IsNullOrEmpty(m_filename));
+	}
+
+	/// <summary>While a request runs, the list and the overlay's buttons take no clicks.</summary>
+	protected void LockUI()
+	{
+		SetUIEnabled(false);
+	}
+
+	protected void UnlockUI()
+	{
+		SetUIEnabled(true);
+	}
+
+	private void SetUIEnabled(bool enabled)
+	{
+		foreach (UIButton button in GetComponentsInChildren<UIButton>(true))
+		{
+			button.isEnabled = enabled;
+		}
+	}
+
+	/// <summary>A request has worked: the overlay takes clicks again and shows the scenario's new state.</summary>
+	protected void HandleGeneric()
+	{
+		UnlockUI();
+		SetButtons();
+		if (updatingButton)
+		{
+			updatingButton.ForceUpdate();
+		}
+	}
+
+	/// <summary>A request has failed and is not retried: the overlay takes clicks again.</summary>
+	protected void HandlePublishFailed()
+	{
+		UnlockUI();
 	}
 
 	protected virtual void OnScenarioItemClicked(string filename)

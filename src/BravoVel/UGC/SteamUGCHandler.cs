@@ -187,7 +187,7 @@ namespace BravoVel.UGC
             downloads.Clear();
         }
 
-        /// <summary>The share of the item's download done, in percent; null while nothing of it is known.</summary>
+        /// <summary>The item's download done as a whole: 1 once it is all there, 0 before; null while nothing of it is known.</summary>
         public int? ItemDownloadProgress(ulong publishId)
         {
             ulong downloaded, total;
@@ -195,7 +195,7 @@ namespace BravoVel.UGC
             {
                 return null;
             }
-            return (int)(downloaded * 100 / total);
+            return (int)(downloaded / total);
         }
 
         private SteamUGCDetails_t Cached(ulong publishId)
