@@ -1006,6 +1006,10 @@ public class Main : MonoBehaviour
 		{ "CMainScoresSubScreen", "mpCurrentPageLabel,mpTotalPagesLabel,mpPrevPageButton,mpNextPageButton", "mpPagesObject" },
 		{ "CMainScoresSubScreen", "mpRankLabel,mpBadgeSprite,mpGoToRankButton", "mpViewerRankObject" },
 		{ "CTechTreeSubScreen", "techName,techDescription,techCost", "detailPanel" },
+		{ "CWorldScreenApe", "humanAndApeToggle", "apeToggleParent" },
+		{ "CWorldScreenApe", "apeStatsDeadValue,apeStatsInfectedValue,apeStatsHealthyValue", "humanAndApeStats[1]" },
+		{ "CCountryScreenApe", "humanAndApeToggle", "apeToggleParent" },
+		{ "CCountryScreenApe", "apeStatsDeadValue,apeStatsInfectedValue,apeStatsHealthyValue", "apeStatsParent" },
 	};
 
 	/// <summary>Moves each part of NestedParts that the scene made beside its container into it.</summary>
@@ -1022,21 +1026,33 @@ public class Main : MonoBehaviour
 				{
 					continue;
 				}
-				Transform container = NestedParts[i, 2].Length > 0 ? PartOf(owner.GetField(NestedParts[i, 2]).GetValue(component)) : null;
+				// A container in a row field is named with its index: "field[1]".
+				string[] containerName = NestedParts[i, 2].TrimEnd(']').Split('[');
+				object containerValue = containerName[0].Length > 0 ? owner.GetField(containerName[0]).GetValue(component) : null;
+				Transform container = PartOf(containerName.Length > 1 ? ((IList)containerValue)[int.Parse(containerName[1])] : containerValue);
 				foreach (FieldInfo field in owner.GetFields())
 				{
-					Transform part = PartOf(field.GetValue(component));
-					if (part == null || part.parent != go.transform || !names.Exists(n => n == field.Name || (n.EndsWith("*") && field.Name.StartsWith(n.TrimEnd('*')))))
+					if (!names.Exists(n => n == field.Name || (n.EndsWith("*") && field.Name.StartsWith(n.TrimEnd('*')))))
 					{
 						continue;
 					}
-					if (container != null)
+					object value = field.GetValue(component);
+					// A row field's parts (an array or list of rows) are each nested.
+					foreach (object item in value is IList ? (IList)value : new[] { value })
 					{
-						part.parent = container;
-					}
-					else
-					{
-						part.gameObject.SetActive(false);
+						Transform part = PartOf(item);
+						if (part == null || part.parent != go.transform)
+						{
+							continue;
+						}
+						if (container != null)
+						{
+							part.parent = container;
+						}
+						else
+						{
+							part.gameObject.SetActive(false);
+						}
 					}
 				}
 			}

@@ -237,9 +237,9 @@ public class RulesTests : MenuSession
 		string infectedApes = "\"" + apes.apeInfectedPopulation + "\"";
 		Run("click HUDScreen/simianSubscreen/apeToggle");
 		Assert.Contains(infectedApes, Run("show"));
-		Run("click HUDScreen/simianSubscreen/buttonContext", "click WorldScreen/Button_Graph_Toggle_Apes");
+		Run("click HUDScreen/simianSubscreen/buttonContext", "click WorldScreen/apeToggleParent/Button_Graph_Toggle_Apes");
 		Assert.Contains(infectedApes, Run("show"));
-		Run("click WorldScreen/buttonHUD", "click WorldMapController/central_africa", "click HUDScreen/simianSubscreen/buttonContext", "click CountryScreen/Button_Graph_Toggle_Apes");
+		Run("click WorldScreen/buttonHUD", "click WorldMapController/central_africa", "click HUDScreen/simianSubscreen/buttonContext", "click CountryScreen/apeToggleParent/Button_Graph_Toggle_Apes");
 		Assert.Contains(infectedApes, Run("show"));
 		Run("click CountryScreen/buttonHUD");
 
