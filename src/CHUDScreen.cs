@@ -148,13 +148,13 @@ public class CHUDScreen : BaseMapScreen
 	}
 
 	/// <summary>
-	/// The chat of a game against another player: shown, and set up for the game, when the HUD
-	/// first shows in such a game; hidden otherwise.
+	/// The chat of a game against another player: shown, and set up for that game (a chat left
+	/// on by the game before listens to it no more), as the game starts; hidden otherwise.
 	/// </summary>
 	private void ShowChat()
 	{
 		bool chat = CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame;
-		if (chatOverlay != null && chatOverlay.gameObject.activeSelf != chat)
+		if (chatOverlay != null)
 		{
 			chatOverlay.gameObject.SetActive(chat);
 			if (chat)
