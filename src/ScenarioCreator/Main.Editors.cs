@@ -10,10 +10,13 @@ using UnityEngine;
 /// </summary>
 public partial class Main
 {
-	/// <summary>The sidebar's buttons: section field, button name, the screen it opens.</summary>
+	/// <summary>The sidebar's buttons (of the screens the program has): section field, button name, the screen it opens.</summary>
 	private static readonly string[,] MenuButtons =
 	{
 		{ "diseaseSection", "Disease_Button", "Disease_Panel" },
+		{ "diseaseSection", "Transmissions_Button", "Transmissions_Panel" },
+		{ "diseaseSection", "Symptoms_Button", "Symptoms_Panel" },
+		{ "diseaseSection", "Abilities_Button", "Abilities_Panel" },
 		{ "worldSection", "Country_Data_Button", "Country_Data_Panel" },
 		{ "worldSection", "Air_Routes_Button", "Air_Routes_Panel" },
 		{ "worldSection", "Sea_Routes_Button", "Sea_Routes_Panel" },
@@ -147,6 +150,10 @@ public partial class Main
 		CSideBar sidebar = objects["UI Root/Sidebar"].GetComponent<CSideBar>();
 		for (int i = 0; i < MenuButtons.GetLength(0); i++)
 		{
+			if (!objects.ContainsKey("UI Root/" + MenuButtons[i, 2]))
+			{
+				continue;
+			}
 			GameObject section = (GameObject)typeof(CSideBar).GetField(MenuButtons[i, 0]).GetValue(sidebar);
 			string screen = MenuButtons[i, 2];
 			UIButton button = (UIButton)Add(Register("UI Root/Sidebar/" + MenuButtons[i, 0], section) + "/" + MenuButtons[i, 1], "UIButton");
