@@ -68,6 +68,14 @@ public partial class Main
 			{
 				Component tree = screen.AddComponent(FindClass("TechTree"));
 				tree.GetType().GetField("technologyType").SetValue(tree, Enum.Parse(typeof(Technology.ETechType), TraitTrees[i, 1]));
+				// The context menus, each under an id of its own, which they register by as they wake.
+				Component traits = screen.GetComponent(FindClass("TechManagementScreen"));
+				foreach (string menu in new[] { "contextAddMenu", "contextDeleteMenu" })
+				{
+					Component tabMenu = Add("UI Root/" + TraitTrees[i, 0] + "/" + menu, "TabMenu");
+					SetField(tabMenu, "id", TraitTrees[i, 0] + "_" + menu);
+					traits.GetType().GetField(menu).SetValue(traits, tabMenu);
+				}
 			}
 		}
 		MinimapView minimap = (MinimapView)Add("UI Root/Minimap", "MinimapView");
