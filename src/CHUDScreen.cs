@@ -153,7 +153,7 @@ public class CHUDScreen : BaseMapScreen
 	/// </summary>
 	private void ShowChat()
 	{
-		bool chat = CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame;
+		bool chat = CGameManager.game != null && CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame;
 		if (chatOverlay != null)
 		{
 			chatOverlay.gameObject.SetActive(chat);
