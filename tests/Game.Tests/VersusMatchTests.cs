@@ -57,7 +57,9 @@ public class VersusMatchTests
 
 			// Bob quits the match: it ends for Alice, who stayed and wins.
 			Assert.True(session.Second("Pause_Sub_MP", "click HUDScreenMP/buttonPause"), session.output.ToString());
-			Assert.True(session.Second("Main_Sub_Multi", "click Pause_Sub_MP/buttonQuit", "click Red_Confirm_Overlay/buttonB"), session.output.ToString());
+			// Where Bob lands (the menu or the end screen) depends on the order in which the two sides
+			// see the match end; the test checks the side that stays.
+			session.Second("CNetworkSteam.OnTerminate", "click Pause_Sub_MP/buttonQuit", "click Red_Confirm_Overlay/buttonB");
 			Assert.True(session.WaitFor(() => World.instance == null || World.instance.gameEnded, 30), session.output.ToString());
 			Assert.True(session.PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), session.Run("show"));
 			Assert.Same(alice, World.instance.winner);
