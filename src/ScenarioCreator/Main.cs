@@ -128,6 +128,7 @@ public partial class Main : MonoBehaviour
 		WireTranslations();
 		EngineHost.LoadScene(BuildMenuBar);
 		WireEditors();
+		WireNewScenario();
 	}
 
 	private void BuildManagers()

@@ -60,6 +60,12 @@ public partial class ScenarioCreatorAPI
 		return id != null && allTechs.TryGetValue(id, out tech) ? tech : null;
 	}
 
+	/// <summary>The disease type's description, the game's own text of its disease choice.</summary>
+	public string GetDiseaseDescription(Disease.EDiseaseType type)
+	{
+		return CLocalisationManager.GetText(GameAssembly::CGameManager.DiseaseDescriptions[type]);
+	}
+
 	private string DiseaseToText(Disease disease)
 	{
 		StringBuilder text = new StringBuilder("diseaseType:" + disease.diseaseType + "\n");
