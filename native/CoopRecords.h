@@ -5,450 +5,107 @@
 #ifndef COOP_RECORDS_H
 #define COOP_RECORDS_H
 
-#include <stdint.h>
+#include "RecordFields.h"
+
+#define CoopDiseaseData_FIELDS(F, R) \
+	FIELDS_id_TO_researchFocusMod(F, R) \
+	F(R, int32_t, coopLabCounter, ) \
+	F(R, int32_t, _isDefeated, ) \
+	F(R, int32_t, defeatType, ) \
+	F(R, int32_t, _isPartnerDefeated, ) \
+	F(R, double, debug1, ) \
+	F(R, double, debug2, ) \
+	F(R, double, debug3, ) \
+	F(R, double, debug4, )
+
+#define CoopLocalDiseaseData_FIELDS(F, R) \
+	FIELDS_countryNumber_TO_benignMimicCounter(F, R) \
+	F(R, int32_t, infectBoostCounter, ) \
+	F(R, int32_t, lethalBoostCounter, ) \
+	F(R, int32_t, coopLabLocalCounter, ) \
+	F(R, int32_t, coopLabDaysActive, ) \
+	F(R, double, diseaseSpecificLocalInfectiousness, ) \
+	F(R, double, diseaseSpecificLocalLethality, )
+
+#define CoopCountryData_FIELDS(F, R) \
+	F(R, int32_t, countryNumber, ) \
+	F(R, double, closedBorderOpacity, ) \
+	F(R, int32_t, _airport, ) \
+	F(R, int32_t, startCountryEvoBonus, ) \
+	F(R, int64_t, currentPopulation, ) \
+	F(R, int64_t, originalPopulation, ) \
+	F(R, int64_t, healthyPopulation, ) \
+	F(R, int64_t, deadPopulation, ) \
+	F(R, double, publicOrder, ) \
+	F(R, double, importance, ) \
+	F(R, double, medicalBudget, ) \
+	F(R, double, basePopulationDensity, ) \
+	F(R, int32_t, _isDestroyed, ) \
+	FIELDS__wealthy_TO__arid(F, R) \
+	F(R, double, localHumanCombatStrength, ) \
+	F(R, double, localHumanCombatStrengthMax, ) \
+	F(R, double, battleVictoryCount, ) \
+	F(R, int32_t, _fortWasDestroyed, ) \
+	F(R, int32_t, _fortPlaneSpawned, ) \
+	F(R, int32_t, fortState, ) /* Country.EFortState */ \
+	F(R, double, govLocalInfectiousness, ) \
+	F(R, double, govLocalCorpseTransmission, ) \
+	F(R, double, govLocalLethality, ) \
+	F(R, double, govLocalSeverity, ) \
+	F(R, double, govPublicOrder, ) \
+	F(R, int32_t, _borderStatus, ) \
+	F(R, int32_t, _airportStatus, ) \
+	F(R, int32_t, _portStatus, ) \
+	F(R, int32_t, _govActionsAllowed, ) \
+	F(R, double, deadPercent, ) \
+	F(R, double, infectedPercent, ) \
+	F(R, double, zombiePercent, ) \
+	F(R, double, healthyPercent, ) \
+	F(R, int32_t, _hasPorts, ) \
+	F(R, int64_t, totalZombie, ) \
+	F(R, int64_t, totalInfected, ) \
+	F(R, int64_t, healthyPopulationSusceptible, ) \
+	F(R, int64_t, healthyPopulationImmune, ) \
+	F(R, int64_t, apeOriginalPopulation, ) \
+	F(R, int32_t, apeLabStatus, ) /* EApeLabState */ \
+	F(R, int32_t, apeColonyStatus, ) /* EApeColonyState */ \
+	F(R, int32_t, apeNumDestroyedLabs, ) \
+	F(R, int32_t, apeNumDestroyedColonies, ) \
+	F(R, int32_t, _apeHordeMoving, ) \
+	F(R, double, labDayCount, ) \
+	F(R, double, labCapacity, ) \
+	F(R, double, labDailyResearch, ) \
+	F(R, double, govLocalApeInfectiousness, ) \
+	F(R, double, govLocalApeLethality, ) \
+	F(R, double, localDanger, ) \
+	F(R, int32_t, infectBoostCount, ) \
+	F(R, int32_t, lethalBoostCount, ) \
+	F(R, int32_t, _doubleInfected, ) \
+	F(R, int32_t, coopLabStatus, ) /* ECoopLabState */ \
+	F(R, int32_t, coopLabDiseaseId, ) \
+	F(R, int32_t, _isNuclear, ) \
+	F(R, uint16_t, _id, [64]) /* IdChars */
 
 #pragma pack(push, 8)
 
 typedef struct CoopDiseaseData
 {
-	int32_t id;
-	int32_t _evoPoints;
-	int32_t _closedBordersSpreadEnhance;
-	int32_t _nexusBonus;
-	double globalInfectiousness;
-	double globalInfectiousnessMax;
-	double globalSeverity;
-	double globalSeverityMax;
-	double globalLethality;
-	double globalLethalityMax;
-	double cureRequirements;
-	double cureRequirementBase;
-	double cureBaseMultiplier;
-	double researchInefficiencyMultiplier;
-	double researchInefficiency;
-	double globalCureResearch;
-	double globalCureResearchThisTurn;
-	double cureCompletePercent;
-	double globalAirRate;
-	double globalSeaRate;
-	double globalLandRate;
-	double globalInfectedPercent;
-	double globalZombiePercent;
-	double infectedPointsPotAll;
-	double infectedPointsPot;
-	int32_t dnaPointsGained;
-	double globalSeverityPlusLethality;
-	int32_t natCatCounter;
-	int32_t _turnNumber;
-	double uncontrolledAttackBias;
-	int32_t evoPointsSpent;
-	int32_t evoPointsPrevTurn;
-	int32_t numTurnsWithoutEvoChange;
-	int32_t evoBoost;
-	int32_t symptomExtraCost;
-	int32_t abilityExtraCost;
-	int32_t transmissionExtraCost;
-	int32_t _symptomCostIncrease;
-	int32_t _abilityCostIncrease;
-	int32_t _transmissionCostIncrease;
-	double geneticDrift;
-	double geneticDriftMax;
-	int32_t numDNABubbles;
-	int32_t numDNABubblesWithoutTouch;
-	int32_t numCureBubblesWithoutTouch;
-	int32_t numInfectBubblesWithoutTouch;
-	int32_t orangeBubbleMult;
-	int32_t redBubbleMult;
-	int32_t _blueBubbleBonusDNA;
-	int32_t _bubbleAutopress;
-	int32_t _dnaBubbleShowing;
-	int32_t symptomDevolveCost;
-	int32_t symptomDevolveCostIncrease;
-	int32_t transmissionDevolveCost;
-	int32_t transmissionDevolveCostIncrease;
-	int32_t abilityDevolveCost;
-	int32_t abilityDevolveCostIncrease;
-	int32_t _cureFlag;
-	int32_t _cureFlagOverride;
-	int32_t _diseaseNoticed;
-	double wealthy;
-	double poverty;
-	double urban;
-	double rural;
-	double hot;
-	double cold;
-	double humid;
-	double arid;
-	double landTransmission;
-	double seaTransmission;
-	double airTransmission;
-	double corpseTransmission;
-	double mutation;
-	double mutationCounter;
-	double mutationTrigger;
-	int32_t _transmissionRandomMutations;
-	int32_t _abilityRandomMutations;
-	int32_t _mutatedThisTurn;
-	double nexusMinInfect;
-	double nexusBonusGene;
-	double globalInfectiousnessTopMultipler;
-	double globalInfectiousnessBottomValue;
-	double globalSeverityTopMultipler;
-	double globalSeverityBottomValue;
-	double globalLethalityTopMultipler;
-	double globalLethalityBottomValue;
-	double cureRequirementBaseMultipler;
-	double infectedPointsPotChange;
-	int32_t difficulty;
-	double difficultyVariable;
-	int32_t _zday;
-	int32_t _zdayDone;
-	int32_t _firstFortSelected;
-	int32_t zdayCounter;
-	int32_t zombieDecreaseTurnCount;
-	int32_t zdayLength;
-	int32_t daysUntilMinifortPlaneSpawn;
-	int32_t fortSelectionDay;
-	int32_t numAliveForts;
-	double zdayDead;
-	double zdayInfected;
-	double zombieConversionMod;
-	double zombieCombatStrength;
-	double humanCombatStrength;
-	double zombieDecay;
-	double zombieInfect;
-	double zombieDecayTechMultiplier;
-	double globalZombieDecayMultiplier;
-	double hiZombifiedPopulation;
-	double fortDifficultyModifier;
-	double globalDecayChance;
-	double globalBattleVictoryCount;
-	int32_t _hotDecayFlag;
-	int32_t _ep2;
-	double hordeSpeed;
-	double hordeSize;
-	double reanimateSize;
-	double hordeWaterSpeed;
-	double reanimateZombieCombatStrengthMod;
-	double wimpFlag;
-	int32_t aaCostModifier;
-	int32_t _zombieWin;
-	int32_t _zombieLoss;
-	int32_t _isSpeedRun;
-	int32_t _showExtraPopups;
-	double wormPlaneChance;
-	int32_t wormBubbleLastDay;
-	int32_t numWormBubblesWithoutTouch;
-	int32_t daysToGameWin;
-	int32_t wormBubbleHiddenStatus;
-	int64_t totalInfected;
-	int64_t totalControlledInfected;
-	int64_t totalDead;
-	int64_t totalKilled;
-	int64_t totalZombie;
-	int64_t totalHealthy;
-	int64_t totalUninfected;
-	int64_t infectedThisTurn;
-	int64_t deadThisTurn;
-	int64_t zombiesThisTurn;
-	int64_t infectedApesThisTurn;
-	double averageInfected;
-	double averageDead;
-	double globalPriority;
-	double globalAwareness;
-	double cureResearchAllocationAverage;
-	double publicOrderAverage;
-	double bonusPriority;
-	int32_t priorityCounter;
-	int32_t recentEventCounter;
-	double globalDeadPercent;
-	double globalHealthyPercent;
-	double globalUninfectedPercent;
-	double globalKilledPercent;
-	int32_t infectedCountryCount;
-	int32_t uninfectedCountryCount;
-	int32_t lethalityDelayTurns;
-	int32_t turnsUntilGameEnd;
-	int32_t totalFlaskBroken;
-	int32_t totalFlaskResearched;
-	int32_t totalFlaskEmpty;
-	int32_t diseaseType;  /* Disease.EDiseaseType */
-	double zombieTechMummy;
-	int32_t _t2;
-	int32_t _isScenario;
-	int32_t numCheats;
-	int32_t cheatFlags;
-	int32_t countryOrigin;
-	double populationImmunity;
-	double apeTotalHealthy;
-	double apeTotalInfected;
-	double apeTotalDead;
-	double apeTotalAliveGlobal;
-	double apeTotalHealthyPercent;
-	double apeTotalInfectedPercent;
-	double apeTotalDeadPercent;
-	double apeXSpeciesInfectiousness;
-	double apeInfectiousness;
-	double apeRescueAbility;
-	double apeStrength;
-	double apeLethality;
-	double apeIntelligence;
-	double apeSurvival;
-	double apeSpeed;
-	double changeToHumanImmunity;
-	int64_t apeHordeStash;
-	double apeHordeSpeed;
-	int32_t daysSinceGlobalDrone;
-	double apePriorityLevelGlobal;
-	double migrationCountryDistanceMax;
-	double migrationDistanceWaterMod;
-	double migrationDistanceLandMod;
-	int32_t apeNoticed;
-	int32_t intelligentApeNoticed;
-	int32_t apeTotalLabs;
-	int32_t apeMaxLabs;
-	int32_t apeTotalColonies;
-	int32_t apeMaxColonies;
-	int32_t apeDaysSinceLastColonyBubble;
-	int32_t apeColonyChance;
-	int32_t apeNumCreateColonyAAUsed;
-	double labBaseResearch;
-	int32_t labCounter;
-	int32_t labSpawnThreshold;
-	double apeBonusPriorityGlobal;
-	int32_t labDayCounter;
-	int32_t apeTotalDestroyedLabs;
-	int32_t apeEscapeFlag;
-	int32_t genSysWorking;
-	int32_t simianNarrativePath;
-	double colonyDNABoost;
-	double colonyInfectionBoost;
-	int32_t droneAttackFlag;
-	int32_t apeHumanResponse;
-	int32_t apeColonyBonusPoints;
-	int32_t apeSlowDeathFlag;
-	int32_t apeInfectiousnessBonusFlag;
-	int32_t labDestroyDnaFlag;
-	int32_t reducedLabResearchFlag;
-	int32_t droneThreshold;
-	int64_t apeTotalPopulation;
-	int32_t noIdeaFlag;
-	double sporeCounter;
-	double decayPercentReduction;
-	double geneCompressionCounter;
-	double nucleicAcidFlag;
-	double replicationOverloadFlag;
-	double interceptorOverloadFlag;
-	double apeIntelligenceFlag;
-	double recomputePathsFlag;
-	int32_t transcendenceFlag;
-	int32_t nexusCountryNumber;
-	int32_t superCureCountryNumber;
-	int32_t trojanInfectiousness;
-	int32_t trojanLethality;
-	int32_t trojanPublicOrder;
-	int32_t trojanDna;
-	int32_t trojanInfected;
-	int32_t migrationCounter;
-	double incomeRemainder;
-	double infectedIncome;
-	double infectedIncomeTurnDNA;
-	double corpseIncome;
-	double corpseIncomeTurnDNA;
-	double corpseIncomeMultiplier;
-	double globalDeadPriority;
-	double researchFocusPriority;
-	double researchFocusMod;
-	int32_t coopLabCounter;
-	int32_t _isDefeated;
-	int32_t defeatType;
-	int32_t _isPartnerDefeated;
-	double debug1;
-	double debug2;
-	double debug3;
-	double debug4;
+	CoopDiseaseData_FIELDS(RECORD_MEMBER, CoopDiseaseData)
 } CoopDiseaseData;
 
 typedef struct CoopLocalDiseaseData
 {
-	int32_t countryNumber;
-	int32_t diseaseID;
-	int64_t killedPopulation;
-	int64_t _controlledInfected;
-	int64_t zombie;
-	int64_t uncontrolledInfected;
-	int64_t prevKilled;
-	int64_t prevInfected;
-	int64_t prevZombie;
-	int64_t prevInfectedApes;
-	double localPriority;
-	double localBonusPriority;
-	double localCureResearch;
-	double cureResearchAllocation;
-	double localPriorityCounter;
-	double localInfectiousness;
-	double localSeverity;
-	double localLethality;
-	double localCorpseTransmission;
-	double localInfectedPercent;
-	double deadPercent;
-	double infectedPercent;
-	double zombiePercent;
-	double infectedPopulationOverride;
-	double deadPopulationOverride;
-	double maxDeadChangePerTurn;
-	double H2I;
-	double I2D;
-	double D2Z;
-	double I2Z;
-	double H2Z;
-	double H2D;
-	double Z2D;
-	double D2ZOverride;
-	double I2ZOverride;
-	double H2ZOverride;
-	double H2DOverride;
-	double Z2DOverride;
-	double cureRollout;
-	double borderStatusValue;
-	int32_t turnsSinceBluePlane;
-	int32_t _isSuperCureCountry;
-	int32_t _isNexus;
-	int32_t zombieInactivityCounter;
-	double localZombieCombatStrength;
-	double localZombieCombatStrengthMax;
-	double localZombieDecayMultiplier;
-	double localZombieDecayOverride;
-	double maxDecayChangePerTurn;
-	int64_t originalPopulation;
-	int64_t uninfectedPopulation;
-	int32_t flaskBroken;
-	int32_t flaskResearched;
-	int32_t flaskEmpty;
-	double I2DAdditional;
-	int64_t apeHealthyPopulation;
-	int64_t apeDeadPopulation;
-	int64_t apeInfectedPopulation;
-	double healthyImmunePercent;
-	double healthySusceptiblePercent;
-	double apeTotalAlivePopulation;
-	double apeH2I;
-	double apeI2D;
-	double apeH2D;
-	double apePercCaptivity;
-	double apeHealthyPercent;
-	double apeInfectedPercent;
-	double apeDeadPercent;
-	double immuneH2D;
-	double susceptibleH2D;
-	double apePriorityLevelLocal;
-	double apePriorityLevelLocalRaw;
-	double apeActivityLevel;
-	int32_t apeStatusRampage;
-	int32_t daysSinceLocalDrone;
-	int32_t apeHiddenCounter;
-	int32_t apeRampageCounter;
-	int32_t apeFirstInfectionEffectDone;
-	double apeSuitability;
-	int32_t masterLabFlag;
-	int32_t apeRampageMission;
-	double localApeInfectiousness;
-	double localApeLethality;
-	double apePopMod;
-	double apeInfectionRate;
-	double humanStrength;
-	double localApeStrength;
-	double apeActivityImpact;
-	int32_t apeColonyBubbleCounter;
-	int32_t droneAttackSuccessFlag;
-	double localDroneCounter;
-	double gemBonusInfectivity;
-	double gemBonusSeverity;
-	double gemBonusLethality;
-	double gemBonusInfectivityMultiplier;
-	double gemBonusSeverityMultiplier;
-	double gemBonusLethalityMultiplier;
-	double gemBonusLocalConditionMultiplierMin;
-	double gemBonusLocalConditionMultiplierMax;
-	int32_t immuneShockCounter;
-	int32_t unscheduledFlightCounter;
-	int32_t benignMimicCounter;
-	int32_t infectBoostCounter;
-	int32_t lethalBoostCounter;
-	int32_t coopLabLocalCounter;
-	int32_t coopLabDaysActive;
-	double diseaseSpecificLocalInfectiousness;
-	double diseaseSpecificLocalLethality;
+	CoopLocalDiseaseData_FIELDS(RECORD_MEMBER, CoopLocalDiseaseData)
 } CoopLocalDiseaseData;
 
 typedef struct CoopCountryData
 {
-	int32_t countryNumber;
-	double closedBorderOpacity;
-	int32_t _airport;
-	int32_t startCountryEvoBonus;
-	int64_t currentPopulation;
-	int64_t originalPopulation;
-	int64_t healthyPopulation;
-	int64_t deadPopulation;
-	double publicOrder;
-	double importance;
-	double medicalBudget;
-	double basePopulationDensity;
-	int32_t _isDestroyed;
-	int32_t _wealthy;
-	int32_t _poverty;
-	int32_t _urban;
-	int32_t _rural;
-	int32_t _hot;
-	int32_t _cold;
-	int32_t _humid;
-	int32_t _arid;
-	double localHumanCombatStrength;
-	double localHumanCombatStrengthMax;
-	double battleVictoryCount;
-	int32_t _fortWasDestroyed;
-	int32_t _fortPlaneSpawned;
-	int32_t fortState;  /* Country.EFortState */
-	double govLocalInfectiousness;
-	double govLocalCorpseTransmission;
-	double govLocalLethality;
-	double govLocalSeverity;
-	double govPublicOrder;
-	int32_t _borderStatus;
-	int32_t _airportStatus;
-	int32_t _portStatus;
-	int32_t _govActionsAllowed;
-	double deadPercent;
-	double infectedPercent;
-	double zombiePercent;
-	double healthyPercent;
-	int32_t _hasPorts;
-	int64_t totalZombie;
-	int64_t totalInfected;
-	int64_t healthyPopulationSusceptible;
-	int64_t healthyPopulationImmune;
-	int64_t apeOriginalPopulation;
-	int32_t apeLabStatus;  /* EApeLabState */
-	int32_t apeColonyStatus;  /* EApeColonyState */
-	int32_t apeNumDestroyedLabs;
-	int32_t apeNumDestroyedColonies;
-	int32_t _apeHordeMoving;
-	double labDayCount;
-	double labCapacity;
-	double labDailyResearch;
-	double govLocalApeInfectiousness;
-	double govLocalApeLethality;
-	double localDanger;
-	int32_t infectBoostCount;
-	int32_t lethalBoostCount;
-	int32_t _doubleInfected;
-	int32_t coopLabStatus;  /* ECoopLabState */
-	int32_t coopLabDiseaseId;
-	int32_t _isNuclear;
-	uint16_t _id[64];  /* IdChars */
+	CoopCountryData_FIELDS(RECORD_MEMBER, CoopCountryData)
 } CoopCountryData;
 
 #pragma pack(pop)
+
+/* The records by the number RecordSize and RecordFieldOffset take. */
+#define RECORDS(RECORD) RECORD(0, CoopDiseaseData) RECORD(1, CoopLocalDiseaseData) RECORD(2, CoopCountryData)
 
 #endif

@@ -5,797 +5,684 @@
 #ifndef PLAGUE_RECORDS_H
 #define PLAGUE_RECORDS_H
 
-#include <stdint.h>
+#include "RecordFields.h"
+
+#define SPDiseaseData_FIELDS(F, R) \
+	F(R, int32_t, id, ) \
+	F(R, int32_t, _evoPoints, ) \
+	F(R, int32_t, _closedBordersSpreadEnhance, ) \
+	F(R, int32_t, _nexusBonus, ) \
+	F(R, float, globalInfectiousness, ) \
+	F(R, float, globalInfectiousnessMax, ) \
+	F(R, float, globalSeverity, ) \
+	F(R, float, globalSeverityMax, ) \
+	F(R, float, globalLethality, ) \
+	F(R, float, globalLethalityMax, ) \
+	F(R, float, cureRequirements, ) \
+	F(R, float, cureRequirementBase, ) \
+	F(R, float, cureBaseMultiplier, ) \
+	F(R, float, researchInefficiencyMultiplier, ) \
+	F(R, float, researchInefficiency, ) \
+	F(R, float, globalCureResearch, ) \
+	F(R, float, globalCureResearchThisTurn, ) \
+	F(R, float, cureCompletePercent, ) \
+	F(R, float, globalAirRate, ) \
+	F(R, float, globalSeaRate, ) \
+	F(R, float, globalLandRate, ) \
+	F(R, float, globalInfectedPercent, ) \
+	F(R, float, globalZombiePercent, ) \
+	F(R, float, infectedPointsPotAll, ) \
+	F(R, float, infectedPointsPot, ) \
+	F(R, int32_t, dnaPointsGained, ) \
+	F(R, float, globalSeverityPlusLethality, ) \
+	F(R, int32_t, natCatCounter, ) \
+	F(R, int32_t, _turnNumber, ) \
+	F(R, float, uncontrolledAttackBias, ) \
+	FIELDS_evoPointsSpent_TO__transmissionCostIncrease(F, R) \
+	F(R, float, geneticDrift, ) \
+	F(R, float, geneticDriftMax, ) \
+	FIELDS_numDNABubbles_TO__diseaseNoticed(F, R) \
+	F(R, float, wealthy, ) \
+	F(R, float, poverty, ) \
+	F(R, float, urban, ) \
+	F(R, float, rural, ) \
+	F(R, float, hot, ) \
+	F(R, float, cold, ) \
+	F(R, float, humid, ) \
+	F(R, float, arid, ) \
+	F(R, float, landTransmission, ) \
+	F(R, float, seaTransmission, ) \
+	F(R, float, airTransmission, ) \
+	F(R, float, corpseTransmission, ) \
+	F(R, float, mutation, ) \
+	F(R, float, mutationCounter, ) \
+	F(R, float, mutationTrigger, ) \
+	F(R, int32_t, _transmissionRandomMutations, ) \
+	F(R, int32_t, _abilityRandomMutations, ) \
+	F(R, int32_t, _mutatedThisTurn, ) \
+	F(R, float, nexusMinInfect, ) \
+	F(R, float, nexusBonusGene, ) \
+	F(R, float, globalInfectiousnessTopMultipler, ) \
+	F(R, float, globalInfectiousnessBottomValue, ) \
+	F(R, float, globalSeverityTopMultipler, ) \
+	F(R, float, globalSeverityBottomValue, ) \
+	F(R, float, globalLethalityTopMultipler, ) \
+	F(R, float, globalLethalityBottomValue, ) \
+	F(R, float, cureRequirementBaseMultipler, ) \
+	F(R, float, infectedPointsPotChange, ) \
+	F(R, int32_t, difficulty, ) \
+	F(R, float, difficultyVariable, ) \
+	FIELDS__zday_TO_numAliveForts(F, R) \
+	F(R, float, zdayDead, ) \
+	F(R, float, zdayInfected, ) \
+	F(R, float, zombieConversionMod, ) \
+	F(R, float, zombieCombatStrength, ) \
+	F(R, float, humanCombatStrength, ) \
+	F(R, float, zombieDecay, ) \
+	F(R, float, zombieInfect, ) \
+	F(R, float, zombieDecayTechMultiplier, ) \
+	F(R, float, globalZombieDecayMultiplier, ) \
+	F(R, float, hiZombifiedPopulation, ) \
+	F(R, float, fortDifficultyModifier, ) \
+	F(R, float, globalDecayChance, ) \
+	F(R, float, globalBattleVictoryCount, ) \
+	F(R, int32_t, _hotDecayFlag, ) \
+	F(R, int32_t, _ep2, ) \
+	F(R, float, hordeSpeed, ) \
+	F(R, float, hordeSize, ) \
+	F(R, float, reanimateSize, ) \
+	F(R, float, hordeWaterSpeed, ) \
+	F(R, float, reanimateZombieCombatStrengthMod, ) \
+	F(R, float, wimpFlag, ) \
+	F(R, int32_t, aaCostModifier, ) \
+	F(R, int32_t, _zombieWin, ) \
+	F(R, int32_t, _zombieLoss, ) \
+	F(R, int32_t, _isSpeedRun, ) \
+	F(R, int32_t, _showExtraPopups, ) \
+	F(R, float, wormPlaneChance, ) \
+	FIELDS_wormBubbleLastDay_TO_averageDead(F, R) \
+	F(R, float, globalPriority, ) \
+	F(R, float, globalAwareness, ) \
+	F(R, float, cureResearchAllocationAverage, ) \
+	F(R, float, publicOrderAverage, ) \
+	F(R, float, bonusPriority, ) \
+	F(R, int32_t, priorityCounter, ) \
+	F(R, int32_t, recentEventCounter, ) \
+	F(R, float, globalDeadPercent, ) \
+	F(R, float, globalHealthyPercent, ) \
+	F(R, float, globalUninfectedPercent, ) \
+	F(R, float, globalKilledPercent, ) \
+	FIELDS_infectedCountryCount_TO_diseaseType(F, R) \
+	F(R, float, zombieTechMummy, ) \
+	F(R, int32_t, _t2, ) \
+	F(R, int32_t, _isScenario, ) \
+	F(R, int32_t, numCheats, ) \
+	F(R, int32_t, cheatFlags, ) \
+	F(R, int32_t, countryOrigin, ) \
+	F(R, float, populationImmunity, ) \
+	F(R, float, apeTotalHealthy, ) \
+	F(R, float, apeTotalInfected, ) \
+	F(R, float, apeTotalDead, ) \
+	F(R, float, apeTotalAliveGlobal, ) \
+	F(R, float, apeTotalHealthyPercent, ) \
+	F(R, float, apeTotalInfectedPercent, ) \
+	F(R, float, apeTotalDeadPercent, ) \
+	F(R, float, apeXSpeciesInfectiousness, ) \
+	F(R, float, apeInfectiousness, ) \
+	F(R, float, apeRescueAbility, ) \
+	F(R, float, apeStrength, ) \
+	F(R, float, apeLethality, ) \
+	F(R, float, apeIntelligence, ) \
+	F(R, float, apeSurvival, ) \
+	F(R, float, apeSpeed, ) \
+	F(R, float, changeToHumanImmunity, ) \
+	F(R, int64_t, apeHordeStash, ) \
+	F(R, float, apeHordeSpeed, ) \
+	F(R, int32_t, daysSinceGlobalDrone, ) \
+	F(R, float, apePriorityLevelGlobal, ) \
+	F(R, float, migrationCountryDistanceMax, ) \
+	F(R, float, migrationDistanceWaterMod, ) \
+	F(R, float, migrationDistanceLandMod, ) \
+	FIELDS_apeNoticed_TO_apeNumCreateColonyAAUsed(F, R) \
+	F(R, float, labBaseResearch, ) \
+	F(R, int32_t, labCounter, ) \
+	F(R, int32_t, labSpawnThreshold, ) \
+	F(R, float, apeBonusPriorityGlobal, ) \
+	F(R, int32_t, labDayCounter, ) \
+	F(R, int32_t, apeTotalDestroyedLabs, ) \
+	F(R, int32_t, apeEscapeFlag, ) \
+	F(R, int32_t, genSysWorking, ) \
+	F(R, int32_t, simianNarrativePath, ) \
+	F(R, float, colonyDNABoost, ) \
+	F(R, float, colonyInfectionBoost, ) \
+	FIELDS_droneAttackFlag_TO_noIdeaFlag(F, R) \
+	F(R, float, sporeCounter, ) \
+	F(R, float, decayPercentReduction, ) \
+	F(R, float, geneCompressionCounter, ) \
+	F(R, float, nucleicAcidFlag, ) \
+	F(R, float, replicationOverloadFlag, ) \
+	F(R, float, interceptorOverloadFlag, ) \
+	F(R, float, apeIntelligenceFlag, ) \
+	F(R, float, recomputePathsFlag, ) \
+	FIELDS_transcendenceFlag_TO_migrationCounter(F, R) \
+	F(R, int32_t, _isVampire, ) \
+	F(R, int32_t, _vday, ) \
+	F(R, int32_t, _vdayDone, ) \
+	F(R, int32_t, _shadowDay, ) \
+	F(R, int32_t, vampireBonus, ) \
+	F(R, int32_t, _shadowDayDone, ) \
+	F(R, int32_t, shadowDayCounter, ) \
+	F(R, int32_t, vdayCounter, ) \
+	F(R, int32_t, shadowDayLength, ) \
+	F(R, int32_t, vdayLength, ) \
+	F(R, int32_t, vampireInfectionBoost, ) \
+	F(R, float, castleHealingMod, ) \
+	F(R, float, castleColdClimateResearchMod, ) \
+	F(R, int32_t, vampireStealthMod, ) \
+	F(R, float, vampireConversionMod, ) \
+	F(R, int32_t, _shadowPlagueActive, ) \
+	F(R, float, castleWealthyResearchMod, ) \
+	F(R, float, massHypnosisCost, ) \
+	F(R, float, vampireHypnosisImpact, ) \
+	F(R, int32_t, numCastleBubblesWithoutTouch, ) \
+	F(R, int32_t, castleDnaCounter, ) \
+	F(R, float, castleReturnSpeed, ) \
+	F(R, float, castleColdResearch, ) \
+	F(R, float, castleHotResearch, ) \
+	F(R, float, castleWealthyResearch, ) \
+	F(R, float, castleHeatClimateResearchMod, ) \
+	F(R, float, vcomAlert, ) \
+	F(R, int32_t, pulseCastles, ) \
+	F(R, float, vampireActivity, ) \
+	F(R, int32_t, vampireLabLastspawn, ) \
+	F(R, int64_t, vampireConversionPot, ) \
+	F(R, int64_t, vampireConversionPotTrigger, ) \
+	F(R, int32_t, purityEnabledFlag, ) \
+	F(R, int32_t, vampLabWorking, ) \
+	F(R, int32_t, vampLabsDestroyed, ) \
+	F(R, int32_t, vampLabsCurrent, ) \
+	F(R, float, globalVampireActivityBonus, ) \
+	F(R, int32_t, vampireNarrativeStory, ) \
+	F(R, int32_t, vampHealthIncrease, ) \
+	F(R, int32_t, vampLabFortDnaBonus, ) \
+	F(R, int32_t, vampRageCostZero, ) \
+	F(R, int32_t, vampBloodRageCasulatiesIncreased, ) \
+	F(R, int32_t, vampBloodRageBonusDna, ) \
+	F(R, int32_t, vampBatRangeBonus, ) \
+	F(R, int32_t, vampFlightCostsZero, ) \
+	F(R, int32_t, vampMoreHealthFasterFlight, ) \
+	F(R, int32_t, vampFlyFasterLoseHealth, ) \
+	F(R, int32_t, vampAutomaticBloodRage, ) \
+	F(R, int32_t, vampHealingBonus, ) \
+	F(R, int32_t, vampLairDefenseBonus, ) \
+	F(R, int32_t, vampActivityLairCountryBonus, ) \
+	F(R, int32_t, vampLairDnaQuicker, ) \
+	F(R, int32_t, castleNumber, ) \
+	F(R, int32_t, fortDestroyedNumber, ) \
+	F(R, int32_t, numberOfFortsCreated, ) \
+	F(R, float, fortDamageBonus, ) \
+	F(R, float, fortCureBonus, ) \
+	F(R, float, numberOfFortsToSpawn, ) \
+	F(R, int32_t, maxVampLabs, ) \
+	F(R, float, vampHealSacrificeMod, ) \
+	F(R, int32_t, lairDroneAttackTimer, ) \
+	F(R, float, lairDroneAttackDuration, ) \
+	F(R, int32_t, templarDestroyed, ) \
+	F(R, int64_t, vampireHordeStash, ) \
+	F(R, int32_t, _vampireWin, ) \
+	F(R, int32_t, _vampireLoss, ) \
+	F(R, int32_t, brexitExecute, ) \
+	F(R, float, deadBodyTransmission, ) \
+	F(R, int32_t, _isFakeNews, ) \
+	F(R, int32_t, _fakeNewsStarted, ) \
+	F(R, float, fakeNewsInformDropPercent, ) \
+	F(R, int32_t, hqCountryNumber, ) \
+	F(R, int32_t, teamTravelTargetCountryNumber, ) \
+	F(R, int32_t, _isCure, ) \
+	F(R, int32_t, cureDiseaseDiscoveredTurn, ) \
+	F(R, int32_t, preSimulate, ) \
+	F(R, int64_t, totalHealthyRecovered, ) \
+	F(R, int64_t, totalInfectedIntel, ) \
+	F(R, int64_t, totalDeadIntel, ) \
+	F(R, int64_t, totalHealthyRecoveredIntel, ) \
+	F(R, int64_t, totalInfectedIntelGUI, ) \
+	F(R, int64_t, totalDeadIntelGUI, ) \
+	F(R, int64_t, totalHealthyRecoveredIntelGUI, ) \
+	F(R, int64_t, totalHealthyRecoveredGUI, ) \
+	F(R, int32_t, numCountriesIntel, ) \
+	F(R, int32_t, autoHqCounter, ) \
+	F(R, int32_t, nextIntelSpread, ) \
+	F(R, int32_t, intelTimeReduction, ) \
+	F(R, int32_t, _intelInfectedFound, ) \
+	F(R, int32_t, vaccineStage, ) /* Disease.EVaccineProgressStage */ \
+	F(R, float, vaccineKnowledge, ) \
+	F(R, float, vaccineKnowledgeMonths, ) \
+	F(R, float, vaccineKnowledgeMonthsStart, ) \
+	F(R, float, vaccineDevMonths, ) \
+	F(R, float, vaccineManMonths, ) \
+	F(R, float, vaccineReleaseMonths, ) \
+	F(R, float, developmentSpeed, ) \
+	F(R, float, understandingSpeed, ) \
+	F(R, float, manufactureSpeed, ) \
+	F(R, float, manufactureSpeedAuthBonus, ) \
+	F(R, float, manufactureProgress, ) \
+	F(R, int32_t, _manufactureSet, ) \
+	F(R, int32_t, totalVaccineDuration, ) \
+	F(R, int32_t, vaccineFailCount, ) \
+	F(R, int32_t, _skipDevSuccess, ) \
+	F(R, int32_t, _skipDevFired, ) \
+	F(R, int32_t, barPulseCounter, ) \
+	F(R, float, globalMedicalCapacityMultiplier, ) \
+	F(R, float, globalInfectMod, ) \
+	F(R, float, globalInfectModMAX, ) \
+	F(R, float, globalLethalityMod, ) \
+	F(R, float, medicalCapacityEffectivenessMulti, ) \
+	F(R, float, economyDefenseEffectivenessMulti, ) \
+	F(R, float, contactTracingEffectiveness, ) \
+	F(R, float, contactTracingEffectivenessMod, ) \
+	F(R, float, contactTracingEffectivenessMult, ) \
+	F(R, float, lockdownEffectiveness, ) \
+	F(R, float, lockdownEffectivenessMod, ) \
+	F(R, float, lockdownEffectivenessMult, ) \
+	F(R, float, globalLocalPriorityMultiplier, ) \
+	F(R, float, globalPriorityAlertModifier, ) \
+	F(R, float, highestLocalPriority, ) \
+	F(R, float, estimatedDeathRate, ) \
+	F(R, float, connectedLocalPriorityMultiplier, ) \
+	F(R, float, influencePoints, ) \
+	F(R, float, globalBaseInfluence, ) \
+	F(R, float, quarantineInfluence, ) \
+	F(R, int32_t, alertLevel, ) \
+	F(R, float, teamHighestInfectedPerc, ) \
+	F(R, float, globalUnrestMod, ) \
+	F(R, float, reproductionVisual, ) \
+	F(R, float, mortalityVisual, ) \
+	F(R, float, unrestVisual, ) \
+	F(R, float, medicalAidDuration, ) \
+	F(R, float, investigatorsDuration, ) \
+	F(R, float, tempLockdownDuration, ) \
+	F(R, int32_t, _easyIntel, ) \
+	F(R, float, landTravelRestriction, ) \
+	F(R, float, airTravelRestriction, ) \
+	F(R, float, oceanTravelRestriction, ) \
+	F(R, float, seaScreeningChance, ) \
+	F(R, float, airScreeningChance, ) \
+	F(R, float, landScreeningChance, ) \
+	F(R, float, globalInfectedPercMAX, ) \
+	F(R, int32_t, infectedCountriesMAX, ) \
+	F(R, int32_t, turnsSinceKnowledge, ) \
+	F(R, int32_t, turnsSinceDeadBubble, ) \
+	F(R, int32_t, numTotalDeadBubbles, ) \
+	F(R, float, deadBubbleChance, ) \
+	F(R, int32_t, numTotalDeadBubblesDNA, ) \
+	F(R, int32_t, quarantinesActiveCount, ) \
+	F(R, int32_t, supportsActiveCount, ) \
+	F(R, float, globalAvgCompliance, ) \
+	F(R, float, globalUnrestCount, ) \
+	F(R, int32_t, lockdownTimerMAX, ) \
+	F(R, int32_t, supportTimerMAX, ) \
+	F(R, float, economyTimeMulti, ) \
+	F(R, int64_t, totalLockdownPopulation, ) \
+	F(R, int32_t, totalActiveLockdowns, ) \
+	F(R, int32_t, spreadCountries, ) \
+	F(R, int32_t, _isNexusContinentBorder, ) \
+	F(R, float, startingAuthority, ) \
+	F(R, float, baseLethality, ) \
+	F(R, float, baseInfectivity, ) \
+	F(R, float, authority, ) \
+	F(R, float, lowestAuthority, ) \
+	F(R, float, authorityDeduction, ) \
+	F(R, float, authorityMod, ) \
+	F(R, float, authorityModHighest, ) \
+	F(R, float, authorityGainHold, ) \
+	F(R, float, authLossInfected, ) \
+	F(R, float, authLossInfectedDelay, ) \
+	F(R, float, authLossInfectedHighest, ) \
+	F(R, float, authLossInfectedActual, ) \
+	F(R, float, authLossInfectedPermanencePerc, ) \
+	F(R, float, authLossInfectedYesterday, ) \
+	F(R, float, authLossInfMulti, ) \
+	F(R, float, authLossDead, ) \
+	F(R, float, authLossDeadDelay, ) \
+	F(R, float, authLossDeadHighest, ) \
+	F(R, float, authLossDeadActual, ) \
+	F(R, float, authLossDeadPermanencePerc, ) \
+	F(R, float, authLossDeadYesterday, ) \
+	F(R, float, authLossDeadMulti, ) \
+	F(R, float, authLossSpread, ) \
+	F(R, float, authLossSpreadYesterday, ) \
+	F(R, float, authLossCompliance, ) \
+	F(R, float, authLossComplianceMulti, ) \
+	F(R, float, authCensorship, ) \
+	F(R, float, authCensorshipTimer, ) \
+	F(R, float, authSpreadMod, ) \
+	F(R, int32_t, authFreezeCount, ) \
+	F(R, float, authWinMin, ) \
+	F(R, int32_t, authLossDaysToTrack, ) \
+	F(R, float, complianceReturnPerc, ) \
+	F(R, int32_t, globalBorderClosedNum, ) \
+	F(R, int32_t, globalAirportClosedNum, ) \
+	F(R, int32_t, globalPortClosedNum, ) \
+	F(R, float, globalBorderClosedPerc, ) \
+	F(R, float, globalAirportClosedPerc, ) \
+	F(R, float, globalPortClosedPerc, ) \
+	F(R, int32_t, infectedCountriesIntel, ) \
+	F(R, float, diseaseDNAComplexity, ) \
+	F(R, float, globalVaccineSpeed, ) \
+	F(R, float, bonusLethality, ) \
+	F(R, float, scoreDeadImpactMulti, ) \
+	F(R, float, narrativeEventCounter, ) \
+	F(R, float, narrativeEventGap, ) \
+	F(R, float, cureBioweaponStrengthMod, ) \
+	F(R, float, cureBioweaponImpact, ) \
+	F(R, float, bioweaponLethalityGain, ) \
+	F(R, float, bioweaponInfectivityGain, ) \
+	F(R, int32_t, prionIncubationMonths, ) \
+	F(R, float, prionVaccineSpeedMulti, ) \
+	F(R, float, prionInfectedThresholdMulti, ) \
+	F(R, int32_t, preSimMAX, ) \
+	F(R, int32_t, nanovirusPauseTimer, ) \
+	F(R, int32_t, nanovirusEndTimer, ) \
+	F(R, int32_t, _nanovirusHeatWeak, ) \
+	F(R, int32_t, _nanovirusColdWeak, ) \
+	F(R, int32_t, _isNanovirus, ) \
+	F(R, int32_t, _isPrion, ) \
+	F(R, int32_t, _isFungus, ) \
+	F(R, float, fungusBloom, ) \
+	F(R, float, fungusSporeMulti, ) \
+	F(R, int32_t, fungusSporesReleased, ) \
+	F(R, float, localPopUpper, ) \
+	F(R, float, localPopLower, ) \
+	F(R, float, localPopThreshold, ) \
+	F(R, float, nationalPopUpper, ) \
+	F(R, float, nationalPopLower, ) \
+	F(R, float, nationalPopThreshold, ) \
+	F(R, float, reproductionBarScale, ) \
+	F(R, float, mortalityBarScale, ) \
+	F(R, int32_t, diseaseLengthMulti, ) \
+	F(R, float, publicOrderAuthorityLossMod, ) \
+	F(R, float, averageCountryInfectedPerc, ) \
+	F(R, float, averageCountryDeadPerc, ) \
+	F(R, float, maxAuthLossPerCountry, ) \
+	F(R, int32_t, genericFlags, ) /* Disease.EGenericDiseaseFlag */ \
+	F(R, int32_t, cureScenario, ) /* Disease.ECureScenario */ \
+	F(R, int32_t, vaccineDevResearched, ) \
+	F(R, int32_t, vaccinePrepManResearched, ) \
+	F(R, int32_t, declareKnowledgeResearched, ) \
+	F(R, int32_t, skipDevResearched, ) \
+	F(R, int32_t, NorthAmericaAlertResearched, ) \
+	F(R, int32_t, SouthAmericaAlertResearched, ) \
+	F(R, int32_t, EuropeAlertResearched, ) \
+	F(R, int32_t, AfricaAlertResearched, ) \
+	F(R, int32_t, AsiaAlertResearched, ) \
+	F(R, int32_t, teamCt1Researched, ) \
+	F(R, int32_t, teamAidResearched, ) \
+	F(R, int32_t, teamFieldResearchersResearched, ) \
+	F(R, int32_t, aaLockdownsResearched, ) \
+	F(R, int32_t, aaMedicalAidResearched, ) \
+	F(R, int32_t, borderMonitoringResearched, ) \
+	F(R, int32_t, damageLimitationResearched, ) \
+	F(R, int64_t, totalPopulation, ) \
+	F(R, int32_t, _isFrozenVirus, ) \
+	F(R, int32_t, hasTeamExpansionUpdated, ) \
+	F(R, int32_t, drillZeroCounter, ) \
+	F(R, int32_t, drillZeroCountryNumber, )
+
+#define SPLocalDiseaseData_FIELDS(F, R) \
+	FIELDS_countryNumber_TO_prevInfectedApes(F, R) \
+	F(R, float, localPriority, ) \
+	F(R, float, localBonusPriority, ) \
+	F(R, float, localCureResearch, ) \
+	F(R, float, cureResearchAllocation, ) \
+	F(R, float, localPriorityCounter, ) \
+	F(R, float, localInfectiousness, ) \
+	F(R, float, localSeverity, ) \
+	F(R, float, localLethality, ) \
+	F(R, float, localCorpseTransmission, ) \
+	F(R, float, localInfectedPercent, ) \
+	F(R, float, deadPercent, ) \
+	F(R, float, infectedPercent, ) \
+	F(R, float, zombiePercent, ) \
+	F(R, float, infectedPopulationOverride, ) \
+	F(R, float, deadPopulationOverride, ) \
+	F(R, float, maxDeadChangePerTurn, ) \
+	F(R, float, H2I, ) \
+	F(R, float, I2D, ) \
+	F(R, float, D2Z, ) \
+	F(R, float, I2Z, ) \
+	F(R, float, H2Z, ) \
+	F(R, float, H2D, ) \
+	F(R, float, Z2D, ) \
+	F(R, float, D2ZOverride, ) \
+	F(R, float, I2ZOverride, ) \
+	F(R, float, H2ZOverride, ) \
+	F(R, float, H2DOverride, ) \
+	F(R, float, Z2DOverride, ) \
+	F(R, float, cureRollout, ) \
+	F(R, float, borderStatusValue, ) \
+	F(R, int32_t, turnsSinceBluePlane, ) \
+	F(R, int32_t, _isSuperCureCountry, ) \
+	F(R, int32_t, _isNexus, ) \
+	F(R, int32_t, zombieInactivityCounter, ) \
+	F(R, float, localZombieCombatStrength, ) \
+	F(R, float, localZombieCombatStrengthMax, ) \
+	F(R, float, localZombieDecayMultiplier, ) \
+	F(R, float, localZombieDecayOverride, ) \
+	F(R, float, maxDecayChangePerTurn, ) \
+	F(R, int64_t, originalPopulation, ) \
+	F(R, int64_t, uninfectedPopulation, ) \
+	F(R, int32_t, flaskBroken, ) \
+	F(R, int32_t, flaskResearched, ) \
+	F(R, int32_t, flaskEmpty, ) \
+	F(R, float, I2DAdditional, ) \
+	F(R, int64_t, apeHealthyPopulation, ) \
+	F(R, int64_t, apeDeadPopulation, ) \
+	F(R, int64_t, apeInfectedPopulation, ) \
+	F(R, float, healthyImmunePercent, ) \
+	F(R, float, healthySusceptiblePercent, ) \
+	F(R, float, apeTotalAlivePopulation, ) \
+	F(R, float, apeH2I, ) \
+	F(R, float, apeI2D, ) \
+	F(R, float, apeH2D, ) \
+	F(R, float, apePercCaptivity, ) \
+	F(R, float, apeHealthyPercent, ) \
+	F(R, float, apeInfectedPercent, ) \
+	F(R, float, apeDeadPercent, ) \
+	F(R, float, immuneH2D, ) \
+	F(R, float, susceptibleH2D, ) \
+	F(R, float, apePriorityLevelLocal, ) \
+	F(R, float, apePriorityLevelLocalRaw, ) \
+	F(R, float, apeActivityLevel, ) \
+	F(R, int32_t, apeStatusRampage, ) \
+	F(R, int32_t, daysSinceLocalDrone, ) \
+	F(R, int32_t, apeHiddenCounter, ) \
+	F(R, int32_t, apeRampageCounter, ) \
+	F(R, int32_t, apeFirstInfectionEffectDone, ) \
+	F(R, float, apeSuitability, ) \
+	F(R, int32_t, masterLabFlag, ) \
+	F(R, int32_t, apeRampageMission, ) \
+	F(R, float, localApeInfectiousness, ) \
+	F(R, float, localApeLethality, ) \
+	F(R, float, apePopMod, ) \
+	F(R, float, apeInfectionRate, ) \
+	F(R, float, humanStrength, ) \
+	F(R, float, localApeStrength, ) \
+	F(R, float, apeActivityImpact, ) \
+	F(R, int32_t, apeColonyBubbleCounter, ) \
+	F(R, int32_t, droneAttackSuccessFlag, ) \
+	F(R, float, localDroneCounter, ) \
+	F(R, float, vampireUnderAttackFlag, ) \
+	F(R, float, vampirePresenceCounter, ) \
+	F(R, int32_t, castleState, ) /* ECastleState */ \
+	F(R, float, fortDestroyedCounter, ) \
+	F(R, float, fortResearchDays, ) \
+	F(R, float, fortRebuildDelay, ) \
+	F(R, int32_t, _vampireSpawn, ) \
+	F(R, float, fortHealth, ) \
+	F(R, float, fortHealthMax, ) \
+	F(R, int32_t, consumeFlag, ) \
+	F(R, int32_t, lastConsumeTurn, ) \
+	F(R, int32_t, castleBubbleCounter, ) \
+	F(R, float, localVampireActivity, ) \
+	F(R, int32_t, vampireObituaryCount, ) \
+	F(R, int32_t, numberDeadVampires, ) \
+	F(R, int32_t, castleObituaryCount, ) \
+	F(R, int32_t, vampireBirthCount, ) \
+	F(R, int32_t, fortAttackFailedFlag, ) \
+	F(R, int32_t, droneTargetFlag, ) \
+	F(R, int32_t, daysTillActive, ) \
+	F(R, float, vampireHealthDamage, ) \
+	F(R, float, H2DAdditional, ) \
+	F(R, int32_t, _peopleAttackVampire, ) \
+	F(R, int32_t, _castleBubbleShowing, ) \
+	F(R, float, localDeadBodyTransmission, ) \
+	F(R, float, fakeNewsWinRollout, ) \
+	F(R, int32_t, framesWithoutHistory, ) \
+	F(R, int32_t, _firstHistoryFrame, ) \
+	F(R, int64_t, lastKnownInfectedCount, ) \
+	F(R, int32_t, diseaseLength, ) \
+	F(R, int32_t, temporalCounter, ) \
+	F(R, float, highestInfectedPercent, ) \
+	F(R, int32_t, _hasIntel, ) \
+	F(R, float, authority, ) \
+	F(R, float, vehicleInfectionBoostChance, ) \
+	F(R, float, overflowLocalLethality, ) \
+	F(R, float, capacityOverflowTime, ) \
+	F(R, float, localCureProgress, ) \
+	F(R, float, standardLocalPriority, ) \
+	F(R, float, connectedLocalPriority, ) \
+	F(R, float, paranoia, ) \
+	F(R, float, capacityOverload, ) \
+	F(R, float, teamMedicalCapacityMod, ) \
+	F(R, float, actualBaseInfluence, ) \
+	F(R, float, actualMedicalCapacity, ) \
+	F(R, float, buriedDeadPercent, ) \
+	F(R, float, societyUnrest, ) \
+	F(R, float, economy, ) \
+	F(R, float, economyMAX, ) \
+	F(R, float, lowestEconomy, ) \
+	F(R, float, economyDamage, ) \
+	F(R, float, economyDefense, ) \
+	F(R, float, diseaseUnrest, ) \
+	F(R, int32_t, _dark, ) \
+	F(R, int32_t, tempLockdownTimer, ) \
+	F(R, int32_t, _forceCloseLandBorders, ) \
+	F(R, int32_t, _forceCloseAirBorders, ) \
+	F(R, int32_t, _forceClosePortBorders, ) \
+	F(R, int32_t, turnVehicleArrived, ) \
+	F(R, float, localMedicalAidCapacityMod, ) \
+	F(R, float, localTempLockdownPriorityMulti, ) \
+	F(R, float, lockdownDamagePublicOrder, ) \
+	F(R, float, localInfectivityReductionMod, ) \
+	F(R, float, localInfectivityReductionPerc, ) \
+	F(R, float, localContactTracingPop, ) \
+	F(R, float, contactTracingRampUp, ) \
+	F(R, float, ctFailureChance, ) \
+	F(R, int32_t, _selfDiscovered, ) \
+	F(R, float, tempLocalPriorityMultiplier, ) \
+	F(R, float, tempConnectedLocalPriorityMultiplier, ) \
+	F(R, float, localNewInfectedGUI, ) \
+	F(R, float, govActionOddsMulti, ) \
+	F(R, float, lockdownAACount, ) \
+	F(R, int32_t, _lockdownAAActive, ) \
+	F(R, int32_t, _lockdownAAUpgraded, ) \
+	F(R, int32_t, lockdownAACashback, ) \
+	F(R, int32_t, _supportActive, ) \
+	F(R, int32_t, supportTimer, ) \
+	F(R, int32_t, supportAACashback, ) \
+	F(R, int32_t, _hasTeam, ) \
+	F(R, int32_t, teamTurnsSinceArrived, ) \
+	F(R, float, localInfectionRate, ) \
+	F(R, float, infectionRateToday, ) \
+	F(R, float, infectionRateYesterday, ) \
+	F(R, float, localEstimatedDeathRate, ) \
+	F(R, int32_t, numDeadBubbles, ) \
+	F(R, int32_t, _isRussia, ) \
+	F(R, int32_t, _hasInfectedConnection, ) \
+	F(R, int32_t, authLossStatusCounter, ) \
+	F(R, float, localAuthLossInfected, ) \
+	F(R, float, localAuthLossDead, ) \
+	F(R, float, totalLocalAuthLoss, ) \
+	F(R, int32_t, controlLossPulse, ) \
+	F(R, int32_t, _contactTracingOverride, ) \
+	F(R, int32_t, _landBorderOverride, ) \
+	F(R, int32_t, _airportOverride, ) \
+	F(R, int32_t, _portOverride, ) \
+	F(R, int32_t, _lockdownOverride, ) \
+	F(R, int32_t, _borderOrLockdownOverride, ) \
+	F(R, float, compliance, ) \
+	F(R, float, complianceMAX, ) \
+	F(R, float, complianceMAXTime, ) \
+	F(R, float, complianceMAXRand, ) \
+	F(R, float, compliancePercMod, ) \
+	F(R, float, unrestCooldown, ) \
+	F(R, float, unrestCooldownMod, ) \
+	F(R, int32_t, _unrestActive, ) \
+	F(R, int32_t, unrestDays, ) \
+	F(R, float, complianceDropLand, ) \
+	F(R, float, complianceDropAir, ) \
+	F(R, float, complianceDropSea, ) \
+	F(R, float, complianceDropLockdown, ) \
+	F(R, float, complianceMulti, ) \
+	F(R, float, complianceBefore, ) \
+	F(R, float, complianceRestingPoint, ) \
+	F(R, int32_t, _complianceFalling, ) \
+	F(R, float, complianceIconScale, ) \
+	F(R, float, complianceBin, ) \
+	F(R, int32_t, genericFlags, ) /* Country.EGenericCountryFlag */ \
+	F(R, float, localPriorityTimeDelayed, ) \
+	F(R, float, complianceIconFiredAt, ) \
+	F(R, int32_t, _fireComplianceIcon, ) \
+	F(R, int32_t, _hasTeamExpansion, )
+
+#define SPCountryData_FIELDS(F, R) \
+	FIELDS_countryNumber_TO_apeOriginalPopulation(F, R) \
+	F(R, float, deadPercent, ) \
+	F(R, float, infectedPercent, ) \
+	F(R, float, zombiePercent, ) \
+	F(R, float, healthyPercent, ) \
+	F(R, float, totalSeverity, ) \
+	F(R, float, publicOrder, ) \
+	F(R, float, importance, ) \
+	F(R, float, medicalBudget, ) \
+	F(R, float, basePopulationDensity, ) \
+	F(R, float, closedBorderOpacity, ) \
+	F(R, float, govLocalInfectiousness, ) \
+	F(R, float, govLocalCorpseTransmission, ) \
+	F(R, float, govLocalLethality, ) \
+	F(R, float, govLocalSeverity, ) \
+	F(R, float, govPublicOrder, ) \
+	F(R, float, govLocalApeInfectiousness, ) \
+	F(R, float, govLocalApeLethality, ) \
+	F(R, float, localHumanCombatStrength, ) \
+	F(R, float, localHumanCombatStrengthMax, ) \
+	F(R, float, battleVictoryCount, ) \
+	F(R, float, labDayCount, ) \
+	F(R, float, labCapacity, ) \
+	F(R, float, labDailyResearch, ) \
+	F(R, float, localDanger, ) \
+	FIELDS_startCountryEvoBonus_TO__apeHordeMoving(F, R)
 
 #pragma pack(push, 8)
 
 typedef struct SPDiseaseData
 {
-	int32_t id;
-	int32_t _evoPoints;
-	int32_t _closedBordersSpreadEnhance;
-	int32_t _nexusBonus;
-	float globalInfectiousness;
-	float globalInfectiousnessMax;
-	float globalSeverity;
-	float globalSeverityMax;
-	float globalLethality;
-	float globalLethalityMax;
-	float cureRequirements;
-	float cureRequirementBase;
-	float cureBaseMultiplier;
-	float researchInefficiencyMultiplier;
-	float researchInefficiency;
-	float globalCureResearch;
-	float globalCureResearchThisTurn;
-	float cureCompletePercent;
-	float globalAirRate;
-	float globalSeaRate;
-	float globalLandRate;
-	float globalInfectedPercent;
-	float globalZombiePercent;
-	float infectedPointsPotAll;
-	float infectedPointsPot;
-	int32_t dnaPointsGained;
-	float globalSeverityPlusLethality;
-	int32_t natCatCounter;
-	int32_t _turnNumber;
-	float uncontrolledAttackBias;
-	int32_t evoPointsSpent;
-	int32_t evoPointsPrevTurn;
-	int32_t numTurnsWithoutEvoChange;
-	int32_t evoBoost;
-	int32_t symptomExtraCost;
-	int32_t abilityExtraCost;
-	int32_t transmissionExtraCost;
-	int32_t _symptomCostIncrease;
-	int32_t _abilityCostIncrease;
-	int32_t _transmissionCostIncrease;
-	float geneticDrift;
-	float geneticDriftMax;
-	int32_t numDNABubbles;
-	int32_t numDNABubblesWithoutTouch;
-	int32_t numCureBubblesWithoutTouch;
-	int32_t numInfectBubblesWithoutTouch;
-	int32_t orangeBubbleMult;
-	int32_t redBubbleMult;
-	int32_t _blueBubbleBonusDNA;
-	int32_t _bubbleAutopress;
-	int32_t _dnaBubbleShowing;
-	int32_t symptomDevolveCost;
-	int32_t symptomDevolveCostIncrease;
-	int32_t transmissionDevolveCost;
-	int32_t transmissionDevolveCostIncrease;
-	int32_t abilityDevolveCost;
-	int32_t abilityDevolveCostIncrease;
-	int32_t _cureFlag;
-	int32_t _cureFlagOverride;
-	int32_t _diseaseNoticed;
-	float wealthy;
-	float poverty;
-	float urban;
-	float rural;
-	float hot;
-	float cold;
-	float humid;
-	float arid;
-	float landTransmission;
-	float seaTransmission;
-	float airTransmission;
-	float corpseTransmission;
-	float mutation;
-	float mutationCounter;
-	float mutationTrigger;
-	int32_t _transmissionRandomMutations;
-	int32_t _abilityRandomMutations;
-	int32_t _mutatedThisTurn;
-	float nexusMinInfect;
-	float nexusBonusGene;
-	float globalInfectiousnessTopMultipler;
-	float globalInfectiousnessBottomValue;
-	float globalSeverityTopMultipler;
-	float globalSeverityBottomValue;
-	float globalLethalityTopMultipler;
-	float globalLethalityBottomValue;
-	float cureRequirementBaseMultipler;
-	float infectedPointsPotChange;
-	int32_t difficulty;
-	float difficultyVariable;
-	int32_t _zday;
-	int32_t _zdayDone;
-	int32_t _firstFortSelected;
-	int32_t zdayCounter;
-	int32_t zombieDecreaseTurnCount;
-	int32_t zdayLength;
-	int32_t daysUntilMinifortPlaneSpawn;
-	int32_t fortSelectionDay;
-	int32_t numAliveForts;
-	float zdayDead;
-	float zdayInfected;
-	float zombieConversionMod;
-	float zombieCombatStrength;
-	float humanCombatStrength;
-	float zombieDecay;
-	float zombieInfect;
-	float zombieDecayTechMultiplier;
-	float globalZombieDecayMultiplier;
-	float hiZombifiedPopulation;
-	float fortDifficultyModifier;
-	float globalDecayChance;
-	float globalBattleVictoryCount;
-	int32_t _hotDecayFlag;
-	int32_t _ep2;
-	float hordeSpeed;
-	float hordeSize;
-	float reanimateSize;
-	float hordeWaterSpeed;
-	float reanimateZombieCombatStrengthMod;
-	float wimpFlag;
-	int32_t aaCostModifier;
-	int32_t _zombieWin;
-	int32_t _zombieLoss;
-	int32_t _isSpeedRun;
-	int32_t _showExtraPopups;
-	float wormPlaneChance;
-	int32_t wormBubbleLastDay;
-	int32_t numWormBubblesWithoutTouch;
-	int32_t daysToGameWin;
-	int32_t wormBubbleHiddenStatus;
-	int64_t totalInfected;
-	int64_t totalControlledInfected;
-	int64_t totalDead;
-	int64_t totalKilled;
-	int64_t totalZombie;
-	int64_t totalHealthy;
-	int64_t totalUninfected;
-	int64_t infectedThisTurn;
-	int64_t deadThisTurn;
-	int64_t zombiesThisTurn;
-	int64_t infectedApesThisTurn;
-	double averageInfected;
-	double averageDead;
-	float globalPriority;
-	float globalAwareness;
-	float cureResearchAllocationAverage;
-	float publicOrderAverage;
-	float bonusPriority;
-	int32_t priorityCounter;
-	int32_t recentEventCounter;
-	float globalDeadPercent;
-	float globalHealthyPercent;
-	float globalUninfectedPercent;
-	float globalKilledPercent;
-	int32_t infectedCountryCount;
-	int32_t uninfectedCountryCount;
-	int32_t lethalityDelayTurns;
-	int32_t turnsUntilGameEnd;
-	int32_t totalFlaskBroken;
-	int32_t totalFlaskResearched;
-	int32_t totalFlaskEmpty;
-	int32_t diseaseType;  /* Disease.EDiseaseType */
-	float zombieTechMummy;
-	int32_t _t2;
-	int32_t _isScenario;
-	int32_t numCheats;
-	int32_t cheatFlags;
-	int32_t countryOrigin;
-	float populationImmunity;
-	float apeTotalHealthy;
-	float apeTotalInfected;
-	float apeTotalDead;
-	float apeTotalAliveGlobal;
-	float apeTotalHealthyPercent;
-	float apeTotalInfectedPercent;
-	float apeTotalDeadPercent;
-	float apeXSpeciesInfectiousness;
-	float apeInfectiousness;
-	float apeRescueAbility;
-	float apeStrength;
-	float apeLethality;
-	float apeIntelligence;
-	float apeSurvival;
-	float apeSpeed;
-	float changeToHumanImmunity;
-	int64_t apeHordeStash;
-	float apeHordeSpeed;
-	int32_t daysSinceGlobalDrone;
-	float apePriorityLevelGlobal;
-	float migrationCountryDistanceMax;
-	float migrationDistanceWaterMod;
-	float migrationDistanceLandMod;
-	int32_t apeNoticed;
-	int32_t intelligentApeNoticed;
-	int32_t apeTotalLabs;
-	int32_t apeMaxLabs;
-	int32_t apeTotalColonies;
-	int32_t apeMaxColonies;
-	int32_t apeDaysSinceLastColonyBubble;
-	int32_t apeColonyChance;
-	int32_t apeNumCreateColonyAAUsed;
-	float labBaseResearch;
-	int32_t labCounter;
-	int32_t labSpawnThreshold;
-	float apeBonusPriorityGlobal;
-	int32_t labDayCounter;
-	int32_t apeTotalDestroyedLabs;
-	int32_t apeEscapeFlag;
-	int32_t genSysWorking;
-	int32_t simianNarrativePath;
-	float colonyDNABoost;
-	float colonyInfectionBoost;
-	int32_t droneAttackFlag;
-	int32_t apeHumanResponse;
-	int32_t apeColonyBonusPoints;
-	int32_t apeSlowDeathFlag;
-	int32_t apeInfectiousnessBonusFlag;
-	int32_t labDestroyDnaFlag;
-	int32_t reducedLabResearchFlag;
-	int32_t droneThreshold;
-	int64_t apeTotalPopulation;
-	int32_t noIdeaFlag;
-	float sporeCounter;
-	float decayPercentReduction;
-	float geneCompressionCounter;
-	float nucleicAcidFlag;
-	float replicationOverloadFlag;
-	float interceptorOverloadFlag;
-	float apeIntelligenceFlag;
-	float recomputePathsFlag;
-	int32_t transcendenceFlag;
-	int32_t nexusCountryNumber;
-	int32_t superCureCountryNumber;
-	int32_t trojanInfectiousness;
-	int32_t trojanLethality;
-	int32_t trojanPublicOrder;
-	int32_t trojanDna;
-	int32_t trojanInfected;
-	int32_t migrationCounter;
-	int32_t _isVampire;
-	int32_t _vday;
-	int32_t _vdayDone;
-	int32_t _shadowDay;
-	int32_t vampireBonus;
-	int32_t _shadowDayDone;
-	int32_t shadowDayCounter;
-	int32_t vdayCounter;
-	int32_t shadowDayLength;
-	int32_t vdayLength;
-	int32_t vampireInfectionBoost;
-	float castleHealingMod;
-	float castleColdClimateResearchMod;
-	int32_t vampireStealthMod;
-	float vampireConversionMod;
-	int32_t _shadowPlagueActive;
-	float castleWealthyResearchMod;
-	float massHypnosisCost;
-	float vampireHypnosisImpact;
-	int32_t numCastleBubblesWithoutTouch;
-	int32_t castleDnaCounter;
-	float castleReturnSpeed;
-	float castleColdResearch;
-	float castleHotResearch;
-	float castleWealthyResearch;
-	float castleHeatClimateResearchMod;
-	float vcomAlert;
-	int32_t pulseCastles;
-	float vampireActivity;
-	int32_t vampireLabLastspawn;
-	int64_t vampireConversionPot;
-	int64_t vampireConversionPotTrigger;
-	int32_t purityEnabledFlag;
-	int32_t vampLabWorking;
-	int32_t vampLabsDestroyed;
-	int32_t vampLabsCurrent;
-	float globalVampireActivityBonus;
-	int32_t vampireNarrativeStory;
-	int32_t vampHealthIncrease;
-	int32_t vampLabFortDnaBonus;
-	int32_t vampRageCostZero;
-	int32_t vampBloodRageCasulatiesIncreased;
-	int32_t vampBloodRageBonusDna;
-	int32_t vampBatRangeBonus;
-	int32_t vampFlightCostsZero;
-	int32_t vampMoreHealthFasterFlight;
-	int32_t vampFlyFasterLoseHealth;
-	int32_t vampAutomaticBloodRage;
-	int32_t vampHealingBonus;
-	int32_t vampLairDefenseBonus;
-	int32_t vampActivityLairCountryBonus;
-	int32_t vampLairDnaQuicker;
-	int32_t castleNumber;
-	int32_t fortDestroyedNumber;
-	int32_t numberOfFortsCreated;
-	float fortDamageBonus;
-	float fortCureBonus;
-	float numberOfFortsToSpawn;
-	int32_t maxVampLabs;
-	float vampHealSacrificeMod;
-	int32_t lairDroneAttackTimer;
-	float lairDroneAttackDuration;
-	int32_t templarDestroyed;
-	int64_t vampireHordeStash;
-	int32_t _vampireWin;
-	int32_t _vampireLoss;
-	int32_t brexitExecute;
-	float deadBodyTransmission;
-	int32_t _isFakeNews;
-	int32_t _fakeNewsStarted;
-	float fakeNewsInformDropPercent;
-	int32_t hqCountryNumber;
-	int32_t teamTravelTargetCountryNumber;
-	int32_t _isCure;
-	int32_t cureDiseaseDiscoveredTurn;
-	int32_t preSimulate;
-	int64_t totalHealthyRecovered;
-	int64_t totalInfectedIntel;
-	int64_t totalDeadIntel;
-	int64_t totalHealthyRecoveredIntel;
-	int64_t totalInfectedIntelGUI;
-	int64_t totalDeadIntelGUI;
-	int64_t totalHealthyRecoveredIntelGUI;
-	int64_t totalHealthyRecoveredGUI;
-	int32_t numCountriesIntel;
-	int32_t autoHqCounter;
-	int32_t nextIntelSpread;
-	int32_t intelTimeReduction;
-	int32_t _intelInfectedFound;
-	int32_t vaccineStage;  /* Disease.EVaccineProgressStage */
-	float vaccineKnowledge;
-	float vaccineKnowledgeMonths;
-	float vaccineKnowledgeMonthsStart;
-	float vaccineDevMonths;
-	float vaccineManMonths;
-	float vaccineReleaseMonths;
-	float developmentSpeed;
-	float understandingSpeed;
-	float manufactureSpeed;
-	float manufactureSpeedAuthBonus;
-	float manufactureProgress;
-	int32_t _manufactureSet;
-	int32_t totalVaccineDuration;
-	int32_t vaccineFailCount;
-	int32_t _skipDevSuccess;
-	int32_t _skipDevFired;
-	int32_t barPulseCounter;
-	float globalMedicalCapacityMultiplier;
-	float globalInfectMod;
-	float globalInfectModMAX;
-	float globalLethalityMod;
-	float medicalCapacityEffectivenessMulti;
-	float economyDefenseEffectivenessMulti;
-	float contactTracingEffectiveness;
-	float contactTracingEffectivenessMod;
-	float contactTracingEffectivenessMult;
-	float lockdownEffectiveness;
-	float lockdownEffectivenessMod;
-	float lockdownEffectivenessMult;
-	float globalLocalPriorityMultiplier;
-	float globalPriorityAlertModifier;
-	float highestLocalPriority;
-	float estimatedDeathRate;
-	float connectedLocalPriorityMultiplier;
-	float influencePoints;
-	float globalBaseInfluence;
-	float quarantineInfluence;
-	int32_t alertLevel;
-	float teamHighestInfectedPerc;
-	float globalUnrestMod;
-	float reproductionVisual;
-	float mortalityVisual;
-	float unrestVisual;
-	float medicalAidDuration;
-	float investigatorsDuration;
-	float tempLockdownDuration;
-	int32_t _easyIntel;
-	float landTravelRestriction;
-	float airTravelRestriction;
-	float oceanTravelRestriction;
-	float seaScreeningChance;
-	float airScreeningChance;
-	float landScreeningChance;
-	float globalInfectedPercMAX;
-	int32_t infectedCountriesMAX;
-	int32_t turnsSinceKnowledge;
-	int32_t turnsSinceDeadBubble;
-	int32_t numTotalDeadBubbles;
-	float deadBubbleChance;
-	int32_t numTotalDeadBubblesDNA;
-	int32_t quarantinesActiveCount;
-	int32_t supportsActiveCount;
-	float globalAvgCompliance;
-	float globalUnrestCount;
-	int32_t lockdownTimerMAX;
-	int32_t supportTimerMAX;
-	float economyTimeMulti;
-	int64_t totalLockdownPopulation;
-	int32_t totalActiveLockdowns;
-	int32_t spreadCountries;
-	int32_t _isNexusContinentBorder;
-	float startingAuthority;
-	float baseLethality;
-	float baseInfectivity;
-	float authority;
-	float lowestAuthority;
-	float authorityDeduction;
-	float authorityMod;
-	float authorityModHighest;
-	float authorityGainHold;
-	float authLossInfected;
-	float authLossInfectedDelay;
-	float authLossInfectedHighest;
-	float authLossInfectedActual;
-	float authLossInfectedPermanencePerc;
-	float authLossInfectedYesterday;
-	float authLossInfMulti;
-	float authLossDead;
-	float authLossDeadDelay;
-	float authLossDeadHighest;
-	float authLossDeadActual;
-	float authLossDeadPermanencePerc;
-	float authLossDeadYesterday;
-	float authLossDeadMulti;
-	float authLossSpread;
-	float authLossSpreadYesterday;
-	float authLossCompliance;
-	float authLossComplianceMulti;
-	float authCensorship;
-	float authCensorshipTimer;
-	float authSpreadMod;
-	int32_t authFreezeCount;
-	float authWinMin;
-	int32_t authLossDaysToTrack;
-	float complianceReturnPerc;
-	int32_t globalBorderClosedNum;
-	int32_t globalAirportClosedNum;
-	int32_t globalPortClosedNum;
-	float globalBorderClosedPerc;
-	float globalAirportClosedPerc;
-	float globalPortClosedPerc;
-	int32_t infectedCountriesIntel;
-	float diseaseDNAComplexity;
-	float globalVaccineSpeed;
-	float bonusLethality;
-	float scoreDeadImpactMulti;
-	float narrativeEventCounter;
-	float narrativeEventGap;
-	float cureBioweaponStrengthMod;
-	float cureBioweaponImpact;
-	float bioweaponLethalityGain;
-	float bioweaponInfectivityGain;
-	int32_t prionIncubationMonths;
-	float prionVaccineSpeedMulti;
-	float prionInfectedThresholdMulti;
-	int32_t preSimMAX;
-	int32_t nanovirusPauseTimer;
-	int32_t nanovirusEndTimer;
-	int32_t _nanovirusHeatWeak;
-	int32_t _nanovirusColdWeak;
-	int32_t _isNanovirus;
-	int32_t _isPrion;
-	int32_t _isFungus;
-	float fungusBloom;
-	float fungusSporeMulti;
-	int32_t fungusSporesReleased;
-	float localPopUpper;
-	float localPopLower;
-	float localPopThreshold;
-	float nationalPopUpper;
-	float nationalPopLower;
-	float nationalPopThreshold;
-	float reproductionBarScale;
-	float mortalityBarScale;
-	int32_t diseaseLengthMulti;
-	float publicOrderAuthorityLossMod;
-	float averageCountryInfectedPerc;
-	float averageCountryDeadPerc;
-	float maxAuthLossPerCountry;
-	int32_t genericFlags;  /* Disease.EGenericDiseaseFlag */
-	int32_t cureScenario;  /* Disease.ECureScenario */
-	int32_t vaccineDevResearched;
-	int32_t vaccinePrepManResearched;
-	int32_t declareKnowledgeResearched;
-	int32_t skipDevResearched;
-	int32_t NorthAmericaAlertResearched;
-	int32_t SouthAmericaAlertResearched;
-	int32_t EuropeAlertResearched;
-	int32_t AfricaAlertResearched;
-	int32_t AsiaAlertResearched;
-	int32_t teamCt1Researched;
-	int32_t teamAidResearched;
-	int32_t teamFieldResearchersResearched;
-	int32_t aaLockdownsResearched;
-	int32_t aaMedicalAidResearched;
-	int32_t borderMonitoringResearched;
-	int32_t damageLimitationResearched;
-	int64_t totalPopulation;
-	int32_t _isFrozenVirus;
-	int32_t hasTeamExpansionUpdated;
-	int32_t drillZeroCounter;
-	int32_t drillZeroCountryNumber;
+	SPDiseaseData_FIELDS(RECORD_MEMBER, SPDiseaseData)
 } SPDiseaseData;
 
 typedef struct SPLocalDiseaseData
 {
-	int32_t countryNumber;
-	int32_t diseaseID;
-	int64_t killedPopulation;
-	int64_t _controlledInfected;
-	int64_t zombie;
-	int64_t uncontrolledInfected;
-	int64_t prevKilled;
-	int64_t prevInfected;
-	int64_t prevZombie;
-	int64_t prevInfectedApes;
-	float localPriority;
-	float localBonusPriority;
-	float localCureResearch;
-	float cureResearchAllocation;
-	float localPriorityCounter;
-	float localInfectiousness;
-	float localSeverity;
-	float localLethality;
-	float localCorpseTransmission;
-	float localInfectedPercent;
-	float deadPercent;
-	float infectedPercent;
-	float zombiePercent;
-	float infectedPopulationOverride;
-	float deadPopulationOverride;
-	float maxDeadChangePerTurn;
-	float H2I;
-	float I2D;
-	float D2Z;
-	float I2Z;
-	float H2Z;
-	float H2D;
-	float Z2D;
-	float D2ZOverride;
-	float I2ZOverride;
-	float H2ZOverride;
-	float H2DOverride;
-	float Z2DOverride;
-	float cureRollout;
-	float borderStatusValue;
-	int32_t turnsSinceBluePlane;
-	int32_t _isSuperCureCountry;
-	int32_t _isNexus;
-	int32_t zombieInactivityCounter;
-	float localZombieCombatStrength;
-	float localZombieCombatStrengthMax;
-	float localZombieDecayMultiplier;
-	float localZombieDecayOverride;
-	float maxDecayChangePerTurn;
-	int64_t originalPopulation;
-	int64_t uninfectedPopulation;
-	int32_t flaskBroken;
-	int32_t flaskResearched;
-	int32_t flaskEmpty;
-	float I2DAdditional;
-	int64_t apeHealthyPopulation;
-	int64_t apeDeadPopulation;
-	int64_t apeInfectedPopulation;
-	float healthyImmunePercent;
-	float healthySusceptiblePercent;
-	float apeTotalAlivePopulation;
-	float apeH2I;
-	float apeI2D;
-	float apeH2D;
-	float apePercCaptivity;
-	float apeHealthyPercent;
-	float apeInfectedPercent;
-	float apeDeadPercent;
-	float immuneH2D;
-	float susceptibleH2D;
-	float apePriorityLevelLocal;
-	float apePriorityLevelLocalRaw;
-	float apeActivityLevel;
-	int32_t apeStatusRampage;
-	int32_t daysSinceLocalDrone;
-	int32_t apeHiddenCounter;
-	int32_t apeRampageCounter;
-	int32_t apeFirstInfectionEffectDone;
-	float apeSuitability;
-	int32_t masterLabFlag;
-	int32_t apeRampageMission;
-	float localApeInfectiousness;
-	float localApeLethality;
-	float apePopMod;
-	float apeInfectionRate;
-	float humanStrength;
-	float localApeStrength;
-	float apeActivityImpact;
-	int32_t apeColonyBubbleCounter;
-	int32_t droneAttackSuccessFlag;
-	float localDroneCounter;
-	float vampireUnderAttackFlag;
-	float vampirePresenceCounter;
-	int32_t castleState;  /* ECastleState */
-	float fortDestroyedCounter;
-	float fortResearchDays;
-	float fortRebuildDelay;
-	int32_t _vampireSpawn;
-	float fortHealth;
-	float fortHealthMax;
-	int32_t consumeFlag;
-	int32_t lastConsumeTurn;
-	int32_t castleBubbleCounter;
-	float localVampireActivity;
-	int32_t vampireObituaryCount;
-	int32_t numberDeadVampires;
-	int32_t castleObituaryCount;
-	int32_t vampireBirthCount;
-	int32_t fortAttackFailedFlag;
-	int32_t droneTargetFlag;
-	int32_t daysTillActive;
-	float vampireHealthDamage;
-	float H2DAdditional;
-	int32_t _peopleAttackVampire;
-	int32_t _castleBubbleShowing;
-	float localDeadBodyTransmission;
-	float fakeNewsWinRollout;
-	int32_t framesWithoutHistory;
-	int32_t _firstHistoryFrame;
-	int64_t lastKnownInfectedCount;
-	int32_t diseaseLength;
-	int32_t temporalCounter;
-	float highestInfectedPercent;
-	int32_t _hasIntel;
-	float authority;
-	float vehicleInfectionBoostChance;
-	float overflowLocalLethality;
-	float capacityOverflowTime;
-	float localCureProgress;
-	float standardLocalPriority;
-	float connectedLocalPriority;
-	float paranoia;
-	float capacityOverload;
-	float teamMedicalCapacityMod;
-	float actualBaseInfluence;
-	float actualMedicalCapacity;
-	float buriedDeadPercent;
-	float societyUnrest;
-	float economy;
-	float economyMAX;
-	float lowestEconomy;
-	float economyDamage;
-	float economyDefense;
-	float diseaseUnrest;
-	int32_t _dark;
-	int32_t tempLockdownTimer;
-	int32_t _forceCloseLandBorders;
-	int32_t _forceCloseAirBorders;
-	int32_t _forceClosePortBorders;
-	int32_t turnVehicleArrived;
-	float localMedicalAidCapacityMod;
-	float localTempLockdownPriorityMulti;
-	float lockdownDamagePublicOrder;
-	float localInfectivityReductionMod;
-	float localInfectivityReductionPerc;
-	float localContactTracingPop;
-	float contactTracingRampUp;
-	float ctFailureChance;
-	int32_t _selfDiscovered;
-	float tempLocalPriorityMultiplier;
-	float tempConnectedLocalPriorityMultiplier;
-	float localNewInfectedGUI;
-	float govActionOddsMulti;
-	float lockdownAACount;
-	int32_t _lockdownAAActive;
-	int32_t _lockdownAAUpgraded;
-	int32_t lockdownAACashback;
-	int32_t _supportActive;
-	int32_t supportTimer;
-	int32_t supportAACashback;
-	int32_t _hasTeam;
-	int32_t teamTurnsSinceArrived;
-	float localInfectionRate;
-	float infectionRateToday;
-	float infectionRateYesterday;
-	float localEstimatedDeathRate;
-	int32_t numDeadBubbles;
-	int32_t _isRussia;
-	int32_t _hasInfectedConnection;
-	int32_t authLossStatusCounter;
-	float localAuthLossInfected;
-	float localAuthLossDead;
-	float totalLocalAuthLoss;
-	int32_t controlLossPulse;
-	int32_t _contactTracingOverride;
-	int32_t _landBorderOverride;
-	int32_t _airportOverride;
-	int32_t _portOverride;
-	int32_t _lockdownOverride;
-	int32_t _borderOrLockdownOverride;
-	float compliance;
-	float complianceMAX;
-	float complianceMAXTime;
-	float complianceMAXRand;
-	float compliancePercMod;
-	float unrestCooldown;
-	float unrestCooldownMod;
-	int32_t _unrestActive;
-	int32_t unrestDays;
-	float complianceDropLand;
-	float complianceDropAir;
-	float complianceDropSea;
-	float complianceDropLockdown;
-	float complianceMulti;
-	float complianceBefore;
-	float complianceRestingPoint;
-	int32_t _complianceFalling;
-	float complianceIconScale;
-	float complianceBin;
-	int32_t genericFlags;  /* Country.EGenericCountryFlag */
-	float localPriorityTimeDelayed;
-	float complianceIconFiredAt;
-	int32_t _fireComplianceIcon;
-	int32_t _hasTeamExpansion;
+	SPLocalDiseaseData_FIELDS(RECORD_MEMBER, SPLocalDiseaseData)
 } SPLocalDiseaseData;
 
 typedef struct SPCountryData
 {
-	int32_t countryNumber;
-	int64_t originalPopulation;
-	int64_t currentPopulation;
-	int64_t healthyPopulation;
-	int64_t deadPopulation;
-	int64_t totalInfected;
-	int64_t totalZombie;
-	int64_t healthyPopulationSusceptible;
-	int64_t healthyPopulationImmune;
-	int64_t healthyRecoveredPopulation;
-	int64_t apeOriginalPopulation;
-	float deadPercent;
-	float infectedPercent;
-	float zombiePercent;
-	float healthyPercent;
-	float totalSeverity;
-	float publicOrder;
-	float importance;
-	float medicalBudget;
-	float basePopulationDensity;
-	float closedBorderOpacity;
-	float govLocalInfectiousness;
-	float govLocalCorpseTransmission;
-	float govLocalLethality;
-	float govLocalSeverity;
-	float govPublicOrder;
-	float govLocalApeInfectiousness;
-	float govLocalApeLethality;
-	float localHumanCombatStrength;
-	float localHumanCombatStrengthMax;
-	float battleVictoryCount;
-	float labDayCount;
-	float labCapacity;
-	float labDailyResearch;
-	float localDanger;
-	int32_t startCountryEvoBonus;
-	int32_t apeNumDestroyedLabs;
-	int32_t apeNumDestroyedColonies;
-	int32_t fortState;  /* Country.EFortState */
-	int32_t apeLabStatus;  /* EApeLabState */
-	int32_t apeColonyStatus;  /* EApeColonyState */
-	int32_t _wealthy;
-	int32_t _poverty;
-	int32_t _urban;
-	int32_t _rural;
-	int32_t _hot;
-	int32_t _cold;
-	int32_t _humid;
-	int32_t _arid;
-	int32_t _airport;
-	int32_t _hasPorts;
-	int32_t _isNuclear;
-	int32_t _borderStatus;
-	int32_t _airportStatus;
-	int32_t _portStatus;
-	int32_t _govActionsAllowed;
-	int32_t _isDestroyed;
-	int32_t _fortWasDestroyed;
-	int32_t _fortPlaneSpawned;
-	int32_t _apeHordeMoving;
+	SPCountryData_FIELDS(RECORD_MEMBER, SPCountryData)
 } SPCountryData;
 
 #pragma pack(pop)
+
+/* The records by the number RecordSize and RecordFieldOffset take. */
+#define RECORDS(RECORD) RECORD(0, SPDiseaseData) RECORD(1, SPLocalDiseaseData) RECORD(2, SPCountryData)
 
 #endif
