@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The Scenario Creator's form of GetText (a key with no text logs a warning when asked to, and
-/// gives the fallback text, the key itself when there is none), and its language files: every
+/// gives the fallback text, the key itself when there is none or it is empty), and its language files: every
 /// text of a language, with a scenario's replacements, as "KEY=Text" lines; a scenario's own texts in
 /// its main language and the translations imported for it (by language).
 /// </summary>
@@ -22,7 +22,7 @@ public static partial class CLocalisationManager
 		{
 			Debug.LogWarning("CLocalisationManager: no text for " + key);
 		}
-		return fallback ?? key ?? string.Empty;
+		return string.IsNullOrEmpty(fallback) ? key ?? string.Empty : fallback;
 	}
 
 	/// <summary>Every text of the language (English where it has none), with the replacements, as the lines of a language file.</summary>

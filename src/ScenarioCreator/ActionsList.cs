@@ -100,10 +100,8 @@ public class ActionsList : GameItemList
         actionsListElement2.Action = governmentAction;
         actionsListElement2.ParentList = this;
         this.AddElement(actionsListElement2);
+        // The copy joins Panel.actions when ActionSelected runs from the Select call.
         this.Select(actionsListElement2);
-        // This adds to Panel.actions directly; ActionSelected would also add it, because the copy
-        // is a new reference.
-        this.Panel.actions.Add(governmentAction);
     }
 
     public override void ClickedDelete()

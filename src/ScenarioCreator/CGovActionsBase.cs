@@ -182,10 +182,10 @@ public class CGovActionsBase : CSimpleBindingScreen
 
     public void CopyAction(GovernmentAction action)
     {
-        // The list gives the copy a derived name. It gets its own id here and joins actions.
+        // The list gives the copy a derived name and selects it, which adds it to actions. It gets
+        // its own id here.
         action = this.actionsList.DuplicateExistingAction(action);
         action.id = Guid.NewGuid().ToString();
-        this.actions.Add(action);
     }
 
     public void OnOverlayClosed()

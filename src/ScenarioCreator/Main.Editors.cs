@@ -20,6 +20,34 @@ public partial class Main
 		{ "worldSection", "Country_Data_Button", "Country_Data_Panel" },
 		{ "worldSection", "Air_Routes_Button", "Air_Routes_Panel" },
 		{ "worldSection", "Sea_Routes_Button", "Sea_Routes_Panel" },
+		{ "governmentSection", "Gov_Actions_Standard_Button", "Gov_Actions_Standard" },
+		{ "governmentSection", "Gov_Actions_Necroa_Button", "Gov_Actions_Necroa" },
+		{ "governmentSection", "Gov_Actions_Neurax_Button", "Gov_Actions_Neurax" },
+		{ "governmentSection", "Gov_Actions_Simian_Button", "Gov_Actions_Simian" },
+		{ "governmentSection", "Gov_Actions_Vampire_Button", "Gov_Actions_Vampire" },
+	};
+
+	/// <summary>The government actions' screens: screen, its family, the disease type whose scenarios show its sidebar button (none: every scenario).</summary>
+	private static readonly string[,] GovScreens =
+	{
+		{ "Gov_Actions_Standard", "STANDARD", "" },
+		{ "Gov_Actions_Necroa", "NECROA", "NECROA" },
+		{ "Gov_Actions_Neurax", "NEURAX", "NEURAX" },
+		{ "Gov_Actions_Simian", "SIMIAN", "SIMIAN_FLU" },
+		{ "Gov_Actions_Vampire", "VAMPIRE", "VAMPIRE" },
+	};
+
+	/// <summary>The government action's rows (GovernmentAction members) and the screen's fields that hold them.</summary>
+	private static readonly string[] GovActionRows = { "actionName", "newsFlag", "newsContent" };
+
+	private static readonly string[] GovActionFields = { "actionNameInput", "newsToggle", "newsContentInput" };
+
+	/// <summary>The action list's buttons (TabItems calling the list): the screen's button field, the list's method.</summary>
+	private static readonly string[,] GovListButtons =
+	{
+		{ "addActionButton", "ClickedCreate" },
+		{ "copyActionButton", "ClickedDuplicate" },
+		{ "deleteActionButton", "ClickedDelete" },
 	};
 
 	/// <summary>The country values' rows (Country members).</summary>
@@ -47,6 +75,8 @@ public partial class Main
 			Add("Prefabs/techHexPrefab", "BoxCollider,UIButton,TechHex");
 		}
 		Add(Group("Prefabs/Air") + "/routePrefab", "AirRoutePrefab");
+		Add("Prefabs/elementPrefab", "UIButton,UIToggle,ActionsListElement");
+		Add("Prefabs/addNewPrefab", "UIButton,UIDropdownPopupElement");
 		Add(Group("Prefabs/Sea") + "/routePrefab", "SeaRoutePrefab");
 	}
 
@@ -117,16 +147,58 @@ public partial class Main
 		}
 	}
 
-	/// <summary>A trait screen's rows of the selected trait's name, description and cost, which the screen fills and the setters write.</summary>
-	private void AddTraitRows(string screen)
+	/// <summary>
+	/// A screen's rows of the selected item's values, which the screen fills and the setters write:
+	/// the screen's field of each becomes the row's setter (or its input, or its switch).
+	/// </summary>
+	private void AddBoundRows(string screen, Type owner, string[] rows, Component view, string[] fields)
 	{
-		AddRows(screen, typeof(Technology), TraitRows);
-		Component traits = objects[screen].GetComponent(FindClass("TechManagementScreen"));
-		for (int i = 0; i < TraitRows.Length; i++)
+		AddRows(screen, owner, rows);
+		for (int i = 0; i < rows.Length; i++)
 		{
-			FieldInfo field = traits.GetType().GetField(TraitFields[i]);
-			Destroy(((Component)field.GetValue(traits)).gameObject);
-			field.SetValue(traits, objects[screen + "/variableTable/" + TraitRows[i]].GetComponent<VariableSetter>());
+			FieldInfo field = view.GetType().GetField(fields[i]);
+			VariableSetter setter = objects[screen + "/variableTable/" + rows[i]].GetComponent<VariableSetter>();
+			Component part = field.FieldType.IsInstanceOfType(setter) ? setter : setter is BoolSetter ? ((BoolSetter)setter).toggleSelector : ((StringSetter)setter).input;
+			Destroy(((Component)field.GetValue(view)).gameObject);
+			field.SetValue(view, part);
+		}
+	}
+
+	/// <summary>
+	/// A government actions screen's rows and list: the list's templates and its buttons (add,
+	/// copy, delete), and the screen's button in the sidebar's government section, shown for the
+	/// scenarios of its disease type.
+	/// </summary>
+	private void WireGovActions(CSideBar sidebar)
+	{
+		for (int i = 0; i < GovScreens.GetLength(0); i++)
+		{
+			string screen = "UI Root/" + GovScreens[i, 0];
+			CGovActionsBase view = objects[screen].GetComponent<CGovActionsBase>();
+			view.screenActionType = (GovernmentAction.EActionDiseaseType)Enum.Parse(typeof(GovernmentAction.EActionDiseaseType), GovScreens[i, 1]);
+			view.actionsList.baseItemName = "Action";
+			AddBoundRows(screen, typeof(GovernmentAction), GovActionRows, view, GovActionFields);
+			List<TabItem> items = new List<TabItem>();
+			EngineHost.LoadScene(() =>
+			{
+				for (int b = 0; b < GovListButtons.GetLength(0); b++)
+				{
+					UIButton button = (UIButton)typeof(CGovActionsBase).GetField(GovListButtons[b, 0]).GetValue(view);
+					TabItem item = button.gameObject.AddComponent<TabItem>();
+					SetTabItem(item, "CallFunction", GovListButtons[b, 1], false, "toggle");
+					items.Add(item);
+				}
+			});
+			view.actionsList.items = items.ToArray();
+			DiseaseObject family = new DiseaseObject { allTypes = GovScreens[i, 2].Length == 0, diseaseType = new List<Disease.EDiseaseType>() };
+			if (!family.allTypes)
+			{
+				family.diseaseType.Add((Disease.EDiseaseType)Enum.Parse(typeof(Disease.EDiseaseType), GovScreens[i, 2]));
+			}
+			string button = "UI Root/Sidebar/governmentSection/" + GovScreens[i, 0] + "_Button";
+			family.gameObjects = new List<GameObject> { objects[button] };
+			family.tabLine = (UISprite)Add(button + "/tabLine", "UISprite");
+			sidebar.diseaseObjects.Add(family);
 		}
 	}
 
@@ -144,6 +216,10 @@ public partial class Main
 	private void WireEditors()
 	{
 		objects["UI Root/Minimap"].GetComponent<MinimapView>().Initialise();
+		// The action list's entries show their (translated) names on their own label.
+		ActionsListElement element = objects["Prefabs/elementPrefab"].GetComponent<ActionsListElement>();
+		Destroy(element.autoTranslateLabel.gameObject);
+		element.autoTranslateLabel = element.nameLabel.gameObject.AddComponent<UILabelAutotranslate>();
 		AirRoutePrefab air = objects["Prefabs/Air/routePrefab"].GetComponent<AirRoutePrefab>();
 		air.destination.toggleButton.gameObject.AddComponent<RouteHelper>().list = air.destination;
 		AddRows("UI Root/Country_Data_Panel", typeof(Country), CountryRows);
@@ -152,7 +228,8 @@ public partial class Main
 		{
 			if (objects.ContainsKey("UI Root/" + TraitTrees[i, 0]))
 			{
-				AddTraitRows("UI Root/" + TraitTrees[i, 0]);
+				string screen = "UI Root/" + TraitTrees[i, 0];
+				AddBoundRows(screen, typeof(Technology), TraitRows, objects[screen].GetComponent(FindClass("TechManagementScreen")), TraitFields);
 			}
 		}
 		CSideBar sidebar = objects["UI Root/Sidebar"].GetComponent<CSideBar>();
@@ -167,5 +244,6 @@ public partial class Main
 			UIButton button = (UIButton)Add(Register("UI Root/Sidebar/" + MenuButtons[i, 0], section) + "/" + MenuButtons[i, 1], "UIButton");
 			EventDelegate.Add(button.onClick, () => CUIManager.instance.SetActiveScreen(screen));
 		}
+		WireGovActions(sidebar);
 	}
 }

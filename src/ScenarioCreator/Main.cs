@@ -79,6 +79,7 @@ public partial class Main : MonoBehaviour
 		{ "Append_Overwrite_Modal", "AppendOverwriteModal" },
 		{ "Create_New_Action_Modal", "GameItemCreateNewOverlay" },
 		{ "Edit_Name_Modal", "GameItemRenameOverlay" },
+		{ "Import_Actions_Overlay", "CImportActionOverlay" },
 	};
 
 	/// <summary>

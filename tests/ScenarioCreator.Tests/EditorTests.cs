@@ -74,4 +74,31 @@ public partial class CreatorTests
 		Assert.Equal(coughing.gridPosition, loaded.gridPosition);
 		Assert.Equal(api.GetDiseaseTechs(Disease.EDiseaseType.VIRUS).Count, disease.technologies.Count);
 	}
+
+	[Fact]
+	public void GovernmentActionsEditorCreatesRenamesDuplicatesImportsAndDeletesActions()
+	{
+		ScenarioCreatorAPI api = NewScenarioWithEditors();
+		api.useDefaultGovernmentActions = false;
+		Creator::CSideBar.instance.SetGovernmentActive(true);
+		const string screen = "Gov_Actions_Standard/";
+		Run("click Gov_Actions_Standard_Button", "wait 2", "click " + screen + "addActionButton",
+			"type " + screen + "variableTable/actionName/input Masks",
+			"click " + screen + "variableTable/newsFlag/toggleSelector/on",
+			"type " + screen + "variableTable/newsContent/input %C hands out masks",
+			"click " + screen + "copyActionButton",
+			"click " + screen + "actionsList/table/Action: Ports closed", "click " + screen + "deleteActionButton",
+			"click " + screen + "importActionButton", "click Import_Actions_Overlay/familyList/containerTable/01");
+		// The action taken from the Necroa list comes back as a copy of the screen's own.
+		Run("click " + ElementNamed("Import_Actions_Overlay/actionList", "Ports closed"), "click Import_Actions_Overlay/closeButton");
+
+		SaveAndLoad(api, "Actions");
+		System.Collections.Generic.List<GovernmentAction> actions = api.GetGovActionsList(GovernmentAction.EActionDiseaseType.STANDARD);
+		Assert.Equal(new[] { "Airports closed", "Borders closed", "Masks", "Masks - Copy", "Ports closed" }, actions.ConvertAll(a => a.actionName));
+		Assert.All(actions.GetRange(2, 2), a => Assert.True(a.newsFlag && a.newsContent == "%C hands out masks"));
+		Assert.NotEqual(actions[2].id, actions[3].id);
+		Assert.NotEqual("close_ports", actions[4].id);
+		Assert.Equal(3, api.GetGovActionsList(GovernmentAction.EActionDiseaseType.NECROA).Count);
+		Assert.Contains("[Action: Masks - Copy]", Run("click Gov_Actions_Standard_Button", "wait 2", "show"));
+	}
 }
