@@ -10,10 +10,13 @@ public class CDiseaseScreen : BaseDiseaseScreen
         SetDisease(GetCurrentlySelectedDisease());
     }
 
-    /// <summary>The rows show and change this disease; with none, they keep their last one.</summary>
+    /// <summary>The rows show and change this disease; with none, they keep their last one. A screen not shown takes the scenario's disease when it is entered.</summary>
     public void SetDisease(Disease disease)
     {
-        RunWithoutEvents(() => SetObject(disease));
+        if (gameObject.activeInHierarchy)
+        {
+            RunWithoutEvents(() => SetObject(disease));
+        }
     }
 
     protected override void UpdateUIFromLoadedDisease(Disease selected)
