@@ -86,8 +86,6 @@
 /* Days the cure takes to reach everyone in a country with no medical budget; a full budget
  * halves it. */
 #define CURE_ROLLOUT_DAYS 60.0
-/* A medical budget this large counts as full (the largest in the world data). */
-#define FULL_MEDICAL_BUDGET 20.0
 
 /* The cure requirement of a disease whose data sets none, in research points; a country
  * researches up to its medical budget in points a day. */
@@ -119,44 +117,20 @@ static const float DIFFICULTY_VARIABLE[] = { 0.5f, 1.0f, 1.5f, 2.0f };
 #define INFECTED_DNA_FOR_WORLD 60.0
 #define CORPSE_DNA_FOR_WORLD 30.0
 
-static PE_DebugFunction debugFunction;
 static PE_FloatRandFunction floatRandFunction;
-static PE_IntRandFunction intRandFunction;
 
 /* Used only until the game hands over its random function, so the library still runs (the
  * game's turns are then not repeatable from its seed). */
 static uint32_t fallbackRandState = 0x2545F491u;
 static int fallbackWarned;
 
-static void Log(const char *message)
-{
-	if (debugFunction != NULL)
-	{
-		debugFunction(message);
-	}
-	else
-	{
-		fprintf(stderr, "PlagueExternal: %s\n", message);
-	}
-}
-
-PE_EXPORT void SetDebugFunction(PE_DebugFunction fp)
-{
-	debugFunction = fp;
-}
-
 PE_EXPORT void SetFloatRandFunction(PE_FloatRandFunction fp)
 {
 	floatRandFunction = fp;
 }
 
-PE_EXPORT void SetIntRandFunction(PE_IntRandFunction fp)
-{
-	intRandFunction = fp;
-}
-
 /* A random number from 0 to 1. */
-static double RandUnit(void)
+double RandUnit(void)
 {
 	if (floatRandFunction != NULL)
 	{
@@ -173,43 +147,9 @@ static double RandUnit(void)
 	return (double)fallbackRandState / 4294967295.0;
 }
 
-/* True with the given chance. */
-static int Roll(double chance)
-{
-	return chance > 0.0 && RandUnit() < chance;
-}
-
-static double Clamp(double value, double min, double max)
-{
-	return value < min ? min : (value > max ? max : value);
-}
-
-static double Max(double a, double b)
-{
-	return a > b ? a : b;
-}
-
 static int64_t MinPeople(int64_t a, int64_t b)
 {
 	return a < b ? a : b;
-}
-
-/* A number of people: the whole part, plus one with the chance of the fraction. */
-static int64_t RoundPeople(double amount)
-{
-	double whole;
-	int64_t people;
-	if (!(amount > 0.0))
-	{
-		return 0;
-	}
-	whole = floor(amount);
-	people = (int64_t)whole;
-	if (Roll(amount - whole))
-	{
-		people++;
-	}
-	return people;
 }
 
 static int IsFakeNews(const SPDiseaseData *d)
@@ -230,58 +170,9 @@ static double WorldEffort(const SPDiseaseData *d)
 	return IsCureSide(d) ? 1.0 / variable : variable;
 }
 
-static int64_t AllInfected(const SPLocalDiseaseData *ld)
-{
-	return ld->_controlledInfected + ld->uncontrolledInfected;
-}
-
-static int64_t Alive(const SPCountryData *c)
+int64_t Alive(const SPCountryData *c)
 {
 	return c->healthyPopulation + c->totalInfected + c->totalZombie;
-}
-
-/* The disease's infected share of the country's living, 0 to 1. */
-static double InfectedShare(const SPLocalDiseaseData *ld, const SPCountryData *c)
-{
-	int64_t infected = AllInfected(ld);
-	int64_t alive = Alive(c);
-	if (infected <= 0 || alive <= 0)
-	{
-		return 0.0;
-	}
-	return Clamp((double)infected / (double)alive, 0.0, 1.0);
-}
-
-/* 1 plus the disease's modifier for each climate, wealth and density trait of the country, at
- * least 0.1. */
-static double Suitability(const SPDiseaseData *d, const SPCountryData *c)
-{
-	double suitability = 1.0;
-	suitability += c->_hot ? d->hot : 0.0;
-	suitability += c->_cold ? d->cold : 0.0;
-	suitability += c->_humid ? d->humid : 0.0;
-	suitability += c->_arid ? d->arid : 0.0;
-	suitability += c->_wealthy ? d->wealthy : 0.0;
-	suitability += c->_poverty ? d->poverty : 0.0;
-	suitability += c->_urban ? d->urban : 0.0;
-	suitability += c->_rural ? d->rural : 0.0;
-	return Max(0.1, suitability);
-}
-
-/* Crowding: 1 at 50 people per square km, the square root of the ratio elsewhere, from 0.5 to
- * 2; 1 when the density is unknown. */
-static double DensityFactor(const SPCountryData *c)
-{
-	if (c->basePopulationDensity <= 0.0f)
-	{
-		return 1.0;
-	}
-	return Clamp(sqrt(c->basePopulationDensity / 50.0), 0.5, 2.0);
-}
-
-static double MedicalBudgetShare(const SPCountryData *c)
-{
-	return Clamp(c->medicalBudget / FULL_MEDICAL_BUDGET, 0.0, 1.0);
 }
 
 /* How much infection alarms people, 0 to 1, from the severity of the disease here. */
@@ -314,18 +205,6 @@ static void Cure(SPCountryData *c, SPLocalDiseaseData *ld, int64_t people)
 	c->healthyPopulation += people;
 	c->healthyRecoveredPopulation += people;
 	c->healthyPopulationImmune += people;
-}
-
-PE_EXPORT void SetEvoPoints(SPDiseaseData *d, int points)
-{
-	d->_evoPoints = points;
-	d->_ep2 = points;
-}
-
-PE_EXPORT void SetTurn(SPDiseaseData *d, int turn)
-{
-	d->_turnNumber = turn;
-	d->_t2 = turn;
 }
 
 PE_EXPORT void DiseaseInitialise(SPDiseaseData *d)
@@ -601,12 +480,6 @@ static void UpdateFigures(const SPDiseaseData *d, SPCountryData *c, SPLocalDisea
 	}
 	ld->localInfectedPercent = (float)InfectedShare(ld, c);
 	c->totalSeverity = (float)(Max(0.0, (double)d->globalSeverity + ld->localSeverity + c->govLocalSeverity) * ld->localInfectedPercent);
-}
-
-/* Whether priority passed the threshold today, going up. */
-static int Crossed(double before, double now, double threshold)
-{
-	return before < threshold && now >= threshold;
 }
 
 /* Priority, public order, the government's answer and the cure research here. */

@@ -9,24 +9,15 @@
 #include <stdint.h>
 #include "PlagueRecords.h"
 
-#if defined(_WIN32)
-#define PE_EXPORT __declspec(dllexport)
-#else
-#define PE_EXPORT __attribute__((visibility("default")))
-#endif
+/* The records under the names of the shared helpers. */
+typedef SPDiseaseData DiseaseRecord;
+typedef SPLocalDiseaseData LocalDiseaseRecord;
+typedef SPCountryData CountryRecord;
+#include "PlagueShared.h"
 
-/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates). The int one includes max. */
-typedef void (*PE_DebugFunction)(const char *message);
 typedef float (*PE_FloatRandFunction)(float min, float max);
-typedef int (*PE_IntRandFunction)(int min, int max);
 
-PE_EXPORT void SetDebugFunction(PE_DebugFunction fp);
 PE_EXPORT void SetFloatRandFunction(PE_FloatRandFunction fp);
-PE_EXPORT void SetIntRandFunction(PE_IntRandFunction fp);
-
-/* Evo points and turn, with their shadow copies _ep2 and _t2. */
-PE_EXPORT void SetEvoPoints(SPDiseaseData *d, int points);
-PE_EXPORT void SetTurn(SPDiseaseData *d, int turn);
 
 /* Starting values the disease's data leaves unset. */
 PE_EXPORT void DiseaseInitialise(SPDiseaseData *d);

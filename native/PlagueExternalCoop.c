@@ -40,7 +40,6 @@
 #define LAST_DEATHS_FACTOR 50.0
 #define CURE_RATE 0.1
 #define CURE_ROLLOUT_DAYS 60.0
-#define FULL_MEDICAL_BUDGET 20.0
 /* Research points a day per point of medical budget, at full allocation, public order and
  * population. */
 #define RESEARCH_PER_BUDGET 2500.0
@@ -63,9 +62,7 @@
 #define INFECTED_DNA_FOR_WORLD 60.0
 #define CORPSE_DNA_FOR_WORLD 30.0
 
-static PEC_DebugFunction debugFunction;
 static PEC_DoubleRandFunction doubleRandFunction;
-static PEC_IntRandFunction intRandFunction;
 static PEC_TransferPopulationFunction transferFunction;
 static PEC_LethalAttackFunction lethalAttackFunction;
 static PEC_ImmuneShockFunction immuneShockFunction;
@@ -78,36 +75,14 @@ static int countryCount;
 static CoopLocalDiseaseData **localDiseases;
 static int localDiseaseCount;
 
-static void Log(const char *message)
-{
-	if (debugFunction != NULL)
-	{
-		debugFunction(message);
-	}
-	else
-	{
-		fprintf(stderr, "PlagueExternalCoop: %s\n", message);
-	}
-}
-
 PEC_EXPORT int GetHandshake(void)
 {
 	return COOP_HANDSHAKE;
 }
 
-PEC_EXPORT void SetDebugFunction(PEC_DebugFunction fp)
-{
-	debugFunction = fp;
-}
-
 PEC_EXPORT void SetDoubleRandFunction(PEC_DoubleRandFunction fp)
 {
 	doubleRandFunction = fp;
-}
-
-PEC_EXPORT void SetIntRandFunction(PEC_IntRandFunction fp)
-{
-	intRandFunction = fp;
 }
 
 PEC_EXPORT void SetTransferPopulationFunction(PEC_TransferPopulationFunction fp)
@@ -181,7 +156,7 @@ static CoopDiseaseData *DiseaseOf(int diseaseID)
 }
 
 /* A random number from 0 to 1, from the game's function; 0.5 (and a warning once) without it. */
-static double RandUnit(void)
+double RandUnit(void)
 {
 	static int warned;
 	if (doubleRandFunction != NULL)
@@ -194,21 +169,6 @@ static double RandUnit(void)
 		Log("no random function set (SetDoubleRandFunction)");
 	}
 	return 0.5;
-}
-
-static int Roll(double chance)
-{
-	return chance > 0.0 && RandUnit() < chance;
-}
-
-static double Clamp(double value, double min, double max)
-{
-	return value < min ? min : (value > max ? max : value);
-}
-
-static double Max(double a, double b)
-{
-	return a > b ? a : b;
 }
 
 /* Moves people through the game's transfer callback (which keeps the control of the infected);
@@ -225,11 +185,6 @@ static void Transfer(const CoopCountryData *c, const CoopDiseaseData *d, double 
 		return;
 	}
 	transferFunction(c->countryNumber, number, from, d->id, to);
-}
-
-static int64_t AllInfected(const CoopLocalDiseaseData *ld)
-{
-	return ld->_controlledInfected + ld->uncontrolledInfected;
 }
 
 /* The country's infected: each infected person is controlled by exactly one disease. */
@@ -250,49 +205,9 @@ static int64_t CountryInfected(const CoopCountryData *c)
 	return counted ? infected : c->totalInfected;
 }
 
-static int64_t Alive(const CoopCountryData *c)
+int64_t Alive(const CoopCountryData *c)
 {
 	return c->healthyPopulation + CountryInfected(c) + c->totalZombie;
-}
-
-/* The disease's infected share of the country's living, 0 to 1. */
-static double InfectedShare(const CoopLocalDiseaseData *ld, const CoopCountryData *c)
-{
-	int64_t infected = AllInfected(ld);
-	int64_t alive = Alive(c);
-	if (infected <= 0 || alive <= 0)
-	{
-		return 0.0;
-	}
-	return Clamp((double)infected / (double)alive, 0.0, 1.0);
-}
-
-static double Suitability(const CoopDiseaseData *d, const CoopCountryData *c)
-{
-	double suitability = 1.0;
-	suitability += c->_hot ? d->hot : 0.0;
-	suitability += c->_cold ? d->cold : 0.0;
-	suitability += c->_humid ? d->humid : 0.0;
-	suitability += c->_arid ? d->arid : 0.0;
-	suitability += c->_wealthy ? d->wealthy : 0.0;
-	suitability += c->_poverty ? d->poverty : 0.0;
-	suitability += c->_urban ? d->urban : 0.0;
-	suitability += c->_rural ? d->rural : 0.0;
-	return Max(0.1, suitability);
-}
-
-static double DensityFactor(const CoopCountryData *c)
-{
-	if (c->basePopulationDensity <= 0.0)
-	{
-		return 1.0;
-	}
-	return Clamp(sqrt(c->basePopulationDensity / 50.0), 0.5, 2.0);
-}
-
-static double MedicalBudgetShare(const CoopCountryData *c)
-{
-	return Clamp(c->medicalBudget / FULL_MEDICAL_BUDGET, 0.0, 1.0);
 }
 
 /* A gem's multiplier: 1 when unset. */
@@ -625,11 +540,6 @@ PEC_EXPORT double GetPublicOrderEffect(CoopLocalDiseaseData *ld)
 	return 0.5 * ld->infectedPercent * alarm + 2.0 * ld->deadPercent;
 }
 
-static int Crossed(double before, double now, double threshold)
-{
-	return before < threshold && now >= threshold;
-}
-
 PEC_EXPORT void UpdatePublicOrder(CoopCountryData *c, double infectedPublicOrder, double difficultyVariable)
 {
 	double target, priority = 0.0, share, shift;
@@ -733,21 +643,9 @@ PEC_EXPORT int GetGeneticDriftCost(CoopDiseaseData *d, int cost)
 	return price > 0.0 ? (int)floor(price + 0.5) : 0;
 }
 
-PEC_EXPORT void SetEvoPoints(CoopDiseaseData *d, int points)
-{
-	d->_evoPoints = points;
-	d->_ep2 = points;
-}
-
 PEC_EXPORT int CheckEvo(CoopDiseaseData *d)
 {
 	return d != NULL && d->_evoPoints == d->_ep2;
-}
-
-PEC_EXPORT void SetTurn(CoopDiseaseData *d, int turn)
-{
-	d->_turnNumber = turn;
-	d->_t2 = turn;
 }
 
 PEC_EXPORT int CheckTurn(CoopDiseaseData *d)

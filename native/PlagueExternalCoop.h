@@ -12,32 +12,29 @@
 #include <stdint.h>
 #include "CoopRecords.h"
 
-#if defined(_WIN32)
-#define PEC_EXPORT __declspec(dllexport)
-#else
-#define PEC_EXPORT __attribute__((visibility("default")))
-#endif
+/* The records under the names of the shared helpers. */
+typedef CoopDiseaseData DiseaseRecord;
+typedef CoopLocalDiseaseData LocalDiseaseRecord;
+typedef CoopCountryData CountryRecord;
+#include "PlagueShared.h"
+
+#define PEC_EXPORT PE_EXPORT
 
 /* Country.EPopulationType */
 enum { POP_NONE, POP_HEALTHY, POP_INFECTED, POP_INFECTED_SHARED, POP_DEAD, POP_ZOMBIE };
 
-/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates, CoopPluginManager). The int
- * random function includes max. transfer moves number people of the country from one group to
- * another for the disease and returns what could not be moved; lethal attack kills among the
- * people both diseases infect; immune shock and benign mimic are the disease's abilities in
- * the country. */
-typedef void (*PEC_DebugFunction)(const char *message);
+/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates, CoopPluginManager). transfer
+ * moves number people of the country from one group to another for the disease and returns
+ * what could not be moved; lethal attack kills among the people both diseases infect; immune
+ * shock and benign mimic are the disease's abilities in the country. */
 typedef double (*PEC_DoubleRandFunction)(double min, double max);
-typedef int (*PEC_IntRandFunction)(int min, int max);
 typedef double (*PEC_TransferPopulationFunction)(int countryNumber, double number, int from, int diseaseID, int to);
 typedef void (*PEC_LethalAttackFunction)(int countryNumber, double number, int diseaseID);
 typedef void (*PEC_ImmuneShockFunction)(int countryNumber, int diseaseID);
 typedef void (*PEC_BenignMimicFunction)(int countryNumber, int diseaseID);
 
 PEC_EXPORT int GetHandshake(void);
-PEC_EXPORT void SetDebugFunction(PEC_DebugFunction fp);
 PEC_EXPORT void SetDoubleRandFunction(PEC_DoubleRandFunction fp);
-PEC_EXPORT void SetIntRandFunction(PEC_IntRandFunction fp);
 PEC_EXPORT void SetTransferPopulationFunction(PEC_TransferPopulationFunction fp);
 PEC_EXPORT void SetLethalAttackFunction(PEC_LethalAttackFunction fp);
 PEC_EXPORT void SetImmuneShockFunction(PEC_ImmuneShockFunction fp);
@@ -70,12 +67,10 @@ PEC_EXPORT int LandTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *ld, CoopCo
 PEC_EXPORT int AirTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *fromLd, CoopCountryData *fromC, CoopLocalDiseaseData *toLd, CoopCountryData *toC);
 PEC_EXPORT int SeaTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *fromLd, CoopCountryData *fromC, CoopLocalDiseaseData *toLd, CoopCountryData *toC);
 
-/* Evolution price after genetic drift; evo points and turn with their shadow copies (_ep2,
- * _t2): the Check forms return 1 while the value was only changed through its Set form. */
+/* Evolution price after genetic drift; evo points and turn (SetEvoPoints, SetTurn): the Check
+ * forms return 1 while the value was only changed through its Set form. */
 PEC_EXPORT int GetGeneticDriftCost(CoopDiseaseData *d, int cost);
-PEC_EXPORT void SetEvoPoints(CoopDiseaseData *d, int points);
 PEC_EXPORT int CheckEvo(CoopDiseaseData *d);
-PEC_EXPORT void SetTurn(CoopDiseaseData *d, int turn);
 PEC_EXPORT int CheckTurn(CoopDiseaseData *d);
 
 /* The marshalling self-tests (CoopDisease, CoopCountry and CoopLocalDisease.TestLibrary): each

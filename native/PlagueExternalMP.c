@@ -52,7 +52,6 @@
 #define TAKEOVER_RATE 0.2
 #define CURE_RATE 0.1
 #define CURE_ROLLOUT_DAYS 30.0
-#define FULL_MEDICAL_BUDGET 20.0
 #define RESEARCH_PER_BUDGET 1000.0
 #define BASE_RESEARCH_ALLOCATION 0.25
 
@@ -71,9 +70,7 @@
 #define INFECTED_DNA_FOR_WORLD 60.0
 #define CORPSE_DNA_FOR_WORLD 30.0
 
-static MP_DebugFunction debugFunction;
 static MP_DoubleRandFunction doubleRandFunction;
-static MP_IntRandFunction intRandFunction;
 static MP_TransferPopulationFunction transferPopulationFunction;
 static MP_LethalAttackFunction lethalAttackFunction;
 static MP_ImmuneShockFunction immuneShockFunction;
@@ -86,36 +83,14 @@ static int countryCount;
 static MPLocalDiseaseData **localDiseases;
 static int localDiseaseCount;
 
-static void Log(const char *message)
-{
-	if (debugFunction != NULL)
-	{
-		debugFunction(message);
-	}
-	else
-	{
-		fprintf(stderr, "PlagueExternalMP: %s\n", message);
-	}
-}
-
 PE_EXPORT int GetHandshake(void)
 {
 	return HANDSHAKE;
 }
 
-PE_EXPORT void SetDebugFunction(MP_DebugFunction fp)
-{
-	debugFunction = fp;
-}
-
 PE_EXPORT void SetDoubleRandFunction(MP_DoubleRandFunction fp)
 {
 	doubleRandFunction = fp;
-}
-
-PE_EXPORT void SetIntRandFunction(MP_IntRandFunction fp)
-{
-	intRandFunction = fp;
 }
 
 PE_EXPORT void SetTransferPopulationFunction(MP_TransferPopulationFunction fp)
@@ -195,7 +170,7 @@ static MPDiseaseData *DiseaseOf(const MPLocalDiseaseData *ld)
 }
 
 /* A random number from 0 to 1. */
-static double RandUnit(void)
+double RandUnit(void)
 {
 	if (doubleRandFunction != NULL)
 	{
@@ -203,39 +178,6 @@ static double RandUnit(void)
 	}
 	Log("no random function set (SetDoubleRandFunction)");
 	return 0.5;
-}
-
-static int Roll(double chance)
-{
-	return chance > 0.0 && RandUnit() < chance;
-}
-
-static double Clamp(double value, double min, double max)
-{
-	return value < min ? min : (value > max ? max : value);
-}
-
-static double Max(double a, double b)
-{
-	return a > b ? a : b;
-}
-
-/* A number of people: the whole part, plus one with the chance of the fraction. */
-static int64_t RoundPeople(double amount)
-{
-	double whole;
-	int64_t people;
-	if (!(amount > 0.0))
-	{
-		return 0;
-	}
-	whole = floor(amount);
-	people = (int64_t)whole;
-	if (Roll(amount - whole))
-	{
-		people++;
-	}
-	return people;
 }
 
 /* Moves people of the disease through the game (TransferPopulation); returns how many moved. */
@@ -253,20 +195,9 @@ static double Transfer(const MPLocalDiseaseData *ld, double number, int from, in
 	return number - transferPopulationFunction(ld->countryNumber, number, from, ld->diseaseID, to);
 }
 
-static int64_t AllInfected(const MPLocalDiseaseData *ld)
-{
-	return ld->_controlledInfected + ld->uncontrolledInfected;
-}
-
-static int64_t Alive(const MPCountryData *c)
+int64_t Alive(const MPCountryData *c)
 {
 	return c->healthyPopulation + c->totalInfected + c->totalZombie;
-}
-
-static double InfectedShare(const MPLocalDiseaseData *ld, const MPCountryData *c)
-{
-	int64_t alive = Alive(c);
-	return alive > 0 ? Clamp((double)AllInfected(ld) / (double)alive, 0.0, 1.0) : 0.0;
 }
 
 /* The gems' multiplier: 1 when none is set. */
@@ -290,19 +221,11 @@ static double Lethality(const MPDiseaseData *d, const MPLocalDiseaseData *ld, co
 	return Max(0.0, d->globalLethality + ld->localLethality + c->govLocalLethality + ld->gemBonusLethality + ld->diseaseSpecificLocalLethality) * GemMultiplier(ld->gemBonusLethalityMultiplier);
 }
 
-/* 1 plus the disease's modifier for each trait of the country, at least 0.1, kept within the
- * gems' local condition range when one is set. */
-static double Suitability(const MPDiseaseData *d, const MPLocalDiseaseData *ld, const MPCountryData *c)
+/* The disease's suitability to the country, kept within the gems' local condition range when one
+ * is set, at least 0.1. */
+static double LocalSuitability(const MPDiseaseData *d, const MPLocalDiseaseData *ld, const MPCountryData *c)
 {
-	double suitability = 1.0;
-	suitability += c->_hot ? d->hot : 0.0;
-	suitability += c->_cold ? d->cold : 0.0;
-	suitability += c->_humid ? d->humid : 0.0;
-	suitability += c->_arid ? d->arid : 0.0;
-	suitability += c->_wealthy ? d->wealthy : 0.0;
-	suitability += c->_poverty ? d->poverty : 0.0;
-	suitability += c->_urban ? d->urban : 0.0;
-	suitability += c->_rural ? d->rural : 0.0;
+	double suitability = Suitability(d, c);
 	if (ld->gemBonusLocalConditionMultiplierMin > 0.0)
 	{
 		suitability = Max(suitability, ld->gemBonusLocalConditionMultiplierMin);
@@ -314,32 +237,9 @@ static double Suitability(const MPDiseaseData *d, const MPLocalDiseaseData *ld, 
 	return Max(0.1, suitability);
 }
 
-/* Crowding: 1 at 50 people per square km, the square root of the ratio elsewhere, 0.5 to 2. */
-static double DensityFactor(const MPCountryData *c)
-{
-	return c->basePopulationDensity > 0.0 ? Clamp(sqrt(c->basePopulationDensity / 50.0), 0.5, 2.0) : 1.0;
-}
-
-static double MedicalBudgetShare(const MPCountryData *c)
-{
-	return Clamp(c->medicalBudget / FULL_MEDICAL_BUDGET, 0.0, 1.0);
-}
-
-PE_EXPORT void SetEvoPoints(MPDiseaseData *d, int points)
-{
-	d->_evoPoints = points;
-	d->_ep2 = points;
-}
-
 PE_EXPORT int CheckEvo(MPDiseaseData *d)
 {
 	return d != NULL && d->_evoPoints == d->_ep2;
-}
-
-PE_EXPORT void SetTurn(MPDiseaseData *d, int turn)
-{
-	d->_turnNumber = turn;
-	d->_t2 = turn;
 }
 
 PE_EXPORT int CheckTurn(MPDiseaseData *d)
@@ -422,12 +322,6 @@ static void UpdateFigures(MPLocalDiseaseData *ld, const MPCountryData *c)
 		ld->deadPercent = ld->killedPopulation / original;
 		ld->zombiePercent = ld->zombie / original;
 	}
-}
-
-/* Whether priority passed the threshold today, going up. */
-static int Crossed(double before, double now, double threshold)
-{
-	return before < threshold && now >= threshold;
 }
 
 /* Priority here, the government's answer and the cure research of the day. */
@@ -513,7 +407,7 @@ PE_EXPORT void LocalDiseaseUpdate(MPLocalDiseaseData *ld, MPCountryData *c, MPDi
 			ld->cureRollout = Clamp(ld->cureRollout + (1.0 + MedicalBudgetShare(c)) / CURE_ROLLOUT_DAYS, 0.0, 1.0);
 		}
 		rollout = Clamp(ld->cureRollout, 0.0, 1.0);
-		rate = all * (BASE_SPREAD_RATE + SPREAD_PER_INFECTIOUSNESS * Infectiousness(d, ld, c)) * Suitability(d, ld, c) * DensityFactor(c) * (1.0 - rollout) / (double)alive;
+		rate = all * (BASE_SPREAD_RATE + SPREAD_PER_INFECTIOUSNESS * Infectiousness(d, ld, c)) * LocalSuitability(d, ld, c) * DensityFactor(c) * (1.0 - rollout) / (double)alive;
 
 		ld->H2I = Transfer(ld, rate * (double)c->healthyPopulation, MP_POP_HEALTHY, MP_POP_INFECTED);
 		if (other != NULL && other->_controlledInfected > ld->uncontrolledInfected)

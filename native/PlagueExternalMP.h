@@ -12,21 +12,17 @@
 #include <stdint.h>
 #include "PlagueRecordsMP.h"
 
-#ifndef PE_EXPORT
-#if defined(_WIN32)
-#define PE_EXPORT __declspec(dllexport)
-#else
-#define PE_EXPORT __attribute__((visibility("default")))
-#endif
-#endif
+/* The records under the names of the shared helpers. */
+typedef MPDiseaseData DiseaseRecord;
+typedef MPLocalDiseaseData LocalDiseaseRecord;
+typedef MPCountryData CountryRecord;
+#include "PlagueShared.h"
 
 /* Country.EPopulationType, crossing as its int value. */
 enum { MP_POP_NONE, MP_POP_HEALTHY, MP_POP_INFECTED, MP_POP_INFECTED_SHARED, MP_POP_DEAD, MP_POP_ZOMBIE };
 
-/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates). The int one includes max. */
-typedef void (*MP_DebugFunction)(const char *message);
+/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates). */
 typedef double (*MP_DoubleRandFunction)(double min, double max);
-typedef int (*MP_IntRandFunction)(int min, int max);
 /* Moves number people of the disease in the country from one group to another; returns the part
  * that found nobody to move. */
 typedef double (*MP_TransferPopulationFunction)(int countryNumber, double number, int from, int diseaseID, int to);
@@ -35,9 +31,7 @@ typedef void (*MP_ImmuneShockFunction)(int countryNumber, int diseaseID);
 typedef void (*MP_BenignMimicFunction)(int countryNumber, int diseaseID);
 
 PE_EXPORT int GetHandshake(void);
-PE_EXPORT void SetDebugFunction(MP_DebugFunction fp);
 PE_EXPORT void SetDoubleRandFunction(MP_DoubleRandFunction fp);
-PE_EXPORT void SetIntRandFunction(MP_IntRandFunction fp);
 PE_EXPORT void SetTransferPopulationFunction(MP_TransferPopulationFunction fp);
 PE_EXPORT void SetImmuneShockFunction(MP_ImmuneShockFunction fp);
 PE_EXPORT void SetBenignMimicFunction(MP_BenignMimicFunction fp);
@@ -50,11 +44,9 @@ PE_EXPORT void SetDiseases(MPDiseaseData **d, int num);
 PE_EXPORT void SetCountries(MPCountryData **c, int num);
 PE_EXPORT void SetLocalDiseases(MPLocalDiseaseData **ld, int num);
 
-/* Evo points and turn with their shadow copies _ep2 and _t2; the checks answer 1 while the
- * shadow copy agrees (the value was only changed through the setter). */
-PE_EXPORT void SetEvoPoints(MPDiseaseData *d, int points);
+/* Evo points and turn (SetEvoPoints, SetTurn): the checks answer 1 while the shadow copy agrees
+ * (the value was only changed through the setter). */
 PE_EXPORT int CheckEvo(MPDiseaseData *d);
-PE_EXPORT void SetTurn(MPDiseaseData *d, int turn);
 PE_EXPORT int CheckTurn(MPDiseaseData *d);
 PE_EXPORT void DiseaseInitialise(MPDiseaseData *d);
 /* The price of a trait (cost, positive) raised by genetic drift. */

@@ -1,13 +1,7 @@
 /* The size and field offsets of each record, for the layout tests (RecordSize, RecordFieldOffset);
- * built into each library, whose record header CMakeLists.txt names in RECORDS_HEADER. */
+ * built into each library, whose header CMakeLists.txt names in LIBRARY_HEADER. */
 #include <string.h>
-#include RECORDS_HEADER
-
-#if defined(_WIN32)
-#define RECORD_EXPORT __declspec(dllexport)
-#else
-#define RECORD_EXPORT __attribute__((visibility("default")))
-#endif
+#include LIBRARY_HEADER
 
 typedef struct { const char *name; size_t offset; } FieldOffset;
 
@@ -17,7 +11,7 @@ RECORDS(FIELD_TABLE)
 #define SIZE_CASE(number, record) case number: return (int)sizeof(record);
 #define FIELDS_CASE(number, record) case number: fields = record##Fields; count = sizeof(record##Fields) / sizeof(FieldOffset); break;
 
-RECORD_EXPORT int RecordSize(int record)
+PE_EXPORT int RecordSize(int record)
 {
 	switch (record)
 	{
@@ -26,7 +20,7 @@ RECORD_EXPORT int RecordSize(int record)
 	}
 }
 
-RECORD_EXPORT int RecordFieldOffset(int record, const char *name)
+PE_EXPORT int RecordFieldOffset(int record, const char *name)
 {
 	const FieldOffset *fields;
 	size_t count, i;
