@@ -308,7 +308,7 @@ public partial class ScenarioCreatorAPI
 			ScenarioInformation info = ScenarioInformation.Parse(data.scenarioDataText, LocalFolder(publishingFileName));
 			Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
 			AddFile(files, Scenario.ScenarioFileName, data.scenarioDataText);
-			AddFile(files, Scenario.DiseaseFileName, data.diseaseDataText);
+			AddFile(files, Scenario.DiseaseFileName, DiseaseValuesText(data.diseaseDataText));
 			AddFile(files, Scenario.EventsFileName, data.eventDataText);
 			AddFile(files, Scenario.StringsFileName, data.uiStringsDataText);
 			foreach (string icon in Directory.GetFiles(LocalFolder(publishingFileName), "*.png"))
@@ -325,6 +325,16 @@ public partial class ScenarioCreatorAPI
 		WWW upload = new WWW(CustomScenarioClient.BaseUrl + "_publish", form);
 		yield return upload;
 		done(string.IsNullOrEmpty(upload.error));
+	}
+
+	/// <summary>
+	/// The disease's own values of a diseaseDataText, without its traits: the game reads a
+	/// scenario's disease file as the disease's "key:value" lines, and its traits from the disease type.
+	/// </summary>
+	private static string DiseaseValuesText(string text)
+	{
+		int traits = text == null ? -1 : text.IndexOf(":\n");
+		return traits < 0 ? text : text.Substring(0, text.LastIndexOf('\n', traits) + 1);
 	}
 
 	private static void AddFile(Dictionary<string, byte[]> files, string name, string text)

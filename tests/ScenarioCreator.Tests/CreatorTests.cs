@@ -1,6 +1,5 @@
 extern alias Creator;
 using System;
-using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -174,11 +173,7 @@ public partial class CreatorTests : IDisposable
 			Creator::CUIManager.instance.ShowOverlay("Contact_Overlay");
 			Run("wait 2", "type Contact_Overlay/emailInput me@example.com", "type Contact_Overlay/textInput The country list is long",
 				"click Contact_Overlay/reportCatagoryList/toggleButton", "click Contact_Overlay/reportCatagoryList/containerTable/01", "click Contact_Overlay/sendButton");
-			Stopwatch watch = Stopwatch.StartNew();
-			while (server.Reports().Count == 0 && watch.Elapsed.TotalSeconds < 10)
-			{
-				Run("wait 1");
-			}
+			WaitFor(() => server.Reports().Count > 0);
 			Assert.Single(server.Reports());
 			Assert.Equal("Gameplay", server.Reports()[0]["cat"]);
 			Assert.Equal("The country list is long", server.Reports()[0]["desc"]);
