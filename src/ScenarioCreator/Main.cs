@@ -80,6 +80,8 @@ public partial class Main : MonoBehaviour
 		{ "Create_New_Action_Modal", "GameItemCreateNewOverlay" },
 		{ "Edit_Name_Modal", "GameItemRenameOverlay" },
 		{ "Import_Actions_Overlay", "CImportActionOverlay" },
+		{ "Condition_Editor", "ConditionEditorOverlay" },
+		{ "Outcome_Editor", "OutcomeExpressionEditorOverlay" },
 	};
 
 	/// <summary>
@@ -130,6 +132,7 @@ public partial class Main : MonoBehaviour
 		EngineHost.LoadScene(BuildMenuBar);
 		WireEditors();
 		WireNewScenario();
+		WireEvents();
 	}
 
 	private void BuildManagers()
@@ -167,6 +170,7 @@ public partial class Main : MonoBehaviour
 			AddView(ui.overlays, Overlays[i, 0], Overlays[i, 1]);
 		}
 		BuildMinimap();
+		BuildEventEditor();
 		ui.initialScreen = "Title_Screen";
 		ui.initialOverlays.Add("Taskbar");
 	}

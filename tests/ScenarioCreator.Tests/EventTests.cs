@@ -32,4 +32,30 @@ public partial class CreatorTests
 		Assert.Equal("france", infected.reference);
 		Assert.Equal("Outbreak in France", events[0].outcomes[0].newsMessage.text);
 	}
+
+	/// <summary>Typed into the event editor: "if the infected in France pass 1000, show a popup and a news item".</summary>
+	[Fact]
+	public void EventEditorBuildsAnEventThatIsSavedAndLoadedWithTheSameTree()
+	{
+		ScenarioCreatorAPI api = NewScenarioWithEditors();
+		api.useDefaultEvents = false;
+		Creator::CSideBar.instance.SetActive(Creator::CSideBar.instance.eventsSection, true);
+		string ifBlock = "Event_Standard/outcomePanel/container/table/000. Statement 1";
+		string shown = Run("click Events_Button", "wait 2", "click Event_Standard/newEventButton", "type Event_Standard/eventNameInput France",
+			"click Event_Standard/addOutcomeMenu/addIfOutcomeButton", "wait 2",
+			"click " + ifBlock + "/condition", "wait 2", "type Condition_Editor/variable/variableInput infected", "type Condition_Editor/variable/countryInput france",
+			"type Condition_Editor/expression/input 1000", "click Condition_Editor/addAndButton", "click Condition_Editor/applyButton",
+			"click " + ifBlock + "/effects/table/000. Statement 1/selectionHandle/handle",
+			"type Event_Standard/popupTitleInput France falls", "type Event_Standard/popupMessageInput Paris is infected.", "type Event_Standard/newsMessageInput Outbreak in France", "wait 2", "show");
+		string tree = Creator::CEventScreen.instance.SyntaxTree.ToString();
+		Assert.Contains("Infected > 1000", shown);
+		Assert.Contains("popup.title: parameter.string", tree);
+
+		SaveAndLoad(api, "France");
+		Run("click Events_Button", "wait 2");
+		Assert.Equal(tree, Creator::CEventScreen.instance.SyntaxTree.ToString());
+		EventOutcome outcome = api.GameEvents[0].outcomes[0];
+		Assert.Equal("france", ((FieldVal)outcome.localCondition.parameterConditions[0].arguments[0]).reference);
+		Assert.Equal("Outbreak in France", outcome.newsMessage.text);
+	}
 }
