@@ -69,7 +69,7 @@ public class CMainScoresSubScreen : CMainSubScreen
 		{ ERank.User, "FE_Ranking_Global" }
 	};
 
-	private IGame.GameType modeType;
+	private IGame.GameType modeType = IGame.GameType.Classic;
 	private Disease.EDiseaseType plagueType;
 	public UIScrollBar scrollBar;
 	public UIScrollBar cureScrollBar;

@@ -84,7 +84,8 @@ public class StatsTests : MenuSession
 	{
 		long score = WinGame(IGame.GameType.Classic).GetMyDisease().GetScore(true, false);
 		Restart();
-		Run("click Main_Sub_Main/buttonLeaderboard", "click Main_Sub_Stats_Select/show", "click modeList/containerTable/00", "click plagueList/containerTable/00");
+		// The high scores open on the main game's board of the first disease.
+		Run("click Main_Sub_Main/buttonLeaderboard", "click Main_Sub_Stats_Select/show");
 		Assert.Contains("\"" + score.ToString("N0") + "\"", Run("show"));
 	}
 
