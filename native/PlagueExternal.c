@@ -29,7 +29,6 @@
  *   (the cure side's research the other way, as the player is the world there). */
 #include <math.h>
 #include <stdint.h>
-#include <stdio.h>
 #include "PlagueExternal.h"
 
 /* Disease.EDiseaseType.FAKE_NEWS */

@@ -26,9 +26,6 @@
  *   killing it, paid in whole points, the fraction carried in incomeRemainder. */
 #include <math.h>
 #include <stdint.h>
-#include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
 #include "PlagueExternalCoop.h"
 
 /* The value GetHandshake answers, logged by the game at start. */
@@ -62,81 +59,9 @@
 #define INFECTED_DNA_FOR_WORLD 60.0
 #define CORPSE_DNA_FOR_WORLD 30.0
 
-static PEC_DoubleRandFunction doubleRandFunction;
-static PEC_TransferPopulationFunction transferFunction;
-static PEC_LethalAttackFunction lethalAttackFunction;
-static PEC_ImmuneShockFunction immuneShockFunction;
-static PEC_BenignMimicFunction benignMimicFunction;
-
-static CoopDiseaseData **diseases;
-static int diseaseCount;
-static CoopCountryData **countries;
-static int countryCount;
-static CoopLocalDiseaseData **localDiseases;
-static int localDiseaseCount;
-
 PEC_EXPORT int GetHandshake(void)
 {
 	return COOP_HANDSHAKE;
-}
-
-PEC_EXPORT void SetDoubleRandFunction(PEC_DoubleRandFunction fp)
-{
-	doubleRandFunction = fp;
-}
-
-PEC_EXPORT void SetTransferPopulationFunction(PEC_TransferPopulationFunction fp)
-{
-	transferFunction = fp;
-}
-
-PEC_EXPORT void SetLethalAttackFunction(PEC_LethalAttackFunction fp)
-{
-	lethalAttackFunction = fp;
-}
-
-PEC_EXPORT void SetImmuneShockFunction(PEC_ImmuneShockFunction fp)
-{
-	immuneShockFunction = fp;
-}
-
-PEC_EXPORT void SetBenignMimicFunction(PEC_BenignMimicFunction fp)
-{
-	benignMimicFunction = fp;
-}
-
-/* Copies the game's array of addresses (the game may free its array after the call). */
-static void *Register(void *old, void *pointers, int num, size_t size)
-{
-	void *copy = NULL;
-	free(old);
-	if (num > 0 && pointers != NULL)
-	{
-		copy = malloc((size_t)num * size);
-		if (copy != NULL)
-		{
-			memcpy(copy, pointers, (size_t)num * size);
-		}
-	}
-	return copy;
-}
-
-PEC_EXPORT void SetDiseases(CoopDiseaseData **d, int num)
-{
-	diseases = Register(diseases, d, num, sizeof(CoopDiseaseData *));
-	diseaseCount = diseases != NULL ? num : 0;
-}
-
-PEC_EXPORT void SetCountries(CoopCountryData **c, int num)
-{
-	countries = Register(countries, c, num, sizeof(CoopCountryData *));
-	countryCount = countries != NULL ? num : 0;
-}
-
-PEC_EXPORT void SetLocalDiseases(CoopLocalDiseaseData **ld, int num)
-{
-	localDiseases = Register(localDiseases, ld, num, sizeof(CoopLocalDiseaseData *));
-	localDiseaseCount = localDiseases != NULL ? num : 0;
 }
 
 /* The registered local disease of a disease in a country, or NULL. */
@@ -179,12 +104,12 @@ static void Transfer(const CoopCountryData *c, const CoopDiseaseData *d, double 
 	{
 		return;
 	}
-	if (transferFunction == NULL)
+	if (transferPopulationFunction == NULL)
 	{
 		Log("no transfer function set (SetTransferPopulationFunction)");
 		return;
 	}
-	transferFunction(c->countryNumber, number, from, d->id, to);
+	transferPopulationFunction(c->countryNumber, number, from, d->id, to);
 }
 
 /* The country's infected: each infected person is controlled by exactly one disease. */
@@ -641,16 +566,6 @@ PEC_EXPORT int GetGeneticDriftCost(CoopDiseaseData *d, int cost)
 {
 	double price = cost + cost * Clamp(d->geneticDrift, 0.0, Max(0.0, d->geneticDriftMax));
 	return price > 0.0 ? (int)floor(price + 0.5) : 0;
-}
-
-PEC_EXPORT int CheckEvo(CoopDiseaseData *d)
-{
-	return d != NULL && d->_evoPoints == d->_ep2;
-}
-
-PEC_EXPORT int CheckTurn(CoopDiseaseData *d)
-{
-	return d != NULL && d->_turnNumber == d->_t2;
 }
 
 PEC_EXPORT void DiseaseTest(CoopDiseaseData *d)

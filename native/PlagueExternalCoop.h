@@ -16,35 +16,15 @@
 typedef CoopDiseaseData DiseaseRecord;
 typedef CoopLocalDiseaseData LocalDiseaseRecord;
 typedef CoopCountryData CountryRecord;
-#include "PlagueShared.h"
+#include "PlagueTwoDiseases.h"
 
 #define PEC_EXPORT PE_EXPORT
 
 /* Country.EPopulationType */
 enum { POP_NONE, POP_HEALTHY, POP_INFECTED, POP_INFECTED_SHARED, POP_DEAD, POP_ZOMBIE };
 
-/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates, CoopPluginManager). transfer
- * moves number people of the country from one group to another for the disease and returns
- * what could not be moved; lethal attack kills among the people both diseases infect; immune
- * shock and benign mimic are the disease's abilities in the country. */
-typedef double (*PEC_DoubleRandFunction)(double min, double max);
-typedef double (*PEC_TransferPopulationFunction)(int countryNumber, double number, int from, int diseaseID, int to);
-typedef void (*PEC_LethalAttackFunction)(int countryNumber, double number, int diseaseID);
-typedef void (*PEC_ImmuneShockFunction)(int countryNumber, int diseaseID);
-typedef void (*PEC_BenignMimicFunction)(int countryNumber, int diseaseID);
-
+/* The callbacks (CoopPluginManager) and the registered records: PlagueTwoDiseases.h. */
 PEC_EXPORT int GetHandshake(void);
-PEC_EXPORT void SetDoubleRandFunction(PEC_DoubleRandFunction fp);
-PEC_EXPORT void SetTransferPopulationFunction(PEC_TransferPopulationFunction fp);
-PEC_EXPORT void SetLethalAttackFunction(PEC_LethalAttackFunction fp);
-PEC_EXPORT void SetImmuneShockFunction(PEC_ImmuneShockFunction fp);
-PEC_EXPORT void SetBenignMimicFunction(PEC_BenignMimicFunction fp);
-
-/* The registered records: diseases by id, countries by countryNumber, local diseases
- * disease-major (diseaseID * countryCount + countryNumber). */
-PEC_EXPORT void SetDiseases(CoopDiseaseData **d, int num);
-PEC_EXPORT void SetCountries(CoopCountryData **c, int num);
-PEC_EXPORT void SetLocalDiseases(CoopLocalDiseaseData **ld, int num);
 
 /* A disease's turn, in the order the game calls them: DiseaseUpdate (notice, priority,
  * awareness), then for each country LocalDiseaseUpdate (research, spread, deaths, the cure),
@@ -67,11 +47,8 @@ PEC_EXPORT int LandTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *ld, CoopCo
 PEC_EXPORT int AirTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *fromLd, CoopCountryData *fromC, CoopLocalDiseaseData *toLd, CoopCountryData *toC);
 PEC_EXPORT int SeaTransfer(CoopDiseaseData *d, CoopLocalDiseaseData *fromLd, CoopCountryData *fromC, CoopLocalDiseaseData *toLd, CoopCountryData *toC);
 
-/* Evolution price after genetic drift; evo points and turn (SetEvoPoints, SetTurn): the Check
- * forms return 1 while the value was only changed through its Set form. */
+/* Evolution price after genetic drift. */
 PEC_EXPORT int GetGeneticDriftCost(CoopDiseaseData *d, int cost);
-PEC_EXPORT int CheckEvo(CoopDiseaseData *d);
-PEC_EXPORT int CheckTurn(CoopDiseaseData *d);
 
 /* The marshalling self-tests (CoopDisease, CoopCountry and CoopLocalDisease.TestLibrary): each
  * changes the record's fields as the C# test expects. */

@@ -37,9 +37,6 @@
  * Fractions of a person are left to the game's transfer, which keeps them for the next day. */
 #include <math.h>
 #include <stdint.h>
-#include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
 #include "PlagueExternalMP.h"
 
 /* The version the game logs at start (MPPluginManager). */
@@ -70,82 +67,9 @@
 #define INFECTED_DNA_FOR_WORLD 60.0
 #define CORPSE_DNA_FOR_WORLD 30.0
 
-static MP_DoubleRandFunction doubleRandFunction;
-static MP_TransferPopulationFunction transferPopulationFunction;
-static MP_LethalAttackFunction lethalAttackFunction;
-static MP_ImmuneShockFunction immuneShockFunction;
-static MP_BenignMimicFunction benignMimicFunction;
-
-static MPDiseaseData **diseases;
-static int diseaseCount;
-static MPCountryData **countries;
-static int countryCount;
-static MPLocalDiseaseData **localDiseases;
-static int localDiseaseCount;
-
 PE_EXPORT int GetHandshake(void)
 {
 	return HANDSHAKE;
-}
-
-PE_EXPORT void SetDoubleRandFunction(MP_DoubleRandFunction fp)
-{
-	doubleRandFunction = fp;
-}
-
-PE_EXPORT void SetTransferPopulationFunction(MP_TransferPopulationFunction fp)
-{
-	transferPopulationFunction = fp;
-}
-
-PE_EXPORT void SetImmuneShockFunction(MP_ImmuneShockFunction fp)
-{
-	immuneShockFunction = fp;
-}
-
-PE_EXPORT void SetBenignMimicFunction(MP_BenignMimicFunction fp)
-{
-	benignMimicFunction = fp;
-}
-
-PE_EXPORT void SetLethalAttackFunction(MP_LethalAttackFunction fp)
-{
-	lethalAttackFunction = fp;
-}
-
-/* Copies a table of record addresses the game hands over for the length of the call. */
-static void *CopyTable(void *table, void *from, int num, int *count)
-{
-	free(table);
-	*count = 0;
-	if (from == NULL || num <= 0)
-	{
-		return NULL;
-	}
-	table = malloc(sizeof(void *) * (size_t)num);
-	if (table == NULL)
-	{
-		Log("out of memory for the record table");
-		return NULL;
-	}
-	memcpy(table, from, sizeof(void *) * (size_t)num);
-	*count = num;
-	return table;
-}
-
-PE_EXPORT void SetDiseases(MPDiseaseData **d, int num)
-{
-	diseases = (MPDiseaseData **)CopyTable(diseases, d, num, &diseaseCount);
-}
-
-PE_EXPORT void SetCountries(MPCountryData **c, int num)
-{
-	countries = (MPCountryData **)CopyTable(countries, c, num, &countryCount);
-}
-
-PE_EXPORT void SetLocalDiseases(MPLocalDiseaseData **ld, int num)
-{
-	localDiseases = (MPLocalDiseaseData **)CopyTable(localDiseases, ld, num, &localDiseaseCount);
 }
 
 /* The other disease's record of the same country, from the registered tables; NULL when there is
@@ -235,16 +159,6 @@ static double LocalSuitability(const MPDiseaseData *d, const MPLocalDiseaseData 
 		suitability = ld->gemBonusLocalConditionMultiplierMax;
 	}
 	return Max(0.1, suitability);
-}
-
-PE_EXPORT int CheckEvo(MPDiseaseData *d)
-{
-	return d != NULL && d->_evoPoints == d->_ep2;
-}
-
-PE_EXPORT int CheckTurn(MPDiseaseData *d)
-{
-	return d != NULL && d->_turnNumber == d->_t2;
 }
 
 PE_EXPORT void DiseaseInitialise(MPDiseaseData *d)

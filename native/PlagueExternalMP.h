@@ -16,38 +16,12 @@
 typedef MPDiseaseData DiseaseRecord;
 typedef MPLocalDiseaseData LocalDiseaseRecord;
 typedef MPCountryData CountryRecord;
-#include "PlagueShared.h"
+#include "PlagueTwoDiseases.h"
 
 /* Country.EPopulationType, crossing as its int value. */
 enum { MP_POP_NONE, MP_POP_HEALTHY, MP_POP_INFECTED, MP_POP_INFECTED_SHARED, MP_POP_DEAD, MP_POP_ZOMBIE };
 
-/* The callbacks (C# [UnmanagedFunctionPointer(Cdecl)] delegates). */
-typedef double (*MP_DoubleRandFunction)(double min, double max);
-/* Moves number people of the disease in the country from one group to another; returns the part
- * that found nobody to move. */
-typedef double (*MP_TransferPopulationFunction)(int countryNumber, double number, int from, int diseaseID, int to);
-typedef void (*MP_LethalAttackFunction)(int countryNumber, double number, int diseaseID);
-typedef void (*MP_ImmuneShockFunction)(int countryNumber, int diseaseID);
-typedef void (*MP_BenignMimicFunction)(int countryNumber, int diseaseID);
-
 PE_EXPORT int GetHandshake(void);
-PE_EXPORT void SetDoubleRandFunction(MP_DoubleRandFunction fp);
-PE_EXPORT void SetTransferPopulationFunction(MP_TransferPopulationFunction fp);
-PE_EXPORT void SetImmuneShockFunction(MP_ImmuneShockFunction fp);
-PE_EXPORT void SetBenignMimicFunction(MP_BenignMimicFunction fp);
-PE_EXPORT void SetLethalAttackFunction(MP_LethalAttackFunction fp);
-
-/* The game's records, by disease id, by country number, and the local diseases disease-major
- * (disease id * country count + country number). The arrays are copied; the records must stay
- * where they are until the next call of the same kind. */
-PE_EXPORT void SetDiseases(MPDiseaseData **d, int num);
-PE_EXPORT void SetCountries(MPCountryData **c, int num);
-PE_EXPORT void SetLocalDiseases(MPLocalDiseaseData **ld, int num);
-
-/* Evo points and turn (SetEvoPoints, SetTurn): the checks answer 1 while the shadow copy agrees
- * (the value was only changed through the setter). */
-PE_EXPORT int CheckEvo(MPDiseaseData *d);
-PE_EXPORT int CheckTurn(MPDiseaseData *d);
 PE_EXPORT void DiseaseInitialise(MPDiseaseData *d);
 /* The price of a trait (cost, positive) raised by genetic drift. */
 PE_EXPORT int GetGeneticDriftCost(MPDiseaseData *d, int cost);
