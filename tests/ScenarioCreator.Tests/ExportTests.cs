@@ -6,11 +6,11 @@ using UnityEngine;
 using Xunit;
 using ScenarioCreatorAPI = Creator::ScenarioCreatorAPI;
 
-/// <summary>A scenario made in the creator, published to the scenario server, played in the game with its disease.</summary>
+/// <summary>A scenario made in the creator, published to the scenario server, played in the game with its disease and its event.</summary>
 public partial class CreatorTests
 {
 	[Fact]
-	public void APublishedScenarioIsPlayedInTheGameWithItsDisease()
+	public void APublishedScenarioIsPlayedInTheGameWithItsDiseaseAndEvent()
 	{
 		WebServer server = WebServer.Start(0, Path.Combine(dataPath, "web"));
 		Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
@@ -24,6 +24,10 @@ public partial class CreatorTests
 			api.CurrentDisease.globalLethality = 9;
 			api.FinialiseNewScenario();
 			api.ScenarioData.scenTitle = "Red Sky";
+			api.useDefaultEvents = false;
+			api.GameEvents = GameEvent.LoadEvents("<GameEvents><GameEvent Name=\"spread\" MaxTimes=\"1\"><DiseaseCondition><Conditions><Cond Op=\"GREATER_THAN\">"
+				+ "<FieldVal Field=\"totalInfected\" Target=\"DISEASE\" /><LiteralVal DataType=\"int\" Val=\"10\" /></Cond></Conditions></DiseaseCondition>"
+				+ "<EventOutcome><DiseaseEffect><Effects><Effect Field=\"globalInfectiousness\" Op=\"PLUS\" Val=\"7\" Target=\"DISEASE\" /></Effects></DiseaseEffect></EventOutcome></GameEvent></GameEvents>");
 			api.LocalSaveCurrent("Red");
 			Run("click publishScenarioButton", "click Publish_Overlay/m_scenarioListContainer/Red", "click Publish_Overlay/m_publishButton");
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(server.DataDir, "scenarios", "1.zip"))));
@@ -41,6 +45,7 @@ public partial class CreatorTests
 			Assert.Equal(9, disease.globalLethality);
 			// The disease keeps its name: the game takes no trait's values for the disease's own.
 			Assert.DoesNotContain(disease.technologies, tech => tech.name == disease.name);
+			Assert.True(WaitFor(() => { Run("click HUDScreen/popupSubscreen/close", "wait 30"); return GameEvent.GetFiredCount(World.instance, disease, 0) > 0; }));
 		}
 		finally
 		{
