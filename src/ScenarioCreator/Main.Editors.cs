@@ -62,6 +62,22 @@ public partial class Main
 
 	private static readonly string[] TraitFields = { "techName", "techDescription", "techCost" };
 
+	/// <summary>The hex backgrounds a trait can have (their switches' group: this and the next two, one a trait screen).</summary>
+	private static readonly Technology.EHexType[] HexBackgrounds =
+	{
+		Technology.EHexType.GENERAL, Technology.EHexType.NECROA, Technology.EHexType.NEURAX, Technology.EHexType.YELLOW,
+		Technology.EHexType.GREEN, Technology.EHexType.VAMP, Technology.EHexType.VAMP_WHITE,
+	};
+
+	private const int HexBackgroundGroup = 40;
+
+	/// <summary>A trait's requirement rows (the first three all needed, the others one of them), each a list of the disease's traits with its remove button.</summary>
+	private static readonly string[] RequirementRows =
+	{
+		"53_Primary_Tech_Requirement", "54_Secondary_Tech_Requirement", "55_Tertiary_Tech_Requirement",
+		"57_Primary_Alternative_Tech_Requirement", "58_Secondary_Alternative_Tech_Requirement", "59_Tertiary_Alternative_Tech_Requirement",
+	};
+
 	/// <summary>The editors' templates, under an inactive root so that only their copies run; the screens link them by field name.</summary>
 	private void BuildEditorPrefabs()
 	{
@@ -229,7 +245,26 @@ public partial class Main
 			if (objects.ContainsKey("UI Root/" + TraitTrees[i, 0]))
 			{
 				string screen = "UI Root/" + TraitTrees[i, 0];
-				AddBoundRows(screen, typeof(Technology), TraitRows, objects[screen].GetComponent(FindClass("TechManagementScreen")), TraitFields);
+				TechManagementScreen traits = objects[screen].GetComponent<TechManagementScreen>();
+				AddBoundRows(screen, typeof(Technology), TraitRows, traits, TraitFields);
+				traits.startTechFalseObject.AddComponent<UITable>();
+				// The hex backgrounds to choose from, one switch a screen, in the order the screen reads them.
+				string backgrounds = Group(screen + "/techBackgrounds");
+				foreach (Technology.EHexType type in HexBackgrounds)
+				{
+					HexBackgroundHelper background = (HexBackgroundHelper)Add(backgrounds + "/" + type, "UIToggle,HexBackgroundHelper");
+					background.hexType = type;
+					background.toggle.group = HexBackgroundGroup + i;
+					traits.techBackgrounds.Add(background);
+				}
+				// The requirement rows' lists are copies of the screen's list of traits (the scene links no other field to them).
+				for (int r = 0; r < RequirementRows.Length; r++)
+				{
+					UIDropdownPopupList list = Instantiate(traits.sidebarDefaultTechList, objects[Group(screen + "/" + RequirementRows[r])].transform);
+					list.name = "list";
+					(r < 3 ? traits.andRequirements : traits.orRequirements).Add(list);
+					traits.techRemoveButtons.Add((UIButton)Add(Register(screen + "/" + RequirementRows[r] + "/list", list) + "/Remove_Button", "UIButton"));
+				}
 			}
 		}
 		CSideBar sidebar = objects["UI Root/Sidebar"].GetComponent<CSideBar>();

@@ -145,7 +145,14 @@ public sealed class WebServer : IDisposable
 			}
 			catch (Exception e)
 			{
-				Write(context.Response, 500, "text/plain", Encoding.UTF8.GetBytes(e.Message));
+				try
+				{
+					Write(context.Response, 500, "text/plain", Encoding.UTF8.GetBytes(e.Message));
+				}
+				catch (ObjectDisposedException)
+				{
+					// The answer went out before the fault, or the server was stopped: nothing more to send.
+				}
 			}
 		}
 	}

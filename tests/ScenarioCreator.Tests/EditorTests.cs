@@ -47,18 +47,24 @@ public partial class CreatorTests
 	}
 
 	[Fact]
-	public void DiseaseEditorChangesTheDiseaseAndKeepsItsTraits()
+	public void DiseaseEditorChangesTheDiseaseAndItsSymptomTree()
 	{
 		ScenarioCreatorAPI api = NewScenarioWithEditors();
 		api.SetNewDiseaseType(Disease.EDiseaseType.VIRUS);
-		Technology coughing = api.CurrentDisease.technologies.Find(t => t.id == "coughing");
-		coughing.cost = -4;
-		coughing.description = "A dry cough.";
-		coughing.requiredTechOR = new System.Collections.Generic.List<string> { "air_1" };
+		int traits = api.CurrentDisease.technologies.Count;
 		Run("click Disease_Button", "wait 2",
 			"type Disease_Panel/variableTable/name/input Red Fever",
 			"type Disease_Panel/variableTable/evoPoints/input 12",
 			"type Disease_Panel/variableTable/airTransmission/input 0.5");
+		// A trait added on an empty place, with its values and a requirement; nausea moved to place 20; fever removed.
+		const string tree = "Symptoms_Panel/";
+		Run("click Symptoms_Button", "wait 2", "click " + tree + "techTreeContainer/Hex_50", "click " + tree + "AddTechHexButton",
+			"type " + tree + "variableTable/name/input Red eyes",
+			"type " + tree + "variableTable/description/input Sore eyes",
+			"type " + tree + "variableTable/cost/input 7");
+		Run("click " + ElementNamed(tree + "53_Primary_Tech_Requirement/list", "Coughing"),
+			"click " + tree + "techTreeContainer/Hex_2", "type " + tree + "TechGrid 20",
+			"click " + tree + "techTreeContainer/Hex_5", "click " + tree + "RemoveTechHexButton");
 
 		SaveAndLoad(api, "Fever");
 		Disease disease = api.CurrentDisease;
@@ -66,13 +72,15 @@ public partial class CreatorTests
 		Assert.Equal("Red Fever", disease.name);
 		Assert.Equal(12, disease.evoPoints);
 		Assert.Equal(0.5f, disease.airTransmission);
-		Technology loaded = disease.technologies.Find(t => t.id == "coughing");
-		Assert.Equal(-4, loaded.cost);
-		Assert.Equal("A dry cough.", loaded.description);
-		Assert.Equal(new[] { "air_1" }, loaded.requiredTechOR);
-		Assert.Equal(coughing.gridType, loaded.gridType);
-		Assert.Equal(coughing.gridPosition, loaded.gridPosition);
-		Assert.Equal(api.GetDiseaseTechs(Disease.EDiseaseType.VIRUS).Count, disease.technologies.Count);
+		Technology added = disease.technologies.Find(t => t.name == "Red eyes");
+		Assert.Equal(Technology.ETechType.symptom, added.gridType);
+		Assert.Equal(50, added.gridPosition);
+		Assert.Equal(7, added.cost);
+		Assert.Equal("Sore eyes", added.description);
+		Assert.Equal(new[] { "coughing" }, added.requiredTechAND);
+		Assert.Equal(20, disease.technologies.Find(t => t.id == "nausea").gridPosition);
+		Assert.DoesNotContain(disease.technologies, t => t.id == "fever");
+		Assert.Equal(traits, disease.technologies.Count);
 	}
 
 	[Fact]
