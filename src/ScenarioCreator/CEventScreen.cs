@@ -19,6 +19,7 @@ public class CEventScreen : CGameScreen
 	public UILabel eventsLabel;
 	public ConditionHandle eventCondition;
 	public OutcomePanel outcomePanel;
+	[Tooltip("Advanced mode shows each statement's description (and, or, else if)")]
 	public UIToggle advancedModeToggle;
 	[Tooltip("The popup and news of the selected effect")]
 	public UIInput popupTitleInput;
@@ -41,6 +42,7 @@ public class CEventScreen : CGameScreen
 		outcomePanel.Initialise();
 		eventCondition.Panel = outcomePanel;
 		eventCondition.Initialise();
+		ToggledAdvancedMode();
 	}
 
 	protected override void InitialiseUIFromData()
@@ -123,6 +125,7 @@ public class CEventScreen : CGameScreen
 	public void DisableAdvancedModeToggle()
 	{
 		advancedModeToggle.value = false;
+		ToggledAdvancedMode();
 	}
 
 	/// <summary>The event shown is read again from the scenario (its disease types were changed).</summary>
@@ -222,6 +225,7 @@ public class CEventScreen : CGameScreen
 		EventDelegate.Add(popupTitleInput.onSubmit, SetNews);
 		EventDelegate.Add(popupMessageInput.onSubmit, SetNews);
 		EventDelegate.Add(newsMessageInput.onSubmit, SetNews);
+		EventDelegate.Add(advancedModeToggle.onChange, ToggledAdvancedMode);
 	}
 
 	protected override void RemoveEventDelegates()
@@ -233,5 +237,11 @@ public class CEventScreen : CGameScreen
 		EventDelegate.Remove(popupTitleInput.onSubmit, SetNews);
 		EventDelegate.Remove(popupMessageInput.onSubmit, SetNews);
 		EventDelegate.Remove(newsMessageInput.onSubmit, SetNews);
+		EventDelegate.Remove(advancedModeToggle.onChange, ToggledAdvancedMode);
+	}
+
+	private void ToggledAdvancedMode()
+	{
+		outcomePanel.Blocks.Simple = !advancedModeToggle.value;
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The event editor's part of the creator's scene: the blocks' templates (prefabs), the screen
-/// "Event_Standard" with its outcome panel (the "always" and "if" blocks it holds) and the menu that
+/// "Event_Standard" with its outcome panel (the "always" and "if" blocks it holds) and its menu that
 /// adds them, the condition and outcome editors' comparator menus, and the sidebar's button.
 /// </summary>
 public partial class Main
@@ -30,12 +30,13 @@ public partial class Main
 			Add("Prefabs/" + block, block);
 		}
 		Component panel = Add("UI Root/Event_Standard/outcomePanel", "OutcomePanel");
-		foreach (string menu in new[] { "expressionMenu", "rightClickMenu", "collapseToggle" })
-		{
-			EngineHost.LeaveEmpty(panel, menu);
-		}
+		EngineHost.LeaveEmpty(panel, "rightClickMenu");
+		EngineHost.LeaveEmpty(panel, "collapseToggle");
 		SetPrefabs(Add("UI Root/Event_Standard/outcomePanel/container", "ConditionalBlockContainer"), "AlwaysBlock", "IfBlock");
-		Add("UI Root/Event_Standard/addOutcomeMenu", "AddOutcomeMenu");
+		// The panel's menu adds outcome blocks; it opens from the screen's Add_Outcome tab (BuildEventMenus).
+		Component menu = Add("UI Root/Event_Standard/outcomePanel/expressionMenu", "AddOutcomeMenu,ExpressionMenu");
+		SetField(menu, "id", "Event_Standard_Add_Outcome");
+		EngineHost.LeaveEmpty(menu, "openingButton");
 		foreach (string editor in Comparators.Keys)
 		{
 			foreach (string field in new[] { "expressionDropdown", "outcomeDropdown", "comparatorDropdown" })
@@ -45,9 +46,15 @@ public partial class Main
 		}
 	}
 
-	/// <summary>The editors' comparator menus (a tab opening each, an item a comparator), made in a scene load of their own as the menu bar is.</summary>
-	private void BuildComparatorMenus()
+	/// <summary>
+	/// The tab opening the outcome panel's menu, and the editors' comparator menus (a tab opening
+	/// each, an item a comparator), made in a scene load of their own as the menu bar is.
+	/// </summary>
+	private void BuildEventMenus()
 	{
+		Component addOutcome = Add("UI Root/Event_Standard/Add_Outcome", "UIToggle,TabItem");
+		SetTabItem(addOutcome, "OpenTab", "Event_Standard_Add_Outcome", false, "button");
+		SetField(objects["UI Root/Event_Standard/outcomePanel/expressionMenu"].GetComponent<TabMenu>(), "openingButton", addOutcome);
 		foreach (KeyValuePair<string, string[,]> editor in Comparators)
 		{
 			string path = "UI Root/" + editor.Key;
@@ -92,7 +99,7 @@ public partial class Main
 			SetPrefabs(objects["Prefabs/" + block].GetComponent<OutcomeBlock>().Effects, "EffectBlock");
 		}
 		SetPrefabs(objects["Prefabs/IfBlock"].GetComponent<IfBlock>().Elses, "ElseIfBlock", "ElseBlock");
-		EngineHost.LoadScene(BuildComparatorMenus);
+		EngineHost.LoadScene(BuildEventMenus);
 		CSideBar sidebar = objects["UI Root/Sidebar"].GetComponent<CSideBar>();
 		UIButton button = (UIButton)Add(Register("UI Root/Sidebar/eventsSection", sidebar.eventsSection) + "/Events_Button", "UIButton");
 		EventDelegate.Add(button.onClick, () => CUIManager.instance.SetActiveScreen("Event_Standard"));

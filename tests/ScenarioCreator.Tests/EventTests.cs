@@ -42,13 +42,17 @@ public partial class CreatorTests
 		Creator::CSideBar.instance.SetActive(Creator::CSideBar.instance.eventsSection, true);
 		string ifBlock = "Event_Standard/outcomePanel/container/table/000. Statement 1";
 		string shown = Run("click Events_Button", "wait 2", "click Event_Standard/newEventButton", "type Event_Standard/eventNameInput France",
-			"click Event_Standard/addOutcomeMenu/addIfOutcomeButton", "wait 2",
+			"click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addIfOutcomeButton", "wait 2",
 			"click " + ifBlock + "/condition", "wait 2", "type Condition_Editor/variable/variableInput infected", "type Condition_Editor/variable/countryInput france",
 			"type Condition_Editor/expression/input 1000", "click Condition_Editor/addAndButton", "click Condition_Editor/applyButton",
 			"click " + ifBlock + "/effects/table/000. Statement 1/selectionHandle/handle",
-			"type Event_Standard/popupTitleInput France falls", "type Event_Standard/popupMessageInput Paris is infected.", "type Event_Standard/newsMessageInput Outbreak in France", "wait 2", "show");
+			"type Event_Standard/popupTitleInput France falls", "type Event_Standard/popupMessageInput Paris is infected.", "type Event_Standard/newsMessageInput Outbreak in France",
+			"click Event_Standard/outcomePanel/expressionMenu/addAlwaysOutcomeButton", "wait 2",
+			"click Event_Standard/outcomePanel/container/table/001. Statement 2/effects/table/000. Statement 1", "wait 2", "type Outcome_Editor/variable/variableInput dna",
+			"click Outcome_Editor/Comparator", "click Outcome_Editor/comparatorDropdown/PLUS", "type Outcome_Editor/expression/input 5", "click Outcome_Editor/applyButton", "wait 2", "show");
 		string tree = Creator::CEventScreen.instance.SyntaxTree.ToString();
 		Assert.Contains("Infected > 1000", shown);
+		Assert.Contains("DNA += 5", shown);
 		Assert.Contains("popup.title: parameter.string", tree);
 
 		SaveAndLoad(api, "France");
@@ -57,5 +61,25 @@ public partial class CreatorTests
 		EventOutcome outcome = api.GameEvents[0].outcomes[0];
 		Assert.Equal("france", ((FieldVal)outcome.localCondition.parameterConditions[0].arguments[0]).reference);
 		Assert.Equal("Outbreak in France", outcome.newsMessage.text);
+	}
+
+	/// <summary>An event of the game's XML read into the editor's tree and written back: conditions, the if / else if / else chain, assignments.</summary>
+	[Fact]
+	public void EventTreeRoundTripsThroughTheGamesXml()
+	{
+		string xml = "<GameEvents><GameEvent Name=\"chain\" MaxTimes=\"1\"><Types /><DiseaseCondition RandomChance=\"0\" RandomRoll=\"0\"><AnyTechResearched>false</AnyTechResearched><AnyEventFired>false</AnyEventFired>" +
+			"<Conditions><Cond Op=\"GREATER_THAN\"><FieldVal Field=\"evoPoints\" Op=\"SET\" Target=\"DISEASE\" /><LiteralVal Val=\"10\" /></Cond></Conditions></DiseaseCondition>" +
+			"<EventOutcome Chance=\"1\" LogicalOp=\"IF\"><LocalEffect><Effects><Effect MapOp=\"NONE\" Target=\"DISEASE\" PopulationFrom=\"\" PopulationTo=\"\" Field=\"evoPoints\" Op=\"MINUS\"><Parameter Op=\"NONE\"><LiteralVal Val=\"5\" /></Parameter></Effect></Effects></LocalEffect>" +
+			"<NewsMessage>Less DNA</NewsMessage><DynamicNewsItem>false</DynamicNewsItem><CountryCondition><Conditions><Cond Op=\"LESS_THAN\"><FieldVal Field=\"totalDead\" Op=\"SET\" Target=\"COUNTRY\" Reference=\"china\" /><LiteralVal Val=\"3\" /></Cond></Conditions></CountryCondition></EventOutcome>" +
+			"<EventOutcome Chance=\"1\" LogicalOp=\"ELSEIF\"><LocalEffect><Effects /></LocalEffect><PopupTitle>Else if</PopupTitle><DynamicNewsItem>false</DynamicNewsItem></EventOutcome>" +
+			"<EventOutcome Chance=\"1\" LogicalOp=\"ELSE\"><LocalEffect><Effects /></LocalEffect><DynamicNewsItem>false</DynamicNewsItem></EventOutcome></GameEvent></GameEvents>";
+		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
+		api.GameEvents = GameEvent.LoadEvents(xml);
+		string saved = api.EventsToXML();
+		Creator::EventNode tree = Creator::CEventScreen.TreeFromXML(api.GameEvents[0]);
+		Assert.Equal("conditional (elseif)", tree.Find("elses").Children[0].Structure().Split('\n')[0]);
+		api.GameEvents[0] = new GameEvent { name = "chain" };
+		Creator::CEventScreen.XMLFromTree(tree, api.GameEvents[0]);
+		Assert.Equal(saved, api.EventsToXML());
 	}
 }
