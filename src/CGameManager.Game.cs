@@ -193,6 +193,8 @@ public static partial class CGameManager
 		{
 			player.disease = null;
 		}
+		// The network games' figures of each disease are kept for that game's diseases only.
+		MPPlayerData.Clear();
 		UnityEngine.Object.Destroy(game.gameObject);
 		game = null;
 		if (onGameSpeedChange != null)

@@ -246,9 +246,13 @@ public abstract partial class IGame : MonoBehaviour
 		get { return null; }
 	}
 
+	/// <summary>A game that ClearGame let go (it is destroyed at the end of the frame) runs no more: a player who left a network game doesn't see it end.</summary>
 	protected virtual void Update()
 	{
-		GameUpdate();
+		if (CGameManager.game == this)
+		{
+			GameUpdate();
+		}
 	}
 
 	#region Setup
@@ -526,8 +530,8 @@ public abstract partial class IGame : MonoBehaviour
 		AddDisease(diseaseName, diseaseType, CGameManager.localPlayerInfo, Disease.GetCheatFlags(cheatsUsed));
 	}
 
-	/// <summary>A disease with no player (a retry re-creates both players' diseases this way).</summary>
-	public Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType)
+	/// <summary>A disease with no player (a versus retry re-creates both players' diseases this way, MultiplayerGame gives them their players).</summary>
+	public virtual Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType)
 	{
 		return AddDisease(diseaseName, diseaseType, null, 0);
 	}

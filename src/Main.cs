@@ -90,6 +90,10 @@ public class Main : MonoBehaviour
 		{ "customScenarioPrefab", "UILabel,UIButton" },
 		{ "friendCellPrefab", "MPFriendTableCell" },
 		{ "entryPrefab", "MultiplayerRankingsEntryItem" },
+		// A network game's plane trail: a straight spline between its two nodes.
+		{ "airDiseaseTrailPrefab", "Spline,MPVehicleDiseaseTrail" },
+		{ "airDiseaseTrailPrefab/sourceNode", "SplineNode" },
+		{ "airDiseaseTrailPrefab/destinationNode", "SplineNode" },
 	};
 
 	/// <summary>Manager objects: name, component classes (comma-separated, added in this order).</summary>
@@ -457,6 +461,8 @@ public class Main : MonoBehaviour
 		{
 			Add("Prefabs/" + Prefabs[i, 0], Prefabs[i, 1]);
 		}
+		// The network games' disease trails on the map, linked to their template.
+		Add("DiseaseTrailParticles", "DiseaseTrailParticles");
 	}
 
 	/// <summary>
@@ -658,7 +664,7 @@ public class Main : MonoBehaviour
 	/// scene links no other label or button to them): the news ticker is a scrolling label as wide
 	/// as the screen, the news history plays its open and close animations, and the pause button
 	/// opens the pause screen (with a breadcrumb, which a network game's pause menu goes back through).
-	/// The result screen's ending art.
+	/// The network games' population bar (HudMPBarObject). The result screen's ending art.
 	/// </summary>
 	private void AddHUDParts()
 	{
@@ -673,6 +679,17 @@ public class Main : MonoBehaviour
 			pause.screenName = "PauseScreen";
 			pause.saveBreadcrumb = true;
 		}
+		// The network games' population bar shows both players' diseases, a sprite for each part.
+		CHUDContextSubScreen mpContext = objects["HUDScreenMP/contextSubscreen"].GetComponent<CHUDContextSubScreen>();
+		Destroy(mpContext.humanBar.gameObject);
+		EngineHost.LoadScene(() =>
+		{
+			mpContext.humanBar = (HudBarObject)Add("HUDScreenMP/contextSubscreen/humanBar", "HudMPBarObject");
+			foreach (string part in new[] { "deadShared", "infectedP1", "shared", "infectedP2", "healthy", "unknown", "deadDividerSingle", "deadDividerBoth" })
+			{
+				Add("HUDScreenMP/contextSubscreen/humanBar/" + part, "UISprite");
+			}
+		});
 		// The result screen's ending art: the disease won, the disease lost.
 		CResultScreen result = objects["ResultScreen"].GetComponent<CResultScreen>();
 		result.endingSprites = new[] { Child<UISprite>("ResultScreen/endingWon").gameObject, Child<UISprite>("ResultScreen/endingLost").gameObject };

@@ -917,8 +917,8 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 
 		mpGame.CreateGame(null, Disease.EDiseaseType.BACTERIA); // Scenario is null here since we're re-creating the server to send to the client, but actually we want to use an Online Game
 		mpGame.Difficulty = existingDifficulty;
-		mpGame.AddDisease(p1Disease.name, p1Disease.diseaseType);
-		mpGame.AddDisease(p2Disease.name, p2Disease.diseaseType);
+		Disease newP1Disease = mpGame.AddDisease(p1Disease.name, p1Disease.diseaseType);
+		Disease newP2Disease = mpGame.AddDisease(p2Disease.name, p2Disease.diseaseType);
 		mpGame.ConnectGameSession();
 		yield return null;
 
@@ -926,10 +926,10 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 		CInterfaceManager.instance.InitialiseCountryViews();
 		yield return null;
 
-		// Each disease keeps its old nexus, so the retry starts from the same spots as the
-		// previous match.
-		World.instance.SetNexus(p1Disease, p1Disease.nexus);
-		World.instance.SetNexus(p2Disease, p2Disease.nexus);
+		// Each new disease starts in its old disease's start country, so the retry starts from the
+		// same spots as the previous match.
+		World.instance.SetNexus(newP1Disease, World.instance.GetCountry(p1Disease.nexus.id));
+		World.instance.SetNexus(newP2Disease, World.instance.GetCountry(p2Disease.nexus.id));
     }
 
 	private string GetSocialText(string toLocalise)

@@ -79,6 +79,9 @@ public class MultiplayerGame : IGame
 
 	protected int lastNonZeroSpeed = 1;
 
+	/// <summary>The host re-created the players' diseases for a retry; the rematch starts once both have their start country.</summary>
+	private bool isRematch;
+
 	private Coroutine pingCoroutine;
 
 	/// <summary>The computer opponent of a practice game.</summary>
@@ -300,6 +303,22 @@ public class MultiplayerGame : IGame
 			}
 		}
 		return result;
+	}
+
+	/// <summary>
+	/// A retry (MultiplayerEndScreen) re-creates the diseases, the local player's first, then the
+	/// other player's (the computer's in a practice game): each goes to its player, and the other
+	/// player's game starts over first (RPCRematch).
+	/// </summary>
+	public override Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType)
+	{
+		bool first = world != null && world.diseases.Count == 0;
+		if (first && !IsAIGame && IsHost)
+		{
+			netView.RPC(NetworkChannel.Game, "RPCRematch", RPCTarget.Others, true, (int)Difficulty);
+		}
+		isRematch = true;
+		return AddDisease(diseaseName, diseaseType, first ? myPlayer : opponentPlayer, 0);
 	}
 
 	/// <summary>The local player's genes (at most three), kept until the game starts and sent to the other player.</summary>
@@ -583,6 +602,16 @@ public class MultiplayerGame : IGame
 			CCountrySelect.instance.SetMPCountdown(nexusPickTimer / NEXUS_PICK_TIME);
 		}
 
+		if (isRematch && IsHost && gameState == GameState.ChoosingCountry && world.diseases.TrueForAll(d => d.nexus != null))
+		{
+			// The retry gave both diseases their start countries: the other player hears them, and the rematch starts.
+			isRematch = false;
+			foreach (IPlayerInfo player in IsAIGame ? new IPlayerInfo[0] : new[] { myPlayer, opponentPlayer })
+			{
+				netView.RPC(NetworkChannel.Game, "RPCSetCountry", RPCTarget.Others, true, player, player.disease.nexus.id);
+			}
+			StartGame();
+		}
 		if (gameState != GameState.InProgress)
 		{
 			base.GameUpdate();
@@ -1250,6 +1279,18 @@ public class MultiplayerGame : IGame
 	{
 		CreateGame(null, Disease.EDiseaseType.BACTERIA);
 		FinaliseGameSession();
+	}
+
+	/// <summary>The host started a rematch: this player's game starts over, its diseases and start countries follow from the host.</summary>
+	[PlagueRPC]
+	private void RPCRematch(int difficulty)
+	{
+		CGameManager.InitialiseGame(CGameManager.gameType);
+		IGame rematch = CGameManager.game;
+		rematch.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+		rematch.Difficulty = (uint)difficulty;
+		CInterfaceManager.instance.SetupOnlineGame();
+		CInterfaceManager.instance.InitialiseCountryViews();
 	}
 
 	[PlagueRPC]

@@ -8,31 +8,37 @@ using Xunit;
 /// </summary>
 public class VersusMatchTests
 {
+	/// <summary>From the menu through the lobby to the match: Alice starts in the USA, Bob in China.</summary>
+	private static MultiplayerGame StartMatch(MultiplayerSession session)
+	{
+		string[] toLobby = { "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play" };
+		Assert.True(session.Second("Main_Sub_Main", "click CureDLC_Confirm_Overlay/buttonA"), session.output.ToString());
+		session.Run("click CureDLC_Confirm_Overlay/buttonA");
+		session.Run(toLobby);
+		session.Run("click inviteFriendButton", "click Bob/button");
+		Assert.True(session.Second("\"Versus invite\""), session.output.ToString());
+		Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
+		MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
+		Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
+		Assert.True(session.Second("\"Bob\"", "click p1StatusToggle"), session.output.ToString());
+		Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
+		session.Run("click p1StatusToggle");
+
+		// Each picks a start country; the match starts on both sides once both have.
+		Assert.True(session.Second("StartCountryScreen"), session.output.ToString());
+		Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen"), session.output.ToString());
+		session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.True(session.Second("HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
+		Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP"), session.output.ToString());
+		return (MultiplayerGame)CGameManager.game;
+	}
+
 	[Fact]
 	public void TwoPlayersMatchChatAndTheOneWhoStaysWins()
 	{
 		using (MultiplayerSession session = new MultiplayerSession())
 		{
-			string[] toLobby = { "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play" };
-			Assert.True(session.Second("Main_Sub_Main", "click CureDLC_Confirm_Overlay/buttonA"), session.output.ToString());
-			session.Run("click CureDLC_Confirm_Overlay/buttonA");
-			session.Run(toLobby);
-			session.Run("click inviteFriendButton", "click Bob/button");
-			Assert.True(session.Second("\"Versus invite\""), session.output.ToString());
-			Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
-			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
-			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
-			Assert.True(session.Second("\"Bob\"", "click p1StatusToggle"), session.output.ToString());
-			Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
-			session.Run("click p1StatusToggle");
-
-			// Each picks a start country; the match starts on both sides once both have.
-			Assert.True(session.Second("StartCountryScreen"), session.output.ToString());
-			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen"), session.output.ToString());
-			session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
-			Assert.True(session.Second("HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
-			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP"), session.output.ToString());
-			MultiplayerGame game = (MultiplayerGame)CGameManager.game;
+			MultiplayerGame game = StartMatch(session);
 			Disease alice = game.GetMyDisease();
 			Disease bob = game.GetTheirDisease();
 			Assert.Equal("usa", alice.nexus.id);
@@ -57,9 +63,7 @@ public class VersusMatchTests
 
 			// Bob quits the match: it ends for Alice, who stayed and wins.
 			Assert.True(session.Second("Pause_Sub_MP", "click HUDScreenMP/buttonPause"), session.output.ToString());
-			// Where Bob lands (the menu or the end screen) depends on the order in which the two sides
-			// see the match end; the test checks the side that stays.
-			session.Second("CNetworkSteam.OnTerminate", "click Pause_Sub_MP/buttonQuit", "click Red_Confirm_Overlay/buttonB");
+			Assert.True(session.Second("CMainMultiSubScreen Main_Sub_Multi", "click Pause_Sub_MP/buttonQuit", "click Red_Confirm_Overlay/buttonB"), session.output.ToString());
 			Assert.True(session.WaitFor(() => World.instance == null || World.instance.gameEnded, 30), session.output.ToString());
 			Assert.True(session.PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), session.Run("show"));
 			Assert.Same(alice, World.instance.winner);
@@ -76,6 +80,35 @@ public class VersusMatchTests
 			session.Run("click MP_EndScreen/exit");
 			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 			Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.MP_VS_Lifetime_Games_Won);
+		}
+	}
+
+	[Fact]
+	public void RetryStartsARematchFromTheSameStartCountries()
+	{
+		using (MultiplayerSession session = new MultiplayerSession())
+		{
+			MultiplayerGame game = StartMatch(session);
+			Assert.True(session.WaitFor(() => World.instance.DiseaseTurn >= 3, 30), session.output.ToString());
+			// The host's world says the match is over (a draw): both sides go to the end screen.
+			game.EndGame(IGame.EndGameReason.COMPLETE);
+			Assert.True(session.Second("ResultScreen"), session.output.ToString());
+			session.Run("click ResultScreen/continueButton");
+			Assert.True(session.Second("MP_EndScreen", "click ResultScreen/continueButton"), session.output.ToString());
+
+			// Retry (the host's): a new match on both sides, each disease in its old start country.
+			session.Run("click MP_EndScreen/retry");
+			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), session.Run("show"));
+			MultiplayerGame rematch = (MultiplayerGame)CGameManager.game;
+			Assert.NotSame(game, rematch);
+			Assert.Equal("usa", rematch.GetMyDisease().nexus.id);
+			Assert.Equal("china", rematch.GetTheirDisease().nexus.id);
+			Assert.True(session.Second("HUDScreenMP"), session.output.ToString());
+			// Days run, and the HUD shows the new diseases' numbers.
+			Disease bob = rematch.GetTheirDisease();
+			Assert.True(session.WaitFor(() => MPPlayerData.GetPlayerTotalInfected(bob, PlayerDataContext.World) > 1, 30), "day " + World.instance.DiseaseTurn);
+			session.Run("click HUDScreenMP/buttonSpeedPause");
+			Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(bob, PlayerDataContext.World).ToString("N0") + "\"", session.Run("wait 2", "show"));
 		}
 	}
 }
