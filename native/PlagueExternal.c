@@ -244,23 +244,6 @@ PE_EXPORT void DiseaseInitialise(SPDiseaseData *d)
 	d->_t2 = d->_turnNumber;
 }
 
-/* The global values never exceed their caps (a cap of 0 is one that is not set). */
-static void CapGlobals(SPDiseaseData *d)
-{
-	if (d->globalInfectiousnessMax > 0.0f && d->globalInfectiousness > d->globalInfectiousnessMax)
-	{
-		d->globalInfectiousness = d->globalInfectiousnessMax;
-	}
-	if (d->globalSeverityMax > 0.0f && d->globalSeverity > d->globalSeverityMax)
-	{
-		d->globalSeverity = d->globalSeverityMax;
-	}
-	if (d->globalLethalityMax > 0.0f && d->globalLethality > d->globalLethalityMax)
-	{
-		d->globalLethality = d->globalLethalityMax;
-	}
-}
-
 static void GlobalUpdate(SPDiseaseData *d, int fakeNews)
 {
 	double alarm;

@@ -309,22 +309,6 @@ PEC_EXPORT void DiseaseInitialise(CoopDiseaseData *d)
 	d->_t2 = d->_turnNumber;
 }
 
-static void CapGlobals(CoopDiseaseData *d)
-{
-	if (d->globalInfectiousnessMax > 0.0 && d->globalInfectiousness > d->globalInfectiousnessMax)
-	{
-		d->globalInfectiousness = d->globalInfectiousnessMax;
-	}
-	if (d->globalSeverityMax > 0.0 && d->globalSeverity > d->globalSeverityMax)
-	{
-		d->globalSeverity = d->globalSeverityMax;
-	}
-	if (d->globalLethalityMax > 0.0 && d->globalLethality > d->globalLethalityMax)
-	{
-		d->globalLethality = d->globalLethalityMax;
-	}
-}
-
 PEC_EXPORT void DiseaseUpdate(CoopDiseaseData *d, int64_t totalPop)
 {
 	double alarm;

@@ -191,18 +191,7 @@ PE_EXPORT void DiseaseUpdate(MPDiseaseData *d, int64_t totalPop)
 {
 	double alarm;
 	(void)totalPop;
-	if (d->globalInfectiousnessMax > 0.0 && d->globalInfectiousness > d->globalInfectiousnessMax)
-	{
-		d->globalInfectiousness = d->globalInfectiousnessMax;
-	}
-	if (d->globalSeverityMax > 0.0 && d->globalSeverity > d->globalSeverityMax)
-	{
-		d->globalSeverity = d->globalSeverityMax;
-	}
-	if (d->globalLethalityMax > 0.0 && d->globalLethality > d->globalLethalityMax)
-	{
-		d->globalLethality = d->globalLethalityMax;
-	}
+	CapGlobals(d);
 	/* The countries add today's research in their first pass. */
 	d->globalCureResearchThisTurn = 0.0;
 	/* The other player's traits change the multiplier during the game. */

@@ -121,3 +121,19 @@ double MedicalBudgetShare(const CountryRecord *c)
 {
 	return Clamp(c->medicalBudget / FULL_MEDICAL_BUDGET, 0.0, 1.0);
 }
+
+void CapGlobals(DiseaseRecord *d)
+{
+	if (d->globalInfectiousnessMax > 0.0 && d->globalInfectiousness > d->globalInfectiousnessMax)
+	{
+		d->globalInfectiousness = d->globalInfectiousnessMax;
+	}
+	if (d->globalSeverityMax > 0.0 && d->globalSeverity > d->globalSeverityMax)
+	{
+		d->globalSeverity = d->globalSeverityMax;
+	}
+	if (d->globalLethalityMax > 0.0 && d->globalLethality > d->globalLethalityMax)
+	{
+		d->globalLethality = d->globalLethalityMax;
+	}
+}

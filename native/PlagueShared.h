@@ -50,5 +50,7 @@ double Suitability(const DiseaseRecord *d, const CountryRecord *c);
  * 2; 1 when the density is unknown. */
 double DensityFactor(const CountryRecord *c);
 double MedicalBudgetShare(const CountryRecord *c);
+/* The global values never exceed their caps (a cap of 0 is one that is not set). */
+void CapGlobals(DiseaseRecord *d);
 
 #endif
