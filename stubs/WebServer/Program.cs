@@ -17,6 +17,8 @@ public static class WebServerProgram
 		using (WebServer server = WebServer.Start(port, data))
 		{
 			server.Log = Console.Out;
+			// The players' shared platform folder: the rankings count the results stored there.
+			server.Rankings.PlatformFolder = Environment.GetEnvironmentVariable("GAME_STEAM_FOLDER");
 			Console.WriteLine("listening on 127.0.0.1:" + server.Port + ", keeping reports in " + server.ReportsFile);
 			Console.WriteLine("start the game with GAME_WEB_HOSTS=" + server.HostsSetting);
 			Console.WriteLine("popup: http://127.0.0.1:" + server.Port + "/popup.json, reports: http://127.0.0.1:" + server.Port + "/reports");

@@ -32,6 +32,12 @@ public sealed class WebServer : IDisposable
 	/// <summary>The folder holding reports.jsonl (one report a line) and, if given, popup.json.</summary>
 	public string DataDir { get; private set; }
 
+	/// <summary>The rankings' server, whose PlatformFolder adds the players' stored results.</summary>
+	public RankingsServer Rankings
+	{
+		get { return rankings; }
+	}
+
 	/// <summary>Written to for each request it answers (a line each); null for none.</summary>
 	public TextWriter Log { get; set; }
 

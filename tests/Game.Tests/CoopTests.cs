@@ -113,6 +113,14 @@ public class CoopMatchTests
 			Assert.True(Steamworks.SteamUserStats.GetAchievement("A_MP_Brief_Acquaintance", out achieved) && achieved);
 			session.Run("click MP_EndScreen/exit");
 			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
+
+			// The statistics' co-op tab shows the game: its start country, the DNA spent, the lost game's length.
+			session.Run("click backToMenuButton", "click Main_Sub_Main/buttonLeaderboard", "click Main_Sub_Stats_Select/stats", "click Main_Sub_Stats_Select/show", "click Toggle_Stats_Coop");
+			CStatsObject[] rows = EngineHost.FindObject("Main_Sub_Statistics").GetComponentsInChildren<CStatsObject>();
+			System.Func<string, string> row = key => rows.First(r => r.stat.text == CLocalisationManager.GetText(key)).value.text;
+			Assert.Equal("United States", row("FE_Stats_Fave_Start_Country"));
+			Assert.NotEqual("0", row("FE_Stats_DNA_Spent"));
+			Assert.NotEqual("-", row("FE_Stats_Quickest_Loss"));
 		}
 	}
 }
