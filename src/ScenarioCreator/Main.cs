@@ -201,9 +201,11 @@ public partial class Main : MonoBehaviour
 				{
 					Add("UI Root/" + Overlays[i, 0] + "/" + ModalChildren[c, 0], ModalChildren[c, 1]);
 				}
-				// The buttons' labels are the ones a modal writes their texts to.
-				LinkLabel(modal, "m_acceptButtonLabel", "UI Root/" + Overlays[i, 0] + "/Button_Action_A/Label");
-				LinkLabel(modal, "m_declineButtonLabel", "UI Root/" + Overlays[i, 0] + "/Button_Action_B/Label");
+				// The buttons and their labels are the ones a modal finds and writes their texts to.
+				LinkChild(modal, "m_acceptButton", "UI Root/" + Overlays[i, 0] + "/Button_Action_A");
+				LinkChild(modal, "m_declineButton", "UI Root/" + Overlays[i, 0] + "/Button_Action_B");
+				LinkChild(modal, "m_acceptButtonLabel", "UI Root/" + Overlays[i, 0] + "/Button_Action_A/Label");
+				LinkChild(modal, "m_declineButtonLabel", "UI Root/" + Overlays[i, 0] + "/Button_Action_B/Label");
 			}
 		}
 	}
@@ -371,13 +373,13 @@ public partial class Main : MonoBehaviour
 		return path;
 	}
 
-	private void LinkLabel(Component modal, string field, string path)
+	private void LinkChild(Component modal, string field, string path)
 	{
 		FieldInfo info = modal.GetType().GetField(field);
 		if (info != null)
 		{
 			Destroy(((Component)info.GetValue(modal)).gameObject);
-			info.SetValue(modal, objects[path].GetComponent<UILabel>());
+			info.SetValue(modal, objects[path].GetComponent(info.FieldType));
 		}
 	}
 

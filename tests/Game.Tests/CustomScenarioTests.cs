@@ -17,7 +17,7 @@ public class CustomScenarioTests : MenuSession
 {
 	private readonly WebServer server = WebServer.Start(0, Temp("game-web-"));
 	// The scenario cache is under the user's local application data (CustomScenarioCache.GetDirectory).
-	private readonly string localData = Temp("game-local-");
+	private readonly string localData = Directory.CreateDirectory(Temp("game-local-")).FullName;
 
 	public CustomScenarioTests()
 	{
