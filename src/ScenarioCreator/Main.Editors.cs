@@ -86,10 +86,10 @@ public partial class Main
 		objects["Prefabs"] = root;
 		Add("Prefabs/countryButtonPrefab", "UIToggle");
 		Add("Prefabs/countryButtonPrefab/Text", "UILabel");
-		if (FindClass("TechTree") != null)
-		{
-			Add("Prefabs/techHexPrefab", "BoxCollider,UIButton,TechHex");
-		}
+		// A hex's tree is set by the tree that copies it.
+		TechHex hex = (TechHex)Add("Prefabs/techHexPrefab", "UIButton,TechHex");
+		hex.gameObject.AddComponent<BoxCollider>();
+		EngineHost.LeaveEmpty(hex, "techScreen");
 		Add(Group("Prefabs/Air") + "/routePrefab", "AirRoutePrefab");
 		Add("Prefabs/elementPrefab", "UIButton,UIToggle,ActionsListElement");
 		Add("Prefabs/addNewPrefab", "UIButton,UIDropdownPopupElement");
