@@ -149,10 +149,6 @@ public sealed class WebServer : IDisposable
 			{
 				Answer(context);
 			}
-			catch (ObjectDisposedException)
-			{
-				// Stopped while it answered: the response is closed, and nothing more is written.
-			}
 			catch (Exception e)
 			{
 				try
