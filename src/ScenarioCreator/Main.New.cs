@@ -2,8 +2,9 @@ extern alias GameAssembly;
 using UnityEngine;
 
 /// <summary>
-/// The new scenario's part of the creator's scene: the disease type overlay's toggles (one a disease
-/// type the game offers, picked one at a time) and the disease section's button that opens it.
+/// The new scenario's part of the creator's scene: the close buttons of "New_Overlay" and
+/// "Editor_Overlay", the disease type overlay's toggles (one a disease type the game offers, picked
+/// one at a time) and the disease section's button that opens it.
 /// </summary>
 public partial class Main
 {
@@ -12,6 +13,14 @@ public partial class Main
 
 	private void WireNewScenario()
 	{
+		foreach (string name in new[] { "New_Overlay", "Editor_Overlay" })
+		{
+			GameObject overlay;
+			if (objects.TryGetValue("UI Root/" + name, out overlay))
+			{
+				overlay.GetComponent<CNewScenarioOverlay>().exitButtons = new[] { (UIButton)Add("UI Root/" + name + "/exitButton", "UIButton") };
+			}
+		}
 		CDiseaseSelectOverlay select = objects["UI Root/CDiseaseSelectOverlay"].GetComponent<CDiseaseSelectOverlay>();
 		string diseases = Group("UI Root/CDiseaseSelectOverlay/Diseases");
 		foreach (Disease.EDiseaseType type in GameAssembly::CGameManager.ActiveDiseases)

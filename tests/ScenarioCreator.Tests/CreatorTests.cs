@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using ScenarioCreatorAPI = Creator::ScenarioCreatorAPI;
 
-/// <summary>The Scenario Creator as the player drives it: its start, and a scenario saved and loaded again after a restart.</summary>
+/// <summary>The Scenario Creator as the player drives it: its start, and a new scenario saved and loaded again after a restart.</summary>
 public partial class CreatorTests : IDisposable
 {
 	private readonly string dataPath = Path.Combine(Path.GetTempPath(), "creator-tests-" + Guid.NewGuid().ToString("N"));
@@ -66,12 +66,16 @@ public partial class CreatorTests : IDisposable
 	}
 
 	[Fact]
-	public void SavedScenarioLoadsAfterARestartAndAnExistingNameAsksFirst()
+	public void NewNecroaScenarioLoadsAfterARestartAndAnExistingNameAsksFirst()
 	{
 		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
-		api.LoadDefaults();
-		api.SetNewDiseaseType(Disease.EDiseaseType.NECROA);
-		api.FinialiseNewScenario();
+		// New with the disease lab, which starts on a bacteria; the disease type overlay makes it Necroa once confirmed.
+		Run("click createScenarioButton", "wait 2", "click New_Overlay/diseaseToggle", "click New_Overlay/createScenarioButton", "wait 2",
+			"click Disease_Type_Button", "wait 2", "click CDiseaseSelectOverlay/Diseases/NECROA", "click selectPlagueButton");
+		Assert.Equal(Disease.EDiseaseType.BACTERIA, api.CurrentDisease.diseaseType);
+		Run("click Confirmation_Modal/Button_Action_A");
+		Assert.True(Creator::CUIManager.instance.IsActiveScreen("Meta_Data_Panel"));
+		Assert.Equal(Disease.EDiseaseType.NECROA, api.CurrentDisease.diseaseType);
 		// Without a title there is no name to save under: Save stays off and the scenario gets the default title.
 		Creator::CUIManager.instance.ShowOverlay("Save_Overlay");
 		Run("wait 2");
@@ -104,16 +108,28 @@ public partial class CreatorTests : IDisposable
 		Assert.Equal("peru", api.ScenarioData.scenNexus);
 		Assert.Equal(new DateTime(2030, 5, 1).Ticks, api.ScenarioData.scenStartDate);
 		Assert.Equal("NECROA", api.ScenarioData.scenPlagueType);
+		Assert.Equal(Disease.EDiseaseType.NECROA, api.CurrentDisease.diseaseType);
+	}
+
+	[Fact]
+	public void EditorsOverlaySwitchesALabOnAndAsksBeforeDroppingOne()
+	{
+		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
+		Run("click createScenarioButton", "wait 2", "click New_Overlay/diseaseToggle", "click New_Overlay/createScenarioButton", "wait 2",
+			"click Edit", "click Edit_Menu/Editors", "wait 2", "click Editor_Overlay/worldToggle", "click Editor_Overlay/diseaseToggle");
+		Assert.False(api.useDefaultWorld);
+		Assert.True(MenuActive("Sidebar/worldSection"));
+		Assert.NotNull(api.CurrentDisease);
+		Run("click Confirmation_Modal/Button_Action_A");
+		Assert.Null(api.CurrentDisease);
+		Assert.False(MenuActive("Sidebar/diseaseSection"));
 	}
 
 	[Fact]
 	public void OverviewWritesItsFieldsAndShowsThemAgainAfterALoad()
 	{
 		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
-		api.LoadDefaults();
-		api.FinialiseNewScenario();
-		Creator::CUIManager.instance.SetActiveScreen("Meta_Data_Panel");
-		Run("wait 2");
+		Run("click createScenarioButton", "wait 2", "click New_Overlay/createScenarioButton", "wait 2");
 		Run("type Meta_Data_Panel/variableTable/Title/input Outbreak",
 			"type Meta_Data_Panel/variableTable/Description/input It starts small.",
 			"click Meta_Data_Panel/dateToggle/on",

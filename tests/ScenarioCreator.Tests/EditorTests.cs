@@ -5,17 +5,12 @@ using ScenarioCreatorAPI = Creator::ScenarioCreatorAPI;
 /// <summary>The disease, world and government actions editors, each driven through the sidebar's buttons and kept through a save and a load.</summary>
 public partial class CreatorTests
 {
-	/// <summary>A new scenario with the editors switched on, as the editor overlay leaves it, and the sidebar shown.</summary>
+	/// <summary>A new scenario with every lab (disease, world, government, events), made through the New overlay, and the sidebar shown.</summary>
 	private static ScenarioCreatorAPI NewScenarioWithEditors()
 	{
-		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
-		api.LoadDefaults();
-		api.FinialiseNewScenario();
-		api.useDefaultWorld = false;
-		Creator::CUIManager.instance.ShowOverlay("Sidebar");
-		Creator::CSideBar.instance.SetWorldActive(true);
-		Creator::CSideBar.instance.SetDiseaseActive(true);
-		return api;
+		Run("click createScenarioButton", "wait 2", "click New_Overlay/diseaseToggle", "click New_Overlay/worldToggle", "click New_Overlay/governmentToggle",
+			"click New_Overlay/eventsToggle", "click New_Overlay/createScenarioButton", "wait 2");
+		return ScenarioCreatorAPI.Instance;
 	}
 
 	private void SaveAndLoad(ScenarioCreatorAPI api, string name)
@@ -87,8 +82,6 @@ public partial class CreatorTests
 	public void GovernmentActionsEditorCreatesRenamesDuplicatesImportsAndDeletesActions()
 	{
 		ScenarioCreatorAPI api = NewScenarioWithEditors();
-		api.useDefaultGovernmentActions = false;
-		Creator::CSideBar.instance.SetGovernmentActive(true);
 		const string screen = "Gov_Actions_Standard/";
 		Run("click Gov_Actions_Standard_Button", "wait 2", "click " + screen + "addActionButton",
 			"type " + screen + "variableTable/actionName/input Masks",

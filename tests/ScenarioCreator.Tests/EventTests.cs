@@ -38,8 +38,6 @@ public partial class CreatorTests
 	public void EventEditorBuildsAnEventThatIsSavedAndLoadedWithTheSameTree()
 	{
 		ScenarioCreatorAPI api = NewScenarioWithEditors();
-		api.useDefaultEvents = false;
-		Creator::CSideBar.instance.SetActive(Creator::CSideBar.instance.eventsSection, true);
 		string ifBlock = "Event_Standard/outcomePanel/container/table/000. Statement 1";
 		string shown = Run("click Events_Button", "wait 2", "click Event_Standard/newEventButton", "type Event_Standard/eventNameInput France",
 			"click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addIfOutcomeButton", "wait 2",
