@@ -25,6 +25,11 @@ public class CEventScreen : CGameScreen
 	public UIInput popupTitleInput;
 	public UIInput popupMessageInput;
 	public UIInput newsMessageInput;
+	[Tooltip("The achievement (its name) of the selected effect")]
+	public UIInput achievementInput;
+	[Tooltip("The end message of the selected effect")]
+	public UIInput endTitleInput;
+	public UIInput endTextInput;
 
 	public Block SelectedBlock { get; private set; }
 
@@ -86,26 +91,52 @@ public class CEventScreen : CGameScreen
 		}
 	}
 
+	/// <summary>Each part of an outcome (EffectBlockContainer.Functions) and the inputs of its texts.</summary>
+	private Dictionary<string, UIInput[]> FunctionInputs
+	{
+		get
+		{
+			return new Dictionary<string, UIInput[]>
+			{
+				{ "news", new[] { popupTitleInput, popupMessageInput, newsMessageInput } },
+				{ "achievement", new[] { achievementInput } },
+				{ "end", new[] { endTitleInput, endTextInput } },
+			};
+		}
+	}
+
+	/// <summary>The block selected; an effect's texts show in the inputs of its part.</summary>
 	public void BlockSelected(Block block)
 	{
 		SelectedBlock = block;
 		EffectBlock effect = block as EffectBlock;
 		if (effect != null)
 		{
-			EventNode news = effect.SyntaxTree.Find("news.message", false) != null ? effect.SyntaxTree : EffectBlockContainer.NewsNode(null, null, null);
-			popupTitleInput.value = news.Find("popup.title").Find("text").Data;
-			popupMessageInput.value = news.Find("popup.message").Find("text").Data;
-			newsMessageInput.value = news.Find("news.message").Find("text").Data;
+			EventNode tree = effect.SyntaxTree;
+			foreach (KeyValuePair<string, UIInput[]> function in FunctionInputs)
+			{
+				for (int i = 0; i < function.Value.Length; i++)
+				{
+					EventNode text = tree.Data == function.Key ? tree.Find(EffectBlockContainer.Functions[function.Key][i]) : null;
+					function.Value[i].value = text != null ? text.Find("text").Data : "";
+				}
+			}
 		}
 	}
 
-	/// <summary>The selected effect becomes the popup and news typed.</summary>
-	private void SetNews()
+	/// <summary>The selected effect becomes the part whose text was typed (popup and news, achievement, end message), with the texts typed for it.</summary>
+	private void SetFunction()
 	{
 		EffectBlock effect = SelectedBlock as EffectBlock;
-		if (effect != null)
+		foreach (KeyValuePair<string, UIInput[]> function in FunctionInputs)
 		{
-			effect.SyntaxTree = EffectBlockContainer.NewsNode(new ParameterisedString(popupTitleInput.value), new ParameterisedString(popupMessageInput.value), new ParameterisedString(newsMessageInput.value));
+			if (effect != null && System.Array.IndexOf(function.Value, UIInput.current) >= 0)
+			{
+				EAchievement achievement;
+				if (function.Key == "achievement" && !System.Enum.TryParse(achievementInput.value, out achievement))
+					return;
+				effect.SyntaxTree = EffectBlockContainer.FunctionNode(function.Key, System.Array.ConvertAll(function.Value, input => new ParameterisedString(input.value)));
+			}
 		}
 	}
 
@@ -222,9 +253,9 @@ public class CEventScreen : CGameScreen
 		EventDelegate.Add(deleteEventButton.onClick, DeleteEvent);
 		EventDelegate.Add(eventNameInput.onSubmit, Rename);
 		EventDelegate.Add(eventSelectInput.onSubmit, Select);
-		EventDelegate.Add(popupTitleInput.onSubmit, SetNews);
-		EventDelegate.Add(popupMessageInput.onSubmit, SetNews);
-		EventDelegate.Add(newsMessageInput.onSubmit, SetNews);
+		foreach (UIInput[] inputs in FunctionInputs.Values)
+			foreach (UIInput input in inputs)
+				EventDelegate.Add(input.onSubmit, SetFunction);
 		EventDelegate.Add(advancedModeToggle.onChange, ToggledAdvancedMode);
 	}
 
@@ -234,9 +265,9 @@ public class CEventScreen : CGameScreen
 		EventDelegate.Remove(deleteEventButton.onClick, DeleteEvent);
 		EventDelegate.Remove(eventNameInput.onSubmit, Rename);
 		EventDelegate.Remove(eventSelectInput.onSubmit, Select);
-		EventDelegate.Remove(popupTitleInput.onSubmit, SetNews);
-		EventDelegate.Remove(popupMessageInput.onSubmit, SetNews);
-		EventDelegate.Remove(newsMessageInput.onSubmit, SetNews);
+		foreach (UIInput[] inputs in FunctionInputs.Values)
+			foreach (UIInput input in inputs)
+				EventDelegate.Remove(input.onSubmit, SetFunction);
 		EventDelegate.Remove(advancedModeToggle.onChange, ToggledAdvancedMode);
 	}
 

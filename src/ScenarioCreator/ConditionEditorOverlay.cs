@@ -5,7 +5,9 @@ using UnityEngine;
 /// "Condition_Editor": edits a condition, statements joined by "and", each a comparison of a
 /// variable (of a country, if one is named) with a value. In the game's XML each statement is a
 /// &lt;Cond&gt; of the outcome's (or event's) DiseaseCondition, CountryCondition or LocalCondition,
-/// by what its variables belong to.
+/// by what its variables belong to. The techs and events that must (not) have happened are a
+/// "triggers.tech" or "triggers.event" node, its "triggered" and "untriggered" ids (the
+/// DiseaseCondition's TechResearched / TechNotResearched, EventsFired / EventsNotFired).
 /// </summary>
 public class ConditionEditorOverlay : ExpressionEditorOverlay
 {
@@ -98,10 +100,28 @@ public class ConditionEditorOverlay : ExpressionEditorOverlay
 	{
 		List<ParameterCondition> disease = new List<ParameterCondition>(), country = new List<ParameterCondition>(), local = new List<ParameterCondition>();
 		List<EventNode> statements = (tree.Type == "operator" && tree.Data == "and") ? tree.Children : new List<EventNode> { tree };
+		EventOutcome outcome = new EventOutcome();
+		DiseaseCondition triggers = new DiseaseCondition();
 		foreach (EventNode statement in statements)
 		{
 			if (statement.IsNull)
 				continue;
+			if (statement.Data == "triggers.tech" || statement.Data == "triggers.event")
+			{
+				string[] triggered = Ids(statement.Find("triggered")), untriggered = Ids(statement.Find("untriggered"));
+				if (statement.Data == "triggers.tech")
+				{
+					triggers.techResearched = triggered;
+					triggers.techNotResearched = untriggered;
+				}
+				else
+				{
+					triggers.eventsFired = triggered;
+					triggers.eventsNotFired = untriggered;
+				}
+				outcome.diseaseCondition = triggers;
+				continue;
+			}
 			ParameterCondition parameter = ExpressionEditorSubpanel.XMLFromTree(statement);
 			if (HasTarget(statement, EReflectionTarget.LOCALDISEASE))
 				local.Add(parameter);
@@ -110,14 +130,29 @@ public class ConditionEditorOverlay : ExpressionEditorOverlay
 			else
 				disease.Add(parameter);
 		}
-		EventOutcome outcome = new EventOutcome();
 		if (disease.Count > 0)
-			outcome.diseaseCondition = new DiseaseCondition { parameterConditions = disease.ToArray() };
+		{
+			outcome.diseaseCondition = triggers;
+			triggers.parameterConditions = disease.ToArray();
+		}
 		if (country.Count > 0)
 			outcome.countryCondition = new CountryCondition { parameterConditions = country.ToArray() };
 		if (local.Count > 0)
 			outcome.localCondition = new LocalCondition { parameterConditions = local.ToArray() };
 		return outcome;
+	}
+
+	private static string[] Ids(EventNode ids)
+	{
+		return ids.Children.Count > 0 ? ids.Children.ConvertAll(id => id.Data).ToArray() : null;
+	}
+
+	private static EventNode Triggers(string key, string[] triggered, string[] untriggered)
+	{
+		EventNode node = new EventNode("function", "triggers." + key);
+		node.Children.Add(new EventNode("operator", "and", new List<string>(triggered ?? new string[0]).ConvertAll(id => new EventNode("literal", id)), "triggered"));
+		node.Children.Add(new EventNode("operator", "and", new List<string>(untriggered ?? new string[0]).ConvertAll(id => new EventNode("literal", id)), "untriggered"));
+		return node;
 	}
 
 	private static bool HasTarget(EventNode node, EReflectionTarget target)
@@ -139,6 +174,11 @@ public class ConditionEditorOverlay : ExpressionEditorOverlay
 			foreach (ParameterCondition parameter in group ?? new ParameterCondition[0])
 				tree.Children.Add(ExpressionEditorSubpanel.TreeFromXML(parameter));
 		}
+		DiseaseCondition disease = outcome.diseaseCondition;
+		if (disease != null && (disease.techResearched != null || disease.techNotResearched != null))
+			tree.Children.Add(Triggers("tech", disease.techResearched, disease.techNotResearched));
+		if (disease != null && (disease.eventsFired != null || disease.eventsNotFired != null))
+			tree.Children.Add(Triggers("event", disease.eventsFired, disease.eventsNotFired));
 		return tree;
 	}
 }

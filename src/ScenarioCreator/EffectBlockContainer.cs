@@ -1,12 +1,21 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The effects of an outcome block: each an assignment to a variable, or the outcome's popup and
-/// news ("news" function node with popup.title, popup.message and news.message).
+/// The effects of an outcome block: each an assignment to a variable, or one of the outcome's own
+/// parts, a function node of texts (parameter.string nodes): its popup and news ("news": popup.title,
+/// popup.message, news.message), its achievement ("achievement": achievement.id) or the game's end
+/// message ("end": end.title, end.text).
 /// </summary>
 public class EffectBlockContainer : BlockContainer
 {
-	private static readonly string[] NewsParts = { "popup.title", "popup.message", "news.message" };
+	/// <summary>The outcome's own parts: the function node's name, its texts' labels.</summary>
+	public static readonly Dictionary<string, string[]> Functions = new Dictionary<string, string[]>
+	{
+		{ "news", new[] { "popup.title", "popup.message", "news.message" } },
+		{ "achievement", new[] { "achievement.id" } },
+		{ "end", new[] { "end.title", "end.text" } },
+	};
 
 	public override EventNode SyntaxTree
 	{
@@ -36,10 +45,18 @@ public class EffectBlockContainer : BlockContainer
 		{
 			if (child.Type == "function" && child.Data == "news")
 			{
-				outcome.popupTitle = StringFromTree(child.Find(NewsParts[0]));
-				outcome.popupMessage = StringFromTree(child.Find(NewsParts[1]));
-				ParameterisedString news = StringFromTree(child.Find(NewsParts[2]));
+				outcome.popupTitle = StringFromTree(child.Find("popup.title"));
+				outcome.popupMessage = StringFromTree(child.Find("popup.message"));
+				ParameterisedString news = StringFromTree(child.Find("news.message"));
 				outcome.newsMessages = news != null ? new List<ParameterisedString> { news } : null;
+			}
+			else if (child.Type == "function" && child.Data == "achievement")
+			{
+				outcome.achievement = (EAchievement)Enum.Parse(typeof(EAchievement), child.Find("achievement.id").Find("text").Data);
+			}
+			else if (child.Type == "function" && child.Data == "end")
+			{
+				outcome.gameEndMessage = new GameEndMessageSettings { title = StringFromTree(child.Find("end.title")), text = StringFromTree(child.Find("end.text")) };
 			}
 			else if (child.Valid)
 			{
@@ -49,7 +66,7 @@ public class EffectBlockContainer : BlockContainer
 		return effects;
 	}
 
-	/// <summary>The effects, then the outcome's popup and news as one node when it has either.</summary>
+	/// <summary>The effects, then the outcome's popup and news as one node when it has either, its achievement and its end message.</summary>
 	public static EventNode TreeFromXML(List<ParameterEffect> effects, EventOutcome outcome)
 	{
 		EventNode root = new EventNode("do", "effects", null, "effects");
@@ -60,7 +77,15 @@ public class EffectBlockContainer : BlockContainer
 		ParameterisedString news = (outcome.newsMessages != null && outcome.newsMessages.Count > 0) ? outcome.newsMessages[0] : null;
 		if (outcome.popupTitle != null || outcome.popupMessage != null || news != null)
 		{
-			root.Children.Add(NewsNode(outcome.popupTitle, outcome.popupMessage, news));
+			root.Children.Add(FunctionNode("news", outcome.popupTitle, outcome.popupMessage, news));
+		}
+		if (outcome.achievement.HasValue)
+		{
+			root.Children.Add(FunctionNode("achievement", new ParameterisedString(outcome.achievement.Value.ToString())));
+		}
+		if (outcome.gameEndMessage != null)
+		{
+			root.Children.Add(FunctionNode("end", outcome.gameEndMessage.title, outcome.gameEndMessage.text));
 		}
 		return root;
 	}
@@ -87,15 +112,14 @@ public class EffectBlockContainer : BlockContainer
 		return outcome;
 	}
 
-	/// <summary>A popup and news node; texts left out are empty.</summary>
-	public static EventNode NewsNode(ParameterisedString title, ParameterisedString message, ParameterisedString news)
+	/// <summary>A function node of the outcome's own parts, its texts in the order of its labels; texts left out are empty.</summary>
+	public static EventNode FunctionNode(string function, params ParameterisedString[] texts)
 	{
-		ParameterisedString[] texts = { title, message, news };
-		EventNode node = new EventNode("function", "news");
-		for (int i = 0; i < NewsParts.Length; i++)
+		EventNode node = new EventNode("function", function);
+		for (int i = 0; i < Functions[function].Length; i++)
 		{
-			EventNode text = new EventNode("literal", texts[i] != null ? texts[i].text : "", null, "text");
-			node.Children.Add(new EventNode("parameter.string", null, new List<EventNode> { text }, NewsParts[i]));
+			EventNode text = new EventNode("literal", i < texts.Length && texts[i] != null ? texts[i].text : "", null, "text");
+			node.Children.Add(new EventNode("parameter.string", null, new List<EventNode> { text }, Functions[function][i]));
 		}
 		return node;
 	}

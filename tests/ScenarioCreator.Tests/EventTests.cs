@@ -61,16 +61,18 @@ public partial class CreatorTests
 		Assert.Equal("Outbreak in France", outcome.newsMessage.text);
 	}
 
-	/// <summary>An event of the game's XML read into the editor's tree and written back: conditions, the if / else if / else chain, assignments.</summary>
+	/// <summary>An event of the game's XML read into the editor's tree and written back: conditions (techs researched, events not fired), the if / else if / else chain, assignments, news, an achievement, the end message.</summary>
 	[Fact]
 	public void EventTreeRoundTripsThroughTheGamesXml()
 	{
 		string xml = "<GameEvents><GameEvent Name=\"chain\" MaxTimes=\"1\"><Types /><DiseaseCondition RandomChance=\"0\" RandomRoll=\"0\"><AnyTechResearched>false</AnyTechResearched><AnyEventFired>false</AnyEventFired>" +
-			"<Conditions><Cond Op=\"GREATER_THAN\"><FieldVal Field=\"evoPoints\" Op=\"SET\" Target=\"DISEASE\" /><LiteralVal Val=\"10\" /></Cond></Conditions></DiseaseCondition>" +
+			"<Conditions><Cond Op=\"GREATER_THAN\"><FieldVal Field=\"evoPoints\" Op=\"SET\" Target=\"DISEASE\" /><LiteralVal Val=\"10\" /></Cond></Conditions>" +
+			"<TechResearched><Tech>coughing</Tech></TechResearched><EventsNotFired><Event>france</Event></EventsNotFired></DiseaseCondition>" +
 			"<EventOutcome Chance=\"1\" LogicalOp=\"IF\"><LocalEffect><Effects><Effect MapOp=\"NONE\" Target=\"DISEASE\" PopulationFrom=\"\" PopulationTo=\"\" Field=\"evoPoints\" Op=\"MINUS\"><Parameter Op=\"NONE\"><LiteralVal Val=\"5\" /></Parameter></Effect></Effects></LocalEffect>" +
 			"<NewsMessage>Less DNA</NewsMessage><DynamicNewsItem>false</DynamicNewsItem><CountryCondition><Conditions><Cond Op=\"LESS_THAN\"><FieldVal Field=\"totalDead\" Op=\"SET\" Target=\"COUNTRY\" Reference=\"china\" /><LiteralVal Val=\"3\" /></Cond></Conditions></CountryCondition></EventOutcome>" +
 			"<EventOutcome Chance=\"1\" LogicalOp=\"ELSEIF\"><LocalEffect><Effects /></LocalEffect><PopupTitle>Else if</PopupTitle><DynamicNewsItem>false</DynamicNewsItem></EventOutcome>" +
-			"<EventOutcome Chance=\"1\" LogicalOp=\"ELSE\"><LocalEffect><Effects /></LocalEffect><DynamicNewsItem>false</DynamicNewsItem></EventOutcome></GameEvent></GameEvents>";
+			"<EventOutcome Chance=\"1\" LogicalOp=\"ELSE\"><LocalEffect><Effects /></LocalEffect><Achievement>A_BottleSmasher</Achievement><DynamicNewsItem>false</DynamicNewsItem>" +
+			"<GameEndMessage><Title>The end</Title><Text>All gone.</Text></GameEndMessage></EventOutcome></GameEvent></GameEvents>";
 		ScenarioCreatorAPI api = ScenarioCreatorAPI.Instance;
 		api.GameEvents = GameEvent.LoadEvents(xml);
 		string saved = api.EventsToXML();
