@@ -636,7 +636,7 @@
 	F(R, int32_t, _hasTeamExpansion, )
 
 #define SPCountryData_FIELDS(F, R) \
-	FIELDS_countryNumber_TO_apeOriginalPopulation(F, R) \
+	FIELDS_originalPopulation_TO__apeHordeMoving(F, R) \
 	F(R, float, deadPercent, ) \
 	F(R, float, infectedPercent, ) \
 	F(R, float, zombiePercent, ) \
@@ -660,8 +660,7 @@
 	F(R, float, labDayCount, ) \
 	F(R, float, labCapacity, ) \
 	F(R, float, labDailyResearch, ) \
-	F(R, float, localDanger, ) \
-	FIELDS_startCountryEvoBonus_TO__apeHordeMoving(F, R)
+	F(R, float, localDanger, )
 
 #pragma pack(push, 8)
 

@@ -16,7 +16,7 @@
 	F(R, double, diseaseSpecificLocalLethality, )
 
 #define MPCountryData_FIELDS(F, R) \
-	FIELDS_countryNumber_TO_apeOriginalPopulation(F, R) \
+	FIELDS_originalPopulation_TO__apeHordeMoving(F, R) \
 	F(R, double, deadPercent, ) \
 	F(R, double, infectedPercent, ) \
 	F(R, double, zombiePercent, ) \
@@ -41,7 +41,6 @@
 	F(R, double, labCapacity, ) \
 	F(R, double, labDailyResearch, ) \
 	F(R, double, localDanger, ) \
-	FIELDS_startCountryEvoBonus_TO__apeHordeMoving(F, R) \
 	F(R, int32_t, _doubleInfected, )
 
 #pragma pack(push, 8)

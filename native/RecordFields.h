@@ -274,7 +274,18 @@
 	F(R, int32_t, unscheduledFlightCounter, ) \
 	F(R, int32_t, benignMimicCounter, )
 
-#define FIELDS_startCountryEvoBonus_TO__apeHordeMoving(F, R) \
+#define FIELDS_originalPopulation_TO__apeHordeMoving(F, R) \
+	F(R, int64_t, originalPopulation, ) \
+	F(R, int64_t, currentPopulation, ) \
+	F(R, int64_t, healthyPopulation, ) \
+	F(R, int64_t, deadPopulation, ) \
+	F(R, int64_t, totalInfected, ) \
+	F(R, int64_t, totalZombie, ) \
+	F(R, int64_t, healthyPopulationSusceptible, ) \
+	F(R, int64_t, healthyPopulationImmune, ) \
+	F(R, int64_t, healthyRecoveredPopulation, ) \
+	F(R, int64_t, apeOriginalPopulation, ) \
+	F(R, int32_t, countryNumber, ) \
 	F(R, int32_t, startCountryEvoBonus, ) \
 	F(R, int32_t, apeNumDestroyedLabs, ) \
 	F(R, int32_t, apeNumDestroyedColonies, ) \
@@ -332,19 +343,6 @@
 	F(R, int64_t, infectedApesThisTurn, ) \
 	F(R, double, averageInfected, ) \
 	F(R, double, averageDead, )
-
-#define FIELDS_countryNumber_TO_apeOriginalPopulation(F, R) \
-	F(R, int32_t, countryNumber, ) \
-	F(R, int64_t, originalPopulation, ) \
-	F(R, int64_t, currentPopulation, ) \
-	F(R, int64_t, healthyPopulation, ) \
-	F(R, int64_t, deadPopulation, ) \
-	F(R, int64_t, totalInfected, ) \
-	F(R, int64_t, totalZombie, ) \
-	F(R, int64_t, healthyPopulationSusceptible, ) \
-	F(R, int64_t, healthyPopulationImmune, ) \
-	F(R, int64_t, healthyRecoveredPopulation, ) \
-	F(R, int64_t, apeOriginalPopulation, )
 
 #define FIELDS_evoPointsSpent_TO__transmissionCostIncrease(F, R) \
 	F(R, int32_t, evoPointsSpent, ) \

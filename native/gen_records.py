@@ -63,11 +63,13 @@ FIELD = re.compile(r"^(\t|    )public ([A-Za-z.]+) ([_A-Za-z0-9]+)( = [^;]*)?;\s
 
 
 def fields_of(cs_file, cs_class):
-    """The fields of the class, from its "class" line to the closing brace at the line start."""
+    """The fields of the class, from its "class" line to the closing brace at the line start,
+    after those of the record it derives from (in src/ under the base's name)."""
     with open(os.path.join(SRC, cs_file + ".cs"), encoding="utf-8-sig") as f:
         lines = f.read().splitlines()
-    start = lines.index("public class " + cs_class)
-    fields = []
+    start = [i for i, line in enumerate(lines) if line.split(" : ")[0] == "public class " + cs_class][0]
+    base = lines[start].split(" : ")[1:]
+    fields = fields_of(base[0], base[0]) if base else []
     for line in lines[start:lines.index("}", start)]:
         m = FIELD.match(line)
         if not m:
