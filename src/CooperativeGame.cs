@@ -34,6 +34,9 @@ public class CooperativeGame : IGame {
 
 	protected bool requestedRandom;
 
+	/// <summary>The host re-created the players' diseases for a retry; the rematch starts once both have their start country.</summary>
+	private bool isRematch;
+
 	internal bool hasTimerStarted = false;
 	protected List<string> dissalowedCountries;
 	protected Dictionary<IPlayerInfo, string> currentCountryPick;
@@ -816,6 +819,24 @@ public class CooperativeGame : IGame {
 		}
 	}
 
+	/// <summary>
+	/// A retry (MultiplayerEndScreen) re-creates the diseases, the local player's first, then the
+	/// partner's: each goes to its player, without genes, and the partner's game starts over first
+	/// (RPCRematch).
+	/// </summary>
+	public override Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType) {
+		bool first = world != null && world.diseases.Count == 0;
+		if (first && network.IsServer) {
+			netView.RPC(NetworkChannel.Game, "RPCRematch", RPCTarget.Others, true, (int)Difficulty);
+		}
+		isRematch = true;
+		IPlayerInfo player = first ? myPlayer : opponentPlayer;
+		if (player != null) {
+			geneStore[player] = new string[0];
+		}
+		return AddDisease(diseaseName, diseaseType, player, 0);
+	}
+
 	public override Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType, IPlayerInfo player, int cheatFlags) {
 		Disease result = base.AddDisease(diseaseName, diseaseType, player, cheatFlags);
 		if (result != null) {
@@ -1176,6 +1197,14 @@ public class CooperativeGame : IGame {
 	}
 
 	public override void GameUpdate() {
+		if (isRematch && network.IsServer && opponentPlayer != null && gameState == GameState.ChoosingCountry && world.diseases.TrueForAll(d => d.nexus != null)) {
+			// The retry gave both diseases their start countries: the partner hears them, and the rematch starts.
+			isRematch = false;
+			foreach (IPlayerInfo player in new[] { myPlayer, opponentPlayer }) {
+				netView.RPC(NetworkChannel.Game, "RPCSetCountry", RPCTarget.Others, true, player, player.disease.nexus.id);
+			}
+			StartGame();
+		}
 		if (gameState == GameState.ChoosingCountry && !isFirstRound && hasTimerStarted) {
 			nexusPickTimer -= Time.deltaTime;
 			if (nexusPickTimer <= 0 && !requestedRandom) {

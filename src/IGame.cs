@@ -530,10 +530,22 @@ public abstract partial class IGame : MonoBehaviour
 		AddDisease(diseaseName, diseaseType, CGameManager.localPlayerInfo, Disease.GetCheatFlags(cheatsUsed));
 	}
 
-	/// <summary>A disease with no player (a versus retry re-creates both players' diseases this way, MultiplayerGame gives them their players).</summary>
+	/// <summary>A disease with no player (a retry re-creates both players' diseases this way, the versus and co-op games give them their players).</summary>
 	public virtual Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType)
 	{
 		return AddDisease(diseaseName, diseaseType, null, 0);
+	}
+
+	/// <summary>The host started a rematch of a network game: this player's game starts over, its diseases and start countries follow from the host.</summary>
+	[PlagueRPC]
+	protected void RPCRematch(int difficulty)
+	{
+		CGameManager.InitialiseGame(CGameManager.gameType);
+		IGame rematch = CGameManager.game;
+		rematch.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+		rematch.Difficulty = (uint)difficulty;
+		CInterfaceManager.instance.SetupOnlineGame();
+		CInterfaceManager.instance.InitialiseCountryViews();
 	}
 
 	/// <summary>

@@ -840,6 +840,8 @@ public class Main : MonoBehaviour
 		{ "WorldScreen/buttonDisease", "DiseaseScreen", "" },
 		{ "WorldScreen/buttonHUD", "HUDScreen", "" },
 		{ "CountryScreen/buttonHUD", "HUDScreen", "" },
+		{ "HUDScreenMP/buttonDisease", "DiseaseScreen", "" },
+		{ "HUDScreenMP/buttonWorld", "WorldScreen", "" },
 		{ "HUDScreen_Cure/buttonDisease", "DiseaseScreen", "" },
 		{ "HUDScreen_Cure/buttonWorld", "WorldScreen", "" },
 		{ "WorldScreen_Cure/buttonDisease", "DiseaseScreen", "" },

@@ -1281,18 +1281,6 @@ public class MultiplayerGame : IGame
 		FinaliseGameSession();
 	}
 
-	/// <summary>The host started a rematch: this player's game starts over, its diseases and start countries follow from the host.</summary>
-	[PlagueRPC]
-	private void RPCRematch(int difficulty)
-	{
-		CGameManager.InitialiseGame(CGameManager.gameType);
-		IGame rematch = CGameManager.game;
-		rematch.CreateGame(null, Disease.EDiseaseType.BACTERIA);
-		rematch.Difficulty = (uint)difficulty;
-		CInterfaceManager.instance.SetupOnlineGame();
-		CInterfaceManager.instance.InitialiseCountryViews();
-	}
-
 	[PlagueRPC]
 	public void RPCChooseDisease(string diseaseName, string diseaseType, IPlayerInfo playerInfo)
 	{

@@ -52,37 +52,43 @@ public class CoopMatchTests
 {
 	private static readonly string[] ToCoopLobby = { "click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/coop", "click Multi_GameMode/play" };
 
+	/// <summary>From the menu through the lobby (quick match, normal, ready) to the match: Alice starts in the USA, Bob in China.</summary>
+	private static CooperativeGame StartMatch(MultiplayerSession session)
+	{
+		Assert.True(session.Second("Main_Sub_Main"), session.output.ToString());
+		session.Run(ToCoopLobby);
+		session.Run("click quickMatchButton");
+		Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.IsOwner), session.output.ToString());
+		Assert.True(session.Second("\"Alice\"", ToCoopLobby.Concat(new[] { "click quickMatchButton" }).ToArray()), session.output.ToString());
+		MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
+		Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
+
+		// Both choose normal and are ready: the match starts on both sides at the start country screen.
+		session.Run("click statusUI/normal");
+		Assert.True(session.Second("\"Alice\"", "click statusUI/normal", "click p1StatusToggle"));
+		Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
+		session.Run("click p1StatusToggle");
+		Assert.True(session.Second("CCountrySelect StartCountryScreen"), session.output.ToString());
+		Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen", 30), session.output.ToString());
+
+		// Each picks a start country; both are in the game, on the network games' HUD.
+		session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.True(session.Second("CHUDScreen HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
+		Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), session.output.ToString());
+		return (CooperativeGame)CGameManager.game;
+	}
+
 	[Fact]
 	public void TwoPlayersPlayACoopMatchFromTheLobbyToItsEndScreen()
 	{
 		using (MultiplayerSession session = new MultiplayerSession())
 		{
-			Assert.True(session.Second("Main_Sub_Main"), session.output.ToString());
-			session.Run(ToCoopLobby);
-			session.Run("click quickMatchButton");
-			Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.IsOwner), session.output.ToString());
-			Assert.True(session.Second("\"Alice\"", ToCoopLobby.Concat(new[] { "click quickMatchButton" }).ToArray()), session.output.ToString());
-			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
-			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
-
-			// Both choose normal and are ready: the match starts on both sides at the start country screen.
-			session.Run("click statusUI/normal");
-			Assert.True(session.Second("\"Alice\"", "click statusUI/normal", "click p1StatusToggle"));
-			Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
-			session.Run("click p1StatusToggle");
-			Assert.True(session.Second("CCountrySelect StartCountryScreen"), session.output.ToString());
-			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen", 30), session.output.ToString());
-
-			// Each picks a start country; both are in the game, on the network games' HUD.
-			session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
-			Assert.True(session.Second("CHUDScreen HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
-			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), session.output.ToString());
+			CooperativeGame game = StartMatch(session);
 
 			// Both at the fastest speed; Alice evolves what she can afford each day. The days run in
 			// step on both sides (the second player's desync check passes each day) until the game ends.
 			session.Run("click HUDScreenMP/buttonSpeed3");
 			session.Second("", "click HUDScreenMP/buttonSpeed3");
-			CooperativeGame game = (CooperativeGame)CGameManager.game;
 			Disease mine = game.GetMyDisease();
 			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
 			while (!World.instance.gameEnded && watch.Elapsed.TotalSeconds < 150)
@@ -121,6 +127,31 @@ public class CoopMatchTests
 			Assert.Equal("United States", row("FE_Stats_Fave_Start_Country"));
 			Assert.NotEqual("0", row("FE_Stats_DNA_Spent"));
 			Assert.NotEqual("-", row("FE_Stats_Quickest_Loss"));
+		}
+	}
+
+	[Fact]
+	public void RetryStartsARematchFromTheSameStartCountries()
+	{
+		using (MultiplayerSession session = new MultiplayerSession())
+		{
+			CooperativeGame game = StartMatch(session);
+			// The HUD opens the disease screen, which goes back to the network games' HUD.
+			session.Run("click HUDScreenMP/buttonDisease");
+			Assert.Equal("DiseaseScreen", CUIManager.instance.GetCurrentScreen().name);
+			session.Run("click DiseaseScreen/buttonHUD");
+			Assert.Equal("HUDScreenMP", CUIManager.instance.GetCurrentScreen().name);
+
+			// The host ends the match; Retry (the host's): a new match on both sides, each disease in
+			// its old start country; its days run in step.
+			CooperativeGame rematch = (CooperativeGame)session.EndAndRetry(game);
+			Assert.Equal("usa", rematch.GetMyDisease().nexus.id);
+			Assert.Equal("china", rematch.GetTheirDisease().nexus.id);
+			Assert.True(session.Second("HUDScreenMP"), session.output.ToString());
+			session.Run("click HUDScreenMP/buttonSpeed3");
+			session.Second("", "click HUDScreenMP/buttonSpeed3");
+			Assert.True(session.WaitFor(() => World.instance.DiseaseTurn >= 10, 30), "day " + World.instance.DiseaseTurn);
+			Assert.DoesNotContain("OUT OF SYNC", session.output.ToString());
 		}
 	}
 }

@@ -78,6 +78,23 @@ public class MultiplayerSession : MenuSession
 		return found;
 	}
 
+	/// <summary>
+	/// The host (this player) ends the match after a few days: both sides go through the result
+	/// screen to the end screen, where the host's Retry starts a rematch; returns it, on the HUD.
+	/// </summary>
+	public IGame EndAndRetry(IGame game)
+	{
+		Assert.True(WaitFor(() => World.instance.DiseaseTurn >= 3, 30), output.ToString());
+		game.EndGame(IGame.EndGameReason.COMPLETE);
+		Assert.True(Second("ResultScreen"), output.ToString());
+		Run("click ResultScreen/continueButton");
+		Assert.True(Second("MP_EndScreen", "click ResultScreen/continueButton"), output.ToString());
+		Run("click MP_EndScreen/retry");
+		Assert.True(WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), Run("show"));
+		Assert.NotSame(game, CGameManager.game);
+		return CGameManager.game;
+	}
+
 	public void EndSecond()
 	{
 		second.StandardInput.WriteLine("quit");

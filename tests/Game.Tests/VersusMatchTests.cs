@@ -88,19 +88,9 @@ public class VersusMatchTests
 	{
 		using (MultiplayerSession session = new MultiplayerSession())
 		{
-			MultiplayerGame game = StartMatch(session);
-			Assert.True(session.WaitFor(() => World.instance.DiseaseTurn >= 3, 30), session.output.ToString());
-			// The host's world says the match is over (a draw): both sides go to the end screen.
-			game.EndGame(IGame.EndGameReason.COMPLETE);
-			Assert.True(session.Second("ResultScreen"), session.output.ToString());
-			session.Run("click ResultScreen/continueButton");
-			Assert.True(session.Second("MP_EndScreen", "click ResultScreen/continueButton"), session.output.ToString());
-
-			// Retry (the host's): a new match on both sides, each disease in its old start country.
-			session.Run("click MP_EndScreen/retry");
-			Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), session.Run("show"));
-			MultiplayerGame rematch = (MultiplayerGame)CGameManager.game;
-			Assert.NotSame(game, rematch);
+			// The host's world says the match is over (a draw); Retry (the host's): a new match on
+			// both sides, each disease in its old start country.
+			MultiplayerGame rematch = (MultiplayerGame)session.EndAndRetry(StartMatch(session));
 			Assert.Equal("usa", rematch.GetMyDisease().nexus.id);
 			Assert.Equal("china", rematch.GetTheirDisease().nexus.id);
 			Assert.True(session.Second("HUDScreenMP"), session.output.ToString());
