@@ -731,8 +731,8 @@ public class TechManagementScreen : BaseDiseaseScreen
 			char pathChar = '/';
 			pathChar = '\\';
 
-			// Get the filename only from the path
-			int last = filePath.LastIndexOf(pathChar);
+			// Get the filename only from the path (after this system's separator or Windows')
+			int last = filePath.LastIndexOfAny(new[] { System.IO.Path.DirectorySeparatorChar, pathChar });
 			string fileName = filePath.Substring(last + 1, filePath.Length - last - 1);
 
 			if(newTexture.texture.width > maxWidth || 

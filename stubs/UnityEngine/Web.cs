@@ -80,7 +80,8 @@ namespace UnityEngine
 				Uri uri = new Uri(url);
 				if (uri.IsFile)
 				{
-					r.data = File.ReadAllBytes(uri.LocalPath);
+					// "file:///" before an absolute path (where a drive letter would follow) names that path.
+					r.data = File.ReadAllBytes(uri.IsUnc && url.StartsWith("file:////") ? url.Substring(8) : uri.LocalPath);
 					r.code = 200;
 					return r;
 				}

@@ -51,13 +51,16 @@ public partial class CreatorTests
 			"type Disease_Panel/variableTable/name/input Red Fever",
 			"type Disease_Panel/variableTable/evoPoints/input 12",
 			"type Disease_Panel/variableTable/airTransmission/input 0.5");
-		// A trait added on an empty place, with its values and a requirement; nausea moved to place 20; fever removed.
+		// A trait added on an empty place, with its values, an uploaded icon and a requirement; nausea moved to place 20; fever removed.
 		const string tree = "Symptoms_Panel/";
 		Run("click Symptoms_Button", "wait 2", "click " + tree + "techTreeContainer/Hex_50", "click " + tree + "AddTechHexButton",
 			"type " + tree + "variableTable/name/input Red eyes",
 			"type " + tree + "variableTable/description/input Sore eyes",
 			"type " + tree + "variableTable/cost/input 7");
-		Run("click " + ElementNamed(tree + "53_Primary_Tech_Requirement/list", "Coughing"),
+		string icon = System.IO.Path.Combine(dataPath, "eye.png");
+		System.IO.File.WriteAllBytes(icon, new UnityEngine.Texture2D(78, 78).EncodeToPNG());
+		Run("file " + icon, "click " + tree + "BaseIconSelection/uploadButton", "wait 2",
+			"click " + ElementNamed(tree + "53_Primary_Tech_Requirement/list", "Coughing"),
 			"click " + tree + "techTreeContainer/Hex_2", "type " + tree + "TechGrid 20",
 			"click " + tree + "techTreeContainer/Hex_5", "click " + tree + "RemoveTechHexButton");
 
@@ -73,6 +76,8 @@ public partial class CreatorTests
 		Assert.Equal(7, added.cost);
 		Assert.Equal("Sore eyes", added.description);
 		Assert.Equal(new[] { "coughing" }, added.requiredTechAND);
+		Assert.Equal("eye.png", added.baseGraphic);
+		Assert.True(api.ExportData.HasUserDefinedIcon("eye.png"));
 		Assert.Equal(20, disease.technologies.Find(t => t.id == "nausea").gridPosition);
 		Assert.DoesNotContain(disease.technologies, t => t.id == "fever");
 		Assert.Equal(traits, disease.technologies.Count);
