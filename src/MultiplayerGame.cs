@@ -313,6 +313,11 @@ public class MultiplayerGame : IGame
 	public override Disease AddDisease(string diseaseName, Disease.EDiseaseType diseaseType)
 	{
 		bool first = world != null && world.diseases.Count == 0;
+		if (first)
+		{
+			// A practice game's retry is a practice game again.
+			IsAIGame = network != null && network.IsOfflineGame;
+		}
 		if (first && !IsAIGame && IsHost)
 		{
 			netView.RPC(NetworkChannel.Game, "RPCRematch", RPCTarget.Others, true, (int)Difficulty);

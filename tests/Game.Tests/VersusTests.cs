@@ -52,4 +52,25 @@ public class VersusTests : MenuSession
 		Run("click MP_EndScreen/exit");
 		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 	}
+
+	[Fact]
+	public void PracticeGameRetryPlaysAgainstTheComputerFromTheSameStartCountries()
+	{
+		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play");
+		Run("click practiceMatchButton", "click startPracticeGameButton");
+		MultiplayerGame game = CGameManager.game as MultiplayerGame;
+		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		string computerStart = game.GetTheirDisease().nexus.id;
+		Assert.True(PlayUntil(() => World.instance.DiseaseTurn >= 3, 30));
+		game.EndGame(IGame.EndGameReason.COMPLETE);
+		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), Run("show"));
+		Run("click ResultScreen/continueButton", "click MP_EndScreen/retry");
+		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP", 30), Run("show"));
+		MultiplayerGame rematch = (MultiplayerGame)CGameManager.game;
+		Assert.True(rematch.IsAIGame);
+		Assert.Equal("usa", rematch.GetMyDisease().nexus.id);
+		Assert.Equal(computerStart, rematch.GetTheirDisease().nexus.id);
+		Run("click HUDScreenMP/buttonSpeed3");
+		Assert.True(PlayUntil(() => rematch.GetTheirDisease().techEvolved.Count > 0, 120), "day " + World.instance.DiseaseTurn);
+	}
 }
