@@ -87,9 +87,10 @@ public class MPPlayerData
 
     public static void Clear()
     {
-        // Empties the cache but keeps the instance; Update refills it once the counts no longer
-        // match the world.
+        // Empties the cache but keeps the instance; Update refills it at the next read, once the
+        // counts no longer match the world.
         if (mpPlayerData != null) mpPlayerData.Clear();
+        lastUpdated = float.MinValue;
     }
 
     public static PlayerData GetPlayerData(Disease disease, PlayerDataContext context = PlayerDataContext.Auto)
