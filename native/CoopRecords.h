@@ -19,71 +19,18 @@
 	F(R, double, debug4, )
 
 #define CoopLocalDiseaseData_FIELDS(F, R) \
-	FIELDS_countryNumber_TO_benignMimicCounter(F, R) \
+	FIELDS_countryNumber_TO_diseaseSpecificLocalLethality(F, R) \
 	F(R, int32_t, infectBoostCounter, ) \
 	F(R, int32_t, lethalBoostCounter, ) \
 	F(R, int32_t, coopLabLocalCounter, ) \
-	F(R, int32_t, coopLabDaysActive, ) \
-	F(R, double, diseaseSpecificLocalInfectiousness, ) \
-	F(R, double, diseaseSpecificLocalLethality, )
+	F(R, int32_t, coopLabDaysActive, )
 
 #define CoopCountryData_FIELDS(F, R) \
-	F(R, int32_t, countryNumber, ) \
-	F(R, double, closedBorderOpacity, ) \
-	F(R, int32_t, _airport, ) \
-	F(R, int32_t, startCountryEvoBonus, ) \
-	F(R, int64_t, currentPopulation, ) \
-	F(R, int64_t, originalPopulation, ) \
-	F(R, int64_t, healthyPopulation, ) \
-	F(R, int64_t, deadPopulation, ) \
-	F(R, double, publicOrder, ) \
-	F(R, double, importance, ) \
-	F(R, double, medicalBudget, ) \
-	F(R, double, basePopulationDensity, ) \
-	F(R, int32_t, _isDestroyed, ) \
-	FIELDS__wealthy_TO__arid(F, R) \
-	F(R, double, localHumanCombatStrength, ) \
-	F(R, double, localHumanCombatStrengthMax, ) \
-	F(R, double, battleVictoryCount, ) \
-	F(R, int32_t, _fortWasDestroyed, ) \
-	F(R, int32_t, _fortPlaneSpawned, ) \
-	F(R, int32_t, fortState, ) /* Country.EFortState */ \
-	F(R, double, govLocalInfectiousness, ) \
-	F(R, double, govLocalCorpseTransmission, ) \
-	F(R, double, govLocalLethality, ) \
-	F(R, double, govLocalSeverity, ) \
-	F(R, double, govPublicOrder, ) \
-	F(R, int32_t, _borderStatus, ) \
-	F(R, int32_t, _airportStatus, ) \
-	F(R, int32_t, _portStatus, ) \
-	F(R, int32_t, _govActionsAllowed, ) \
-	F(R, double, deadPercent, ) \
-	F(R, double, infectedPercent, ) \
-	F(R, double, zombiePercent, ) \
-	F(R, double, healthyPercent, ) \
-	F(R, int32_t, _hasPorts, ) \
-	F(R, int64_t, totalZombie, ) \
-	F(R, int64_t, totalInfected, ) \
-	F(R, int64_t, healthyPopulationSusceptible, ) \
-	F(R, int64_t, healthyPopulationImmune, ) \
-	F(R, int64_t, apeOriginalPopulation, ) \
-	F(R, int32_t, apeLabStatus, ) /* EApeLabState */ \
-	F(R, int32_t, apeColonyStatus, ) /* EApeColonyState */ \
-	F(R, int32_t, apeNumDestroyedLabs, ) \
-	F(R, int32_t, apeNumDestroyedColonies, ) \
-	F(R, int32_t, _apeHordeMoving, ) \
-	F(R, double, labDayCount, ) \
-	F(R, double, labCapacity, ) \
-	F(R, double, labDailyResearch, ) \
-	F(R, double, govLocalApeInfectiousness, ) \
-	F(R, double, govLocalApeLethality, ) \
-	F(R, double, localDanger, ) \
+	FIELDS_originalPopulation_TO_localDanger(F, R) \
 	F(R, int32_t, infectBoostCount, ) \
 	F(R, int32_t, lethalBoostCount, ) \
-	F(R, int32_t, _doubleInfected, ) \
 	F(R, int32_t, coopLabStatus, ) /* ECoopLabState */ \
 	F(R, int32_t, coopLabDiseaseId, ) \
-	F(R, int32_t, _isNuclear, ) \
 	F(R, uint16_t, _id, [64]) /* IdChars */
 
 #pragma pack(push, 8)

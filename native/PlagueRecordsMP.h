@@ -11,37 +11,10 @@
 	FIELDS_id_TO_researchFocusMod(F, R)
 
 #define MPLocalDiseaseData_FIELDS(F, R) \
-	FIELDS_countryNumber_TO_benignMimicCounter(F, R) \
-	F(R, double, diseaseSpecificLocalInfectiousness, ) \
-	F(R, double, diseaseSpecificLocalLethality, )
+	FIELDS_countryNumber_TO_diseaseSpecificLocalLethality(F, R)
 
 #define MPCountryData_FIELDS(F, R) \
-	FIELDS_originalPopulation_TO__apeHordeMoving(F, R) \
-	F(R, double, deadPercent, ) \
-	F(R, double, infectedPercent, ) \
-	F(R, double, zombiePercent, ) \
-	F(R, double, healthyPercent, ) \
-	F(R, double, totalSeverity, ) \
-	F(R, double, publicOrder, ) \
-	F(R, double, importance, ) \
-	F(R, double, medicalBudget, ) \
-	F(R, double, basePopulationDensity, ) \
-	F(R, double, closedBorderOpacity, ) \
-	F(R, double, govLocalInfectiousness, ) \
-	F(R, double, govLocalCorpseTransmission, ) \
-	F(R, double, govLocalLethality, ) \
-	F(R, double, govLocalSeverity, ) \
-	F(R, double, govPublicOrder, ) \
-	F(R, double, govLocalApeInfectiousness, ) \
-	F(R, double, govLocalApeLethality, ) \
-	F(R, double, localHumanCombatStrength, ) \
-	F(R, double, localHumanCombatStrengthMax, ) \
-	F(R, double, battleVictoryCount, ) \
-	F(R, double, labDayCount, ) \
-	F(R, double, labCapacity, ) \
-	F(R, double, labDailyResearch, ) \
-	F(R, double, localDanger, ) \
-	F(R, int32_t, _doubleInfected, )
+	FIELDS_originalPopulation_TO_localDanger(F, R)
 
 #pragma pack(push, 8)
 

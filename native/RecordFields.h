@@ -179,7 +179,7 @@
 	F(R, double, researchFocusPriority, ) \
 	F(R, double, researchFocusMod, )
 
-#define FIELDS_countryNumber_TO_benignMimicCounter(F, R) \
+#define FIELDS_countryNumber_TO_diseaseSpecificLocalLethality(F, R) \
 	FIELDS_countryNumber_TO_prevInfectedApes(F, R) \
 	F(R, double, localPriority, ) \
 	F(R, double, localBonusPriority, ) \
@@ -272,7 +272,37 @@
 	F(R, double, gemBonusLocalConditionMultiplierMax, ) \
 	F(R, int32_t, immuneShockCounter, ) \
 	F(R, int32_t, unscheduledFlightCounter, ) \
-	F(R, int32_t, benignMimicCounter, )
+	F(R, int32_t, benignMimicCounter, ) \
+	F(R, double, diseaseSpecificLocalInfectiousness, ) \
+	F(R, double, diseaseSpecificLocalLethality, )
+
+#define FIELDS_originalPopulation_TO_localDanger(F, R) \
+	FIELDS_originalPopulation_TO__apeHordeMoving(F, R) \
+	F(R, int32_t, _doubleInfected, ) \
+	F(R, double, deadPercent, ) \
+	F(R, double, infectedPercent, ) \
+	F(R, double, zombiePercent, ) \
+	F(R, double, healthyPercent, ) \
+	F(R, double, totalSeverity, ) \
+	F(R, double, publicOrder, ) \
+	F(R, double, importance, ) \
+	F(R, double, medicalBudget, ) \
+	F(R, double, basePopulationDensity, ) \
+	F(R, double, closedBorderOpacity, ) \
+	F(R, double, govLocalInfectiousness, ) \
+	F(R, double, govLocalCorpseTransmission, ) \
+	F(R, double, govLocalLethality, ) \
+	F(R, double, govLocalSeverity, ) \
+	F(R, double, govPublicOrder, ) \
+	F(R, double, govLocalApeInfectiousness, ) \
+	F(R, double, govLocalApeLethality, ) \
+	F(R, double, localHumanCombatStrength, ) \
+	F(R, double, localHumanCombatStrengthMax, ) \
+	F(R, double, battleVictoryCount, ) \
+	F(R, double, labDayCount, ) \
+	F(R, double, labCapacity, ) \
+	F(R, double, labDailyResearch, ) \
+	F(R, double, localDanger, )
 
 #define FIELDS_originalPopulation_TO__apeHordeMoving(F, R) \
 	F(R, int64_t, originalPopulation, ) \
@@ -292,7 +322,14 @@
 	F(R, int32_t, fortState, ) /* Country.EFortState */ \
 	F(R, int32_t, apeLabStatus, ) /* EApeLabState */ \
 	F(R, int32_t, apeColonyStatus, ) /* EApeColonyState */ \
-	FIELDS__wealthy_TO__arid(F, R) \
+	F(R, int32_t, _wealthy, ) \
+	F(R, int32_t, _poverty, ) \
+	F(R, int32_t, _urban, ) \
+	F(R, int32_t, _rural, ) \
+	F(R, int32_t, _hot, ) \
+	F(R, int32_t, _cold, ) \
+	F(R, int32_t, _humid, ) \
+	F(R, int32_t, _arid, ) \
 	F(R, int32_t, _airport, ) \
 	F(R, int32_t, _hasPorts, ) \
 	F(R, int32_t, _isNuclear, ) \
@@ -422,15 +459,5 @@
 	F(R, int32_t, totalFlaskResearched, ) \
 	F(R, int32_t, totalFlaskEmpty, ) \
 	F(R, int32_t, diseaseType, ) /* Disease.EDiseaseType */
-
-#define FIELDS__wealthy_TO__arid(F, R) \
-	F(R, int32_t, _wealthy, ) \
-	F(R, int32_t, _poverty, ) \
-	F(R, int32_t, _urban, ) \
-	F(R, int32_t, _rural, ) \
-	F(R, int32_t, _hot, ) \
-	F(R, int32_t, _cold, ) \
-	F(R, int32_t, _humid, ) \
-	F(R, int32_t, _arid, )
 
 #endif

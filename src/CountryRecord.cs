@@ -1,8 +1,8 @@
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The fields the single-player and versus country records share (SPCountryData, MPCountryData
-/// derive from it; RecordCountry forwards the country's properties to them). A derived record's
+/// The fields the country records share (SPCountryData, MPCountryData and through it
+/// CoopCountryData derive from it; RecordCountry forwards the country's properties to them). A derived record's
 /// fields follow these in memory, so these come to a multiple of eight bytes; the C structs list
 /// them first (native/gen_records.py).
 /// </summary>

@@ -6,7 +6,8 @@ using System.Runtime.InteropServices;
 /// laid out in declaration order, after those of CountryRecord, with 8-byte packing, so adding,
 /// removing or reordering a field changes the memory layout the plugin relies on; append rather
 /// than insert. Flags are int fields behind bool properties and there are no strings, so the
-/// record can be pinned.
+/// record can be pinned. The co-op record (CoopCountryData) is this one with fields of its own
+/// after these.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 8)]
 public class MPCountryData : CountryRecord
@@ -22,6 +23,8 @@ public class MPCountryData : CountryRecord
 			this._doubleInfected = (value ? 1 : 0);
 		}
 	}
+
+	public int _doubleInfected;
 
 	public double deadPercent;
 
@@ -73,6 +76,4 @@ public class MPCountryData : CountryRecord
 	public double labDailyResearch;
 
 	public double localDanger;
-
-	public int _doubleInfected;
 }

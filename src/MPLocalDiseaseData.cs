@@ -7,7 +7,8 @@ using System.Runtime.InteropServices;
 /// 8-byte packing, in the order of the single-player local record followed by the versus-only
 /// gem bonuses and ability counters, so adding, removing or reordering a field changes the memory
 /// layout the plugin relies on; append rather than insert. Flags are int fields behind bool
-/// properties and there are no strings, so the record can be pinned.
+/// properties and there are no strings, so the record can be pinned. The co-op record
+/// (CoopLocalDiseaseData) is this one with fields of its own after these.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 8)]
 public class MPLocalDiseaseData
@@ -44,7 +45,7 @@ public class MPLocalDiseaseData
 	/// Infected people this disease controls. Stored unchanged (MPLocalDisease logs a negative
 	/// value before storing it).
 	/// </summary>
-	public long controlledInfected
+	public virtual long controlledInfected
 	{
 		get
 		{
@@ -57,12 +58,12 @@ public class MPLocalDiseaseData
 	}
 
 	/// <summary>
-	/// Position of the country in the array given to MPDiseaseExternal.SetCountries.
+	/// Position of the country in the array given to the library's SetCountries.
 	/// </summary>
 	public int countryNumber;
 
 	/// <summary>
-	/// Position of the disease in the array given to MPDiseaseExternal.SetDiseases; with
+	/// Position of the disease in the array given to the library's SetDiseases; with
 	/// countryNumber it gives this record's index in the local-disease pointer table.
 	/// </summary>
 	public int diseaseID;
