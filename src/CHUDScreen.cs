@@ -169,13 +169,14 @@ public class CHUDScreen : BaseMapScreen
 	{
 		if (b)
 		{
-			// A Simian Flu game's context bar is the one with the apes' view, in the plain one's place.
+			// A Simian Flu game's context bar is the one with the apes' view, a Necroa game's the one with the zombies, in the plain one's place.
 			IGameSubScreen apeContext = subScreens.Find(subScreen => subScreen is CHUDSimianContextSubScreen);
 			if (apeContext != null)
 			{
-				bool simian = CGameManager.localPlayerInfo != null && CGameManager.localPlayerInfo.disease != null && CGameManager.localPlayerInfo.disease.diseaseType == Disease.EDiseaseType.SIMIAN_FLU;
+				Disease.EDiseaseType? type = CGameManager.localPlayerInfo != null && CGameManager.localPlayerInfo.disease != null ? CGameManager.localPlayerInfo.disease.diseaseType : (Disease.EDiseaseType?)null;
+				System.Type context = type == Disease.EDiseaseType.SIMIAN_FLU ? typeof(CHUDSimianContextSubScreen) : type == Disease.EDiseaseType.NECROA ? typeof(CHUDNecroaSubScreen) : typeof(CHUDContextSubScreen);
 				initialSubScreens.RemoveAll(subScreen => subScreen.category == apeContext.category);
-				initialSubScreens.Add(simian ? apeContext : subScreens.Find(subScreen => subScreen.GetType() == typeof(CHUDContextSubScreen)));
+				initialSubScreens.Add(subScreens.Find(subScreen => subScreen.GetType() == context));
 			}
 		}
 		base.SetActive(b);

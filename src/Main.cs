@@ -176,6 +176,7 @@ public class Main : MonoBehaviour
 		{ "HUDScreen/contextSubscreen", "CHUDContextSubScreen", "context*" },
 		{ "HUDScreen/contextSubscreen/humanText", "HudTextObject", "" },
 		{ "HUDScreen/necroaSubscreen", "CHUDNecroaSubScreen", "context" },
+		{ "HUDScreen/necroaSubscreen/humanText", "HudTextObject", "" },
 		// A Simian Flu game's context bar, in the plain one's place (CHUDScreen.SetActive).
 		{ "HUDScreen/simianSubscreen", "CHUDSimianContextSubScreen", "context" },
 		{ "HUDScreen/simianSubscreen/humanText", "HudTextObject", "" },
