@@ -26,22 +26,22 @@ public abstract partial class IPlayerInfo
 	#region Genes
 	public virtual bool GetGeneUnlocked(Gene gene)
 	{
-		return GetIntStat("GeneUnlocked_" + gene.id) > 0;
+		return GetIntStat("GENE_" + gene.id) > 0;
 	}
 
 	public virtual void SetGeneUnlocked(Gene gene)
 	{
-		SetIntStat("GeneUnlocked_" + gene.id, 1);
+		SetIntStat("GENE_" + gene.id, 1);
 	}
 
 	public virtual bool GetMP_Coop_GeneUnlocked(Gene gene)
 	{
-		return GetIntStat("MP_Coop_GeneUnlocked_" + gene.id) > 0;
+		return GetIntStat("GENE_Coop_" + gene.id) > 0;
 	}
 
 	public virtual void SetMP_Coop_GeneUnlocked(Gene gene)
 	{
-		SetIntStat("MP_Coop_GeneUnlocked_" + gene.id, 1);
+		SetIntStat("GENE_Coop_" + gene.id, 1);
 	}
 	#endregion
 
