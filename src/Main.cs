@@ -227,6 +227,7 @@ public class Main : MonoBehaviour
 		{ "PauseScreen", "CPauseScreen", "" },
 		{ "PauseScreen/Pause_Sub_Main", "CPauseMainSubScreen", "*" },
 		{ "PauseScreen/Pause_Sub_Save", "CPauseSaveSubScreen", "" },
+		{ "PauseScreen/Pause_Sub_Load", "CMainLoadSubScreen", "" },
 		{ "PauseScreen/Pause_Sub_MP", "CPauseMPSubScreen", "" },
 		{ "ResultScreen", "CResultScreen", "" },
 		{ "EndScreen", "EndScreen", "" },

@@ -103,6 +103,27 @@ public class SaveTests : MenuSession
 	}
 
 	[Fact]
+	public void ThePauseMenuLoadsASaveInPlaceOfTheRunningGameAfterAsking()
+	{
+		IGame game = StartGame(IGame.GameType.Classic, Disease.EDiseaseType.BACTERIA, 60);
+		int points = game.GetMyDisease().evoPoints;
+		CUIManager.instance.OpenPauseScreen(true);
+		EngineHost.Frames(2);
+		Program.Run("click Pause_Sub_Main/buttonSave", output);
+		Program.Run("click Pause_Sub_Save/loadGameButton", output);
+		Program.Run("click Red_Confirm_Overlay/buttonB", output);
+		game.GetMyDisease().evoPoints += 7;
+
+		Program.Run("click Pause_Sub_Save/buttonBack", output);
+		Program.Run("click Pause_Sub_Main/buttonLoad", output);
+		Assert.True(Active("Pause_Sub_Load"));
+		Program.Run("click Pause_Sub_Load/loadGameButton", output);
+		Program.Run("click Red_Confirm_Overlay/buttonB", output);
+		Assert.Equal(points, CGameManager.game.GetMyDisease().evoPoints);
+		Assert.Equal("HUDScreen", CUIManager.instance.GetCurrentScreen().name);
+	}
+
+	[Fact]
 	public void AnEmptySlotDoesNotLoad()
 	{
 		bool bFile = false;
