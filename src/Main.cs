@@ -1027,6 +1027,8 @@ public class Main : MonoBehaviour
 		{ "CMainScoresSubScreen", "mpCurrentPageLabel,mpTotalPagesLabel,mpPrevPageButton,mpNextPageButton", "mpPagesObject" },
 		{ "CMainScoresSubScreen", "mpRankLabel,mpBadgeSprite,mpGoToRankButton", "mpViewerRankObject" },
 		{ "CTechTreeSubScreen", "techName,techDescription,techCost", "detailPanel" },
+		{ "CHUDSimianContextSubScreen", "humanText", "firstParent" },
+		{ "CHUDSimianContextSubScreen", "secondText", "secondParent" },
 		{ "CWorldScreenApe", "humanAndApeToggle", "apeToggleParent" },
 		{ "CWorldScreenApe", "apeStatsDeadValue,apeStatsInfectedValue,apeStatsHealthyValue", "humanAndApeStats[1]" },
 		{ "CCountryScreenApe", "humanAndApeToggle", "apeToggleParent" },
