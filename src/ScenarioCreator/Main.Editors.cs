@@ -182,7 +182,7 @@ public partial class Main
 
 	/// <summary>
 	/// A government actions screen's rows and list: the list's templates and its buttons (add,
-	/// copy, delete), and the screen's button in the sidebar's government section, shown for the
+	/// copy, delete, rename), and the screen's button in the sidebar's government section, shown for the
 	/// scenarios of its disease type.
 	/// </summary>
 	private void WireGovActions(CSideBar sidebar)
@@ -204,6 +204,10 @@ public partial class Main
 					SetTabItem(item, "CallFunction", GovListButtons[b, 1], false, "toggle");
 					items.Add(item);
 				}
+				// A second click on it within a second and a half opens the rename modal for the chosen action.
+				TabItem rename = (TabItem)Add(Register(screen + "/actionsList", view.actionsList) + "/renameButton", "UIButton,TabItem");
+				SetTabItem(rename, "CallFunction", "ClickedRename", false, "toggle");
+				items.Add(rename);
 			});
 			view.actionsList.items = items.ToArray();
 			DiseaseObject family = new DiseaseObject { allTypes = GovScreens[i, 2].Length == 0, diseaseType = new List<Disease.EDiseaseType>() };
@@ -216,6 +220,9 @@ public partial class Main
 			family.tabLine = (UISprite)Add(button + "/tabLine", "UISprite");
 			sidebar.diseaseObjects.Add(family);
 		}
+		GameItemRenameOverlay renameModal = objects["UI Root/Edit_Name_Modal"].GetComponent<GameItemRenameOverlay>();
+		EventDelegate.Add(((UIButton)Add("UI Root/Edit_Name_Modal/acceptButton", "UIButton")).onClick, renameModal.ClickedAccept);
+		EventDelegate.Add(((UIButton)Add("UI Root/Edit_Name_Modal/cancelButton", "UIButton")).onClick, renameModal.ClickedCancel);
 	}
 
 	/// <summary>An object with no component of its own at path (its parent must exist), for others to sit under.</summary>

@@ -92,7 +92,8 @@ public partial class CreatorTests
 			"type " + screen + "variableTable/actionName/input Masks",
 			"click " + screen + "variableTable/newsFlag/toggleSelector/on",
 			"type " + screen + "variableTable/newsContent/input %C hands out masks",
-			"click " + screen + "copyActionButton",
+			"click " + screen + "copyActionButton", "click " + screen + "actionsList/renameButton", "click " + screen + "actionsList/renameButton",
+			"type Edit_Name_Modal/nameEntry Gloves", "click Edit_Name_Modal/acceptButton",
 			"click " + screen + "actionsList/table/Action: Ports closed", "click " + screen + "deleteActionButton",
 			"click " + screen + "importActionButton", "click Import_Actions_Overlay/familyList/containerTable/01");
 		// The action taken from the Necroa list comes back as a copy of the screen's own.
@@ -100,11 +101,11 @@ public partial class CreatorTests
 
 		SaveAndLoad(api, "Actions");
 		System.Collections.Generic.List<GovernmentAction> actions = api.GetGovActionsList(GovernmentAction.EActionDiseaseType.STANDARD);
-		Assert.Equal(new[] { "Airports closed", "Borders closed", "Masks", "Masks - Copy", "Ports closed" }, actions.ConvertAll(a => a.actionName));
+		Assert.Equal(new[] { "Airports closed", "Borders closed", "Masks", "Gloves", "Ports closed" }, actions.ConvertAll(a => a.actionName));
 		Assert.All(actions.GetRange(2, 2), a => Assert.True(a.newsFlag && a.newsContent == "%C hands out masks"));
 		Assert.NotEqual(actions[2].id, actions[3].id);
 		Assert.NotEqual("close_ports", actions[4].id);
 		Assert.Equal(3, api.GetGovActionsList(GovernmentAction.EActionDiseaseType.NECROA).Count);
-		Assert.Contains("[Action: Masks - Copy]", Run("click Gov_Actions_Standard_Button", "wait 2", "show"));
+		Assert.Contains("[Action: Gloves]", Run("click Gov_Actions_Standard_Button", "wait 2", "show"));
 	}
 }
