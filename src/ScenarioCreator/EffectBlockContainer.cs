@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The effects of an outcome block: each an assignment to a variable, or one of the outcome's own
@@ -35,6 +36,17 @@ public class EffectBlockContainer : BlockContainer
 				AddChildFromSyntaxTree<EffectBlock>(child);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Keeps the assignments first, then the outcome's parts in the order of Functions, as the game's
+	/// XML gives them back (it holds no order between them), before the base refresh runs.
+	/// </summary>
+	public override void Refresh()
+	{
+		List<string> order = new List<string>(Functions.Keys);
+		children = children.OrderBy(child => order.IndexOf(child.SyntaxTree.Data)).ToList();
+		base.Refresh();
 	}
 
 	/// <summary>The assignments as the game's effects (one not filled in yet is left out); the popup and news are set on the outcome.</summary>

@@ -47,7 +47,8 @@ public partial class Main
 	}
 
 	/// <summary>
-	/// The tab opening the outcome panel's menu, and the editors' comparator menus (a tab opening
+	/// The tab opening the outcome panel's menu, its button adding an effect (to the selected block, or
+	/// the last), and the editors' comparator menus (a tab opening
 	/// each, an item a comparator), made in a scene load of their own as the menu bar is.
 	/// </summary>
 	private void BuildEventMenus()
@@ -55,6 +56,8 @@ public partial class Main
 		Component addOutcome = Add("UI Root/Event_Standard/Add_Outcome", "UIToggle,TabItem");
 		SetTabItem(addOutcome, "OpenTab", "Event_Standard_Add_Outcome", false, "button");
 		SetField(objects["UI Root/Event_Standard/outcomePanel/expressionMenu"].GetComponent<TabMenu>(), "openingButton", addOutcome);
+		UIButton addEffect = (UIButton)Add("UI Root/Event_Standard/addEffectButton", "UIButton");
+		EventDelegate.Add(addEffect.onClick, objects["UI Root/Event_Standard/outcomePanel"].GetComponent<OutcomePanel>().ClickedAddEffect);
 		foreach (KeyValuePair<string, string[,]> editor in Comparators)
 		{
 			string path = "UI Root/" + editor.Key;

@@ -38,15 +38,14 @@ public partial class CreatorTests
 	public void EventEditorBuildsAnEventThatIsSavedAndLoadedWithTheSameTree()
 	{
 		ScenarioCreatorAPI api = NewScenarioWithEditors();
-		string ifBlock = "Event_Standard/outcomePanel/container/table/000. Statement 1";
+		string always = "Event_Standard/outcomePanel/container/table/000. Statement 1/effects/table/";
 		string shown = Run("click Events_Button", "wait 2", "click Event_Standard/newEventButton", "type Event_Standard/eventNameInput France",
-			"click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addIfOutcomeButton", "wait 2",
-			"click " + ifBlock + "/condition", "wait 2", "type Condition_Editor/variable/variableInput infected", "type Condition_Editor/variable/countryInput france",
+			"click Event_Standard/eventCondition", "wait 2", "type Condition_Editor/variable/variableInput infected", "type Condition_Editor/variable/countryInput france",
 			"type Condition_Editor/expression/input 1000", "click Condition_Editor/addAndButton", "click Condition_Editor/applyButton",
-			"click " + ifBlock + "/effects/table/000. Statement 1/selectionHandle/handle",
+			"click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addAlwaysOutcomeButton", "wait 2",
+			"click " + always + "000. Statement 1/selectionHandle/handle",
 			"type Event_Standard/popupTitleInput France falls", "type Event_Standard/popupMessageInput Paris is infected.", "type Event_Standard/newsMessageInput Outbreak in France",
-			"click Event_Standard/outcomePanel/expressionMenu/addAlwaysOutcomeButton", "wait 2",
-			"click Event_Standard/outcomePanel/container/table/001. Statement 2/effects/table/000. Statement 1", "wait 2", "type Outcome_Editor/variable/variableInput dna",
+			"click Event_Standard/addEffectButton", "wait 2", "click " + always + "000. Statement 1", "wait 2", "type Outcome_Editor/variable/variableInput dna",
 			"click Outcome_Editor/Comparator", "click Outcome_Editor/comparatorDropdown/PLUS", "type Outcome_Editor/expression/input 5", "click Outcome_Editor/applyButton", "wait 2", "show");
 		string tree = Creator::CEventScreen.instance.SyntaxTree.ToString();
 		Assert.Contains("Infected > 1000", shown);
@@ -56,9 +55,9 @@ public partial class CreatorTests
 		SaveAndLoad(api, "France");
 		Run("click Events_Button", "wait 2");
 		Assert.Equal(tree, Creator::CEventScreen.instance.SyntaxTree.ToString());
-		EventOutcome outcome = api.GameEvents[0].outcomes[0];
-		Assert.Equal("france", ((FieldVal)outcome.localCondition.parameterConditions[0].arguments[0]).reference);
-		Assert.Equal("Outbreak in France", outcome.newsMessage.text);
+		// As the game reads an event: the condition finds the country, and the outcome runs there.
+		Assert.Equal("france", ((FieldVal)api.GameEvents[0].localCondition.parameterConditions[0].arguments[0]).reference);
+		Assert.Equal("Outbreak in France", api.GameEvents[0].outcomes[0].newsMessage.text);
 	}
 
 	/// <summary>An event of the game's XML read into the editor's tree and written back: conditions (techs researched, events not fired), the if / else if / else chain, assignments, news, an achievement, the end message.</summary>
