@@ -46,6 +46,12 @@ public class ExportData
 		return userUploadedIcons.TryGetValue(name, out icon) ? icon : null;
 	}
 
+	/// <summary>The count of icon loads a publish waits for starts again: the scenario's icons are read.</summary>
+	public void ClearCounter()
+	{
+		PNGLoader.iconsLoading = 0;
+	}
+
 	public Dictionary<string, Texture2D> GetCustomIcons()
 	{
 		return userUploadedIcons;

@@ -65,6 +65,8 @@ public partial class Main : MonoBehaviour
 		{ "Load_Overlay", "LoadScenarioScreen" },
 		{ "Save_Overlay", "SaveScenarioScreen" },
 		{ "Publish_Overlay", "PublishScenarioScreen" },
+		{ "Import_Overlay", "ImportScenarioScreen" },
+		{ "Loading_Modal_Overlay", "LoadingModalOverlay" },
 		{ "COptionsScreen", "COptionsScreen" },
 		{ "Help_Overlay", "CHelpScreen" },
 		{ "Contact_Overlay", "CContactUsScreen" },
@@ -92,6 +94,7 @@ public partial class Main : MonoBehaviour
 	{
 		{ "File", "New", "CallFunction", "NewScenario", "" },
 		{ "File", "Load", "OpenOverlay", "Load_Overlay", "" },
+		{ "File", "Import", "OpenOverlay", "Import_Overlay", "" },
 		{ "File", "Save", "CallFunction", "SaveScenario", "scenario" },
 		{ "File", "Close", "CallFunction", "BackToStartMenu", "scenario" },
 		{ "File", "Options", "OpenOverlay", "COptionsScreen", "" },
@@ -123,6 +126,7 @@ public partial class Main : MonoBehaviour
 	{
 		EngineHost.LoadScene(BuildManagers);
 		EngineHost.LoadScene(BuildEditorPrefabs);
+		EngineHost.LoadScene(BuildImportPrefab);
 		EngineHost.LoadScene(BuildInterface);
 		AddModalChildren();
 		AddCloseButtons();
@@ -130,6 +134,8 @@ public partial class Main : MonoBehaviour
 		WireContact();
 		WireTranslations();
 		EngineHost.LoadScene(BuildMenuBar);
+		EngineHost.LoadScene(BuildPublishTabs);
+		WirePublishTabs();
 		WireEditors();
 		WireNewScenario();
 		WireEvents();

@@ -80,7 +80,7 @@ public partial class ScenarioCreatorAPI
 				return true;
 			}
 			ExportData saved = ReadLocal(currentlyEditingScenarioFileName);
-			return saved.scenarioDataText != ScenarioToText(ScenarioData) || saved.metaDataText != MetaDataToText();
+			return saved.scenarioDataText != ScenarioToText(ScenarioData) || saved.metaDataText != MetaDataToText(MetaData);
 		}
 	}
 
@@ -216,12 +216,18 @@ public partial class ScenarioCreatorAPI
 		string folder = LocalFolder(currentlyEditingScenarioFileName);
 		ScenarioData.scenEditedDate = DateTime.Today.Day + "." + DateTime.Today.Month + "." + DateTime.Today.Year;
 		ExportData.scenarioDataText = ScenarioToText(ScenarioData);
-		ExportData.metaDataText = MetaDataToText();
+		ExportData.metaDataText = MetaDataToText(MetaData);
 		ExportData.uiStringsDataText = useDefaultUIStrings ? null : PairsToText(UiStringReplacement);
 		ExportData.countryDataText = useDefaultWorld ? null : WorldToText();
 		ExportData.diseaseDataText = useDefaultDisease || CurrentDisease == null ? null : DiseaseToText(CurrentDisease);
 		SaveGovActions();
 		ExportData.eventDataText = useDefaultEvents ? null : EventsToXML();
+		WriteFolder(folder, ExportData);
+	}
+
+	/// <summary>Writes the scenario's parts into the folder, a file a part, and its icons; what it held before goes.</summary>
+	private static void WriteFolder(string folder, ExportData data)
+	{
 		if (Directory.Exists(folder))
 		{
 			Directory.Delete(folder, true);
@@ -229,13 +235,13 @@ public partial class ScenarioCreatorAPI
 		Directory.CreateDirectory(folder);
 		foreach (FieldInfo field in TextFields())
 		{
-			string text = (string)field.GetValue(ExportData);
+			string text = (string)field.GetValue(data);
 			if (text != null)
 			{
 				File.WriteAllText(Path.Combine(folder, field.Name + ".txt"), text);
 			}
 		}
-		foreach (KeyValuePair<string, Texture2D> icon in ExportData.GetCustomIcons())
+		foreach (KeyValuePair<string, Texture2D> icon in data.GetCustomIcons())
 		{
 			File.WriteAllBytes(Path.Combine(folder, icon.Key + ".png"), icon.Value.EncodeToPNG());
 		}
@@ -245,17 +251,23 @@ public partial class ScenarioCreatorAPI
 	public ExportData LocalImport(string fileName)
 	{
 		ExportData data = ReadLocal(fileName);
-		ExportData = data;
-		ScenarioData = ScenarioInformation.Parse(data.scenarioDataText, LocalFolder(fileName));
-		MetaData = new Dictionary<MetaKeyType, string>();
-		foreach (KeyValuePair<string, string> pair in TextToPairs(data.metaDataText))
+		LocalForceImport(data);
+		ScenarioData.filePath = LocalFolder(fileName);
+		currentlyEditingScenarioFileName = fileName;
+		LoadLanguageFiles();
+		if (onScenarioLoaded != null)
 		{
-			MetaKeyType key;
-			if (Enum.TryParse(pair.Key, out key))
-			{
-				MetaData[key] = pair.Value;
-			}
+			onScenarioLoaded();
 		}
+		return data;
+	}
+
+	/// <summary>The scenario's parts become the scenario being made, which no local file holds yet.</summary>
+	public void LocalForceImport(ExportData data)
+	{
+		ExportData = data;
+		ScenarioData = ScenarioInformation.Parse(data.scenarioDataText, null);
+		MetaData = StringToMetaData(data.metaDataText);
 		useDefaultUIStrings = data.uiStringsDataText == null;
 		UiStringReplacement = TextToPairs(data.uiStringsDataText);
 		useDefaultDisease = data.diseaseDataText == null;
@@ -266,13 +278,7 @@ public partial class ScenarioCreatorAPI
 		LoadWorld(data.countryDataText);
 		LoadGovActions(data);
 		GameEvents = EventsFromXML(data.eventDataText);
-		currentlyEditingScenarioFileName = fileName;
-		LoadLanguageFiles();
-		if (onScenarioLoaded != null)
-		{
-			onScenarioLoaded();
-		}
-		return data;
+		currentlyEditingScenarioFileName = null;
 	}
 
 	private ExportData ReadLocal(string fileName)
@@ -343,10 +349,10 @@ public partial class ScenarioCreatorAPI
 		return text.ToString();
 	}
 
-	private string MetaDataToText()
+	private static string MetaDataToText(IDictionary<MetaKeyType, string> metaData)
 	{
 		List<KeyValuePair<string, string>> pairs = new List<KeyValuePair<string, string>>();
-		foreach (KeyValuePair<MetaKeyType, string> pair in MetaData)
+		foreach (KeyValuePair<MetaKeyType, string> pair in metaData)
 		{
 			pairs.Add(new KeyValuePair<string, string>(pair.Key.ToString(), pair.Value));
 		}
