@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -164,7 +162,7 @@ public class Technology
 			foreach (KeyValuePair<string, string> pair in values)
 			{
 				dataValues[pair.Key] = pair.Value;
-				SetDataField(pair.Key, pair.Value);
+				DataFields.Set(this, pair.Key, pair.Value, "Technology " + id);
 			}
 		}
 		if (string.IsNullOrEmpty(this.id) && dataValues.ContainsKey("id"))
@@ -176,11 +174,11 @@ public class Technology
 		// the data left out.
 		if (requiredTechAND.Count == 0)
 		{
-			requiredTechAND = SplitIds(techRequirementAnd);
+			requiredTechAND = DataFields.SplitIds(techRequirementAnd);
 		}
 		if (requiredTechOR.Count == 0)
 		{
-			requiredTechOR = SplitIds(techRequirementOr);
+			requiredTechOR = DataFields.SplitIds(techRequirementOr);
 		}
 		if (string.IsNullOrEmpty(techRequirementAnd))
 		{
@@ -253,83 +251,5 @@ public class Technology
 			return null;
 		}
 		return graphicOverlay;
-	}
-
-	private static List<string> SplitIds(string text)
-	{
-		List<string> ids = new List<string>();
-		if (string.IsNullOrEmpty(text))
-		{
-			return ids;
-		}
-		foreach (string part in text.Split(new char[] { ',', ';' }))
-		{
-			string techId = part.Trim();
-			if (techId.Length > 0)
-			{
-				ids.Add(techId);
-			}
-		}
-		return ids;
-	}
-
-	private static Dictionary<string, FieldInfo> dataFields;
-
-	/// <summary>
-	/// Sets the field the key names (case and underscores ignored) from the text value. Unknown
-	/// keys, fields marked DataImporterIgnore and values that don't parse are left alone.
-	/// </summary>
-	private void SetDataField(string key, string value)
-	{
-		if (dataFields == null)
-		{
-			dataFields = new Dictionary<string, FieldInfo>();
-			foreach (FieldInfo field in typeof(Technology).GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (!field.IsDefined(typeof(DataImporterIgnore), true))
-				{
-					dataFields[field.Name.ToLowerInvariant()] = field;
-				}
-			}
-		}
-
-		FieldInfo info;
-		if (key == null || !dataFields.TryGetValue(key.Replace("_", "").Trim().ToLowerInvariant(), out info))
-		{
-			return;
-		}
-		string text = (value ?? string.Empty).Trim();
-		try
-		{
-			Type t = info.FieldType;
-			if (t == typeof(string))
-			{
-				info.SetValue(this, text);
-			}
-			else if (t == typeof(List<string>))
-			{
-				info.SetValue(this, SplitIds(text));
-			}
-			else if (t.IsEnum)
-			{
-				info.SetValue(this, Enum.Parse(t, text, true));
-			}
-			else if (t == typeof(bool))
-			{
-				info.SetValue(this, text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase));
-			}
-			else if (t == typeof(int))
-			{
-				info.SetValue(this, (int)Math.Round(double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture)));
-			}
-			else if (t == typeof(float))
-			{
-				info.SetValue(this, float.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture));
-			}
-		}
-		catch (Exception e)
-		{
-			Debug.LogWarning("Technology " + id + ": can't read '" + key + "' from '" + value + "': " + e.Message);
-		}
 	}
 }
