@@ -24,7 +24,7 @@ public class CustomScenarioTests : MenuSession
 		Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
 		Environment.SetEnvironmentVariable("XDG_DATA_HOME", localData);
 		AddScenario(101, "{\"title\":\"Flu Season\",\"author\":\"Ann\",\"tags\":[\"Real Disease\",\"English\"],\"featured\":1}",
-			"flu:\n\tscenTitle:Flu Season\n\tscenPlagueType:VIRUS\n\tscenNexus:uk\n",
+			"flu:\n\tscenTitle:Flu Season\n\tscenPlagueType:VIRUS\n\tscenNexus:united_kingdom\n",
 			"<GameEvents><GameEvent Name=\"flu_spreads\" MaxTimes=\"1\"><DiseaseCondition><Conditions><Cond Op=\"GREATER_THAN\">"
 			+ "<FieldVal Field=\"totalInfected\" Target=\"DISEASE\" /><LiteralVal DataType=\"int\" Val=\"10\" /></Cond></Conditions></DiseaseCondition>"
 			+ "<EventOutcome><DiseaseEffect><Effects><Effect Field=\"globalInfectiousness\" Op=\"PLUS\" Val=\"7\" Target=\"DISEASE\" /></Effects></DiseaseEffect></EventOutcome></GameEvent></GameEvents>");
@@ -129,7 +129,7 @@ public class CustomScenarioTests : MenuSession
 		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click Bonus_COUNTRY_SELECT");
 		Disease disease = CGameManager.localPlayerInfo.disease;
 		Assert.Equal(Disease.EDiseaseType.VIRUS, disease.diseaseType);
-		Assert.Equal("uk", disease.nexus.id);
+		Assert.Equal("united_kingdom", disease.nexus.id);
 		Assert.True(PlayUntil(() => GameEvent.GetFiredCount(World.instance, disease, 0) > 0, 100), output.ToString());
 		CGameManager.game.SaveGame(0);
 

@@ -31,7 +31,7 @@ public class ScenarioTests : MenuSession
 		Assert.Equal("black_death", CGameManager.game.CurrentLoadedScenario.scenarioInformation.id);
 		Assert.True(CGameManager.game.SetupParameters.lockDiseaseType);
 		Assert.True(CGameManager.game.SetupParameters.fixedStartCountry);
-		Assert.Equal("uk", CGameManager.game.SetupParameters.startCountryID);
+		Assert.Equal("united_kingdom", CGameManager.game.SetupParameters.startCountryID);
 		Assert.Equal(2, CGameManager.game.CurrentLoadedScenario.events.Count);
 		Assert.True(Active("GameSetupScreen/GeneSelection"), output.ToString());
 		Run("click Red_Confirm_Overlay_Single/buttonA", "click GameSetupScreen/nextButton", "click DifficultySelection/casual", "click GameSetupScreen/nextButton", "wait 2");
@@ -42,7 +42,7 @@ public class ScenarioTests : MenuSession
 		Assert.Contains("has reached the ports of the United Kingdom.", Run("show"));
 		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click Bonus_COUNTRY_SELECT");
 		Assert.Equal(IGame.GameState.InProgress, CGameManager.game.CurrentGameState);
-		Assert.Equal("uk", disease.nexus.id);
+		Assert.Equal("united_kingdom", disease.nexus.id);
 		Assert.Equal(1346, new DateTime(World.instance.startDate).Year);
 
 		// Rats on the ships: once more than 100 are infected, infectiousness goes up by 5, once.

@@ -59,6 +59,8 @@ public class StatsTests : MenuSession
 		Run("click Main_Sub_Statistics/buttonBack", "click Main_Sub_Stats_Select/back");
 
 		Disease disease = StartClassicGame();
+		// Each country of the map is counted under its own start country statistic.
+		Assert.All(World.instance.countries, c => Assert.NotNull(typeof(PlayerStats).GetField("SP_Start_Country_" + c.id)));
 		Run("key Alpha3");
 		Assert.True(PlayUntil(() => Active("Bonus_INFECT"), 300), "no bubble by day " + World.instance.DiseaseTurn);
 		Run("click Bonus_INFECT");
@@ -68,6 +70,7 @@ public class StatsTests : MenuSession
 		OpenStatistics();
 		Assert.Equal("1", Row("FE_Stats_Games_Won"));
 		Assert.Equal("1", Row("FE_Stats_Bubbles_Popped"));
+		Assert.Equal("United States", Row("FE_Stats_Fave_Start_Country"));
 		Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.SP_DISEASE_BACTERIA);
 
 		Run("click Toggle_Stats_VS");
