@@ -758,6 +758,11 @@ public abstract partial class IGame : MonoBehaviour
 			}
 		}
 		CGameManager.GameSpeedChanged(actualSpeed, true);
+		// A tutorial module on show as the game starts (patient zero's) holds it paused, as one shown later does.
+		if (CGameManager.IsTutorialGame && !string.IsNullOrEmpty(BravoVel.TutorialSystem.GetActiveModuleName()))
+		{
+			CGameManager.SetPaused(true, true);
+		}
 		if (CInterfaceManager.instance != null)
 		{
 			CInterfaceManager.instance.UpdateInterface();

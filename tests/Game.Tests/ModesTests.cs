@@ -60,6 +60,13 @@ public class ModesTests : MenuSession
 		Assert.True(BravoVel.TutorialSystem.IsModuleComplete("1B"));
 		Assert.Equal("2A", BravoVel.TutorialSystem.GetActiveModuleName());
 		Assert.True(CUIManager.instance.IsActiveOverlay("Tut_Major_Overlay"));
+		// The game waits while each popup shows, one at a time, and goes on once they are read.
+		Assert.Equal(0, CGameManager.game.ActualSpeed);
+		Run("click Tut_Major_Overlay/okButton");
+		Assert.False(CUIManager.instance.IsActiveOverlay("Tut_Major_Overlay"));
+		Assert.Equal("3A", BravoVel.TutorialSystem.GetActiveModuleName());
+		Run("click Tut_Minor_Overlay_Red/okButton");
+		Assert.Equal(1, CGameManager.game.ActualSpeed);
 	}
 
 	[Fact]
