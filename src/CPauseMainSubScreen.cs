@@ -21,6 +21,8 @@ public class CPauseMainSubScreen : CMainSubScreen
 
 	public string loadSubScreenName = "Pause_Sub_Load";
 
+	public string optionsSubScreenName = "Pause_Sub_Options";
+
 	public override void Initialise()
 	{
 		base.Initialise();
@@ -106,7 +108,12 @@ public class CPauseMainSubScreen : CMainSubScreen
 
 	private void OpenOptions()
 	{
-		CUIManager.instance.ShowOverlay(CGameManager.IsCureGame ? "Red_Settings_Overlay_Cure" : "Red_Settings_Overlay");
+		IGameSubScreen options = gameScreen.GetSubScreen(optionsSubScreenName);
+		if (options != null)
+		{
+			CUIManager.instance.SaveBreadcrumbCurrent();
+			CUIManager.instance.SetSubScreen(options);
+		}
 	}
 
 	/// <summary>

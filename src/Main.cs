@@ -228,6 +228,7 @@ public class Main : MonoBehaviour
 		{ "PauseScreen/Pause_Sub_Main", "CPauseMainSubScreen", "*" },
 		{ "PauseScreen/Pause_Sub_Save", "CPauseSaveSubScreen", "" },
 		{ "PauseScreen/Pause_Sub_Load", "CMainLoadSubScreen", "" },
+		{ "PauseScreen/Pause_Sub_Options", "CMainOptionsSubScreen", "" },
 		{ "PauseScreen/Pause_Sub_MP", "CPauseMPSubScreen", "" },
 		{ "ResultScreen", "CResultScreen", "" },
 		{ "EndScreen", "EndScreen", "" },
@@ -707,22 +708,28 @@ public class Main : MonoBehaviour
 		ranks.enumName = typeof(ERank).Name;
 		ranks.optionEnum = new List<string> { ERank.Friends.ToString(), ERank.User.ToString() };
 		ranks.optionLoc = new List<string> { CMainScoresSubScreen.RankNames[ERank.Friends], CMainScoresSubScreen.RankNames[ERank.User] };
-		GameObject options;
-		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out options))
+		foreach (string path in OptionsScreens)
 		{
-			return;
-		}
-		foreach (OptionsSelector selector in options.GetComponentsInChildren<OptionsSelector>(true))
-		{
-			Type choices;
-			if (OptionChoices.TryGetValue(selector.name, out choices))
+			GameObject options;
+			if (!objects.TryGetValue(path, out options))
 			{
-				selector.enumName = choices.Name;
-				selector.optionEnum = new List<string>(Enum.GetNames(choices));
-				selector.optionLoc = new List<string>(selector.optionEnum);
+				continue;
+			}
+			foreach (OptionsSelector selector in options.GetComponentsInChildren<OptionsSelector>(true))
+			{
+				Type choices;
+				if (OptionChoices.TryGetValue(selector.name, out choices))
+				{
+					selector.enumName = choices.Name;
+					selector.optionEnum = new List<string>(Enum.GetNames(choices));
+					selector.optionLoc = new List<string>(selector.optionEnum);
+				}
 			}
 		}
 	}
+
+	/// <summary>The options screens: the main menu's, and the pause menu's during a game.</summary>
+	private static readonly string[] OptionsScreens = { "MainMenuScreen/Main_Sub_Options", "PauseScreen/Pause_Sub_Options" };
 
 	/// <summary>
 	/// Creates the object at path (its parent must exist) with the named components (comma-separated,
@@ -972,27 +979,30 @@ public class Main : MonoBehaviour
 				tab.group = CustomScenarioTabsGroup;
 			}
 		}
-		if (!objects.TryGetValue("MainMenuScreen/Main_Sub_Options", out go))
+		for (int i = 0; i < OptionsScreens.Length; i++)
 		{
-			return;
+			if (!objects.TryGetValue(OptionsScreens[i], out go))
+			{
+				continue;
+			}
+			CMainOptionsSubScreen options = go.GetComponent<CMainOptionsSubScreen>();
+			options.toggleAccessability.name = "Toggle_Options_Accessability";
+			options.toggleAudio.name = "Toggle_Options_Audio";
+			options.toggleControls.name = "Toggle_Options_Controls";
+			options.toggleGameplay.name = "Toggle_Options_Gameplay";
+			options.toggleVideo.name = "Toggle_Options_Video";
+			foreach (UIToggle toggle in new[] { options.toggleAccessability, options.toggleAudio, options.toggleControls, options.toggleGameplay, options.toggleVideo })
+			{
+				toggle.group = i == 0 ? OptionsToggleGroup : PauseOptionsToggleGroup;
+			}
+			TranslateList(options.videoAAPopup);
+			List<UILabelAutotranslate> labels = new List<UILabelAutotranslate>();
+			foreach (OptionsSelector selector in go.GetComponentsInChildren<OptionsSelector>(true))
+			{
+				labels.Add(selector.optionCurrent);
+			}
+			options.translateLabels = labels.ToArray();
 		}
-		CMainOptionsSubScreen options = go.GetComponent<CMainOptionsSubScreen>();
-		options.toggleAccessability.name = "Toggle_Options_Accessability";
-		options.toggleAudio.name = "Toggle_Options_Audio";
-		options.toggleControls.name = "Toggle_Options_Controls";
-		options.toggleGameplay.name = "Toggle_Options_Gameplay";
-		options.toggleVideo.name = "Toggle_Options_Video";
-		foreach (UIToggle toggle in new[] { options.toggleAccessability, options.toggleAudio, options.toggleControls, options.toggleGameplay, options.toggleVideo })
-		{
-			toggle.group = OptionsToggleGroup;
-		}
-		TranslateList(options.videoAAPopup);
-		List<UILabelAutotranslate> labels = new List<UILabelAutotranslate>();
-		foreach (OptionsSelector selector in go.GetComponentsInChildren<OptionsSelector>(true))
-		{
-			labels.Add(selector.optionCurrent);
-		}
-		options.translateLabels = labels.ToArray();
 	}
 
 	/// <summary>The radio groups of the New Game page's game types and of the options screen's categories.</summary>
@@ -1002,6 +1012,9 @@ public class Main : MonoBehaviour
 
 	/// <summary>The radio groups of the statistics' tabs and of the statistics and leaderboards choice.</summary>
 	private const int StatsToggleGroup = 4, StatsSelectToggleGroup = 5;
+
+	/// <summary>The radio group of the pause menu's options categories.</summary>
+	private const int PauseOptionsToggleGroup = 6;
 
 	/// <summary>
 	/// Parts that the code shows and hides together, nested as the scene holds them: owner class,

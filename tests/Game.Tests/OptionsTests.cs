@@ -44,6 +44,16 @@ public class OptionsTests : MenuSession
 	}
 
 	[Fact]
+	public void ThePauseMenusOptionsSetTheVolumeInAGame()
+	{
+		StartClassicGame();
+		Run("click HUDScreen/buttonPause", "click Pause_Sub_Main/buttonOptions", "click Toggle_Options_Audio", "type audioMasterSlider/slider 0.3");
+		Assert.Equal(0.3f, CSoundManager.instance.MasterVolume, 3);
+		Run("click Pause_Sub_Options/buttonBack");
+		Assert.True(Active("Pause_Sub_Main"));
+	}
+
+	[Fact]
 	public void SettingsAreReadBackAtTheNextStart()
 	{
 		CSoundManager.instance.SetVolumeMusic(0.25f);
