@@ -536,11 +536,12 @@ public abstract partial class IGame : MonoBehaviour
 		return AddDisease(diseaseName, diseaseType, null, 0);
 	}
 
-	/// <summary>The host started a rematch of a network game: this player's game starts over, its diseases and start countries follow from the host.</summary>
+	/// <summary>The host started a rematch of a network game: this player's game and screens start over, its diseases and start countries follow from the host.</summary>
 	[PlagueRPC]
 	protected void RPCRematch(int difficulty)
 	{
 		CGameManager.InitialiseGame(CGameManager.gameType);
+		CUIManager.instance.SetupScreens();
 		IGame rematch = CGameManager.game;
 		rematch.CreateGame(null, Disease.EDiseaseType.BACTERIA);
 		rematch.Difficulty = (uint)difficulty;

@@ -909,6 +909,8 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 
 		CGameManager.ClearGame();
 		CGameManager.InitialiseGame(CGameManager.gameType);
+		// The screens start over for the new match (the HUD's context bar on the world).
+		CUIManager.instance.SetupScreens();
 		yield return null;
 
 		IGame mpGame = CGameManager.game;

@@ -90,7 +90,9 @@ public class VersusMatchTests
 		{
 			// The host's world says the match is over (a draw); Retry (the host's): a new match on
 			// both sides, each disease in its old start country.
-			MultiplayerGame rematch = (MultiplayerGame)session.EndAndRetry(StartMatch(session));
+			MultiplayerGame game = StartMatch(session);
+			session.Run("click WorldMapController/china");
+			MultiplayerGame rematch = (MultiplayerGame)session.EndAndRetry(game);
 			Assert.Equal("usa", rematch.GetMyDisease().nexus.id);
 			Assert.Equal("china", rematch.GetTheirDisease().nexus.id);
 			Assert.True(session.Second("HUDScreenMP"), session.output.ToString());
@@ -98,7 +100,10 @@ public class VersusMatchTests
 			Disease bob = rematch.GetTheirDisease();
 			Assert.True(session.WaitFor(() => MPPlayerData.GetPlayerTotalInfected(bob, PlayerDataContext.World) > 1, 30), "day " + World.instance.DiseaseTurn);
 			session.Run("click HUDScreenMP/buttonSpeedPause");
-			Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(bob, PlayerDataContext.World).ToString("N0") + "\"", session.Run("wait 2", "show"));
+			string hud = session.Run("wait 2", "show");
+			Assert.Contains("\"" + MPPlayerData.GetPlayerTotalInfected(bob, PlayerDataContext.World).ToString("N0") + "\"", hud);
+			// Its context bar starts on the world again (the match before ended with China selected).
+			Assert.Contains("\"World\"", hud);
 		}
 	}
 }
