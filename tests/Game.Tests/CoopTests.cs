@@ -136,10 +136,12 @@ public class CoopMatchTests
 		using (MultiplayerSession session = new MultiplayerSession())
 		{
 			CooperativeGame game = StartMatch(session);
-			// The HUD opens the disease screen, which goes back to the network games' HUD.
+			// The HUD opens the disease screen, that the network games' world screen, which goes back to their HUD.
 			session.Run("click HUDScreenMP/buttonDisease");
 			Assert.Equal("DiseaseScreen", CUIManager.instance.GetCurrentScreen().name);
-			session.Run("click DiseaseScreen/buttonHUD");
+			session.Run("click DiseaseScreen/buttonWorld");
+			Assert.Equal("WorldScreenMP", CUIManager.instance.GetCurrentScreen().name);
+			session.Run("click WorldScreenMP/buttonHUD");
 			Assert.Equal("HUDScreenMP", CUIManager.instance.GetCurrentScreen().name);
 
 			// The host ends the match; Retry (the host's): a new match on both sides, each disease in
