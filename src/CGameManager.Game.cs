@@ -283,7 +283,8 @@ public static partial class CGameManager
 		}
 	}
 
-	private static List<IPlayerInfo> Players()
+	/// <summary>The local player and the connected ones.</summary>
+	public static List<IPlayerInfo> Players()
 	{
 		List<IPlayerInfo> players = new List<IPlayerInfo>();
 		if (localPlayerInfo != null)

@@ -1923,7 +1923,7 @@ public abstract partial class IGame : MonoBehaviour
 		}
 		List<ReplayData.DiseaseParameters> parameters = new List<ReplayData.DiseaseParameters>(replayData.diseases);
 		Dictionary<IPlayerInfo, int> playerDiseases = new Dictionary<IPlayerInfo, int>();
-		foreach (IPlayerInfo player in GetPlayers())
+		foreach (IPlayerInfo player in CGameManager.Players())
 		{
 			if (player.disease != null)
 			{
@@ -2142,27 +2142,6 @@ public abstract partial class IGame : MonoBehaviour
 	{
 		CountryView view = GetCountryView(country.id);
 		return view != null ? view.transform.position : (country.initialSpawnPosition ?? Vector3.zero);
-	}
-
-	/// <summary>The local player and the connected ones.</summary>
-	protected List<IPlayerInfo> GetPlayers()
-	{
-		List<IPlayerInfo> players = new List<IPlayerInfo>();
-		if (CGameManager.localPlayerInfo != null)
-		{
-			players.Add(CGameManager.localPlayerInfo);
-		}
-		if (CNetworkManager.network != null)
-		{
-			foreach (IPlayerInfo player in CNetworkManager.network.PlayerInfos)
-			{
-				if (player != null && !players.Contains(player))
-				{
-					players.Add(player);
-				}
-			}
-		}
-		return players;
 	}
 
 	#endregion
