@@ -8,8 +8,8 @@ public class NewGameTests : MenuSession
 	public void ClassicGameStartsInTheChosenCountryAndSpreads()
 	{
 		// A new player has only Bacteria; the first gene of the DNA slot is unlocked for the test.
-		Gene helix = Gene.LoadGenes("Data/Genes/genes").Find(g => g.id == "helix_harvest");
-		CGameManager.localPlayerInfo.SetGeneUnlocked(helix);
+		Gene orange = Gene.LoadGenes("Data/Genes/genes").Find(g => g.id == "orange_dna");
+		CGameManager.localPlayerInfo.SetGeneUnlocked(orange);
 
 		// The first start shows the cure expansion's popup; the first setup shows what is unlocked.
 		Run("click CureDLC_Confirm_Overlay/buttonA");
@@ -37,7 +37,7 @@ public class NewGameTests : MenuSession
 		Assert.Equal("StartCountryScreen", CUIManager.instance.GetCurrentScreen().name);
 		Disease disease = CGameManager.localPlayerInfo.disease;
 		Assert.Equal(Disease.EDiseaseType.BACTERIA, disease.diseaseType);
-		Assert.Contains(disease.genes, g => g.id == "helix_harvest");
+		Assert.Contains(disease.genes, g => g.id == "orange_dna");
 		Assert.Equal(0u, CGameManager.game.Difficulty);
 		Assert.NotNull(disease.GetTechnology("air_1"));
 		Assert.True(disease.globalInfectiousness > 0f);

@@ -58,7 +58,11 @@ public class StatsTests : MenuSession
 		Assert.Equal("17%", Row("FE_Stats_Perc_Diseases_Unlocked"));
 		Run("click Main_Sub_Statistics/buttonBack", "click Main_Sub_Stats_Select/back");
 
+		// A gene unlocked and played counts under the statistic of its id.
+		Gene orange = Gene.LoadGenes("Data/Genes/genes").Find(g => g.id == "orange_dna");
+		CGameManager.localPlayerInfo.SetGeneUnlocked(orange);
 		Disease disease = StartClassicGame();
+		disease.genes.Add(orange);
 		// Each country of the map is counted under its own start country statistic.
 		Assert.All(World.instance.countries, c => Assert.NotNull(typeof(PlayerStats).GetField("SP_Start_Country_" + c.id)));
 		Run("key Alpha3");
@@ -72,6 +76,8 @@ public class StatsTests : MenuSession
 		Assert.Equal("1", Row("FE_Stats_Bubbles_Popped"));
 		Assert.Equal("United States", Row("FE_Stats_Fave_Start_Country"));
 		Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.SP_DISEASE_BACTERIA);
+		Assert.Equal("Helix Harvest", Row("FE_Stats_Fave_Gene"));
+		Assert.NotEqual("0%", Row("FE_Stats_Perc_Genes_Unlocked"));
 
 		Run("click Toggle_Stats_VS");
 		Assert.Equal("0", Row("FE_Stats_Games_Won"));
