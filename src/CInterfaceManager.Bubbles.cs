@@ -64,29 +64,27 @@ public partial class CInterfaceManager
 	/// <summary>The local player's start bubble (null: none); it replaces the one shown before.</summary>
 	public void SetUserBubble(BonusObject bubble)
 	{
-		if (userBubble != null && userBubble != bubble)
-		{
-			DestroyBubble(userBubble);
-		}
-		userBubble = bubble;
-		if (bubble != null)
-		{
-			RegisterBubble(bubble);
-		}
+		userBubble = ReplaceBubble(userBubble, bubble);
 	}
 
 	/// <summary>The other player's start marker (null: none); it replaces the one shown before.</summary>
 	public void SetP2UserBubble(BonusObject bubble)
 	{
-		if (p2UserBubble != null && p2UserBubble != bubble)
+		p2UserBubble = ReplaceBubble(p2UserBubble, bubble);
+	}
+
+	/// <summary>Destroys the bubble shown before unless it is the new one, and registers the new one.</summary>
+	private BonusObject ReplaceBubble(BonusObject shown, BonusObject bubble)
+	{
+		if (shown != null && shown != bubble)
 		{
-			DestroyBubble(p2UserBubble);
+			DestroyBubble(shown);
 		}
-		p2UserBubble = bubble;
 		if (bubble != null)
 		{
 			RegisterBubble(bubble);
 		}
+		return bubble;
 	}
 
 	/// <summary>The local player's start bubble has done its work: it pops and is no longer the user bubble.</summary>

@@ -195,23 +195,7 @@ public static partial class CLocalisationManager
 		{
 			return text;
 		}
-
-		StringBuilder builder = new StringBuilder();
-		int next = 0;
-		int start = 0;
-		while (true)
-		{
-			int mark = text.IndexOf("%s", start, StringComparison.Ordinal);
-			if (mark < 0 || next >= values.Length)
-			{
-				break;
-			}
-			builder.Append(text, start, mark - start);
-			builder.Append(values[next++]);
-			start = mark + 2;
-		}
-		builder.Append(text, start, text.Length - start);
-		return builder.ToString();
+		return FillMarks(text, values);
 	}
 
 	/// <summary>
