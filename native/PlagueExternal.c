@@ -604,6 +604,12 @@ static void PostCountryUpdate(SPDiseaseData *d, int countryCount, int64_t totalP
 	d->globalHealthyPercent = (float)(d->totalHealthy / population);
 	d->globalUninfectedPercent = (float)(d->totalUninfected / population);
 	d->globalSeverityPlusLethality = d->globalSeverity + d->globalLethality;
+	/* Necroa's Z-day comes once the dead share passes zdayDead, lasts zdayLength days, then is done. */
+	if (d->diseaseType == DISEASE_TYPE_NECROA && !d->_zdayDone && (d->_zday || d->globalDeadPercent > d->zdayDead))
+	{
+		d->_zday = ++d->zdayCounter < d->zdayLength;
+		d->_zdayDone = !d->_zday;
+	}
 	d->apeTotalAliveGlobal = d->apeTotalHealthy + d->apeTotalInfected;
 	if (d->apeTotalHealthy + d->apeTotalInfected + d->apeTotalDead > 0.0f)
 	{

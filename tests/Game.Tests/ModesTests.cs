@@ -185,13 +185,19 @@ public class ModesTests : MenuSession
 	}
 
 	[Fact]
-	public void NecroasDeadRiseAsZombies()
+	public void NecroasDeadRiseAsZombiesAndZDayTurnsTheHudToThem()
 	{
 		Disease disease = StartClassicGame(Disease.EDiseaseType.NECROA);
 		disease.globalLethality = 20f;
 		Assert.True(PlayUntil(() => disease.totalZombie > 0, 40), "zombies " + disease.totalZombie + "\n" + output);
 		Country country = World.instance.countries.Find(c => disease.GetLocalDisease(c).zombie > 0);
 		Assert.Equal(disease.GetLocalDisease(country).zombie, country.totalZombie);
+		// Once the dead share has passed zdayDead, Z-day has come and the HUD counts zombies.
+		Assert.True(PlayUntil(() => disease.zdayOrDone, 60), "dead " + disease.globalDeadPercent + " of " + disease.zdayDead);
+		Run("wait 1");
+		HudTextObject counters = EngineHost.FindObject("HUDScreen/necroaSubscreen").GetComponentInChildren<HudTextObject>();
+		Assert.Equal("Necroa_Small", counters.infectedSprite.spriteName);
+		Assert.Equal(disease.GetCurrentTotalZombie().ToString(), counters.infectedNum.text);
 	}
 
 	[Fact]
