@@ -4155,8 +4155,9 @@ public class CoopDisease : Disease
 			this.hot -= 0.3f;
 			this.cold += 0.5f;
 		}
-		else
+		else if (this.globalInfectiousnessMax > 0f)
 		{
+			// A temperate start raises a set cap; 0 is no cap, which a cap of 2 would replace.
 			this.globalInfectiousnessMax += 2f;
 		}
 		if (c.urban)

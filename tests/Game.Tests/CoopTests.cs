@@ -23,6 +23,8 @@ public class CoopTests : MenuSession
 		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
 		Assert.Equal("HUDScreenMP", CUIManager.instance.GetCurrentScreen().name);
 		Assert.True(EngineHost.FindObject("HUDScreenMP/coopBar").activeInHierarchy);
+		// A temperate start sets no infectiousness cap (0 is none; a cap of 2 held the disease there).
+		Assert.Equal(0f, game.GetMyDisease().globalInfectiousnessMax);
 
 		// The partner's disease spreads from its own start and evolves with its DNA.
 		Disease partner = game.GetTheirDisease();
