@@ -113,20 +113,28 @@ public static class Program
 				UIInput input = target.GetComponents<UIInput>().FirstOrDefault();
 				UIProgressBar slider = target.GetComponents<UIProgressBar>().FirstOrDefault();
 				float number;
-				if (input != null)
+				try
 				{
-					input.value = parts.Length > 2 ? parts[2] : "";
-					input.Submit();
+					if (input != null)
+					{
+						input.value = parts.Length > 2 ? parts[2] : "";
+						input.Submit();
+					}
+					else if (slider != null && parts.Length > 2 && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+					{
+						// A slider takes a value from 0 to 1, as a drag to that point would set it.
+						slider.value = number;
+					}
+					else
+					{
+						output.WriteLine(parts[1] + (slider != null ? " takes a value from 0 to 1" : " is no input field or slider"));
+						return;
+					}
 				}
-				else if (slider != null && parts.Length > 2 && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+				catch (Exception e)
 				{
-					// A slider takes a value from 0 to 1, as a drag to that point would set it.
-					slider.value = number;
-				}
-				else
-				{
-					output.WriteLine(parts[1] + (slider != null ? " takes a value from 0 to 1" : " is no input field or slider"));
-					return;
+					// The engine logs a script's exception and runs on, as it does for a click.
+					Debug.LogException(e);
 				}
 			}
 			Frames(StepFrames);

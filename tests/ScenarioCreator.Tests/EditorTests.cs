@@ -51,7 +51,7 @@ public partial class CreatorTests
 			"type Disease_Panel/variableTable/name/input Red Fever",
 			"type Disease_Panel/variableTable/evoPoints/input 12",
 			"type Disease_Panel/variableTable/airTransmission/input 0.5");
-		// A trait added on an empty place, with its values, an uploaded icon and a requirement; nausea moved to place 20; fever removed.
+		// A trait added on an empty place, with its values, an uploaded icon and a requirement; nausea moved to place 20 (a word is no place: logged); fever removed.
 		const string tree = "Symptoms_Panel/";
 		Run("click Symptoms_Button", "wait 2", "click " + tree + "techTreeContainer/Hex_50", "click " + tree + "AddTechHexButton",
 			"type " + tree + "variableTable/name/input Red eyes",
@@ -61,7 +61,7 @@ public partial class CreatorTests
 		System.IO.File.WriteAllBytes(icon, new UnityEngine.Texture2D(78, 78).EncodeToPNG());
 		Run("file " + icon, "click " + tree + "BaseIconSelection/uploadButton", "wait 2",
 			"click " + ElementNamed(tree + "53_Primary_Tech_Requirement/list", "Coughing"),
-			"click " + tree + "techTreeContainer/Hex_2", "type " + tree + "TechGrid 20",
+			"click " + tree + "techTreeContainer/Hex_2", "type " + tree + "TechGrid word", "type " + tree + "TechGrid 20",
 			"click " + tree + "techTreeContainer/Hex_5", "click " + tree + "RemoveTechHexButton");
 
 		SaveAndLoad(api, "Fever");
