@@ -254,6 +254,9 @@ public partial class Main
 				string screen = "UI Root/" + TraitTrees[i, 0];
 				TechManagementScreen traits = objects[screen].GetComponent<TechManagementScreen>();
 				AddBoundRows(screen, typeof(Technology), TraitRows, traits, TraitFields);
+				// The trait's rows are the variables the screen hides while an empty place is picked.
+				Destroy(traits.AbilitiesVariables);
+				traits.AbilitiesVariables = traits.variableTable.gameObject;
 				traits.startTechFalseObject.AddComponent<UITable>();
 				// The hex backgrounds to choose from, one switch a screen, in the order the screen reads them.
 				string backgrounds = Group(screen + "/techBackgrounds");

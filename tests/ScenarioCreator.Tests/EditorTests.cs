@@ -51,9 +51,11 @@ public partial class CreatorTests
 			"type Disease_Panel/variableTable/name/input Red Fever",
 			"type Disease_Panel/variableTable/evoPoints/input 12",
 			"type Disease_Panel/variableTable/airTransmission/input 0.5");
-		// A trait added on an empty place, with its values, an uploaded icon and a requirement; nausea moved to place 20 (a word is no place: logged); fever removed.
+		// An empty place after Coughing shows no rows to type Coughing's name in; a trait added there, with its values, an uploaded icon
+		// and a requirement; nausea moved to place 20 (a word is no place: logged); fever removed.
 		const string tree = "Symptoms_Panel/";
-		Run("click Symptoms_Button", "wait 2", "click " + tree + "techTreeContainer/Hex_50", "click " + tree + "AddTechHexButton",
+		Run("click Symptoms_Button", "wait 2", "click " + tree + "techTreeContainer/Hex_1", "click " + tree + "techTreeContainer/Hex_50",
+			"type " + tree + "variableTable/name/input Sneezing", "click " + tree + "AddTechHexButton",
 			"type " + tree + "variableTable/name/input Red eyes",
 			"type " + tree + "variableTable/description/input Sore eyes",
 			"type " + tree + "variableTable/cost/input 7");
@@ -78,6 +80,7 @@ public partial class CreatorTests
 		Assert.Equal(new[] { "coughing" }, added.requiredTechAND);
 		Assert.Equal("eye.png", added.baseGraphic);
 		Assert.True(api.ExportData.HasUserDefinedIcon("eye.png"));
+		Assert.Equal("Coughing", disease.technologies.Find(t => t.id == "coughing").name);
 		Assert.Equal(20, disease.technologies.Find(t => t.id == "nausea").gridPosition);
 		Assert.DoesNotContain(disease.technologies, t => t.id == "fever");
 		Assert.Equal(traits, disease.technologies.Count);
