@@ -71,6 +71,9 @@ public partial class Main
 
 	private const int HexBackgroundGroup = 40;
 
+	/// <summary>The radio group of the country screens' country buttons.</summary>
+	private const int CountryGroup = 2;
+
 	/// <summary>A trait's requirement rows (the first three all needed, the others one of them), each a list of the disease's traits with its remove button.</summary>
 	private static readonly string[] RequirementRows =
 	{
@@ -84,7 +87,8 @@ public partial class Main
 		GameObject root = new GameObject("Prefabs");
 		root.SetActive(false);
 		objects["Prefabs"] = root;
-		Add("Prefabs/countryButtonPrefab", "UIToggle");
+		// The country lists' buttons pick one country at a time.
+		((UIToggle)Add("Prefabs/countryButtonPrefab", "UIToggle")).group = CountryGroup;
 		Add("Prefabs/countryButtonPrefab/Text", "UILabel");
 		// A hex's tree is set by the tree that copies it.
 		TechHex hex = (TechHex)Add("Prefabs/techHexPrefab", "UIButton,TechHex");

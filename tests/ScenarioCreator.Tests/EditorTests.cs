@@ -24,7 +24,9 @@ public partial class CreatorTests
 	public void WorldEditorChangesACountryAndAnAirRoute()
 	{
 		ScenarioCreatorAPI api = NewScenarioWithEditors();
-		Run("click Country_Data_Button", "wait 2", "click Country_Data_Panel/countryTable/peru", "wait 2",
+		// Back to Peru after Japan: one click picks it again.
+		Run("click Country_Data_Button", "wait 2", "click Country_Data_Panel/countryTable/peru", "click Country_Data_Panel/countryTable/japan",
+			"click Country_Data_Panel/countryTable/peru", "wait 2",
 			"type Country_Data_Panel/variableTable/originalPopulation/input 50000000",
 			"click Country_Data_Panel/variableTable/wealthy/toggleSelector/on");
 		Run("click Air_Routes_Button", "wait 2", "click Air_Routes_Panel/countryTable/usa", "wait 2",
