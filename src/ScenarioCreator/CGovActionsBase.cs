@@ -19,7 +19,7 @@ public class CGovActionsBase : CSimpleBindingScreen
         // text.
         this.newsHelperList.AddElement("Country Name", true, "%C", false, false);
         this.newsHelperList.AddElement("Disease Name", true, "%D", false, false);
-        this.newsHelperList.AddElement("UI_Evolution_Name", true, "%E", false, false);
+        this.newsHelperList.AddElement(CLocalisationManager.GetText("UI_Evolution_Name"), true, "%E", false, false);
     }
 
     /// <summary>

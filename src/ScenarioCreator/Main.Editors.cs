@@ -225,6 +225,14 @@ public partial class Main
 			sidebar.diseaseObjects.Add(family);
 		}
 		GameItemRenameOverlay renameModal = objects["UI Root/Edit_Name_Modal"].GetComponent<GameItemRenameOverlay>();
+		// The modal's title and prompt show their keys' texts: each label has the translation the modal runs.
+		foreach (string label in new[] { "title", "prompt" })
+		{
+			FieldInfo translation = typeof(GameItemRenameOverlay).GetField(label + "AutoTranslate", BindingFlags.Instance | BindingFlags.NonPublic);
+			Destroy(((Component)translation.GetValue(renameModal)).gameObject);
+			Component shown = (Component)typeof(GameItemRenameOverlay).GetField(label, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(renameModal);
+			translation.SetValue(renameModal, shown.gameObject.AddComponent<UILabelAutotranslate>());
+		}
 		EventDelegate.Add(((UIButton)Add("UI Root/Edit_Name_Modal/acceptButton", "UIButton")).onClick, renameModal.ClickedAccept);
 		EventDelegate.Add(((UIButton)Add("UI Root/Edit_Name_Modal/cancelButton", "UIButton")).onClick, renameModal.ClickedCancel);
 	}

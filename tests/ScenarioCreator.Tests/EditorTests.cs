@@ -97,8 +97,12 @@ public partial class CreatorTests
 			"type " + screen + "variableTable/actionName/input Masks",
 			"click " + screen + "variableTable/newsFlag/toggleSelector/on",
 			"type " + screen + "variableTable/newsContent/input %C hands out masks",
-			"click " + screen + "copyActionButton", "click " + screen + "actionsList/renameButton", "click " + screen + "actionsList/renameButton",
-			"type Edit_Name_Modal/nameEntry Gloves", "click Edit_Name_Modal/acceptButton",
+			"click " + screen + "copyActionButton", "click " + screen + "actionsList/renameButton", "click " + screen + "actionsList/renameButton");
+		// The rename modal and the news helpers show texts, not their keys.
+		string shown = Run("show");
+		Assert.Contains("\"Rename the action\"", shown);
+		Assert.Contains("\"Evolution Name\"", shown);
+		Run("type Edit_Name_Modal/nameEntry Gloves", "click Edit_Name_Modal/acceptButton",
 			"click " + screen + "actionsList/table/Action: Ports closed", "click " + screen + "deleteActionButton",
 			"click " + screen + "importActionButton", "click Import_Actions_Overlay/familyList/containerTable/01");
 		// The action taken from the Necroa list comes back as a copy of the screen's own.
