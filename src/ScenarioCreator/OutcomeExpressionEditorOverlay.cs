@@ -197,6 +197,7 @@ public class OutcomeExpressionEditorOverlay : HandleEditorOverlay
                         Comparator = value.Data;
                         variable.SyntaxTree = value.Children[0];
                         expression.SyntaxTree = value.Children[1];
+                        Refresh();
                     });
                 }
                 else

@@ -55,6 +55,9 @@ public partial class CreatorTests
 		SaveAndLoad(api, "France");
 		Run("click Events_Button", "wait 2");
 		Assert.Equal(tree, Creator::CEventScreen.instance.SyntaxTree.ToString());
+		// The outcome editor opens on the assignment with its preview.
+		shown = Run("click " + always + "000. Statement 1", "wait 2", "show");
+		Assert.Contains("\"DNA += 5\"", shown.Substring(shown.IndexOf("Outcome_Editor")));
 		// As the game reads an event: the condition finds the country, and the outcome runs there.
 		Assert.Equal("france", ((FieldVal)api.GameEvents[0].localCondition.parameterConditions[0].arguments[0]).reference);
 		Assert.Equal("Outbreak in France", api.GameEvents[0].outcomes[0].newsMessage.text);
