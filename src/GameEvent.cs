@@ -340,8 +340,9 @@ public class GameEvent
 				SetMember(context.country, "apeLabState", outcome.countryEffect.apeLabStatus.Value);
 			}
 		}
-		if (outcome.localEffect != null && context.country != null)
+		if (outcome.localEffect != null)
 		{
+			// With no country (a world condition's outcome) its disease variables alone have a target.
 			ApplyEffects(outcome.localEffect.parameterEffects, context);
 			CallFunction(context.localDisease, outcome.localEffect.function, context.country);
 		}

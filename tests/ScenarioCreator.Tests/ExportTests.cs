@@ -27,7 +27,7 @@ public partial class CreatorTests
 			api.useDefaultEvents = false;
 			api.GameEvents = GameEvent.LoadEvents("<GameEvents><GameEvent Name=\"spread\" MaxTimes=\"1\"><DiseaseCondition><Conditions><Cond Op=\"GREATER_THAN\">"
 				+ "<FieldVal Field=\"totalInfected\" Target=\"DISEASE\" /><LiteralVal DataType=\"int\" Val=\"10\" /></Cond></Conditions></DiseaseCondition>"
-				+ "<EventOutcome><DiseaseEffect><Effects><Effect Field=\"globalInfectiousness\" Op=\"PLUS\" Val=\"7\" Target=\"DISEASE\" /></Effects></DiseaseEffect></EventOutcome></GameEvent></GameEvents>");
+				+ "<EventOutcome><LocalEffect><Effects><Effect Field=\"evoPoints\" Op=\"PLUS\" Val=\"25\" Target=\"DISEASE\" /></Effects></LocalEffect></EventOutcome></GameEvent></GameEvents>");
 			api.LocalSaveCurrent("Red");
 			Run("click publishScenarioButton", "click Publish_Overlay/m_scenarioListContainer/Red", "click Publish_Overlay/m_publishButton");
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(server.DataDir, "scenarios", "1.zip"))));
@@ -46,6 +46,7 @@ public partial class CreatorTests
 			// The disease keeps its name: the game takes no trait's values for the disease's own.
 			Assert.DoesNotContain(disease.technologies, tech => tech.name == disease.name);
 			Assert.True(WaitFor(() => { Run("click HUDScreen/popupSubscreen/close", "wait 30"); return GameEvent.GetFiredCount(World.instance, disease, 0) > 0; }));
+			Assert.True(disease.evoPoints >= 25, "DNA " + disease.evoPoints);
 		}
 		finally
 		{
