@@ -33,11 +33,16 @@ public partial class Main
 		}
 	}
 
-	/// <summary>Once the tabs are awake (they then call the tab manager): they call the publish overlay.</summary>
+	/// <summary>
+	/// Once the tabs are awake (they then call the tab manager): they call the publish overlay. The
+	/// publish buttons are the chosen scenario's, shown with its details once one is chosen.
+	/// </summary>
 	private void WirePublishTabs()
 	{
 		PublishScenarioScreen publish = objects["UI Root/Publish_Overlay"].GetComponent<PublishScenarioScreen>();
 		publish.m_tab_unpublish.SetFunctionObject(publish);
 		publish.m_tab_visibility.SetFunctionObject(publish);
+		publish.m_publishButton.transform.parent = publish.m_scenarioDetails.transform;
+		publish.m_republishButton.transform.parent = publish.m_scenarioDetails.transform;
 	}
 }

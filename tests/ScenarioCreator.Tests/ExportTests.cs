@@ -29,7 +29,7 @@ public partial class CreatorTests
 				+ "<FieldVal Field=\"totalInfected\" Target=\"DISEASE\" /><LiteralVal DataType=\"int\" Val=\"10\" /></Cond></Conditions></DiseaseCondition>"
 				+ "<EventOutcome><LocalEffect><Effects><Effect Field=\"evoPoints\" Op=\"PLUS\" Val=\"25\" Target=\"DISEASE\" /></Effects></LocalEffect></EventOutcome></GameEvent></GameEvents>");
 			api.LocalSaveCurrent("Red");
-			Run("click publishScenarioButton", "click Publish_Overlay/m_scenarioListContainer/Red", "click Publish_Overlay/m_publishButton");
+			Run("click publishScenarioButton", "click Publish_Overlay/m_scenarioListContainer/Red", "click Publish_Overlay/m_scenarioDetails/m_publishButton");
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(server.DataDir, "scenarios", "1.zip"))));
 
 			EngineHost.Reset();

@@ -37,7 +37,9 @@ public partial class CreatorTests
 				api.useDefaultEvents = false;
 				api.GameEvents = GameEvent.LoadEvents(Events);
 				api.LocalSaveCurrent("Red");
-				Run("click publishScenarioButton", "click Publish_Overlay/m_scenarioListContainer/Red", "click Publish_Overlay/m_publishButton");
+				// Publish is offered once a scenario is chosen.
+				Assert.Contains("m_publishButton is hidden", Run("click publishScenarioButton", "click m_publishButton"));
+				Run("click Publish_Overlay/m_scenarioListContainer/Red", "click Publish_Overlay/m_scenarioDetails/m_publishButton");
 				string list = "http://127.0.0.1:" + server.Port + "/plague/scenarios";
 				Assert.True(WaitFor(() => Listed(list) && !Run("show").Contains("StatusModal")));
 				test(list, platform);
