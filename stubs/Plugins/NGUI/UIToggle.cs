@@ -23,6 +23,7 @@ public partial class UIToggle : UIWidgetContainer
 
 	bool mIsActive;
 	bool mStarted;
+	bool mSetBeforeStart;
 
 	public bool value
 	{
@@ -50,13 +51,15 @@ public partial class UIToggle : UIWidgetContainer
 		list.Remove(this);
 	}
 
-	/// <summary>Applies startsActive without running onChange.</summary>
+	/// <summary>Applies startsActive; a value set before then runs onChange, as the widget library's toggle does.</summary>
 	void Start()
 	{
 		if (mStarted) return;
 		mStarted = true;
-		mIsActive = startsActive;
-		if (mIsActive) TurnOffOthers();
+		// Set then sees the value set before as a change.
+		mIsActive = mSetBeforeStart ? !startsActive : startsActive;
+		if (mSetBeforeStart) Set(startsActive);
+		else if (mIsActive) TurnOffOthers();
 	}
 
 	void OnClick()
@@ -70,6 +73,7 @@ public partial class UIToggle : UIWidgetContainer
 	public void Set(bool state)
 	{
 		startsActive = state;
+		mSetBeforeStart |= !mStarted;
 		if (!mStarted || mIsActive == state) return;
 		if (state) TurnOffOthers();
 		mIsActive = state;
