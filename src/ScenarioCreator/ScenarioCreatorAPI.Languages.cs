@@ -17,7 +17,7 @@ public partial class ScenarioCreatorAPI
 
 	private string exportPublishDataFile;
 
-	/// <summary>The translation and publish records of the scenario being edited (read from its data folder the first time).</summary>
+	/// <summary>The translation and publish records of the scenario being edited (read from its data folder the first time; written back there when set, for a saved scenario).</summary>
 	public PublishData ExportPublishData
 	{
 		get
@@ -34,6 +34,10 @@ public partial class ScenarioCreatorAPI
 		{
 			exportPublishData = value;
 			exportPublishDataFile = currentlyEditingScenarioFileName;
+			if (LocalExists(currentlyEditingScenarioFileName))
+			{
+				LocalSavePublish(currentlyEditingScenarioFileName, value);
+			}
 		}
 	}
 

@@ -78,6 +78,10 @@ public partial class ScenarioCreatorAPI
 		string path = PublishFile(fileName);
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		File.WriteAllText(path, JsonConvert.SerializeObject(data));
+		if (fileName == currentlyEditingScenarioFileName)
+		{
+			exportPublishData = data;
+		}
 	}
 
 	public bool IsLocalFilePublished(string fileName)

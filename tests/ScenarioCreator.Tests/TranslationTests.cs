@@ -29,8 +29,8 @@ public partial class CreatorTests
 		Assert.True(api.ExportPublishData.HasImportData("French"));
 		Assert.Equal("Ciel rouge", CLocalisationManager.GetImportedLanguagePairs("French")["Red Sky"]);
 		Assert.True(EngineHost.FindObject("Translations_Panel/languageTagTable/French").activeSelf);
-		// Its tag, ticked as it shows, is the scenario's to publish with the main language's.
-		Assert.Equal(new[] { "English", "French" }, api.ExportPublishData.languageTags);
+		// Its tag, ticked as it shows, is in the scenario's publish data with the main language's.
+		Assert.Equal(new[] { "English", "French" }, api.LocalLoadPublish("Red").languageTags);
 
 		// After a restart (nothing kept in memory) the scenario has its languages again.
 		CLocalisationManager.ClearCustomLanguages(null);
