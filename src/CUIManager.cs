@@ -44,6 +44,11 @@ public class CUIManager : MonoBehaviour
 	private const string OpenScreenArgument = "OpenScreen-";
 
 	/// <summary>
+	/// The server's popup for the main menu (CGameManager.dynamicPopupText), beside its image.
+	/// </summary>
+	private const string DynamicPopupUrl = "http://cdn.gamestudio.example/plague/popup.json";
+
+	/// <summary>
 	/// Longest time the splash stays up; any key or click skips it sooner.
 	/// </summary>
 	private const float SplashDuration = 3f;
@@ -110,9 +115,15 @@ public class CUIManager : MonoBehaviour
 
 	private readonly Dictionary<UnityEngine.Object, Coroutine> fades = new Dictionary<UnityEngine.Object, Coroutine>();
 
+	/// <summary>
+	/// The server's popup, fetched from the start; the start flow waits for it before the initial screen.
+	/// </summary>
+	private WWW dynamicPopup;
+
 	private void Awake()
 	{
 		instance = this;
+		dynamicPopup = new WWW(DynamicPopupUrl);
 	}
 
 	/// <summary>
@@ -168,7 +179,8 @@ public class CUIManager : MonoBehaviour
 
 	/// <summary>
 	/// The splash overlay until it is skipped or its time is up, then the loading screen for the
-	/// length of its animation, then the initial screen with an empty history.
+	/// length of its animation and until the server's popup is fetched (empty without a server),
+	/// then the initial screen with an empty history.
 	/// </summary>
 	private IEnumerator StartFlow()
 	{
@@ -199,6 +211,8 @@ public class CUIManager : MonoBehaviour
 				yield return animation.Current;
 			}
 		}
+		yield return dynamicPopup;
+		CGameManager.dynamicPopupText = string.IsNullOrEmpty(dynamicPopup.error) ? dynamicPopup.text : string.Empty;
 		ClearHistory();
 		if (initialScreen != null)
 		{

@@ -1,11 +1,9 @@
 using System;
 using System.IO;
-using System.Net.Http;
 using Xunit;
 
 /// <summary>
-/// The server's promo popup on the main menu. Nothing in the game fetches its text
-/// (CGameManager.dynamicPopupText); the test takes it from the stand-in server, as that fetch would.
+/// The server's promo popup on the main menu, which the game fetches from the stand-in server at its start.
 /// </summary>
 public class PopupTests : IDisposable
 {
@@ -15,16 +13,11 @@ public class PopupTests : IDisposable
 	public PopupTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
-		using (HttpClient client = new HttpClient())
-		{
-			CGameManager.dynamicPopupText = client.GetStringAsync("http://127.0.0.1:" + server.Port + "/popup.json").Result;
-		}
 		game = new MenuSession();
 	}
 
 	public void Dispose()
 	{
-		CGameManager.dynamicPopupText = string.Empty;
 		game.Dispose();
 		Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", null);
 		server.Dispose();
@@ -39,18 +32,18 @@ public class PopupTests : IDisposable
 	[Fact]
 	public void ThePopupShowsOnceWithItsImage()
 	{
-		Assert.True(Shown);
+		Assert.True(game.WaitFor(() => Shown));
 		Assert.Contains("\"New scenario pack\"", game.Run("show"));
 		CConfirmImageOverlay overlay = (CConfirmImageOverlay)CUIManager.instance.redConfirmImageOverlay;
 		Assert.True(game.WaitFor(() => overlay.messageCustomImage.mainTexture != null));
 		Assert.Equal(96, overlay.messageCustomImage.mainTexture.width);
 
 		game.Restart();
-		Assert.False(Shown);
+		Assert.False(game.WaitFor(() => Shown, 1));
 
 		// Another popup (another id) shows at the next start.
-		CGameManager.dynamicPopupText = CGameManager.dynamicPopupText.Replace("promo1", "promo2");
+		File.WriteAllText(Path.Combine(server.DataDir, "popup.json"), server.PopupJson().Replace("promo1", "promo2"));
 		game.Restart();
-		Assert.True(Shown);
+		Assert.True(game.WaitFor(() => Shown));
 	}
 }

@@ -34,7 +34,9 @@ public partial class CreatorTests
 
 			EngineHost.Reset();
 			Program.Boot(typeof(Main).Assembly, Resources());
-			Run("click CureDLC_Confirm_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonCustom", "click Main_Sub_NewGame/buttonStart", "click Menu_Sub_Custom/allTab");
+			// The server's popup shows first.
+			Assert.True(WaitFor(() => CUIManager.instance.IsActiveOverlay("Red_Confirm_Image_Overlay")));
+			Run("click Red_Confirm_Image_Overlay/buttonA", "click Main_Sub_Main/buttonSinglePlayer", "click Main_Sub_NewGame/buttonCustom", "click Main_Sub_NewGame/buttonStart", "click Menu_Sub_Custom/allTab");
 			Assert.True(WaitFor(() => EngineHost.FindObject("Menu_Sub_Custom/scenarioTable/Red Sky") != null));
 			Run("click Menu_Sub_Custom/scenarioTable/Red Sky", "click Menu_Sub_Custom/playButton");
 			Assert.True(WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "GameSetupScreen"));
