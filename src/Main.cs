@@ -1046,9 +1046,14 @@ public class Main : MonoBehaviour
 		{ "CHUDSimianContextSubScreen", "humanText", "firstParent" },
 		{ "CHUDSimianContextSubScreen", "secondText", "secondParent" },
 		{ "CWorldScreenApe", "humanAndApeToggle", "apeToggleParent" },
+		{ "CWorldScreenApe", "stats*", "humanAndApeStats[0]" },
 		{ "CWorldScreenApe", "apeStatsDeadValue,apeStatsInfectedValue,apeStatsHealthyValue", "humanAndApeStats[1]" },
+		{ "CWorldScreenApe", "StatusContents,StatusGrid,StatusScroll", "humanCountryContainer" },
+		{ "CWorldScreenApe", "apeStatusContents,apeStatusGrid,apeStatusScroll", "apeCountryContainer" },
 		{ "CCountryScreenApe", "humanAndApeToggle", "apeToggleParent" },
+		{ "CCountryScreenApe", "stats*", "humanAndApeStats[0]" },
 		{ "CCountryScreenApe", "apeStatsDeadValue,apeStatsInfectedValue,apeStatsHealthyValue", "apeStatsParent" },
+		{ "CCountryScreenApe", "apeStatsParent", "humanAndApeStats[1]" },
 	};
 
 	/// <summary>Moves each part of NestedParts that the scene made beside its container into it.</summary>

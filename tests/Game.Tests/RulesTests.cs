@@ -237,10 +237,22 @@ public class RulesTests : MenuSession
 		string infectedApes = "\"" + apes.apeInfectedPopulation + "\"";
 		Run("click HUDScreen/simianSubscreen/apeToggle");
 		Assert.Contains(infectedApes, Run("show"));
-		Run("click HUDScreen/simianSubscreen/buttonContext", "click WorldScreen/apeToggleParent/Button_Graph_Toggle_Apes");
-		Assert.Contains(infectedApes, Run("show"));
-		Run("click WorldScreen/buttonHUD", "click WorldMapController/central_africa", "click HUDScreen/simianSubscreen/buttonContext", "click CountryScreen/apeToggleParent/Button_Graph_Toggle_Apes");
-		Assert.Contains(infectedApes, Run("show"));
+		// Each tab shows its own figures only, and the world its own list of the countries.
+		string humanTab = Run("click HUDScreen/simianSubscreen/buttonContext", "show");
+		string apeTab = Run("click WorldScreen/apeToggleParent/Button_Graph_Toggle_Apes", "show");
+		string healthy = "\"" + ((CWorldScreen)CUIManager.instance.GetScreen("WorldScreen")).statsHealthyValue.text + "\"";
+		Assert.Contains(healthy, humanTab);
+		Assert.DoesNotContain(infectedApes, humanTab);
+		Assert.Contains(infectedApes, apeTab);
+		Assert.DoesNotContain(healthy, apeTab);
+		Assert.Equal(2, humanTab.Split("\"Egypt\"").Length);
+		Assert.Equal(2, apeTab.Split("\"Egypt\"").Length);
+		Run("click WorldScreen/buttonHUD", "click WorldMapController/central_africa", "click HUDScreen/simianSubscreen/buttonContext");
+		apeTab = Run("click CountryScreen/apeToggleParent/Button_Graph_Toggle_Apes", "show");
+		healthy = "\"" + ((CCountryScreen)CUIManager.instance.GetScreen("CountryScreen")).statsHealthyValue.text + "\"";
+		Assert.Contains(infectedApes, apeTab);
+		Assert.DoesNotContain(healthy, apeTab);
+		Assert.DoesNotContain(infectedApes, Run("click CountryScreen/apeToggleParent/Button_Graph_Toggle_Infected", "show"));
 		Run("click CountryScreen/buttonHUD");
 
 		// A rampage, then the infected apes move to a neighbour.
