@@ -570,10 +570,10 @@ public class  SPWorld : World, ITutorial
 
 		case World.EAbilityType.reanimate:
 		{
-			// The country's dead of the disease rise as zombies: reanimateSize of them when the
-			// data sets it, else all.
+			// The country's dead of the disease rise as zombies: reanimateSize is their share, as
+			// in versus and co-op.
 			LocalDisease local = targetCountries[0].GetLocalDisease(disease);
-			long rise = disease.reanimateSize > 0f ? System.Math.Min(local.killedPopulation, (long)disease.reanimateSize) : local.killedPopulation;
+			long rise = (long)(local.killedPopulation * (double)disease.reanimateSize);
 			targetCountries[0].TransferPopulation(rise, Country.EPopulationType.DEAD, disease, Country.EPopulationType.ZOMBIE);
 			break;
 		}

@@ -207,8 +207,11 @@ public class RulesTests : MenuSession
 		long zombies = local.zombie;
 		int cost = CGameManager.GetActiveAbilityCost(AbilityTypes.EAbilityType.reanimate, disease);
 		Run("click 1.Action", "click WorldMapController/usa");
-		Assert.Equal(zombies + dead, local.zombie);
-		Assert.Equal(0, local.killedPopulation);
+		// A share of the dead rises, the versus and co-op one.
+		long risen = (long)(dead * (double)0.035f);
+		Assert.True(risen > 0);
+		Assert.Equal(zombies + risen, local.zombie);
+		Assert.Equal(dead - risen, local.killedPopulation);
 		Assert.Equal(100 - cost, disease.evoPoints);
 	}
 
