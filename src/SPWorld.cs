@@ -393,6 +393,8 @@ public class  SPWorld : World, ITutorial
 	private const long BloodRageFeedFactor = 20;
 	/// <summary>Fort health a raging vampire takes a day (before fortDamageBonus).</summary>
 	private const float BloodRageFortDamage = 25f;
+	/// <summary>Health a vampire loses a day in a country with a fort (with fortDamageBonus, which grows with difficulty).</summary>
+	private const float FortDamage = 6f;
 	/// <summary>Healthy people a castle turns a day, and the health it gives the vampires in its country.</summary>
 	private const long CastleConversion = 100;
 	private const float CastleHealing = 10f;
@@ -437,7 +439,7 @@ public class  SPWorld : World, ITutorial
 			}
 			if (country.HasFort())
 			{
-				vampire.vampireHealth -= Mathf.Max(1f, -disease.fortDamageBonus);
+				vampire.vampireHealth -= Mathf.Max(1f, FortDamage + disease.fortDamageBonus);
 			}
 		}
 		disease.vampires.RemoveAll(v => v.vampireHealth <= 0f);

@@ -289,6 +289,10 @@ public class RulesTests : MenuSession
 		Disease disease = Start(Disease.EDiseaseType.VAMPIRE, "casual");
 		LocalDisease usa = disease.GetLocalDisease(World.instance.GetCountry("usa"));
 		Assert.True(PlayUntil(() => usa.killedPopulation > 0, 20), output.ToString());
+		// On casual the vampire outlives three weeks beside the humans' first fort (day 20).
+		Assert.True(PlayUntil(45));
+		Assert.True(World.instance.GetCountry("usa").HasFort());
+		Assert.Single(disease.vampires);
 		Run("click HUDScreen/buttonSpeedPause");
 
 		// A castle, then a blood rage: the vampire feeds far more, and the castle turns people.
