@@ -693,6 +693,8 @@ public class Main : MonoBehaviour
 				Add("HUDScreenMP/contextSubscreen/humanBar/" + part, "UISprite");
 			}
 		});
+		// The Necroa bar's title of the infected, as the scene's label holds it: its subscreen sets it only when turning back from zombies.
+		objects["HUDScreen/necroaSubscreen/humanText"].GetComponent<HudTextObject>().SetInfectedText("IG_Infected");
 		// The result screen's ending art: the disease won, the disease lost.
 		CResultScreen result = objects["ResultScreen"].GetComponent<CResultScreen>();
 		result.endingSprites = new[] { Child<UISprite>("ResultScreen/endingWon").gameObject, Child<UISprite>("ResultScreen/endingLost").gameObject };

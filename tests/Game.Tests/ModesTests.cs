@@ -188,6 +188,8 @@ public class ModesTests : MenuSession
 	public void NecroasDeadRiseAsZombiesAndZDayTurnsTheHudToThem()
 	{
 		Disease disease = StartClassicGame(Disease.EDiseaseType.NECROA);
+		// Before Z-day the bar counts the infected, under their title.
+		Assert.Contains("\"Infected\"", Run("show"));
 		disease.globalLethality = 20f;
 		Assert.True(PlayUntil(() => disease.totalZombie > 0, 40), "zombies " + disease.totalZombie + "\n" + output);
 		Country country = World.instance.countries.Find(c => disease.GetLocalDisease(c).zombie > 0);
