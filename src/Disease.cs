@@ -1943,11 +1943,10 @@ public abstract partial class Disease : AbilityTypes
 	/// A bubble of this disease was clicked: DNA bubbles pay 1 to 3 points (orangeBubbleMult may
 	/// add or take one, at least 1), infect bubbles pay with the log of severity (redBubbleMult
 	/// likewise), cure bubbles pay 2 to 5 when blueBubbleBonusDNA is evolved, nexus bubbles 2
-	/// plus the gene bonus, double bubbles 2 to 3. Each counts as popped (the statistics' total).
+	/// plus the gene bonus, double bubbles 2 to 3.
 	/// </summary>
 	public virtual void OnBonusIconClicked(BonusIcon b)
 	{
-		bubblesPopped++;
 		switch (b.type)
 		{
 		case BonusIcon.EBonusIconType.DNA:

@@ -480,7 +480,8 @@ public class World : AbilityTypes
 
 	/// <summary>
 	/// The disease's player clicked the bubble. A bubble that belongs to another disease is refused
-	/// (false); otherwise the disease takes its reward and true is returned.
+	/// (false); otherwise it counts as popped (the statistics' total), the disease takes its reward
+	/// and true is returned.
 	/// </summary>
 	public bool ClickBonusIcon(BonusIcon bonusIcon, Disease disease)
 	{
@@ -493,6 +494,7 @@ public class World : AbilityTypes
 			return false;
 		}
 		newBonusIcons.Remove(bonusIcon);
+		disease.bubblesPopped++;
 		disease.OnBonusIconClicked(bonusIcon);
 		return true;
 	}

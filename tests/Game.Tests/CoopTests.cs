@@ -31,6 +31,11 @@ public class CoopTests : MenuSession
 		Run("click HUDScreenMP/buttonSpeed3");
 		Assert.True(PlayUntil(() => partner.technologies.Any(t => partner.IsTechEvolved(t)) && partner.totalInfected > 1000, 120), partner.evoPoints + " dna, " + partner.totalInfected + " infected, " + partner.technologies.Count + " techs, day " + World.instance.DiseaseTurn);
 
+		// A bubble the player pops counts once for the statistics.
+		Assert.True(PlayUntil(() => Active("Bonus_DNA"), 60));
+		Run("click Bonus_DNA");
+		Assert.Equal(1, game.GetMyDisease().bubblesPopped);
+
 		// Both cures come out; once nobody is infected the game ends, both diseases cured.
 		foreach (CoopDisease disease in World.instance.diseases)
 		{

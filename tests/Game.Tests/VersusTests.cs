@@ -72,5 +72,9 @@ public class VersusTests : MenuSession
 		Assert.Equal(computerStart, rematch.GetTheirDisease().nexus.id);
 		Run("click HUDScreenMP/buttonSpeed3");
 		Assert.True(PlayUntil(() => rematch.GetTheirDisease().techEvolved.Count > 0, 120), "day " + World.instance.DiseaseTurn);
+		// A bubble the player pops counts once for the statistics.
+		Assert.True(PlayUntil(() => Active("Bonus_DNA"), 60));
+		Run("click Bonus_DNA");
+		Assert.Equal(1, rematch.GetMyDisease().bubblesPopped);
 	}
 }
