@@ -1,7 +1,7 @@
 // Stand-in for the studio's scenario server (the paths CustomScenarioClient asks): lists of community
 // scenarios, their downloads, update checks and votes, from the scenarios kept in the web server's data
 // folder: scenarios/<id>.zip (the scenario's files) and scenarios/<id>.json (its title, description,
-// author, tags, featured, ...; the votes are kept there too). The creator's studio upload (POST scenarios_publish)
+// author, tags, featured, ...; the votes are kept there too, one a voter). The creator's studio upload (POST scenarios_publish)
 // puts a scenario there, or takes it out when it is no longer public.
 using System;
 using System.Collections.Generic;
@@ -29,9 +29,9 @@ public sealed class ScenarioServer
 
 	/// <summary>
 	/// The answer to a GET of one of its paths (by its last part), or null for another path:
-	/// status, content type and body. baseUrl is the address the request came to.
+	/// status, content type and body. baseUrl is the address the request came to, voter the one it came from.
 	/// </summary>
-	public Tuple<int, string, byte[]> Answer(string path, Dictionary<string, string> query, string baseUrl)
+	public Tuple<int, string, byte[]> Answer(string path, Dictionary<string, string> query, string baseUrl, string voter)
 	{
 		string name = path.Substring(path.LastIndexOf('/') + 1);
 		if (name == "scenarios")
@@ -74,7 +74,7 @@ public sealed class ScenarioServer
 		}
 		int rating;
 		int.TryParse(Get(query, "rating"), out rating);
-		return Json(Vote(id, rating, baseUrl));
+		return Json(Vote(id, rating, voter, baseUrl));
 	}
 
 	/// <summary>
@@ -107,6 +107,7 @@ public sealed class ScenarioServer
 			JsonObject metadata = (JsonObject)JsonNode.Parse(Get(form, "metadata") ?? "{}");
 			metadata["voteUps"] = (int?)kept["voteUps"] ?? 0;
 			metadata["voteDowns"] = (int?)kept["voteDowns"] ?? 0;
+			metadata["voters"] = kept["voters"]?.DeepClone();
 			metadata["dateCreated"] = (string)kept["dateCreated"] ?? DateTime.UtcNow.ToString(DateFormat, CultureInfo.InvariantCulture);
 			metadata["dateUpdated"] = DateTime.UtcNow.ToString(DateFormat, CultureInfo.InvariantCulture);
 			File.WriteAllBytes(zip, Convert.FromBase64String(Get(form, "file") ?? ""));
@@ -175,6 +176,8 @@ public sealed class ScenarioServer
 		string file = Path.Combine(Folder, id + ".json");
 		JsonObject m = File.Exists(file) ? (JsonObject)JsonNode.Parse(File.ReadAllText(file)) : new JsonObject();
 		string zipDate = File.GetLastWriteTimeUtc(Path.Combine(Folder, id + ".zip")).ToString(DateFormat, CultureInfo.InvariantCulture);
+		// Who voted stays on the server.
+		m.Remove("voters");
 		m["uniqId"] = id.ToString(CultureInfo.InvariantCulture);
 		m["title"] = (string)m["title"] ?? id.ToString(CultureInfo.InvariantCulture);
 		m["dateUpdated"] = (string)m["dateUpdated"] ?? zipDate;
@@ -217,17 +220,32 @@ public sealed class ScenarioServer
 		}
 	}
 
-	/// <summary>Counts a vote (above 0 up, below 0 down) in the scenario's file; its metadata after it.</summary>
-	private JsonObject Vote(long id, int rating, string baseUrl)
+	/// <summary>
+	/// Counts a vote (above 0 up, below 0 down) in the scenario's file, one a voter: a voter's new
+	/// vote replaces the one it had. The scenario's metadata after it.
+	/// </summary>
+	private JsonObject Vote(long id, int rating, string voter, string baseUrl)
 	{
 		lock (votesLock)
 		{
 			string file = Path.Combine(Folder, id + ".json");
 			JsonObject kept = File.Exists(file) ? (JsonObject)JsonNode.Parse(File.ReadAllText(file)) : new JsonObject();
-			string key = rating > 0 ? "voteUps" : "voteDowns";
-			if (rating != 0)
+			JsonObject voters = kept["voters"] as JsonObject;
+			if (voters == null)
 			{
+				kept["voters"] = voters = new JsonObject();
+			}
+			int vote = Math.Sign(rating), old = (int?)voters[voter] ?? 0;
+			if (vote != 0 && vote != old)
+			{
+				if (old != 0)
+				{
+					string oldKey = old > 0 ? "voteUps" : "voteDowns";
+					kept[oldKey] = ((int?)kept[oldKey] ?? 0) - 1;
+				}
+				string key = vote > 0 ? "voteUps" : "voteDowns";
 				kept[key] = ((int?)kept[key] ?? 0) + 1;
+				voters[voter] = vote;
 				File.WriteAllText(file, kept.ToJsonString());
 			}
 			return Metadata(id, baseUrl);

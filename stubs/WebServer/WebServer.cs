@@ -214,7 +214,7 @@ public sealed class WebServer : IDisposable
 		{
 			Respond(context, 200, ranktable, path, "application/json");
 		}
-		else if (method == "GET" && (scenario = scenarios.Answer(path, ParseForm(request.Url.Query.TrimStart('?')), request.Url.GetLeftPart(UriPartial.Authority))) != null)
+		else if (method == "GET" && (scenario = scenarios.Answer(path, ParseForm(request.Url.Query.TrimStart('?')), request.Url.GetLeftPart(UriPartial.Authority), request.RemoteEndPoint.Address.ToString())) != null)
 		{
 			Write(context.Response, scenario.Item1, scenario.Item2, scenario.Item3);
 			Note(scenario.Item1 + " GET " + path);

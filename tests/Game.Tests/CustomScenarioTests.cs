@@ -111,12 +111,16 @@ public class CustomScenarioTests : MenuSession
 		Run("click languageList/toggleButton", "click languageList/containerTable/00", "click categoryList/toggleButton", "click categoryList/containerTable/01");
 		AssertListed("Flu Season");
 
-		// The details; a vote is counted by the server.
+		// The details; a vote is counted by the server, and a changed one replaces it there.
 		Assert.Contains("\"Ann\"", Run("show"));
 		Run("click rateUpToggle");
 		using (HttpClient client = new HttpClient())
 		{
-			Assert.True(WaitFor(() => client.GetStringAsync("http://127.0.0.1:" + server.Port + "/plague/scenarios?ids=101").Result.Contains("\"voteUps\":1")));
+			Func<string> votes = () => client.GetStringAsync("http://127.0.0.1:" + server.Port + "/plague/scenarios?ids=101").Result;
+			Assert.True(WaitFor(() => votes().Contains("\"voteUps\":1")));
+			Run("click rateDownToggle");
+			Assert.True(WaitFor(() => votes().Contains("\"voteDowns\":1")));
+			Assert.Contains("\"voteUps\":0", votes());
 		}
 
 		// Play downloads it and starts it with its lock and events.
