@@ -98,6 +98,23 @@ public class ImportScenarioScreen : CGameScreen
 
 	private SteamUGCHandler steamUGCHandler;
 
+	/// <summary>
+	/// The workshop's cache folder (previews, downloads), which the publishing's handler
+	/// (ScenarioCreatorAPI.steamUGCHandler) keeps too.
+	/// </summary>
+	public static string SteamUGCCachedPath
+	{
+		get
+		{
+			return
+				Environment.GetFolderPath (System.Environment.SpecialFolder.LocalApplicationData) 
+				+ Path.DirectorySeparatorChar + "Elvotix Creations" 
+				+ Path.DirectorySeparatorChar + "Plague Inc. Evolved" 
+				+ Path.DirectorySeparatorChar + "Scenario Cache" 
+				+ Path.DirectorySeparatorChar;
+		}
+	}
+
 	public override void Initialise ()
 	{
 		base.Initialise ();
@@ -111,16 +128,9 @@ public class ImportScenarioScreen : CGameScreen
 		EventDelegate.Set(nextPageButton.onClick, OnNextPageButtonClick);
 		EventDelegate.Set(previousPageButton.onClick, OnPreviousPageButtonClick);
 
-		string steamUGCCachedPath = 
-			Environment.GetFolderPath (System.Environment.SpecialFolder.LocalApplicationData) 
-			+ Path.DirectorySeparatorChar + "Elvotix Creations" 
-			+ Path.DirectorySeparatorChar + "Plague Inc. Evolved" 
-			+ Path.DirectorySeparatorChar + "Scenario Cache" 
-			+ Path.DirectorySeparatorChar;
-
 		steamUGCHandler = new SteamUGCHandler();
 
-		steamUGCHandler.Initialise (steamUGCCachedPath);
+		steamUGCHandler.Initialise (SteamUGCCachedPath);
 	}
 
 	public override void Enter ()

@@ -44,7 +44,7 @@ public partial class ScenarioCreatorAPI
 			if (ugcHandler == null)
 			{
 				ugcHandler = new SteamUGCHandler();
-				ugcHandler.Initialise(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Elvotix Creations", "Plague Inc. Evolved", "Scenario Cache"));
+				ugcHandler.Initialise(ImportScenarioScreen.SteamUGCCachedPath);
 			}
 			return ugcHandler;
 		}
