@@ -10,12 +10,12 @@ using Xunit;
 /// </summary>
 public class RulesTests : MenuSession
 {
-	/// <summary>From the menu to the HUD with the type and difficulty given, starting in the USA, at speed 3.</summary>
-	private Disease Start(Disease.EDiseaseType type, string difficulty)
+	/// <summary>From the menu to the HUD with the type and difficulty given, starting in the country given (the USA unless given), at speed 3.</summary>
+	private Disease Start(Disease.EDiseaseType type, string difficulty, string country = "usa")
 	{
 		OpenClassicSetup(type);
 		Run("click DifficultySelection/" + difficulty, "click GameSetupScreen/nextButton");
-		StartInTheUsa();
+		Run("click StartCountryScreen/popupSubscreen/close", "click StartCountryScreen/popupSubscreen/close", "click WorldMapController/" + country, "click " + country + "/Bonus_COUNTRY_SELECT");
 		Run("key Alpha3");
 		return CGameManager.localPlayerInfo.disease;
 	}
@@ -111,7 +111,8 @@ public class RulesTests : MenuSession
 			}
 			CGameManager.localPlayerInfo.SetDiseaseUnlocked(type);
 		}
-		PlayToTheEnd(Start(Disease.EDiseaseType.BIO_WEAPON, "casual"));
+		// It starts in Australia, the island it would reach last from elsewhere, where its deaths outrun its spread.
+		PlayToTheEnd(Start(Disease.EDiseaseType.BIO_WEAPON, "casual", "australia"));
 		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.NEURAX));
 
 		Disease disease = Start(Disease.EDiseaseType.NEURAX, "casual");
