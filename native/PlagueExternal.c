@@ -14,7 +14,7 @@
  *   month; it stops new infections and cures CURE_RATE of the infected a day at full rollout.
  *   Fractions of a person are rounded up or down at random in proportion.
  * - The government answers the country's priority: it cuts infectiousness (more in wealthy
- *   countries) and lethality (with its medical budget), and closes its airports, then its
+ *   countries) and a share of lethality (with its medical budget), and closes its airports, then its
  *   ports, then its land borders as priority passes 50, 60 and 70 (10 earlier in a wealthy
  *   country, 10 later in a poor one).
  * - The disease crosses a land border with a chance of the neighbour's infected share of its
@@ -98,9 +98,10 @@
 #define FULL_ALARM_SEVERITY 20.0
 #define DEAD_PRIORITY_WEIGHT 400.0
 
-/* Infectiousness and lethality points the government takes off at full priority. */
+/* Infectiousness points, and the share of the disease's lethality, that the government takes off
+ * at full priority (times the world's effort; the lethality with its medical budget). */
 #define GOV_INFECTIOUSNESS_CUT 4.0
-#define GOV_LETHALITY_CUT 2.0
+#define GOV_LETHALITY_CUT 0.25
 #define AIRPORT_CLOSE_PRIORITY 50.0
 #define PORT_CLOSE_PRIORITY 60.0
 #define BORDER_CLOSE_PRIORITY 70.0
@@ -487,7 +488,7 @@ static void UpdateResponse(const SPDiseaseData *d, SPCountryData *c, SPLocalDise
 	if (c->_govActionsAllowed)
 	{
 		c->govLocalInfectiousness = (float)(-GOV_INFECTIOUSNESS_CUT * share * WorldEffort(d) * (c->_wealthy ? 1.5 : (c->_poverty ? 0.5 : 1.0)));
-		c->govLocalLethality = (float)(-GOV_LETHALITY_CUT * share * WorldEffort(d) * MedicalBudgetShare(c));
+		c->govLocalLethality = (float)(-GOV_LETHALITY_CUT * share * WorldEffort(d) * MedicalBudgetShare(c) * Max(0.0, (double)d->globalLethality + ld->localLethality));
 		shift = c->_wealthy ? -10.0 : (c->_poverty ? 10.0 : 0.0);
 		if (Crossed(before, priority, AIRPORT_CLOSE_PRIORITY + shift))
 		{

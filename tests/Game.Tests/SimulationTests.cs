@@ -132,6 +132,18 @@ public class SimulationTests
 		d.globalLethality = 0f;
 		Day(d, c, ld);
 		Assert.Equal(2000L, ld.killedPopulation);
+
+		// On mega brutal, at full priority with a full medical budget, the government takes half
+		// of a lethality of 3 off: 1.5 * 0.002 of the infected still die a day.
+		d.difficulty = 3;
+		SPDiseaseExternal.DiseaseInitialise(d);
+		d.diseaseNoticed = true;
+		d.globalLethality = 3f;
+		ld.localBonusPriority = 100f;
+		Day(d, c, ld);
+		long infected = ld.controlledInfected, killed = ld.killedPopulation;
+		Day(d, c, ld);
+		Assert.InRange(ld.killedPopulation - killed, infected * 3L / 1000L, infected * 3L / 1000L + 1L);
 	}
 
 	[Fact]
