@@ -5,6 +5,7 @@ using UnityEngine;
 /// The content is the widgets below the panel's object. Scrolling moves the object and shifts the panel's clip
 /// rectangle the other way, so the content moves under a fixed window. Drag amounts run 0 (top/left) to 1 (bottom/right).
 /// </summary>
+[RequireComponent(typeof(UIPanel))]
 public partial class UIScrollView : MonoBehaviour
 {
 	public UIScrollBar verticalScrollBar;
@@ -16,14 +17,7 @@ public partial class UIScrollView : MonoBehaviour
 	bool mPressed;
 	bool mUpdatingBars;
 
-	public UIPanel panel
-	{
-		get
-		{
-			UIPanel p = GetComponent<UIPanel>();
-			return p != null ? p : gameObject.AddComponent<UIPanel>();
-		}
-	}
+	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
 	public bool isPressed { get { return mPressed; } }
 
