@@ -396,6 +396,7 @@ public class Main : MonoBehaviour
 		WireReportForm();
 		WireMenu();
 		NestParts();
+		AddPartComponents();
 		SetUpController();
 	}
 
@@ -1037,6 +1038,7 @@ public class Main : MonoBehaviour
 		{ "CConfirmOverlay", "buttonBText", "buttonB" },
 		{ "CLoadSaveSubScreen", "picture,cureProgress,deathPercent,infectedPercent,difficulty,gameName,diseaseName,plagueType,gameType", "saveDescriptionPanel" },
 		{ "CLoadSaveSubScreen", "buttonPrefab,buttonPrefabCure", "" },
+		{ "CMainOfficialSubScreen", "scenarioTemplate", "" },
 		{ "CMainScoresSubScreen", "rankList", "rankingParent" },
 		{ "CMainScoresSubScreen", "plagueList", "plagueParent" },
 		{ "CMainScoresSubScreen", "curePlagueList", "curePlagueParent" },
@@ -1098,6 +1100,53 @@ public class Main : MonoBehaviour
 						else
 						{
 							part.gameObject.SetActive(false);
+						}
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// What parts hold besides their field's type, where the code asks it of them: owner class, its
+	/// fields (comma-separated) and the component classes each of those parts holds too.
+	/// </summary>
+	private static readonly string[,] PartComponents =
+	{
+		{ "UIDropdownPopupList", "prefabElement", "UIButton" },
+		{ "CMainNewSubScreen", "buttonClassic,buttonSpeed,buttonOfficial,buttonCustom,buttonTutorial,buttonCure", "UIImageButton" },
+		{ "CMainOptionsSubScreen", "controlsActionTemplate", "ActionLabel" },
+		{ "ActionLabel", "actionName,actionPrimary,actionAlternate", "UILabel" },
+		{ "OptionsSelector", "optionCurrent", "UILabel" },
+		{ "HudTextObject", "infectedText,deadText", "UILabel" },
+		{ "CWorldScreenCure", "authorityReason", "UILabel" },
+		{ "CLoadSaveSubScreen", "buttonPrefab,buttonPrefabCure", "UIButton,UIToggle" },
+		{ "CMainOfficialSubScreen", "scenarioTemplate", "UIButton,UIToggle" },
+		{ "CMainCreditsSubScreen", "mpCreditParent,mpCreditParent2", "UITable" },
+		{ "MultiplayerEndScreen", "techHistoryItemPrefab", "MPEndscreenTechHex" },
+		{ "CWorldScreen", "StatusContents", "UIPanel" },
+	};
+
+	/// <summary>Gives the parts of PartComponents, in the scene and its templates, their components (in the table's order).</summary>
+	private void AddPartComponents()
+	{
+		for (int i = 0; i < PartComponents.GetLength(0); i++)
+		{
+			Type owner = FindClass(PartComponents[i, 0]);
+			foreach (KeyValuePair<string, GameObject> pair in objects)
+			{
+				if (pair.Key.IndexOf('/') >= 0)
+				{
+					continue;
+				}
+				foreach (Component component in pair.Value.GetComponentsInChildren(owner, true))
+				{
+					foreach (string field in PartComponents[i, 1].Split(','))
+					{
+						GameObject part = PartOf(owner.GetField(field).GetValue(component)).gameObject;
+						foreach (string className in PartComponents[i, 2].Split(','))
+						{
+							part.AddComponent(FindClass(className));
 						}
 					}
 				}

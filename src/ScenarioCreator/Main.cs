@@ -139,6 +139,7 @@ public partial class Main : MonoBehaviour
 		WireEditors();
 		WireNewScenario();
 		WireEvents();
+		AddPartComponents();
 	}
 
 	private void BuildManagers()
@@ -253,6 +254,9 @@ public partial class Main : MonoBehaviour
 		country.variable = "scenNexus";
 		country.failedValue = "";
 		overview.countryListSetter = country;
+		// The setter shows its failed text on the list's title, through the title's translator.
+		Destroy(country.list.titleLabelTranslate.gameObject);
+		country.list.titleLabelTranslate = country.list.titleLabel.gameObject.AddComponent<UILabelAutotranslate>();
 		Destroy(overview.monthsList.gameObject);
 		overview.monthsList = overview.startMonthDropdown;
 		overview.startMonthDropdown.titleLabel = (UILabel)Add(Register("UI Root/Meta_Data_Panel/startMonth", overview.startMonth) + "/month", "UILabel");
@@ -386,6 +390,39 @@ public partial class Main : MonoBehaviour
 		{
 			Destroy(((Component)info.GetValue(modal)).gameObject);
 			info.SetValue(modal, objects[path].GetComponent(info.FieldType));
+		}
+	}
+
+	/// <summary>
+	/// What parts hold besides their field's type, where the code asks it of them: owner class, its
+	/// fields (comma-separated) and the component class each of those parts holds too.
+	/// </summary>
+	private static readonly string[,] PartComponents =
+	{
+		{ "UIDropdownPopupList", "prefabElement", "UIButton" },
+		{ "LanguageHelper", "languageLabel,exportLabelTranslate", "UILabel" },
+	};
+
+	/// <summary>Gives the parts of PartComponents, in the scene and its templates, their components.</summary>
+	private void AddPartComponents()
+	{
+		for (int i = 0; i < PartComponents.GetLength(0); i++)
+		{
+			Type owner = FindClass(PartComponents[i, 0]);
+			foreach (KeyValuePair<string, GameObject> pair in objects)
+			{
+				if (pair.Key.IndexOf('/') >= 0)
+				{
+					continue;
+				}
+				foreach (Component component in pair.Value.GetComponentsInChildren(owner, true))
+				{
+					foreach (string field in PartComponents[i, 1].Split(','))
+					{
+						((Component)owner.GetField(field).GetValue(component)).gameObject.AddComponent(FindClass(PartComponents[i, 2]));
+					}
+				}
+			}
 		}
 	}
 
