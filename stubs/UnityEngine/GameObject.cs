@@ -77,26 +77,18 @@ namespace UnityEngine
 			return Lifecycle.AddComponent(this, componentType);
 		}
 
-		// An object made by field filling stands for a scene object whose makeup the scene would
-		// give: a component asked of it that it lacks is added, as the scene object would hold it.
 		public T GetComponent<T>()
 		{
 			foreach (Component c in m_components)
 				if (c is T t && c.IsAlive) return t;
-			return (T)(object)AddForScene(typeof(T));
+			return default(T);
 		}
 
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components)
 				if (type.IsInstanceOfType(c) && c.IsAlive) return c;
-			return AddForScene(type);
-		}
-
-		private Component AddForScene(Type type)
-		{
-			if (!m_filled || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform)) return null;
-			return Lifecycle.AddComponent(this, type);
+			return null;
 		}
 
 		public Component GetComponent(string type)

@@ -32,15 +32,17 @@ public partial class CreatorTests
 		Run("click Air_Routes_Button", "wait 2", "click Air_Routes_Panel/countryTable/usa", "wait 2",
 			"click Air_Routes_Panel/addRouteButton", "wait 2",
 			"click Air_Routes_Panel/routeTable/Route: -/destination/toggleButton");
-		Run("click " + ElementNamed("Air_Routes_Panel/routeTable/Route: -/destination", "Peru"),
-			"click Air_Routes_Panel/routeTable/Route: canada/removeButton");
+		// The new row becomes a route of importance 40; removing that row removes the route.
+		Run("click " + ElementNamed("Air_Routes_Panel/routeTable/Route: -/destination", "Peru"));
+		Assert.Contains("\"40\"", Run("show"));
+		Assert.Contains(api.SelectedAirRoutes, r => r.source.id == "usa" && r.destination != null && r.destination.id == "peru");
+		Run("click Air_Routes_Panel/routeTable/Route: -/removeButton", "click Air_Routes_Panel/routeTable/Route: canada/removeButton");
 
 		SaveAndLoad(api, "World");
 		Country peru = api.Countries.Find(c => c.id == "peru");
 		Assert.Equal(50000000L, peru.originalPopulation);
 		Assert.True(peru.wealthy);
-		Assert.Contains(api.SelectedAirRoutes, r => r.source.id == "usa" && r.destination == peru);
-		Assert.DoesNotContain(api.SelectedAirRoutes, r => r.destination != null && r.destination.id == "canada");
+		Assert.DoesNotContain(api.SelectedAirRoutes, r => r.destination != null && (r.destination.id == "canada" || r.destination.id == "peru"));
 	}
 
 	[Fact]
