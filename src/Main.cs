@@ -396,7 +396,7 @@ public class Main : MonoBehaviour
 		WireReportForm();
 		WireMenu();
 		NestParts();
-		AddPartComponents();
+		ScenePartComponents.Add(PartComponents, objects, FindClass);
 		SetUpController();
 	}
 
@@ -1126,33 +1126,6 @@ public class Main : MonoBehaviour
 		{ "MultiplayerEndScreen", "techHistoryItemPrefab", "MPEndscreenTechHex" },
 		{ "CWorldScreen", "StatusContents", "UIPanel" },
 	};
-
-	/// <summary>Gives the parts of PartComponents, in the scene and its templates, their components (in the table's order).</summary>
-	private void AddPartComponents()
-	{
-		for (int i = 0; i < PartComponents.GetLength(0); i++)
-		{
-			Type owner = FindClass(PartComponents[i, 0]);
-			foreach (KeyValuePair<string, GameObject> pair in objects)
-			{
-				if (pair.Key.IndexOf('/') >= 0)
-				{
-					continue;
-				}
-				foreach (Component component in pair.Value.GetComponentsInChildren(owner, true))
-				{
-					foreach (string field in PartComponents[i, 1].Split(','))
-					{
-						GameObject part = PartOf(owner.GetField(field).GetValue(component)).gameObject;
-						foreach (string className in PartComponents[i, 2].Split(','))
-						{
-							part.AddComponent(FindClass(className));
-						}
-					}
-				}
-			}
-		}
-	}
 
 	/// <summary>The transform of a field's object or component; null for other values.</summary>
 	private static Transform PartOf(object value)

@@ -139,7 +139,7 @@ public partial class Main : MonoBehaviour
 		WireEditors();
 		WireNewScenario();
 		WireEvents();
-		AddPartComponents();
+		ScenePartComponents.Add(PartComponents, objects, FindClass);
 	}
 
 	private void BuildManagers()
@@ -402,29 +402,6 @@ public partial class Main : MonoBehaviour
 		{ "UIDropdownPopupList", "prefabElement", "UIButton" },
 		{ "LanguageHelper", "languageLabel,exportLabelTranslate", "UILabel" },
 	};
-
-	/// <summary>Gives the parts of PartComponents, in the scene and its templates, their components.</summary>
-	private void AddPartComponents()
-	{
-		for (int i = 0; i < PartComponents.GetLength(0); i++)
-		{
-			Type owner = FindClass(PartComponents[i, 0]);
-			foreach (KeyValuePair<string, GameObject> pair in objects)
-			{
-				if (pair.Key.IndexOf('/') >= 0)
-				{
-					continue;
-				}
-				foreach (Component component in pair.Value.GetComponentsInChildren(owner, true))
-				{
-					foreach (string field in PartComponents[i, 1].Split(','))
-					{
-						((Component)owner.GetField(field).GetValue(component)).gameObject.AddComponent(FindClass(PartComponents[i, 2]));
-					}
-				}
-			}
-		}
-	}
 
 	/// <summary>The close buttons of the overlays that hold them in an array, made as the modals' children are.</summary>
 	private void AddCloseButtons()
