@@ -17,7 +17,8 @@ public class VersusTests : MenuSession
 	[Fact]
 	public void PracticeGameAgainstTheComputerShowsBothDiseasesAndEndsWithTheWinner()
 	{
-		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play");
+		// One click chooses versus after co-op.
+		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/coop", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play");
 		Run("click practiceMatchButton", "click startPracticeGameButton");
 		MultiplayerGame game = CGameManager.game as MultiplayerGame;
 		Assert.True(game != null && game.IsAIGame, output.ToString());
