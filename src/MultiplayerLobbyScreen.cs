@@ -71,10 +71,14 @@ public partial class MultiplayerLobbyScreen : IGameSubScreen
 		get { return CNetworkManager.network as CNetworkSteam; }
 	}
 
-	/// <summary>The other player in the lobby, once known.</summary>
+	/// <summary>The other player in the lobby, once known (the network keeps a player of a lobby left until it hears of another).</summary>
 	private CPlayerInfoSteam Opponent
 	{
-		get { return network.OpponentPlayerInfo as CPlayerInfoSteam; }
+		get
+		{
+			CPlayerInfoSteam opponent = network.OpponentPlayerInfo as CPlayerInfoSteam;
+			return opponent != null && network.LobbyHandler.ConnectedLobbyMembers.Contains(opponent.steamID) ? opponent : null;
+		}
 	}
 
 	private void Awake()
@@ -147,6 +151,10 @@ public partial class MultiplayerLobbyScreen : IGameSubScreen
 			isReady = false;
 			statusUI.p1StatusToggle.value = false;
 			myDifficulty = CGameManager.GetCoopDifficulties()[0];
+			foreach (LobbyDifficultyToggle toggle in statusUI.difficultyToggles)
+			{
+				toggle.mainToggle.value = false;
+			}
 		}
 		SetDiseaseName(string.IsNullOrEmpty(mySlot.diseaseNameInput.value) ? CGameManager.localPlayerInfo.name : mySlot.diseaseNameInput.value);
 		mySlot.headerLabel.text = CGameManager.localPlayerInfo.name;

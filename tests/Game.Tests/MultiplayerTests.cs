@@ -167,11 +167,23 @@ public class MultiplayerTests
 			MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
 			Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
 
-			// Co-op difficulty reaches the other side; leaving takes both back to the menu.
+			// Co-op difficulty (one of them) reaches the other side; leaving takes both back to the menu.
+			session.Run("click normal", "click brutal");
+			Assert.Single(lobby.statusUI.difficultyToggles, t => t.mainToggle.value);
 			Assert.True(session.Second("\"Alice\"", "click brutal"));
 			Assert.True(session.WaitFor(() => lobby.otherDifficulty == 2), session.output.ToString());
-			Assert.True(session.Second("Multi_GameMode", "click quitGameButton"), session.output.ToString());
-			Assert.True(session.WaitFor(() => MenuSession.Active("Multi_GameMode")), session.output.ToString());
+			session.Run("click quitGameButton");
+			Assert.True(MenuSession.Active("Multi_GameMode"));
+			Assert.True(session.Second("Multi_GameMode"), session.output.ToString());
+
+			// The one who left searches again and meets the other in a new lobby, where both choose the same difficulty again.
+			session.Run("click Multi_GameMode/play", "click quickMatchButton");
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.IsOwner), session.output.ToString());
+			Assert.True(session.Second("\"Alice\"", "click Multi_GameMode/play", "click quickMatchButton"), session.output.ToString());
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.ConnectedLobbyMembers.Count == 2 && lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
+			session.Run("click brutal");
+			Assert.True(session.Second("\"Alice\"", "click brutal"));
+			Assert.True(session.WaitFor(() => lobby.otherDifficulty == 2 && lobby.statusUI.difficultyStatusLabel.text == ""), session.output.ToString());
 		}
 	}
 
