@@ -937,8 +937,8 @@ public class Main : MonoBehaviour
 	/// screens tell them apart by; the high-score lists show their (key) names translated, as does
 	/// the options screen's anti-aliasing list; the New Game page's game types are one radio group,
 	/// as are the options screen's categories, whose controls sit in them, and the custom scenarios'
-	/// tabs (whose icon has its material), the multiplayer modes and the lobby's difficulties; and a
-	/// language change translates the options screen's selectors at once.
+	/// tabs (whose icon has its material), the multiplayer modes, the lobby's difficulties and the
+	/// plague editor's tabs; and a language change translates the options screen's selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -970,6 +970,11 @@ public class Main : MonoBehaviour
 		foreach (LobbyDifficultyToggle toggle in lobby.statusUI.difficultyToggles)
 		{
 			toggle.mainToggle.group = LobbyDifficultyToggleGroup;
+		}
+		LobbyPlagueEditorUI editor = lobby.plagueEditorUI;
+		foreach (LobbyPlagueEditorMenuItem tab in new[] { editor.menuDiseaseItem, editor.menuGene1Item, editor.menuGene2Item, editor.menuGene3Item })
+		{
+			tab.mainTgl.group = PlagueEditorTabsGroup;
 		}
 		CMainScoresSubScreen scores = objects["MainMenuScreen/Main_Sub_Highscore"].GetComponent<CMainScoresSubScreen>();
 		foreach (UIDropdownPopupList list in new[] { scores.modeList, scores.plagueList, scores.curePlagueList, scores.scenarioList, scores.rankList, scores.difficultyList })
@@ -1032,8 +1037,8 @@ public class Main : MonoBehaviour
 	/// <summary>The radio group of the pause menu's options categories.</summary>
 	private const int PauseOptionsToggleGroup = 6;
 
-	/// <summary>The radio groups of the multiplayer modes and of the lobby's difficulties.</summary>
-	private const int MultiplayerModeToggleGroup = 7, LobbyDifficultyToggleGroup = 8;
+	/// <summary>The radio groups of the multiplayer modes, the lobby's difficulties and the plague editor's tabs.</summary>
+	private const int MultiplayerModeToggleGroup = 7, LobbyDifficultyToggleGroup = 8, PlagueEditorTabsGroup = 9;
 
 	/// <summary>
 	/// Parts that the code shows and hides together, nested as the scene holds them: owner class,

@@ -92,13 +92,21 @@ namespace UnityEngine
 			get { return Lifecycle.Roots(); }
 		}
 
-		// A path "A/B/C" from a root, or a name; prefers objects active in the hierarchy.
+		// A path "A/B/C" from a root, or a name; prefers objects active in the hierarchy. "NAME#N" is the
+		// Nth of the active objects of that name or path, in the order the player's show lists them.
 		public static GameObject FindObject(string nameOrPath)
 		{
 			if (string.IsNullOrEmpty(nameOrPath)) return null;
+			int hash = nameOrPath.LastIndexOf('#'), nth = 0;
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out nth)) nameOrPath = nameOrPath.Substring(0, hash);
 			string path = nameOrPath.Contains("/") && !nameOrPath.StartsWith("/") ? "/" + nameOrPath : nameOrPath;
 			List<GameObject> found = Lifecycle.FindAll(path);
 			if (found.Count == 0 && path != nameOrPath) found = Lifecycle.FindAll(nameOrPath);
+			if (nth != 0)
+			{
+				found = found.FindAll(go => go.activeInHierarchy);
+				return nth > 0 && nth <= found.Count ? found[nth - 1] : null;
+			}
 			foreach (GameObject go in found)
 				if (go.activeInHierarchy) return go;
 			return found.Count > 0 ? found[0] : null;

@@ -131,6 +131,10 @@ public class MultiplayerTests
 		{
 			Assert.True(session.Second("Main_Sub_Main"), session.output.ToString());
 			session.Run(ToLobby("quickMatch"));
+			// The plague editor's second disease (the virus, unlocked) is taken, its third (locked) refused.
+			CGameManager.localPlayerInfo.SetIntStat("UNLOCK_MP_VIRUS", 1);
+			session.Run("click editPlagueBtn", "click menuGene1Item/mainTgl", "click menuDiseaseItem/mainTgl");
+			session.Run("click diseaseItemPfb(Clone)/coreBtn#2", "click diseaseDetailsUI/confirmBtn", "click diseaseItemPfb(Clone)/coreBtn#3", "click diseaseDetailsUI/confirmBtn", "click acceptChangesBtn");
 			session.Run("click inviteFriendButton");
 			// The friends list holds the other player, online; its row invites.
 			Assert.Contains("[button]", session.Run("show"));
@@ -145,6 +149,7 @@ public class MultiplayerTests
 			Assert.True(MultiplayerSession.Network.IsServer);
 
 			// Ready reaches the other side with the plague; both ready start the session.
+			Assert.True(session.Second("\"Virus\""), session.output.ToString());
 			Assert.True(session.Second("\"Bob\"", "click p1StatusToggle"));
 			Assert.True(session.WaitFor(() => lobby.isOtherReady && lobby.opponentSlot.plagueDetailsUI.diseaseNameLabel.text == "Bob"), session.output.ToString());
 			session.Run("click p1StatusToggle");
