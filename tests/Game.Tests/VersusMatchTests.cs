@@ -24,11 +24,15 @@ public class VersusMatchTests
 		Assert.True(session.WaitFor(() => lobby.isOtherReady), session.output.ToString());
 		session.Run("click p1StatusToggle");
 
-		// Each picks a start country; the match starts on both sides once both have.
+		// Each picks a start country, told in texts (no keys) what to do and why the same one is
+		// refused; the match starts on both sides once both have.
 		Assert.True(session.Second("StartCountryScreen"), session.output.ToString());
 		Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "StartCountryScreen"), session.output.ToString());
 		session.Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
-		Assert.True(session.Second("HUDScreenMP", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
+		Assert.DoesNotMatch("\"[A-Za-z0-9]+(_[A-Za-z0-9]+)+\"", session.Run("show"));
+		Assert.True(session.Second("\"You both chose the same country. Choose again.\"", "click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT"), session.output.ToString());
+		session.Run("click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Assert.True(session.Second("HUDScreenMP", "click WorldMapController/china", "click china/Bonus_COUNTRY_SELECT"), session.output.ToString());
 		Assert.True(session.WaitFor(() => CUIManager.instance.GetCurrentScreen().name == "HUDScreenMP"), session.output.ToString());
 		return (MultiplayerGame)CGameManager.game;
 	}
@@ -63,7 +67,8 @@ public class VersusMatchTests
 
 			// Bob quits the match: it ends for Alice, who stayed and wins.
 			Assert.True(session.Second("Pause_Sub_MP", "click HUDScreenMP/buttonPause"), session.output.ToString());
-			Assert.True(session.Second("CMainMultiSubScreen Main_Sub_Multi", "click Pause_Sub_MP/buttonQuit", "click Red_Confirm_Overlay/buttonB"), session.output.ToString());
+			Assert.True(session.Second("\"Quit game\"", "click Pause_Sub_MP/buttonQuit"), session.output.ToString());
+			Assert.True(session.Second("CMainMultiSubScreen Main_Sub_Multi", "click Red_Confirm_Overlay/buttonB"), session.output.ToString());
 			Assert.True(session.WaitFor(() => World.instance == null || World.instance.gameEnded, 30), session.output.ToString());
 			Assert.True(session.PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), session.Run("show"));
 			Assert.Same(alice, World.instance.winner);
