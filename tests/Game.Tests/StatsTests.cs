@@ -82,6 +82,10 @@ public class StatsTests : MenuSession
 		Run("click Toggle_Stats_VS");
 		Assert.Equal("0", Row("FE_Stats_Games_Won"));
 		Assert.Null(Row("FE_Stats_Total_Zombies"));
+		// An unlocked co-op gene counts under the statistic of its id (Overrun infects: benign_infection).
+		CGameManager.localPlayerInfo.SetMP_Coop_GeneUnlocked(Gene.LoadGenes("Data/Cooperative/Genes/genes").Find(g => g.geneName == "Overrun"));
+		Run("click Toggle_Stats_Coop");
+		Assert.Equal("1", Row("FE_Stats_Num_Genes_Unlocked"));
 		Run("click Toggle_Stats_Global");
 		Assert.Null(Row("FE_Stats_Quickest_Win"));
 		Run("click Toggle_Stats_SP");
