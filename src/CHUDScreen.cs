@@ -202,7 +202,8 @@ public class CHUDScreen : BaseMapScreen
 	}
 
 	/// <summary>
-	/// Redraws the subscreens once per game day, and shows the next waiting popup message.
+	/// Redraws the subscreens and the versus or co-op bar once per game day, and shows the next waiting
+	/// popup message.
 	/// </summary>
 	private void Update()
 	{
@@ -218,6 +219,10 @@ public class CHUDScreen : BaseMapScreen
 			if (dominanceBar != null && dominanceBar.gameObject.activeSelf)
 			{
 				dominanceBar.Refresh();
+			}
+			if (coopBar != null && coopBar.gameObject.activeSelf)
+			{
+				coopBar.Refresh();
 			}
 		}
 		RefreshStatus();

@@ -30,6 +30,10 @@ public class CoopTests : MenuSession
 		Disease partner = game.GetTheirDisease();
 		Run("click HUDScreenMP/buttonSpeed3");
 		Assert.True(PlayUntil(() => partner.technologies.Any(t => partner.IsTechEvolved(t)) && partner.totalInfected > 1000, 120), partner.evoPoints + " dna, " + partner.totalInfected + " infected, " + partner.technologies.Count + " techs, day " + World.instance.DiseaseTurn);
+		// The co-op bar shows the day's infected of both.
+		Run("click HUDScreenMP/buttonSpeedPause", "wait 2");
+		Assert.Equal(MPPlayerData.GetPlayerTotalInfected(partner, PlayerDataContext.World).ToString("N0"), CHUDScreen.instance.coopBar.rightScoreText.text);
+		Run("click HUDScreenMP/buttonSpeed3");
 
 		// A bubble the player pops counts once for the statistics.
 		Assert.True(PlayUntil(() => Active("Bonus_DNA"), 60));
