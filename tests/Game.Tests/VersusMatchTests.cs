@@ -51,7 +51,12 @@ public class VersusMatchTests
 			// Days run on both sides at the speed both ask for; each HUD shows both diseases.
 			session.Run("click HUDScreenMP/buttonSpeed3");
 			Assert.True(session.Second("Game speed 3", "click HUDScreenMP/buttonSpeed3"), session.output.ToString());
-			Assert.True(session.WaitFor(() => World.instance.DiseaseTurn >= 20 && bob.totalInfected > 1, 60), "day " + World.instance.DiseaseTurn);
+			// Alice evolves what she can first afford.
+			Func<Technology> affordable = () => alice.technologies.FirstOrDefault(t => alice.CanEvolve(t) && alice.GetEvolveCost(t) <= alice.evoPoints);
+			Assert.True(session.WaitFor(() => World.instance.DiseaseTurn >= 20 && bob.totalInfected > 1 && affordable() != null, 60), "day " + World.instance.DiseaseTurn);
+			Technology evolved = affordable();
+			Assert.True(game.EvolveTech(evolved));
+			int evolvedOn = World.instance.DiseaseTurn;
 			session.Run("click HUDScreenMP/buttonSpeedPause");
 			string hud = session.Run("wait 2", "show");
 			Assert.Contains("\"Bob\"", hud);
@@ -77,9 +82,10 @@ public class VersusMatchTests
 			Assert.Contains("MultiplayerEndScreen MP_EndScreen", end);
 			Assert.Contains("\"Victory\"", end);
 
-			// The replay runs the match again on the end screen.
+			// The replay runs the match again on the end screen, its evolution log with it.
 			session.Run("click MP_EndScreen/playReplay");
-			Assert.True(session.WaitFor(() => game.IsReplayActive && World.instance.DiseaseTurn >= 5, 30), session.output.ToString());
+			Assert.True(session.WaitFor(() => game.IsReplayActive && World.instance.DiseaseTurn > evolvedOn + 2, 60), session.output.ToString());
+			Assert.Contains(evolved.name, ((MultiplayerEndScreen)CUIManager.instance.GetScreen("MP_EndScreen")).p1LogOverlay.text);
 
 			// Exit leaves for the menu; the versus statistics count the won game.
 			session.Run("click MP_EndScreen/exit");
