@@ -79,13 +79,15 @@ public class StatsTests : MenuSession
 		Assert.Equal("Helix Harvest", Row("FE_Stats_Fave_Gene"));
 		Assert.NotEqual("0%", Row("FE_Stats_Perc_Genes_Unlocked"));
 
+		// Each versus and co-op gene unlocked counts under the statistic of its id: all eleven.
+		Gene.LoadGenes("Data/Multiplayer/Genes/genes").ForEach(CGameManager.localPlayerInfo.SetGeneUnlocked);
+		Gene.LoadGenes("Data/Cooperative/Genes/genes").ForEach(CGameManager.localPlayerInfo.SetMP_Coop_GeneUnlocked);
 		Run("click Toggle_Stats_VS");
 		Assert.Equal("0", Row("FE_Stats_Games_Won"));
 		Assert.Null(Row("FE_Stats_Total_Zombies"));
-		// An unlocked co-op gene counts under the statistic of its id (Overrun infects: benign_infection).
-		CGameManager.localPlayerInfo.SetMP_Coop_GeneUnlocked(Gene.LoadGenes("Data/Cooperative/Genes/genes").Find(g => g.geneName == "Overrun"));
+		Assert.Equal("11", Row("FE_Stats_Num_Genes_Unlocked"));
 		Run("click Toggle_Stats_Coop");
-		Assert.Equal("1", Row("FE_Stats_Num_Genes_Unlocked"));
+		Assert.Equal("11", Row("FE_Stats_Num_Genes_Unlocked"));
 		Run("click Toggle_Stats_Global");
 		Assert.Null(Row("FE_Stats_Quickest_Win"));
 		Run("click Toggle_Stats_SP");
