@@ -458,8 +458,7 @@ public class CMainStatsSubScreen : CMainSubScreen
 			i++;
 
 		statsObjects[i].stat.text = CLocalisationManager.GetText("FE_Stats_Fave_Gene");
-		// Gene names for every mode are looked up in the single-player gene list.
-		statsObjects[i].value.text = string.IsNullOrEmpty(geneTestName) ? "-" : GetStringFromTxtFile(geneTxtLinesSP, geneTestName.Substring(geneTest.Length));
+		statsObjects[i].value.text = string.IsNullOrEmpty(geneTestName) ? "-" : GetStringFromTxtFile(geneTxtLinesVS, geneTestName.Substring(geneTest.Length));
 			i++;
 
 		string name = "-";
@@ -595,7 +594,7 @@ public class CMainStatsSubScreen : CMainSubScreen
 			i++;
 
 		statsObjects[i].stat.text = CLocalisationManager.GetText("FE_Stats_Fave_Gene");
-		statsObjects[i].value.text = string.IsNullOrEmpty(geneTestName) ? "-" : GetStringFromTxtFile(geneTxtLinesSP, geneTestName.Substring(geneTest.Length));
+		statsObjects[i].value.text = string.IsNullOrEmpty(geneTestName) ? "-" : GetStringFromTxtFile(geneTxtLinesCoop, geneTestName.Substring(geneTest.Length));
 			i++;
 
 		string name = "-";
@@ -669,6 +668,7 @@ public class CMainStatsSubScreen : CMainSubScreen
 		string[] geneTest = new string[] { "SP_GENE_", "MP_VS_GENE_", "MP_Coop_GENE_" };
 		int geneTestValue = 0;
 		string geneTestName = "";
+		string[] geneTestLines = geneTxtLinesSP;
 		string scenarioTest = "SP_Scenario_";
 		int scenarioTestValue = 0;
 		string scenarioTestName = "";
@@ -710,6 +710,7 @@ public class CMainStatsSubScreen : CMainSubScreen
 					if (field.Name.Contains(geneTest[j]) && value > geneTestValue)
 					{
 						geneTestName = field.Name.Substring(geneTest[j].Length);
+						geneTestLines = new string[][] { geneTxtLinesSP, geneTxtLinesVS, geneTxtLinesCoop }[j];
 						geneTestValue = value;
 						found = true;
 						break;
@@ -745,7 +746,7 @@ public class CMainStatsSubScreen : CMainSubScreen
 		i++;
 
 		statsObjects[i].stat.text = CLocalisationManager.GetText("FE_Stats_Fave_Gene");
-		statsObjects[i].value.text = string.IsNullOrEmpty(geneTestName) ? "-" : GetStringFromTxtFile(geneTxtLinesSP, geneTestName);
+		statsObjects[i].value.text = string.IsNullOrEmpty(geneTestName) ? "-" : GetStringFromTxtFile(geneTestLines, geneTestName);
 		i++;
 
 		string name = "-";

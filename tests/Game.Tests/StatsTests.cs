@@ -79,15 +79,20 @@ public class StatsTests : MenuSession
 		Assert.Equal("Helix Harvest", Row("FE_Stats_Fave_Gene"));
 		Assert.NotEqual("0%", Row("FE_Stats_Perc_Genes_Unlocked"));
 
-		// Each versus and co-op gene unlocked counts under the statistic of its id: all eleven.
+		// Each versus and co-op gene unlocked counts under the statistic of its id: all eleven; a
+		// gene played is the favourite, named from its mode's genes.
 		Gene.LoadGenes("Data/Multiplayer/Genes/genes").ForEach(CGameManager.localPlayerInfo.SetGeneUnlocked);
 		Gene.LoadGenes("Data/Cooperative/Genes/genes").ForEach(CGameManager.localPlayerInfo.SetMP_Coop_GeneUnlocked);
+		CGameManager.localPlayerInfo.playerStats.MP_VS_GENE_hydrophobe = 1;
+		CGameManager.localPlayerInfo.playerStats.MP_Coop_GENE_safe_house = 1;
 		Run("click Toggle_Stats_VS");
 		Assert.Equal("0", Row("FE_Stats_Games_Won"));
 		Assert.Null(Row("FE_Stats_Total_Zombies"));
 		Assert.Equal("11", Row("FE_Stats_Num_Genes_Unlocked"));
+		Assert.Equal("Fear of Water", Row("FE_Stats_Fave_Gene"));
 		Run("click Toggle_Stats_Coop");
 		Assert.Equal("11", Row("FE_Stats_Num_Genes_Unlocked"));
+		Assert.Equal("Safe House", Row("FE_Stats_Fave_Gene"));
 		Run("click Toggle_Stats_Global");
 		Assert.Null(Row("FE_Stats_Quickest_Win"));
 		Run("click Toggle_Stats_SP");
