@@ -379,7 +379,8 @@ public class CoopDisease : Disease
 		}
 		set
 		{
-			CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, this, "MPDisease[" + this.name + "].data - SET EVO:" + value);
+			if (!CGameManager.game.IsReplayActive)
+				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, this, "MPDisease[" + this.name + "].data - SET EVO:" + value);
 			this.mData.evoPoints = value;
 		}
 	}

@@ -101,13 +101,16 @@ public class CoopMatchTests
 			session.Run("click HUDScreenMP/buttonSpeed3");
 			session.Second("", "click HUDScreenMP/buttonSpeed3");
 			Disease mine = game.GetMyDisease();
+			Technology first = null;
+			int firstOn = 0;
 			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
 			while (!World.instance.gameEnded && watch.Elapsed.TotalSeconds < 150)
 			{
 				Technology tech = mine.technologies.Where(t => !mine.IsTechEvolved(t) && mine.CanEvolve(t) && mine.GetEvolveCost(t) <= mine.evoPoints).OrderBy(t => mine.GetEvolveCost(t)).FirstOrDefault();
-				if (tech != null)
+				if (tech != null && game.EvolveTech(tech) && first == null)
 				{
-					game.EvolveTech(tech);
+					first = tech;
+					firstOn = World.instance.DiseaseTurn;
 				}
 				session.Second("", "wait 30");
 				session.Run("wait 30");
@@ -123,6 +126,10 @@ public class CoopMatchTests
 			string shown = session.Run("show");
 			Assert.Contains("MultiplayerEndScreen MP_EndScreen", shown);
 			Assert.Contains("\"Bob\"", shown);
+			// The replay runs the match again, Alice's first evolution in its log.
+			session.Run("click MP_EndScreen/playReplay");
+			Assert.True(session.WaitFor(() => game.IsReplayActive && World.instance.DiseaseTurn > firstOn + 2, 60), session.output.ToString());
+			Assert.Contains(first.name, ((MultiplayerEndScreen)CUIManager.instance.GetScreen("MP_EndScreen")).p1LogOverlay.text);
 			PlayerStats stats = CGameManager.localPlayerInfo.playerStats;
 			Assert.Equal(1, stats.MP_Coop_GamesPlayed);
 			Assert.True(stats.MP_Coop_Lifetime_Killed > 0f);
