@@ -160,8 +160,9 @@ public static partial class CLocalisationManager
 	}
 
 	/// <summary>
-	/// The text of a key with each "%name" replaced by variables[name], e.g. "%country". Longer
-	/// names are replaced first, so "%s" does not eat into "%source".
+	/// The text of a key with each "%name" replaced by variables[name], e.g. "%country"; a name
+	/// may be given with its '%' ("%val", as MPBuffIcon does). Longer names are replaced first, so
+	/// "%s" does not eat into "%source".
 	/// </summary>
 	public static string GetLocalisedText(string key, Dictionary<string, string> variables)
 	{
@@ -178,7 +179,7 @@ public static partial class CLocalisationManager
 		{
 			if (!string.IsNullOrEmpty(names[i]))
 			{
-				builder.Replace("%" + names[i], variables[names[i]] ?? string.Empty);
+				builder.Replace("%" + names[i].TrimStart('%'), variables[names[i]] ?? string.Empty);
 			}
 		}
 		return builder.ToString();

@@ -23,6 +23,8 @@ public class CoopTests : MenuSession
 		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
 		Assert.Equal("HUDScreenMP", CUIManager.instance.GetCurrentScreen().name);
 		Assert.True(EngineHost.FindObject("HUDScreenMP/coopBar").activeInHierarchy);
+		// The ping's tooltip is a text, not its key.
+		Assert.StartsWith("Ping: ", EngineHost.FindObject("HUDScreenMP/pingometer").GetComponent<Pingometer>().tooltipObject.GetText());
 		// A temperate start sets no infectiousness cap (0 is none; a cap of 2 held the disease there).
 		Assert.Equal(0f, game.GetMyDisease().globalInfectiousnessMax);
 
