@@ -1163,7 +1163,8 @@ public class MultiplayerGame : IGame
 
 	/// <summary>
 	/// The versus records: lifetime figures, the start country, disease and genes, the rating from
-	/// the result (a game cut short early counts for nothing), and a disease unlocked every fifth win.
+	/// the result (a game cut short early counts for nothing), a gene unlocked every win and a
+	/// disease every fifth.
 	/// </summary>
 	protected override void RecordGameResult(Disease disease, CUIManager.Unlock unlock)
 	{
@@ -1196,6 +1197,12 @@ public class MultiplayerGame : IGame
 		{
 			stats.MP_VS_Lifetime_Games_Won++;
 			stats.MP_VS_Quickest_Win = stats.MP_VS_Quickest_Win > 0 ? Mathf.Min(gameDuration, stats.MP_VS_Quickest_Win) : gameDuration;
+			List<Gene> lockedGenes = availableGenes.FindAll(g => g.id != "_empty" && !player.GetGeneUnlocked(g));
+			if (lockedGenes.Count > 0)
+			{
+				unlock.gene = lockedGenes[Random.Range(0, lockedGenes.Count)];
+				player.SetGeneUnlocked(unlock.gene);
+			}
 			stats.MP_DiseaseUnlockCounter++;
 			if (stats.MP_DiseaseUnlockCounter >= 5)
 			{

@@ -87,10 +87,11 @@ public class VersusMatchTests
 			Assert.True(session.WaitFor(() => game.IsReplayActive && World.instance.DiseaseTurn > evolvedOn + 2, 60), session.output.ToString());
 			Assert.Contains(evolved.name, ((MultiplayerEndScreen)CUIManager.instance.GetScreen("MP_EndScreen")).p1LogOverlay.text);
 
-			// Exit leaves for the menu; the versus statistics count the won game.
+			// Exit leaves for the menu; the versus statistics count the won game, which unlocked a gene.
 			session.Run("click MP_EndScreen/exit");
 			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 			Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.MP_VS_Lifetime_Games_Won);
+			Assert.Single(Gene.LoadGenes("Data/Multiplayer/Genes/genes"), CGameManager.localPlayerInfo.GetGeneUnlocked);
 		}
 	}
 
