@@ -602,7 +602,7 @@ public class CooperativeGame : IGame {
 				CGameManager.AwardAchievement (EAchievement.A_MP_Brief_Acquaintance);
 			}
 
-			List<Gene> remainingGenes = availableGenes.FindAll((Gene a) => !player.GetMP_Coop_GeneUnlocked (a));
+			List<Gene> remainingGenes = availableGenes.FindAll((Gene a) => a.id != "_empty" && !player.GetMP_Coop_GeneUnlocked (a));
 			if (remainingGenes.Count > 0) {
 				Gene gene = remainingGenes[UnityEngine.Random.Range (0, remainingGenes.Count)];
 				player.SetMP_Coop_GeneUnlocked (gene);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -96,6 +97,9 @@ public class CoopMatchTests
 	{
 		using (MultiplayerSession session = new MultiplayerSession())
 		{
+			// Alice has every co-op gene but the empty slot's.
+			List<Gene> genes = Gene.LoadGenes("Data/Cooperative/Genes/genes");
+			genes.FindAll(g => g.id != "_empty").ForEach(CGameManager.localPlayerInfo.SetMP_Coop_GeneUnlocked);
 			CooperativeGame game = StartMatch(session);
 
 			// Both at the fastest speed; Alice evolves what she can afford each day. The days run in
@@ -134,6 +138,8 @@ public class CoopMatchTests
 			Assert.Contains(first.name, ((MultiplayerEndScreen)CUIManager.instance.GetScreen("MP_EndScreen")).p1LogOverlay.text);
 			PlayerStats stats = CGameManager.localPlayerInfo.playerStats;
 			Assert.Equal(1, stats.MP_Coop_GamesPlayed);
+			// With nothing left to unlock, the game unlocks no gene (not the empty slot).
+			Assert.Equal(11, genes.Count(CGameManager.localPlayerInfo.GetMP_Coop_GeneUnlocked));
 			Assert.True(stats.MP_Coop_Lifetime_Killed > 0f);
 			bool achieved;
 			Assert.True(Steamworks.SteamUserStats.GetAchievement("A_MP_Brief_Acquaintance", out achieved) && achieved);
