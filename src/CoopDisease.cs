@@ -379,8 +379,7 @@ public class CoopDisease : Disease
 		}
 		set
 		{
-			if (!CGameManager.game.IsReplayActive)
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, this, "MPDisease[" + this.name + "].data - SET EVO:" + value);
+			CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, this, "MPDisease[" + this.name + "].data - SET EVO:" + value);
 			this.mData.evoPoints = value;
 		}
 	}

@@ -11,9 +11,9 @@ public class CoopDiseaseData
 	public int id;
 	
 	/// <summary>
-	/// Writes are logged to the replay (not while the replay, which reads the log, runs) and then
-	/// handed to CoopDiseaseExternal.SetEvoPoints. This setter never assigns _evoPoints itself, so
-	/// the getter returns whatever _evoPoints holds after that call.
+	/// Writes are logged to the replay and then handed to CoopDiseaseExternal.SetEvoPoints. This
+	/// setter never assigns _evoPoints itself, so the getter returns whatever _evoPoints holds
+	/// after that call.
 	/// </summary>
 	public int evoPoints
 	{
@@ -25,8 +25,7 @@ public class CoopDiseaseData
 		{
 			// This is logged before the bridge call so that "from" records the value held before
 			// the change.
-			if (!CGameManager.game.IsReplayActive)
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----CoopDisease[" + id + "].ext SET EVO:" + value + " from " + _evoPoints);
+			CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----CoopDisease[" + id + "].ext SET EVO:" + value + " from " + _evoPoints);
 			CoopDiseaseExternal.SetEvoPoints(this, value);
 		}
 	}

@@ -421,8 +421,7 @@ public class CoopWorld : World
 		// A nexus with no infected gets 100 people moved from healthy to infected so the disease
 		// starts present there.
 		if (forDisease.GetLocalDisease(forCountry).allInfected < 1) {
-			if (!CGameManager.game.IsReplayActive)
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE,0,0,forDisease, "INITIAL TRANSFER OF POP: "+forDisease.name+" in "+forCountry.name);
+			CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE,0,0,forDisease, "INITIAL TRANSFER OF POP: "+forDisease.name+" in "+forCountry.name);
 			forDisease.nexus.TransferPopulation(100.0, Country.EPopulationType.HEALTHY, forDisease, Country.EPopulationType.INFECTED);
 		}
 	}

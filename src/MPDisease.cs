@@ -285,10 +285,9 @@ public class MPDisease : Disease
 	public override int evoPoints { get { return mData.evoPoints; } 
 		set 
 		{
-			// Every evo point assignment of the game (not of its replay, which reads the log) is
-			// written to the replay log before the value changes; += on evoPoints too.
-			if (!CGameManager.game.IsReplayActive)
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, this, "MPDisease[" + name + "].data - SET EVO:" + value); 
+			// Every evo point assignment is written to the replay log before the value changes.
+			// Because of this, += on evoPoints also produces a log entry.
+			CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, this, "MPDisease[" + name + "].data - SET EVO:" + value); 
 			mData.evoPoints = value; 
 		} }
 	public override bool closedBordersSpreadEnhance { get { return mData.closedBordersSpreadEnhance; } set { mData.closedBordersSpreadEnhance = value; } }

@@ -23,14 +23,12 @@ public class MPDiseaseData
         set
         {
             // The replay log entry is written before the native call, so the replay holds the
-            // requested value even if the native side adjusts it. The replay itself, which reads
-            // the log, adds none.
-            if (!CGameManager.game.IsReplayActive)
-                CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE,
-                    World.instance.DiseaseTurn, 
-                    World.instance.eventTurn, 
-                    null, 
-                    "----MPDisease[" + id + "].ext SET EVO:" + value);
+            // requested value even if the native side adjusts it.
+            CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE,
+                World.instance.DiseaseTurn, 
+                World.instance.eventTurn, 
+                null, 
+                "----MPDisease[" + id + "].ext SET EVO:" + value);
             // The value is not stored in _evoPoints here. The native SetEvoPoints writes it
             // through a pointer to this pinned object, so the getter sees it only after that call
             // returns.

@@ -125,14 +125,27 @@ public class ReplayData
 	{
 		ReplayEvent e = NewEvent(type, turn, eventTurn, disease);
 		e.param = param ?? "";
-		replayEvents.Add(e);
+		Add(e);
 	}
 
 	public void AddEvent(ReplayEventType type, int turn, int eventTurn, Disease disease, int id)
 	{
 		ReplayEvent e = NewEvent(type, turn, eventTurn, disease);
 		e.id = id;
-		replayEvents.Add(e);
+		Add(e);
+	}
+
+	/// <summary>
+	/// Records the event, but not while the replay plays the events back: the game's own logging
+	/// (a DNA change, a nexus's first infected) would land behind the events read, and the end
+	/// screen's evolution logs would scan past them.
+	/// </summary>
+	private void Add(ReplayEvent e)
+	{
+		if (CGameManager.game == null || !CGameManager.game.IsReplayActive)
+		{
+			replayEvents.Add(e);
+		}
 	}
 
 	private static ReplayEvent NewEvent(ReplayEventType type, int turn, int eventTurn, Disease disease)
