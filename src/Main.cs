@@ -937,8 +937,8 @@ public class Main : MonoBehaviour
 	/// screens tell them apart by; the high-score lists show their (key) names translated, as does
 	/// the options screen's anti-aliasing list; the New Game page's game types are one radio group,
 	/// as are the options screen's categories, whose controls sit in them, and the custom scenarios'
-	/// tabs (whose icon has its material), the multiplayer modes, the lobby's difficulties and the
-	/// plague editor's tabs; and a language change translates the options screen's selectors at once.
+	/// tabs (whose icon has its material), the multiplayer modes, the lobby's difficulties, the
+	/// plague editor's tabs and the Simian Flu screens' human and ape tabs; and a language change translates the options screen's selectors at once.
 	/// </summary>
 	private void WireMenu()
 	{
@@ -975,6 +975,14 @@ public class Main : MonoBehaviour
 		foreach (LobbyPlagueEditorMenuItem tab in new[] { editor.menuDiseaseItem, editor.menuGene1Item, editor.menuGene2Item, editor.menuGene3Item })
 		{
 			tab.mainTgl.group = PlagueEditorTabsGroup;
+		}
+		foreach (UIToggle toggle in objects["WorldScreen"].GetComponent<CWorldScreenApe>().humanAndApeToggle)
+		{
+			toggle.group = WorldApeTabsGroup;
+		}
+		foreach (UIToggle toggle in objects["CountryScreen"].GetComponent<CCountryScreenApe>().humanAndApeToggle)
+		{
+			toggle.group = CountryApeTabsGroup;
 		}
 		CMainScoresSubScreen scores = objects["MainMenuScreen/Main_Sub_Highscore"].GetComponent<CMainScoresSubScreen>();
 		foreach (UIDropdownPopupList list in new[] { scores.modeList, scores.plagueList, scores.curePlagueList, scores.scenarioList, scores.rankList, scores.difficultyList })
@@ -1040,6 +1048,9 @@ public class Main : MonoBehaviour
 	/// <summary>The radio groups of the multiplayer modes, the lobby's difficulties and the plague editor's tabs.</summary>
 	private const int MultiplayerModeToggleGroup = 7, LobbyDifficultyToggleGroup = 8, PlagueEditorTabsGroup = 9;
 
+	/// <summary>The radio groups of the Simian Flu's human and ape tabs on the world and the country screen.</summary>
+	private const int WorldApeTabsGroup = 10, CountryApeTabsGroup = 11;
+
 	/// <summary>
 	/// Parts that the code shows and hides together, nested as the scene holds them: owner class,
 	/// its fields (comma-separated; "name*" for every field whose name starts so) and the field of
@@ -1067,6 +1078,8 @@ public class Main : MonoBehaviour
 		{ "CTechTreeSubScreen", "techName,techDescription,techCost", "detailPanel" },
 		{ "CHUDSimianContextSubScreen", "humanText", "firstParent" },
 		{ "CHUDSimianContextSubScreen", "secondText", "secondParent" },
+		{ "CHUDSimianContextSubScreen", "apeToggle", "apeToggleParent" },
+		{ "CHUDSimianContextSubScreen", "humanToggle", "humanToggleParent" },
 		{ "CWorldScreenApe", "humanAndApeToggle", "apeToggleParent" },
 		{ "CWorldScreenApe", "stats*", "humanAndApeStats[0]" },
 		{ "CWorldScreenApe", "apeStatsDeadValue,apeStatsInfectedValue,apeStatsHealthyValue", "humanAndApeStats[1]" },

@@ -239,8 +239,11 @@ public class RulesTests : MenuSession
 		// The apes are out: the HUD's ape view, the world's and the country's ape tabs show them.
 		Assert.True(disease.apeEscapeFlag > (int)Disease.ESimianFluApes.NONE);
 		string infectedApes = "\"" + apes.apeInfectedPopulation + "\"";
-		Run("click HUDScreen/simianSubscreen/apeToggle");
-		Assert.Contains(infectedApes, Run("show"));
+		string hud = Run("click HUDScreen/simianSubscreen/apeToggleParent/apeToggle", "show");
+		Assert.Contains(infectedApes, hud);
+		// The HUD then offers the way back to the humans only.
+		Assert.Contains("[humanToggle]", hud);
+		Assert.DoesNotContain("[apeToggle]", hud);
 		// Each tab shows its own figures only, and the world its own list of the countries.
 		string humanTab = Run("click HUDScreen/simianSubscreen/buttonContext", "show");
 		string apeTab = Run("click WorldScreen/apeToggleParent/Button_Graph_Toggle_Apes", "show");
@@ -251,12 +254,18 @@ public class RulesTests : MenuSession
 		Assert.DoesNotContain(healthy, apeTab);
 		Assert.Equal(2, humanTab.Split("\"Egypt\"").Length);
 		Assert.Equal(2, apeTab.Split("\"Egypt\"").Length);
+		// Back to the humans by their tab; the key (T) switches to the apes and back.
+		Assert.DoesNotContain(infectedApes, Run("click WorldScreen/apeToggleParent/Button_Graph_Toggle_Infected", "show"));
+		Assert.Contains(infectedApes, Run("key T", "show"));
+		Assert.DoesNotContain(infectedApes, Run("key T", "show"));
 		Run("click WorldScreen/buttonHUD", "click WorldMapController/central_africa", "click HUDScreen/simianSubscreen/buttonContext");
 		apeTab = Run("click CountryScreen/apeToggleParent/Button_Graph_Toggle_Apes", "show");
 		healthy = "\"" + ((CCountryScreen)CUIManager.instance.GetScreen("CountryScreen")).statsHealthyValue.text + "\"";
 		Assert.Contains(infectedApes, apeTab);
 		Assert.DoesNotContain(healthy, apeTab);
 		Assert.DoesNotContain(infectedApes, Run("click CountryScreen/apeToggleParent/Button_Graph_Toggle_Infected", "show"));
+		Assert.Contains(infectedApes, Run("key T", "show"));
+		Assert.DoesNotContain(infectedApes, Run("key T", "show"));
 		Run("click CountryScreen/buttonHUD");
 
 		// A rampage, then the infected apes move to a neighbour.
@@ -269,6 +278,10 @@ public class RulesTests : MenuSession
 		Assert.NotNull(horde);
 		Assert.Equal(infected, horde.apes[0]);
 		Assert.Equal(0, apes.apeInfectedPopulation);
+		// They arrive in Egypt within days.
+		LocalDisease egypt = disease.GetLocalDisease(World.instance.GetCountry("egypt"));
+		Run("click HUDScreen/buttonSpeed3");
+		Assert.True(PlayUntil(() => egypt.apeInfectedPopulation > 0, 20), "day " + World.instance.DiseaseTurn);
 	}
 
 	/// <summary>The HUD's button of the ability.</summary>
@@ -308,5 +321,9 @@ public class RulesTests : MenuSession
 		Assert.True(PlayUntil(day + 1, 10));
 		Assert.True(usa.killedPopulation - dead >= 4000, "fed on " + (usa.killedPopulation - dead));
 		Assert.Equal(0, usa.consumeFlag);
+
+		// The vampire flies to Canada and lands there within days.
+		Run("click " + AbilityButton(AbilityTypes.EAbilityType.vampiretravel), "click WorldMapController/usa", "click WorldMapController/canada");
+		Assert.True(PlayUntil(() => disease.vampires[0].currentCountry == World.instance.GetCountry("canada"), 20), "day " + World.instance.DiseaseTurn);
 	}
 }
