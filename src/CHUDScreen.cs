@@ -202,8 +202,8 @@ public class CHUDScreen : BaseMapScreen
 	}
 
 	/// <summary>
-	/// Redraws the subscreens and the versus or co-op bar once per game day, and shows the next waiting
-	/// popup message.
+	/// Redraws the subscreens and the versus or co-op bar (with its lab bar) once per game day, and
+	/// shows the next waiting popup message.
 	/// </summary>
 	private void Update()
 	{
@@ -223,6 +223,12 @@ public class CHUDScreen : BaseMapScreen
 			if (coopBar != null && coopBar.gameObject.activeSelf)
 			{
 				coopBar.Refresh();
+				// Its lab bar, once the co-op game has set it up (CoopLabBar.Setup shows it).
+				CoopLabBar labBar = coopBar.GetComponentInChildren<CoopLabBar>();
+				if (labBar != null)
+				{
+					labBar.Refresh();
+				}
 			}
 		}
 		RefreshStatus();

@@ -389,6 +389,7 @@ public class CooperativeGame : IGame {
 		} else {
 			bar.SetNames(this.world.diseases[1].name, this.world.diseases[0].name);
 		}
+		bar.GetComponentInChildren<CoopLabBar>(true).Setup();
 
 		if (!IsReplayActive) {
 			myDisease.randomStartLocation = forcedRandomPick;

@@ -80,7 +80,7 @@ public abstract partial class IPlayerInfo
 		if (isRatingGame)
 		{
 			int rating = (playerStats.MP_Rating > 0) ? playerStats.MP_Rating : PlayerStatsDefault.DEFAULT_MP_RATING;
-			float expected = 1f / (1f + Mathf.Pow(10f, (opponentRating - rating) / 400f));
+			float expected = 1f / (1f + Mathf.Pow(10f, (((opponentRating > 0) ? opponentRating : PlayerStatsDefault.DEFAULT_MP_RATING) - rating) / 400f));
 			UpdateMultiplayerRating(rating + Mathf.RoundToInt(32f * (score - expected)));
 		}
 	}

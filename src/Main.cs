@@ -341,11 +341,17 @@ public class Main : MonoBehaviour
 			{ "CWorldScreenApe", "humanAndApeCountryStateIcons", "UIWidget", "", new[] { "humanCountryStateIcons", "apeCountryStateIcons" } },
 			{ "CCountryScreenApe", "humanAndApeToggle", "UIToggle", "", ApeTabs },
 			{ "CCountryScreenApe", "humanAndApeStats", "UIWidget", "", new[] { "humanStats", "apeStats" } },
+			// The co-op lab bar's lab slots of each player (CoopLabBar.UpdateLabDisplay).
+			{ "CoopLabBar", "p1LabAnimators", "UnityEngine.Animator", "", Numbered("p1Lab", CoopLabSlots) },
+			{ "CoopLabBar", "p2LabAnimators", "UnityEngine.Animator", "", Numbered("p2Lab", CoopLabSlots) },
 		};
 	}
 
 	/// <summary>The toggles of the human and ape tabs, by the names CCountryScreenApe.ToggleTab knows them.</summary>
 	private static readonly string[] ApeTabs = { "Button_Graph_Toggle_Infected", "Button_Graph_Toggle_Apes" };
+
+	/// <summary>The lab slots a co-op player has on the lab bar: above three, the first shows the count.</summary>
+	private const int CoopLabSlots = 3;
 
 	/// <summary>The trait icons of a country (Country.Traits): climate, humidity, wealth, land.</summary>
 	private const int TraitIcons = 4;
@@ -617,9 +623,9 @@ public class Main : MonoBehaviour
 		// (MultiplayerEventsPopup.instance) before its HUD shows.
 		objects["HUDScreenMP/eventsPopup"].SetActive(true);
 		// The network games' HUD has the co-op bar with its lab bar, shown in co-op games only
-		// (CHUDScreen.SetActive).
+		// (CHUDScreen.SetActive; the lab bar once the co-op game sets it up).
 		Child<CoopBar>("HUDScreenMP/coopBar").gameObject.SetActive(false);
-		Child<CoopLabBar>("HUDScreenMP/coopBar/labBar");
+		Child<CoopLabBar>("HUDScreenMP/coopBar/labBar").gameObject.SetActive(false);
 		// Its versus bar too, shown in versus games only (CHUDScreen.SetActive).
 		Child<GeneticDominanceBar>("HUDScreenMP/dominanceBar").gameObject.SetActive(false);
 		ui.initialScreen = objects["MainMenuScreen"].GetComponent<IGameScreen>();
@@ -823,10 +829,10 @@ public class Main : MonoBehaviour
 		return array;
 	}
 
-	/// <summary>A class of the game or of the plug-ins, by name.</summary>
+	/// <summary>A class of the game or of the plug-ins, by name; an engine class by its full name (UnityEngine.Animator).</summary>
 	private static Type FindClass(string className)
 	{
-		return Type.GetType(className) ?? typeof(UIWidget).Assembly.GetType(className);
+		return Type.GetType(className) ?? typeof(UIWidget).Assembly.GetType(className) ?? typeof(Animator).Assembly.GetType(className);
 	}
 
 	/// <summary>Buttons that open a subscreen (ButtonChooseSubScreen, with a breadcrumb): button path, subscreen path.</summary>

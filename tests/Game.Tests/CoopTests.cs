@@ -122,6 +122,13 @@ public class CoopMatchTests
 				session.Run("wait 30");
 			}
 			Assert.True(World.instance.gameEnded, "day " + World.instance.DiseaseTurn);
+			// Labs came: the HUD's lab bar shows the next lab's disease (or none), and each player's labs, a
+			// slot each (one with the count past three), one more for a lab on its way.
+			CoopWorld coopWorld = (CoopWorld)World.instance;
+			CoopLabBar labBar = CHUDScreen.instance.coopBar.GetComponentInChildren<CoopLabBar>(true);
+			int labSlots = coopWorld.diseases.Sum(d => ((CoopDisease)d).coopLabCounter > 3 ? 1 : ((CoopDisease)d).coopLabCounter);
+			Assert.True(labSlots > 0 && labBar.labIcon.activeSelf == (coopWorld.labPriorityDisease != null) && labBar.labNone.activeSelf != labBar.labIcon.activeSelf);
+			Assert.InRange(labBar.p1LabAnimators.Concat(labBar.p2LabAnimators).Count(a => a.gameObject.activeSelf), labSlots, labSlots + 1);
 			Assert.DoesNotContain("OUT OF SYNC", session.output.ToString());
 
 			// Both see the outcome, then the end screen with both diseases; the co-op statistics count the game.

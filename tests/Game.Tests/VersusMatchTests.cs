@@ -8,16 +8,15 @@ using Xunit;
 /// </summary>
 public class VersusMatchTests
 {
-	/// <summary>From the menu through the lobby to the match: Alice starts in the USA, Bob in China.</summary>
+	/// <summary>From the menu through the lobby (quick match: a rated game) to the match: Alice starts in the USA, Bob in China.</summary>
 	private static MultiplayerGame StartMatch(MultiplayerSession session)
 	{
-		string[] toLobby = { "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play" };
+		string[] toLobby = { "click Main_Sub_Main/buttonMultiPlayer", "click Main_Sub_Multi/buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play", "click quickMatchButton" };
 		Assert.True(session.Second("Main_Sub_Main", "click CureDLC_Confirm_Overlay/buttonA"), session.output.ToString());
 		session.Run("click CureDLC_Confirm_Overlay/buttonA");
 		session.Run(toLobby);
-		session.Run("click inviteFriendButton", "click Bob/button");
-		Assert.True(session.Second("\"Versus invite\""), session.output.ToString());
-		Assert.True(session.Second("\"Alice\"", "click Standard_Confirm_Overlay/buttonB"), session.output.ToString());
+		Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.IsOwner), session.output.ToString());
+		Assert.True(session.Second("\"Alice\"", toLobby), session.output.ToString());
 		MultiplayerLobbyScreen lobby = MultiplayerLobbyScreen.instance;
 		Assert.True(session.WaitFor(() => lobby.opponentSlot.headerLabel.text == "Bob"), session.output.ToString());
 		Assert.True(session.Second("\"Bob\"", "click p1StatusToggle"), session.output.ToString());
@@ -91,6 +90,8 @@ public class VersusMatchTests
 			session.Run("click MP_EndScreen/exit");
 			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 			Assert.Equal(1, CGameManager.localPlayerInfo.playerStats.MP_VS_Lifetime_Games_Won);
+			// Both new players count as rated 1000: the rated win gains her half of 32.
+			Assert.Equal(1016, CGameManager.localPlayerInfo.playerStats.MP_Rating);
 			Assert.Single(Gene.LoadGenes("Data/Multiplayer/Genes/genes"), CGameManager.localPlayerInfo.GetGeneUnlocked);
 		}
 	}
