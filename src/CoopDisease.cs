@@ -3437,6 +3437,7 @@ public class CoopDisease : Disease
 	public override void GameUpdate()
 	{
 		this.mData.mutatedThisTurn = false;
+		this.Mutate();
 		World instance = World.instance;
 		this.mData.apeTotalPopulation = instance.apeTotalPopulation;
 		// Counts turns in a row in which the balance did not move; the DNA bubble roll below

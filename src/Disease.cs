@@ -163,7 +163,7 @@ public abstract partial class Disease : AbilityTypes
 	/// <summary>Multiplies every evolve cost; genes multiply it in.</summary>
 	public float evolveCostMultiplier = 1f;
 
-	/// <summary>Evolutions may pick random mutations (a gene sets it).</summary>
+	/// <summary>Transmissions and abilities may evolve by random mutation (see Mutate; a gene sets it).</summary>
 	public bool tARandomMutations;
 
 	/// <summary>The nexus is shown to the other player (a versus gene sets it).</summary>
@@ -1908,6 +1908,35 @@ public abstract partial class Disease : AbilityTypes
 
 	/// <summary>One day of the disease; each mode (SPDisease, MPDisease, CoopDisease) writes its own.</summary>
 	public abstract void GameUpdate();
+
+	/// <summary>
+	/// The day's mutation, which each mode's day runs: the counter moves by the disease's mutation
+	/// and, once it reaches the trigger, starts again while a random trait open to the disease
+	/// evolves free, a symptom (a transmission too with transmissionRandomMutations, an ability with
+	/// abilityRandomMutations, both with tARandomMutations), and mutatedThisTurn is set. A disease
+	/// whose mutation is 0 never mutates.
+	/// </summary>
+	protected void Mutate()
+	{
+		if (mutation <= 0f)
+		{
+			return;
+		}
+		mutationCounter += mutation;
+		if (mutationCounter < mutationTrigger)
+		{
+			return;
+		}
+		mutationCounter = 0f;
+		List<Technology> open = technologies.FindAll(t => !IsTechEvolved(t) && CanEvolve(t) && (t.gridType == Technology.ETechType.symptom
+			|| (t.gridType == Technology.ETechType.transmission && (transmissionRandomMutations || tARandomMutations))
+			|| (t.gridType == Technology.ETechType.ability && (abilityRandomMutations || tARandomMutations))));
+		if (open.Count > 0)
+		{
+			EvolveTech(open[UnityEngine.Random.Range(0, open.Count)], true);
+			mutatedThisTurn = true;
+		}
+	}
 
 	/// <summary>
 	/// Records a day's infected and dead and sets infectedWeekly and deadWeekly to their change

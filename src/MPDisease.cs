@@ -730,6 +730,7 @@ public class MPDisease : Disease
 	public override void GameUpdate()
 	{
 		mData.mutatedThisTurn = false;
+		Mutate();
 		World globalWorld = World.instance;
 		mData.apeTotalPopulation = globalWorld.apeTotalPopulation;
 		//TECH

@@ -117,6 +117,7 @@ public partial class SPDisease : Disease, ITutorial
     public void GameUpdate_FakeNews()
     {
         diseaseData.mutatedThisTurn = false;
+        Mutate();
         
         World world = World.instance;
 

@@ -37,6 +37,7 @@ public partial class SPDisease
 		}
 
 		diseaseData.mutatedThisTurn = false;
+		Mutate();
 		World world = World.instance;
 		diseaseData.apeTotalPopulation = world.apeTotalPopulation;
 

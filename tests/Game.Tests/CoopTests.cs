@@ -28,6 +28,11 @@ public class CoopTests : MenuSession
 		Assert.StartsWith("Ping: ", EngineHost.FindObject("HUDScreenMP/pingometer").GetComponent<Pingometer>().tooltipObject.GetText());
 		// A temperate start sets no infectiousness cap (0 is none; a cap of 2 held the disease there).
 		Assert.Equal(0f, game.GetMyDisease().globalInfectiousnessMax);
+		// The player's disease mutates: from a day short of its trigger, an open symptom evolves unpaid the next day.
+		Disease mine = game.GetMyDisease();
+		mine.mutationCounter = mine.mutationTrigger - mine.mutation;
+		Assert.True(PlayUntil(() => mine.technologies.Any(t => t.gridType == Technology.ETechType.symptom && !t.isPreEvolved && mine.IsTechEvolved(t)), 5), "counter " + mine.mutationCounter);
+		Assert.Equal(0, mine.evoPointsSpent);
 
 		// The partner's disease spreads from its own start and evolves with its DNA.
 		Disease partner = game.GetTheirDisease();
@@ -122,13 +127,16 @@ public class CoopMatchTests
 				session.Run("wait 30");
 			}
 			Assert.True(World.instance.gameEnded, "day " + World.instance.DiseaseTurn);
-			// Labs came: the HUD's lab bar shows the next lab's disease (or none), and each player's labs, a
-			// slot each (one with the count past three), one more for a lab on its way.
+			bool won = World.instance.gameWon;
+			// Labs came (a dying world destroys them): the HUD's lab bar shows the next lab's disease (or none), each
+			// player's labs, a slot each (one with the count past three), one more for a lab on its way, and whether
+			// any of the player's labs were destroyed.
 			CoopWorld coopWorld = (CoopWorld)World.instance;
 			CoopLabBar labBar = CHUDScreen.instance.coopBar.GetComponentInChildren<CoopLabBar>(true);
 			int labSlots = coopWorld.diseases.Sum(d => ((CoopDisease)d).coopLabCounter > 3 ? 1 : ((CoopDisease)d).coopLabCounter);
-			Assert.True(labSlots > 0 && labBar.labIcon.activeSelf == (coopWorld.labPriorityDisease != null) && labBar.labNone.activeSelf != labBar.labIcon.activeSelf);
+			Assert.True(coopWorld.diseases.Sum(d => ((CoopDisease)d).coopLabCounter + ((CoopDisease)d).coopLabsDestroyed) > 0 && labBar.labIcon.activeSelf == (coopWorld.labPriorityDisease != null) && labBar.labNone.activeSelf != labBar.labIcon.activeSelf);
 			Assert.InRange(labBar.p1LabAnimators.Concat(labBar.p2LabAnimators).Count(a => a.gameObject.activeSelf), labSlots, labSlots + 1);
+			Assert.Equal(((CoopDisease)mine).coopLabsDestroyed > 0, labBar.p1DestroyedLabGameObject.activeSelf);
 			Assert.DoesNotContain("OUT OF SYNC", session.output.ToString());
 
 			// Both see the outcome, then the end screen with both diseases; the co-op statistics count the game.
@@ -153,13 +161,13 @@ public class CoopMatchTests
 			session.Run("click MP_EndScreen/exit");
 			Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 
-			// The statistics' co-op tab shows the game: its start country, the DNA spent, the lost game's length.
+			// The statistics' co-op tab shows the game: its start country, the DNA spent, the game's length (as a win or a loss).
 			session.Run("click backToMenuButton", "click Main_Sub_Main/buttonLeaderboard", "click Main_Sub_Stats_Select/stats", "click Main_Sub_Stats_Select/show", "click Toggle_Stats_Coop");
 			CStatsObject[] rows = EngineHost.FindObject("Main_Sub_Statistics").GetComponentsInChildren<CStatsObject>();
 			System.Func<string, string> row = key => rows.First(r => r.stat.text == CLocalisationManager.GetText(key)).value.text;
 			Assert.Equal("United States", row("FE_Stats_Fave_Start_Country"));
 			Assert.NotEqual("0", row("FE_Stats_DNA_Spent"));
-			Assert.NotEqual("-", row("FE_Stats_Quickest_Loss"));
+			Assert.NotEqual("-", row(won ? "FE_Stats_Quickest_Win" : "FE_Stats_Quickest_Loss"));
 		}
 	}
 

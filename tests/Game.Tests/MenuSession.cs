@@ -17,7 +17,7 @@ public class MenuSession : IDisposable
 	public MenuSession()
 	{
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
+		ResetEngine();
 		// The screen is the machine's: each run starts on the same one.
 		Screen.SetResolution(1920, 1080, true);
 		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
@@ -28,9 +28,19 @@ public class MenuSession : IDisposable
 	{
 		CGameManager.ClearGame();
 		string path = EngineHost.DataPath;
-		EngineHost.Reset();
+		ResetEngine();
 		EngineHost.DataPath = path;
 		Program.Boot(typeof(Main).Assembly, MenuTests.Resources());
+	}
+
+	/// <summary>
+	/// The engine starts again as a new program's would; so does the game's static pool of map vehicles, whose
+	/// objects went with the engine's (reused, they failed, and their vehicles arrived at once).
+	/// </summary>
+	private static void ResetEngine()
+	{
+		EngineHost.Reset();
+		((System.Collections.IDictionary)typeof(VehicleObject).GetField("recycledVehicles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 	}
 
 	/// <summary>Runs typed commands, one a line, and returns what they printed.</summary>

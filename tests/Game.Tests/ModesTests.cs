@@ -85,8 +85,11 @@ public class ModesTests : MenuSession
 	{
 		Disease disease = StartClassicGame(Disease.EDiseaseType.FAKE_NEWS);
 		Assert.True(disease.isFakeNews);
+		// Its own day mutates too: from a day short of the trigger, a symptom evolves in the days played.
+		disease.mutationCounter = disease.mutationTrigger - disease.mutation;
 		PlayUntilDay(World.instance.DiseaseTurn + 5);
 		Assert.Equal(0, disease.totalDead);
+		Assert.Contains(disease.technologies, t => t.gridType == Technology.ETechType.symptom && !t.isPreEvolved && disease.IsTechEvolved(t));
 	}
 
 	[Fact]

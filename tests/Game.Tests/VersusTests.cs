@@ -63,6 +63,17 @@ public class VersusTests : MenuSession
 		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
 		string computerStart = game.GetTheirDisease().nexus.id;
 		Assert.True(PlayUntil(() => World.instance.DiseaseTurn >= 3, 30));
+		Disease mine = game.GetMyDisease();
+		// The player's disease mutates: from a day short of its trigger, an open symptom evolves unpaid the next day;
+		// with Unstable Inception's flag and no symptom left open, a transmission or an ability.
+		Func<Technology.ETechType, bool> mutated = type => mine.technologies.Any(t => t.gridType == type && !t.isPreEvolved && mine.IsTechEvolved(t));
+		mine.mutationCounter = mine.mutationTrigger - mine.mutation;
+		Assert.True(PlayUntil(() => mutated(Technology.ETechType.symptom), 5), "counter " + mine.mutationCounter);
+		mine.technologies.FindAll(t => t.gridType == Technology.ETechType.symptom).ForEach(t => t.padlocked = true);
+		mine.tARandomMutations = true;
+		mine.mutationCounter = mine.mutationTrigger - mine.mutation;
+		Assert.True(PlayUntil(() => mutated(Technology.ETechType.transmission) || mutated(Technology.ETechType.ability), 5), "counter " + mine.mutationCounter);
+		Assert.Equal(0, mine.evoPointsSpent);
 		game.EndGame(IGame.EndGameReason.COMPLETE);
 		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), Run("show"));
 		Run("click ResultScreen/continueButton", "click MP_EndScreen/retry");
