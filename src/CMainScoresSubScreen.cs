@@ -518,19 +518,20 @@ public class CMainScoresSubScreen : CMainSubScreen
     {
 		if ( MultiplayerRankings.instance.GetMyRankingEntry( modeType, difficulty ).rank > -1 )
 		{
-			// The fractional part of rank divided by page size is how far down the page the player
-			// sits. For example, rank 130 with 50 per page gives 2.6, which is page 2 at 0.6 down
-			// the page.
-			float exactPageIndex = (float)MultiplayerRankings.instance.GetMyRankingEntry( modeType, difficulty ).rank / (float)MultiplayerRankings.instance.entriesPerPage;
+			// Ranks count from 1 and pages from 0, so the rank's place from 0 divided by page size
+			// gives the page and, in its fractional part, how far down the page the player sits.
+			// For example, rank 130 with 50 per page gives 2.58, which is page 2 at 0.58 down the
+			// page, and rank 100 with 100 per page gives 0.99, the last row of page 0.
+			float exactPageIndex = (float)( MultiplayerRankings.instance.GetMyRankingEntry( modeType, difficulty ).rank - 1 ) / (float)MultiplayerRankings.instance.entriesPerPage;
 
 			// Testing
 			if ( MultiplayerRankings.IS_TEST_DATA )
 			{
-				exactPageIndex = (float)240 / MultiplayerRankings.instance.entriesPerPage;
+				exactPageIndex = (float)( 240 - 1 ) / MultiplayerRankings.instance.entriesPerPage;
             }
 
 			int pageIndex = Mathf.FloorToInt( exactPageIndex );
-            // Subtracting 0.01 keeps the target just above the row, and a rank on a page boundary
+            // Subtracting 0.01 keeps the target just above the row, and the first rank of a page
             // gives a slightly negative value.
             float exactJumpScrollAmount = (exactPageIndex % 1) - 0.01f;
 

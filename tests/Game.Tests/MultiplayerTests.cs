@@ -197,11 +197,11 @@ public class MultiplayerTests
 	{
 		using (WebServer server = WebServer.Start(0, Path.Combine(Path.GetTempPath(), "game-web-" + Guid.NewGuid().ToString("N"))))
 		{
-			// 149 players above the local one (account 1): its rank is 150, on the second page of 100.
+			// 99 players above the local one (account 1) and 50 below: its rank is 100, the last row of the first page of 100.
 			List<string> rows = new List<string>();
 			for (int i = 0; i < 149; i++)
 			{
-				rows.Add("{\"steamID\": \"" + (76561197960265800L + i) + "\", \"name\": \"P" + i + "\", \"rating\": " + (2000 - i) + "}");
+				rows.Add("{\"steamID\": \"" + (76561197960265800L + i) + "\", \"name\": \"P" + i + "\", \"rating\": " + (i < 99 ? 2000 - i : 800 - i) + "}");
 			}
 			rows.Add("{\"steamID\": \"76561197960265729\", \"name\": \"Me\", \"rating\": 900}");
 			File.WriteAllText(Path.Combine(server.DataDir, "rankings.json"), "{\"versus\": [" + string.Join(",", rows) + "]}");
@@ -210,14 +210,15 @@ public class MultiplayerTests
 			{
 				using (MenuSession session = new MenuSession())
 				{
-					Assert.True(session.WaitFor(() => MultiplayerRankings.instance.GetMyRankingEntry(IGame.GameType.VersusMP, 0).rank == 150), session.output.ToString());
+					Assert.True(session.WaitFor(() => MultiplayerRankings.instance.GetMyRankingEntry(IGame.GameType.VersusMP, 0).rank == 100), session.output.ToString());
 					session.Run(ToLobby("quickMatch"));
 					string lobby = session.Run("show");
-					Assert.Contains("\"Rank: 150\"", lobby);
+					Assert.Contains("\"Rank: 100\"", lobby);
 					Assert.Contains("\"P0\"", lobby);
 					session.Run("click leaderboardButton");
 					Assert.True(session.WaitFor(() => session.Run("show").Contains("\"Me\"")), session.output.ToString());
-					Assert.Contains("\"P99\"", session.Run("click mpPrevPageButton", "show"));
+					Assert.Contains("\"P99\"", session.Run("click mpNextPageButton", "show"));
+					Assert.Contains("\"Me\"", session.Run("click mpGoToRankButton", "show"));
 				}
 			}
 			finally
