@@ -27,22 +27,23 @@ public class PlayTests : MenuSession
 	[Fact]
 	public void TheVirusMutatesASymptomFreeWhenItsCounterReachesTheTriggerAndAnAbilityOnceAllowed()
 	{
-		// The virus's mutation of 4 a day reaches its trigger of 60 on the fifteenth day: a random open symptom evolves, unpaid.
+		// The virus's mutation of 4 a day reaches its trigger of 2400 on day 600: a random open symptom evolves, unpaid.
 		Disease disease = StartClassicGame(Disease.EDiseaseType.VIRUS);
 		System.Func<Technology.ETechType, Technology> mutated = type => disease.technologies.Find(t => t.gridType == type && !t.isPreEvolved && disease.IsTechEvolved(t));
 		Run("key Alpha3");
-		Assert.True(PlayUntil(() => mutated(Technology.ETechType.symptom) != null, 60), "day " + World.instance.DiseaseTurn + ", counter " + disease.mutationCounter);
+		Assert.True(PlayUntil(() => mutated(Technology.ETechType.symptom) != null, 600), "day " + World.instance.DiseaseTurn + ", counter " + disease.mutationCounter);
 		TechHistory mutation = disease.history.OfType<TechHistory>().Single(h => h.id == mutated(Technology.ETechType.symptom).id);
-		Assert.Equal(15, mutation.turn);
-		Assert.Equal(disease.mutation * (World.instance.DiseaseTurn - 15), disease.mutationCounter);
+		Assert.Equal(600, mutation.turn);
+		Assert.Equal(disease.mutation * (World.instance.DiseaseTurn - 600), disease.mutationCounter);
 		Assert.Equal(0, disease.evoPointsSpent);
 		Assert.Null(mutated(Technology.ETechType.transmission));
 		Assert.Null(mutated(Technology.ETechType.ability));
 
-		// With no symptom left open, an ability mutates once the disease may mutate abilities; transmissions still don't.
+		// With no symptom left open, an ability mutates once the disease may mutate abilities (from a day short of the trigger); transmissions still don't.
 		disease.technologies.FindAll(t => t.gridType == Technology.ETechType.symptom).ForEach(t => t.padlocked = true);
 		disease.abilityRandomMutations = true;
-		Assert.True(PlayUntil(() => mutated(Technology.ETechType.ability) != null, 60), "day " + World.instance.DiseaseTurn + ", counter " + disease.mutationCounter);
+		disease.mutationCounter = disease.mutationTrigger - disease.mutation;
+		Assert.True(PlayUntil(() => mutated(Technology.ETechType.ability) != null, 5), "day " + World.instance.DiseaseTurn + ", counter " + disease.mutationCounter);
 		Assert.Null(mutated(Technology.ETechType.transmission));
 		Assert.Equal(0, disease.evoPointsSpent);
 	}

@@ -100,6 +100,14 @@ public class RulesTests : MenuSession
 	}
 
 	[Fact]
+	public void VirusIsWonByPlayAndUnlocksFungus()
+	{
+		// The virus mutates several times in the game, which the DNA's traits still win.
+		PlayToTheEnd(Start(Disease.EDiseaseType.VIRUS, "casual"));
+		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.FUNGUS));
+	}
+
+	[Fact]
 	public void BioWeaponIsWonByPlayAndUnlocksNeuraxWhichEnslavesTheWorldAndUnlocksNecroa()
 	{
 		// The types before Bio-Weapon were won already.
