@@ -102,7 +102,7 @@ public class RulesTests : MenuSession
 	[Fact]
 	public void VirusIsWonByPlayAndUnlocksFungus()
 	{
-		// The virus mutates several times in the game, which the DNA's traits still win.
+		// Evolved as the DNA pays, with its mutation counter reaching the trigger several times on the way, the virus wins and unlocks the fungus.
 		PlayToTheEnd(Start(Disease.EDiseaseType.VIRUS, "casual"));
 		Assert.True(CGameManager.localPlayerInfo.GetDiseaseUnlocked(Disease.EDiseaseType.FUNGUS));
 	}
