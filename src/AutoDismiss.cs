@@ -70,10 +70,11 @@ public class AutoDismiss : MonoBehaviour
             // A timer of zero or less still waits one second before dismissing.
             if (this.cachedTimeInSeconds <= 0)
             {
-                this.onDismiss();
+                Action callback = this.onDismiss;
                 Initialized = false;
                 this.onDismiss = null;
                 this.cachedTimeInSeconds = 0;
+                callback();
                 break;
             }
         }
