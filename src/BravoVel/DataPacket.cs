@@ -118,6 +118,7 @@ namespace BravoVel
             surrogateSelector.AddSurrogate(typeof(Steamworks.CSteamID), new StreamingContext(StreamingContextStates.All),
                 new CSteamIDSerializationSurrogate());
             bf.SurrogateSelector = surrogateSelector;
+            bf.Binder = new PacketBinder();
             try
             {
                 using (MemoryStream memoryStream = new MemoryStream())
@@ -131,6 +132,17 @@ namespace BravoVel
             {
                 Debug.LogError(e.Message);
                 throw;
+            }
+        }
+
+        private sealed class PacketBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(DataPacket).FullName) return typeof(DataPacket);
+                if (typeName == typeof(HashingAlgorithm).FullName) return typeof(HashingAlgorithm);
+                if (typeName == typeof(ProtocolType).FullName) return typeof(ProtocolType);
+                throw new SerializationException("Unexpected type in packet: " + typeName);
             }
         }
     }
