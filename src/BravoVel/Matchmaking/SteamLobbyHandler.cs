@@ -132,6 +132,12 @@ namespace BravoVel.Matchmaking
                 lobbyInviteCallback = null;
             }
 
+            if (lobbyChatUpdateCallback != null)
+            {
+                lobbyChatUpdateCallback.Unregister();
+                lobbyChatUpdateCallback = null;
+            }
+
             // Leaves the lobby so Steam does not keep this player in it after shutdown.
             if (currentLobbyID != CSteamID.Nil)
             {
