@@ -727,7 +727,7 @@ namespace BravoVel {
 		/// Each element is written as a type tag followed by its payload, and the decoder
 		/// dispatches on that tag. An unsupported type is logged and skipped, so the element count
 		/// written up front no longer matches and decoding of the rest of the array goes wrong. A
-		/// null element throws on GetType.
+		/// null element is written as a null player stub.
 		/// </summary>
 		static int Encode(object[] arr, byte[] buffer, int offset)
 		{
@@ -738,13 +738,12 @@ namespace BravoVel {
 			
 			for(int i = 0; i < arr.Length; i++)
 			{
-				Type type = arr[i].GetType();
+				Type type = arr[i] != null ? arr[i].GetType() : typeof(RPCPlayerInfoStub);
 				
 				if(type.IsEnum)
 				{
-					// Unboxing to byte works only for enums whose underlying type is byte. Other
-					// enum types throw InvalidCastException here.
-					offset = EncodeEnum((byte)arr[i], buffer, offset);
+					// The enum value is converted to a byte, so its value must fit in 0..255.
+					offset = EncodeEnum(Convert.ToByte(arr[i]), buffer, offset);
 				}
 				else if(type.IsArray)
 				{
