@@ -6,6 +6,7 @@ namespace BravoVel.UGC
     using System.Globalization;
     using System.IO;
     using System.Linq;
+    using System.Net;
 
     /// <summary>
     /// The workshop's scenarios: queries of them (their details are kept, by id, for the
@@ -55,7 +56,9 @@ namespace BravoVel.UGC
         /// <summary>A page of everyone's public items.</summary>
         public void QueryAllUGCContent(EUGCQuery queryType, string searchText, List<string> tags, bool matchAnyTag, uint page)
         {
-            Send(Filter(SteamUGC.CreateQueryAllUGCRequest(queryType, EUGCMatchingUGCType.k_EUGCMatchingUGCType_Items, AppId, AppId, page), searchText, tags), null);
+            UGCQueryHandle_t handle = SteamUGC.CreateQueryAllUGCRequest(queryType, EUGCMatchingUGCType.k_EUGCMatchingUGCType_Items, AppId, AppId, page);
+            SteamUGC.SetMatchAnyTag(handle, matchAnyTag);
+            Send(Filter(handle, searchText, tags), null);
         }
 
         public void QuerySelectedUGCContent(List<ulong> publishIds)
@@ -146,7 +149,10 @@ namespace BravoVel.UGC
             string url;
             if (!File.Exists(cached) && cachedPreviewURLs.TryGetValue(publishId, out url))
             {
-                File.Copy(new Uri(url).LocalPath, cached, true);
+                using (WebClient client = new WebClient())
+                {
+                    client.DownloadFile(url, cached);
+                }
             }
             if (File.Exists(cached))
             {

@@ -135,6 +135,7 @@ namespace Steamworks
 		private static readonly Dictionary<ulong, Func<IEnumerable<ItemRecord>, IEnumerable<ItemRecord>>> s_queries = new Dictionary<ulong, Func<IEnumerable<ItemRecord>, IEnumerable<ItemRecord>>>();
 		private static readonly Dictionary<ulong, List<ItemRecord>> s_results = new Dictionary<ulong, List<ItemRecord>>();
 		private static readonly Dictionary<ulong, uint> s_pages = new Dictionary<ulong, uint>();
+		private static readonly Dictionary<ulong, List<string>> s_anyTags = new Dictionary<ulong, List<string>>();
 
 		private static string ItemFile(ulong id, string extension = ".json")
 		{
@@ -327,11 +328,35 @@ namespace Steamworks
 		public static bool AddRequiredTag(UGCQueryHandle_t handle, string pTagName)
 		{
 			Func<IEnumerable<ItemRecord>, IEnumerable<ItemRecord>> filter;
+			List<string> anyTags;
+			if (s_anyTags.TryGetValue(handle.m_UGCQueryHandle, out anyTags))
+			{
+				anyTags.Add(pTagName);
+				return true;
+			}
 			if (!s_queries.TryGetValue(handle.m_UGCQueryHandle, out filter))
 			{
 				return false;
 			}
 			s_queries[handle.m_UGCQueryHandle] = items => filter(items).Where(i => i.Tags.Contains(pTagName));
+			return true;
+		}
+
+		/// <summary>With true, the query's required tags keep an item that carries any one of them.</summary>
+		public static bool SetMatchAnyTag(UGCQueryHandle_t handle, bool bMatchAnyTag)
+		{
+			Func<IEnumerable<ItemRecord>, IEnumerable<ItemRecord>> filter;
+			if (!s_queries.TryGetValue(handle.m_UGCQueryHandle, out filter))
+			{
+				return false;
+			}
+			if (!bMatchAnyTag)
+			{
+				return true;
+			}
+			List<string> anyTags = new List<string>();
+			s_anyTags[handle.m_UGCQueryHandle] = anyTags;
+			s_queries[handle.m_UGCQueryHandle] = items => filter(items).Where(i => anyTags.Count == 0 || i.Tags.Any(anyTags.Contains));
 			return true;
 		}
 
@@ -401,6 +426,7 @@ namespace Steamworks
 		{
 			s_pages.Remove(handle.m_UGCQueryHandle);
 			s_results.Remove(handle.m_UGCQueryHandle);
+			s_anyTags.Remove(handle.m_UGCQueryHandle);
 			return s_queries.Remove(handle.m_UGCQueryHandle);
 		}
 
