@@ -47,7 +47,8 @@ public class CControllerCursorAnchor : MonoBehaviour
 
 	void Start()
 	{
-		CSteamControllerManager.instance.cursorAnchors.Add(this);
+		if (CSteamControllerManager.instance != null)
+			CSteamControllerManager.instance.cursorAnchors.Add(this);
 	}
 
 	void OnDestroy()
