@@ -89,6 +89,11 @@ public class CCountryScreen : IGameScreen
 	public override void SetActive(bool b)
 	{
 		base.SetActive(b);
+		if (!b)
+		{
+			mpCountry = null;
+			mpLocalDisease = null;
+		}
 		if (!b || World.instance == null || CGameManager.localPlayerInfo == null || CGameManager.localPlayerInfo.disease == null)
 		{
 			return;
