@@ -19,7 +19,7 @@ public class CDiseaseNeuraxSubScreen : CDiseaseBodySubScreen
 	public float numStages = 7.0f;
 	protected int currentStage = 1;
 
-	public int[] costBounds = { 350, 270, 180, 90, 40, 10, 0 };
+	public int[] costBounds = { 0, 10, 40, 90, 180, 270, 350 };
 
 	public string prefix = "";
 	public string suffix = "";
