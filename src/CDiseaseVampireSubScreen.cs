@@ -48,6 +48,7 @@ public class CDiseaseVampireSubScreen : CDiseaseNeuraxSubScreen
 
 			// Stage equals the number of leading costBounds entries at or below
 			// abilitiesResearched. With bounds {1,3,5} and 4 abilities, stage is 2.
+			currentStage = 0;
 			for (int i = 0; i < costBounds.Length; i++)
 			{
 				if (costBounds[i] > abilitiesResearched)
