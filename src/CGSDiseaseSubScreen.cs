@@ -333,10 +333,10 @@ public class CGSDiseaseSubScreen : IGameSetupSubScreen {
 		if(actionType == CActionManager.ActionType.DOWN) {
 
 
-			// Both directions wrap at the ends. With nothing selected, Down starts at the first
-			// button and Up at the last. An empty button list would throw here.
+			// Both directions wrap at the ends and skip hidden buttons. With nothing selected,
+			// Down starts at the first visible button and Up at the last.
 			if(selected == null) {
-				SelectDisease(buttons[0], false, true);
+				SelectDisease(GetActiveButton(0, 1), false, true);
 				return;
 			}
 		
@@ -344,10 +344,10 @@ public class CGSDiseaseSubScreen : IGameSetupSubScreen {
 				if (selected == buttons[i]) {
 					int index = i + 1;
 					if (index < buttons.Count) {
-						SelectDisease(buttons[index], false, true);
+						SelectDisease(GetActiveButton(index, 1), false, true);
 						break;
 					} else {
-						SelectDisease(buttons[0], false, true);
+						SelectDisease(GetActiveButton(0, 1), false, true);
 						break;
 					}
 				}
@@ -360,7 +360,7 @@ public class CGSDiseaseSubScreen : IGameSetupSubScreen {
 		if (actionType == CActionManager.ActionType.DOWN) {
 
 			if (selected == null) {
-				SelectDisease(buttons[buttons.Count - 1], false, true);
+				SelectDisease(GetActiveButton(buttons.Count - 1, -1), false, true);
 				return;
 			}
 
@@ -368,15 +368,25 @@ public class CGSDiseaseSubScreen : IGameSetupSubScreen {
 				if (selected == buttons[i]) {
 					int index = i - 1;
 					if (index >= 0) {
-						SelectDisease(buttons[index], false, true);
+						SelectDisease(GetActiveButton(index, -1), false, true);
 						break;
 					} else {
-						SelectDisease(buttons[buttons.Count - 1], false, true);
+						SelectDisease(GetActiveButton(buttons.Count - 1, -1), false, true);
 						break;
 					}
 				}
 			}
 		}
+	}
+
+	private CGSDiseaseSelectButton GetActiveButton(int start, int step) {
+		for (int n = 0; n < buttons.Count; n++) {
+			int index = ((start + step * n) % buttons.Count + buttons.Count) % buttons.Count;
+			if (buttons[index].gameObject.activeSelf) {
+				return buttons[index];
+			}
+		}
+		return null;
 	}
 
 	public override bool ChooseOption() {
@@ -491,6 +501,9 @@ public class CGSDiseaseSubScreen : IGameSetupSubScreen {
 			SetDiseaseInfoPanels(button.diseaseType);
 			diseaseSelectedName.text = button.diseaseName.text;
             diseaseSelectedSprite.spriteName = button.diseaseSprite.spriteName;
+            if(selected != null && selected != button) {
+                selected.SetSelected(false);
+            }
             button.SetSelected(true);
 			selected = button;
 		}
