@@ -154,10 +154,10 @@ public class CGSGeneSubScreen : IGameSetupSubScreen, ITutorial
             {
                 geneListPanel.SetActive(false);
 
-                // Hides the gene list and starts module "34A". CompletedGeneTutorial is then left
-                // false.
+                // Hides the gene list and starts module "34A". CompletedGeneTutorial is then set
+                // true.
                 TutorialSystem.CheckModule(() => true, "34A", true);
-                tutorial.CompletedGeneTutorial = false;
+                tutorial.CompletedGeneTutorial = true;
             }
 
             selectedGene = null;
