@@ -540,6 +540,7 @@ public class CGraphScreen : SinglePlayerGraphScreen
 		dominationGraph.Datasets["Player"].YData = p1Processed.geneticDomination.ToArray();
 		dominationGraph.Datasets["Enemy"].XData = p2Processed.scale.ToArray();
 		dominationGraph.Datasets["Enemy"].YData = p2Processed.geneticDomination.ToArray();
+		dominationGraph.Valid = dominationGraph.Refresh();
 
 		
 		// P1 cure graph
@@ -574,8 +575,8 @@ public class CGraphScreen : SinglePlayerGraphScreen
 		p2cureGraph.Valid = p2cureGraph.Refresh();
 		
 		// -- multiplayer graphs are done
-		int endTurn = stats[stats.Count-1].turn;
-		int startTurn = stats[0].turn;
+		int endTurn = stats.Count > 0 ? stats[stats.Count-1].turn : 0;
+		int startTurn = stats.Count > 0 ? stats[0].turn : 0;
 		
 		// update X axis subdivision labels
 		UpdateAxisLabels(startTurn, endTurn, xAxisLabels, fixedXAxisLabels);
