@@ -33,9 +33,13 @@ public class CHUDGemSubScreen : IGameSubScreen {
   }
 
   public override void SetActive(bool b) {
-    bool isMP = CGameManager.IsMultiplayerGame;
-    // Always hides the gem bar, whatever value is passed in.
-    base.SetActive(false);
+    // Shows the gem bar only in a versus game, whose gems (MultiplayerGame) it lists and places.
+    bool isMP = CGameManager.IsVersusMPGame;
+    base.SetActive(b && isMP);
+    if (b && isMP) {
+      PopulateGemList();
+      StartCoroutine(CheckAbilities());
+    }
   }
 
   /// <summary>
