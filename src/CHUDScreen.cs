@@ -75,6 +75,9 @@ public class CHUDScreen : BaseMapScreen
 
 	private int refreshedTurn = -1;
 
+	/// <summary>The game the chat was set up for.</summary>
+	private IGame chatGame;
+
 	/// <summary>
 	/// What the next click on the map does. Setting a mode clears the half-made choice of a
 	/// two-click ability.
@@ -149,7 +152,8 @@ public class CHUDScreen : BaseMapScreen
 
 	/// <summary>
 	/// The chat of a game against another player: shown, and set up for that game (a chat left
-	/// on by the game before listens to it no more), as the game starts; hidden otherwise.
+	/// on by the game before listens to it no more) the first time the HUD shows it, so showing
+	/// the HUD again keeps its conversation; hidden otherwise.
 	/// </summary>
 	private void ShowChat()
 	{
@@ -157,8 +161,9 @@ public class CHUDScreen : BaseMapScreen
 		if (chatOverlay != null)
 		{
 			chatOverlay.gameObject.SetActive(chat);
-			if (chat)
+			if (chat && chatGame != CGameManager.game)
 			{
+				chatGame = CGameManager.game;
 				chatOverlay.Init(CGameManager.game);
 				chatOverlay.Clear();
 			}
