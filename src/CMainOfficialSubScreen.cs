@@ -93,7 +93,7 @@ public class CMainOfficialSubScreen : CMainSubScreen
             {
                 foreach (ScenarioButton button in mpScenarios)
                 {
-                    Destroy(button);
+                    ScenarioButton.Recycle(button, false);
                 }
                 mpScenarios.Clear();
             }
