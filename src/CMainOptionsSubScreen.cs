@@ -230,6 +230,7 @@ public class CMainOptionsSubScreen : CMainSubScreen
                               meParticles = optionsManager.ShowParticles;
                               meTargetFPS = optionsManager.videoSettings.targetFps;
                               meAnisotropic = optionsManager.videoSettings.anisotropicFiltering;
+                              meVSync = optionsManager.videoSettings.vSync;
                               Debug.Log("Set Active: local: " + meTargetFPS.ToString() + " options " + optionsManager.videoSettings.targetFps.ToString());
                               StartCoroutine(PopulateResolutionDropdown());
                               // Listeners attach a frame later, so setting the selectors and
@@ -729,10 +730,9 @@ public class CMainOptionsSubScreen : CMainSubScreen
                     }
 
                     string actionName = CActionManager.instance.mAction[actionIndex];
-                    // Pending edits are keyed by action name alone. An edit to one slot of an
-                    // action replaces an earlier pending edit to the other slot of the same
-                    // action.
-                    AddLocalControlMap(actionName, new ControlMap(actionName, keyCode, isPrimary));
+                    // Pending edits are keyed by action name and slot, so each slot of an action
+                    // keeps its own pending edit.
+                    AddLocalControlMap(actionName + (isPrimary ? "_Primary" : "_Alternate"), new ControlMap(actionName, keyCode, isPrimary));
 
                     actionObject.primaryInput.isSelected = false;
                     actionObject.alternateInput.isSelected = false;
@@ -746,7 +746,7 @@ public class CMainOptionsSubScreen : CMainSubScreen
           {
                     for (int n = 0; n < actions.Count; n++)
                     {
-                              if (controlsMapped.TryGetValue(CActionManager.instance.mAction[n], out ControlMap localMap) && localMap.isPrimary == isPrimary)
+                              if (controlsMapped.TryGetValue(CActionManager.instance.mAction[n] + (isPrimary ? "_Primary" : "_Alternate"), out ControlMap localMap) && localMap.isPrimary == isPrimary)
                               {
                                         actions[n] = localMap.keyCode;
                               }
