@@ -79,7 +79,11 @@ public class CMainReportSubScreen : CMainSubScreen
         base.SetActive(b);
 
         if (b)
+        {
             mpConfirm = CUIManager.instance.redConfirmOverlay;
+            if (mbSendCooldown)
+                StartCoroutine( ResumeCooldown() );
+        }
         else
             StopAllCoroutines();
     }
@@ -272,13 +276,21 @@ public class CMainReportSubScreen : CMainSubScreen
         reportButtonSend.isEnabled = false;
 
         // The cooldown time is in seconds. Stopping coroutines when the screen is hidden also
-        // stops this one, and then mbSendCooldown stays true.
+        // stops this one, and the wait is started again when the screen is shown.
         yield return new WaitForSeconds( submitCooldown );
 
         mbSendCooldown = false;
         reportButtonSend.isEnabled = true;
         // CheckSend runs after the forced enable, so the button ends up enabled only if the inputs
         // are still valid.
+        CheckSend();
+    }
+
+    private IEnumerator ResumeCooldown()
+    {
+        yield return new WaitForSeconds( submitCooldown );
+
+        mbSendCooldown = false;
         CheckSend();
     }
 
