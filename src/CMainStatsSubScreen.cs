@@ -131,6 +131,7 @@ public class CMainStatsSubScreen : CMainSubScreen
 			if (toggleSP.value) type = toggleSP.name;
 			else if (toggleVS.value) type = toggleVS.name;
 			else if (toggleCoop.value) type = toggleCoop.name;
+			else if (toggleGlobal.value) type = toggleGlobal.name;
 		}
 		// The player is looked up once and kept, so later visits to this screen show the same
 		// player even if the local player changes.
@@ -775,10 +776,10 @@ public class CMainStatsSubScreen : CMainSubScreen
 			// The scenario id is lower-cased to build the resource path, and the same lower-case
 			// id is used as the header to look up in that file.
 			string val = scenarioTestName.Substring(scenarioTest.Length).ToLower();
-			// The scenario resource must exist for a favourite scenario id, otherwise the text
-			// read on the next line throws.
+			// When no scenario resource exists for the favourite id, no lines are read and "-" is
+			// shown.
 			TextAsset formationListAsset = EncodedResources.Load("Data/OfficialScenarios/"+val+".scenario/scenario") as TextAsset;
-			string[] lines = formationListAsset.text.Replace("\r\n", "\n").Replace("\r", "\n").Split("\n".ToCharArray());
+			string[] lines = formationListAsset == null ? null : formationListAsset.text.Replace("\r\n", "\n").Replace("\r", "\n").Split("\n".ToCharArray());
 			string scenario = GetStringFromTxtFile (lines, val);
 			statsObjects [i].stat.text = CLocalisationManager.GetText ("FE_Stats_Fave_Scenario");
 			statsObjects[i].value.text = ""+scenario;
