@@ -698,9 +698,9 @@ public class CNetworkSteam : INetwork
 			}
 			else
 			{
-				byte[] buffer = rpcData.Serialize();
-                
 				RPCData.TrimMethodParameters( ref rpcData );
+                
+				byte[] buffer = rpcData.Serialize();
 
 				CSteamID steamID = (targetPlayerInfo as CPlayerInfoSteam).steamID;
 				LogRPCSend( rpcData, buffer.Length, flush );
@@ -1113,6 +1113,7 @@ public class CNetworkSteam : INetwork
 
     private void JoinWhenInSingleplayer()
     {
+        joinDialogueShowing = false;
         // The current game is cleared and the menu screens are rebuilt before entering the lobby,
         // with the breadcrumb set so back leads to the main menu.
         CGameManager.ClearGame();
