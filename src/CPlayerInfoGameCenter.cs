@@ -289,15 +289,14 @@ public class CPlayerInfoGameCenter : IPlayerInfo
 		
 		// Don't check for an outright win -- just check whether even a single disease won at this difficulty
 		key = "CheatRating_"+cheatType.ToString();
-		// Uses default 0 here, so a first win at difficulty 0 does not store the rating and later
-		// reads still return -1.
-		if (difficulty > GetIntStat(key))
+		// Uses default -1 here, so a first win at difficulty 0 stores the rating.
+		if (difficulty > GetIntStat(key, -1))
 		{
 			SetIntStat(key, difficulty);
 		}
 
 		key = "CheatRating_"+cheatType.ToString()+"_"+diseaseType.ToString();
-		if (difficulty > GetIntStat(key))
+		if (difficulty > GetIntStat(key, -1))
 		{
 			SetIntStat(key, difficulty);
 		}
@@ -528,14 +527,13 @@ public class CPlayerInfoGameCenter : IPlayerInfo
 	public override void IncrementAchievementStat(EAchievement achievement, int amount, int target)
 	{
 		string statName = "AchievementProgress_"+achievement.ToString();
-		// The stored total accumulates, but the report below uses only this call's amount: amount
-		// 2 with target 10 reports 0.2 even if the total is 8.
+		// The stored total accumulates, and the report below uses that total.
 		SetIntStat(statName, GetIntStat(statName)+amount);
 		if (target > 0)
 		{
-			// Progress is sent as a fraction of target, while SetAchievement sends 100 for a full
+			// Progress is sent as a percentage of target, like the 100 SetAchievement sends for a full
 			// award; a target of 0 or less skips the report to avoid dividing by zero.
-			NotifyGamecenterAchievement(achievement, amount*1f/target);
+			NotifyGamecenterAchievement(achievement, GetIntStat(statName)*100f/target);
 		}
 	}
 
