@@ -212,6 +212,11 @@ public class CPopupOverlay : CGameOverlay
             onClose();
             onClose = null;
         }
+        else
+        {
+            screenContext = null;
+            isActive = false;
+        }
     }
 
     public void Close()
