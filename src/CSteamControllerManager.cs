@@ -670,7 +670,10 @@ public class CSteamControllerManager : MonoBehaviour
 		if(info.m_bSubmitted)
 		{
 			if(debugTextInput) textInputDebugString += "...text submitted, retrieving...\n";
-			Steamworks.SteamUtils.GetEnteredGamepadTextInput(out result, textInputCharacterLimit);
+			if(!Steamworks.SteamUtils.GetEnteredGamepadTextInput(out result, textInputCharacterLimit) || result == null)
+			{
+				result = "";
+			}
 			if(debugTextInput) textInputDebugString += "...text: '"+result+"'\n";
 		}
 		if(textInputCallback != null)
