@@ -309,7 +309,7 @@ public class CUIManager : MonoBehaviour
 
 	public bool IsActiveScreen(string name)
 	{
-		return currentScreen != null && currentScreen.name == name;
+		return currentScreen != null && (currentScreen.name == name || currentScreen == GetScreen(name));
 	}
 
 	public void SetActiveScreen(string name)
