@@ -252,12 +252,12 @@ public class CWorldScreenApe : CWorldScreen
             ld = countryList[i].GetLocalDisease(localDisease);
 
             // Countries go to infected first, then healthy, else dead, so each lands in exactly
-            // one list. ld is used again in the else branch without a null check.
+            // one list. ld is checked for null in both branches.
             if(ld != null && ld.apeInfectedPopulation > 0)
             {
                 intelligentApeCountries.Add(countryList[i]);
             }
-            else if(ld.apeHealthyPopulation > 0)
+            else if(ld != null && ld.apeHealthyPopulation > 0)
             {
                 wildApeCountries.Add(countryList[i]);
             }
