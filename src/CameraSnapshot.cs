@@ -39,6 +39,7 @@ public class CameraSnapshot : MonoBehaviour
             File.WriteAllBytes(Application.dataPath + "/screenshots/screenshot_" + ssn + ".png", bytes);
 
             Debug.Log("snapshot sucess: " + Application.dataPath + "/screenshots/screenshot_" + Random.Range(0, 1024) + ssn + ".png");
+            ssn++;
 
             RenderTexture.active = prevRenderTexture;
 
