@@ -3446,6 +3446,10 @@ public class CoopDisease : Disease
 		{
 			this.mData.numTurnsWithoutEvoChange++;
 		}
+		else
+		{
+			this.mData.numTurnsWithoutEvoChange = 0;
+		}
 		this.mData.evoPointsPrevTurn = this.evoPoints;
 		// evoBoost rises every third disease turn. It raises the chance of a DNA bubble until a
 		// DNA-type bubble is clicked and resets it.
