@@ -1581,14 +1581,16 @@ public class CoopLocalDisease : LocalDisease
     }
 
     /// <summary>
-    /// This increments the country's infectBoostCount on every call, even while a boost is already
-    /// running. Only one InfectBoostEnd follows when the timer expires.
+    /// This increments the country's infectBoostCount only when no boost is already running; a
+    /// repeat call restarts the timer. Only one InfectBoostEnd follows when the timer expires.
     /// </summary>
     public void InfectBoost()
     {
+        bool wasActive = infectBoostCounter > 0;
         infectBoostCounter = (int)mpDisease.infectBoostCounterMax;
 
-        ((CoopCountry)country).infectBoostCount++;
+        if (!wasActive)
+            ((CoopCountry)country).infectBoostCount++;
     }
 
     public void InfectBoostEnd()
@@ -1603,9 +1605,11 @@ public class CoopLocalDisease : LocalDisease
     /// </summary>
     public void LethalBoost()
     {
+        bool wasActive = lethalBoostCounter > 0;
         lethalBoostCounter = (int)mpDisease.lethalBoostCounterMax;
 
-        ((CoopCountry)country).lethalBoostCount++;
+        if (!wasActive)
+            ((CoopCountry)country).lethalBoostCount++;
     }
 
     public void LethalBoostEnd()
