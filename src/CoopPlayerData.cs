@@ -46,8 +46,9 @@ public class CoopPlayerData
 
         /// <summary>
         /// Fills the figures from the selected country unless the context is World; Auto falls back
-        /// to world totals only when no country is selected. Returns false when the disease is null
-        /// or has no local entry in that country, which makes the caller rebuild the cache.
+        /// to world totals only when no country is selected. A disease with no local entry in that
+        /// country gets zero per-disease figures. Returns false when the disease is null, which makes
+        /// the caller rebuild the cache.
         /// </summary>
         public bool Update(PlayerDataContext context)
         {
@@ -63,7 +64,13 @@ public class CoopPlayerData
                 var localD = c.localDiseases.Find(x => x.disease == disease);
                 if (localD == null)
                 {
-                    return false;
+                    this.dead = 0;
+                    this.deadTotal = c.totalDead;
+                    this.healthy = c.totalHealthy;
+                    this.controlInfected = 0;
+                    this.uncontrolInfected = 0;
+                    this.totalInfected = 0;
+                    return true;
                 }
                 this.dead = localD.killedPopulation;
                 // Total dead and healthy are country-wide, not per disease, so every player's
@@ -242,6 +249,18 @@ public class CoopPlayerData
         }
     }
 
+    static bool HasAllDiseases()
+    {
+        foreach (var d in World.instance.diseases)
+        {
+            if (!coopPlayerData.ContainsKey(d))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     /// <summary>
     /// Throttled refresh: repeated calls within 0.02 s of real time with the same context reuse the
     /// cached totals. A change of context always forces a rebuild.
@@ -267,9 +286,9 @@ public class CoopPlayerData
         healthy = 0;
         deadTotal = 0;
 
-        // Rebuilds the dictionary whenever the disease count changes, e.g. a new world whose
-        // disease list differs in size.
-        if (coopPlayerData == null || coopPlayerData.Count != World.instance.diseases.Count)
+        // Rebuilds the dictionary whenever the disease list changes, e.g. a new world whose
+        // diseases differ in size or identity.
+        if (coopPlayerData == null || coopPlayerData.Count != World.instance.diseases.Count || !HasAllDiseases())
         {
             Initialse();
         }
