@@ -118,6 +118,7 @@ public class CooperativeGame : IGame {
 		network = CNetworkManager.network as CNetworkSteam;
 
 		isClientGameSessionReady = false;
+		isServerGameSessionReady = false;
 
 		nexusPickAttempts = 0;
 		dissalowedCountries = new List<string>();
@@ -630,7 +631,9 @@ public class CooperativeGame : IGame {
 				// Win
 				if (this.gameParameters.friendMode == INetwork.FriendMode.Public) {
 					CGameManager.AwardAchievement (EAchievement.A_MP_One_Night_Stand);
-					CGameManager.AwardAchievement (EAchievement.A_MP_Comrade_In_Arms);
+					if (Difficulty >= 1) {
+						CGameManager.AwardAchievement (EAchievement.A_MP_Comrade_In_Arms);
+					}
 					CGameManager.AwardAchievement (EAchievement.A_MP_Friends_With_Benefits);
 				}
 
