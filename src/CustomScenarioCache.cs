@@ -97,10 +97,12 @@ public static class CustomScenarioCache {
         try {
             System.IO.Directory.CreateDirectory(BasePath);
 
+            bool Extracted = false;
             foreach(KeyValuePair<string, byte[]> fileInfo in ZipUtils.UnzipFiles(zipData)) {
-                Result = true;
+                Extracted = true;
                 File.WriteAllBytes(Path.Combine(BasePath, Path.GetFileName(fileInfo.Key)), fileInfo.Value);
             }
+            Result = Extracted;
         }
         catch(IOException e) {
             Debug.LogError("IO error saving custom scenario: " + e.Message);
