@@ -65,6 +65,8 @@ public class DiseaseGeometryLayer : MonoBehaviour
 			}
 		}
 
+		alpha = 0f;
+		direction = 0;
 		gameObject.SetActive(false);
 	}
 
