@@ -1,5 +1,6 @@
 using Sim;
 using System;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -312,7 +313,7 @@ public class DiseaseSimulator
                         {
                             float num2 = 0f;
                             // Lines whose value is not a number are ignored, as are unknown keys.
-                            if (float.TryParse(text3, out num2))
+                            if (float.TryParse(text3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num2))
                             {
                                 // Rows 2, 14 and 15 have no key here and keep their current
                                 // values.
