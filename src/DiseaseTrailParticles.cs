@@ -268,6 +268,7 @@ public class DiseaseTrailParticles : MonoBehaviour {
             // Initialise starts clear.
             if(loadBuffers != null && loadBuffers.Length != 0 && loadBuffers[i] != null) {
                 Graphics.Blit(loadBuffers[i], targetRT);
+                Destroy(loadBuffers[i]);
             }
             else {
                 Graphics.Blit(clearTexture, targetRT);
@@ -434,9 +435,9 @@ public class DiseaseTrailParticles : MonoBehaviour {
 
                 // If renderTextures aren't built yet, then store loaded textures for loading afterwards
                 if(renderTextures == null || renderTextures.Length <= i) {
-                    // Every stored entry is the same Texture2D, destroyed below, so later entries
-                    // overwrite earlier ones.
-                    loadBuffers[i] = infectionTex;
+                    // Each stored entry gets its own Texture2D, kept until Initialise uses it.
+                    loadBuffers[i] = new Texture2D(1, 1);
+                    loadBuffers[i].LoadImage(textures[i]);
                 }
                 else {
                     Graphics.Blit(infectionTex, renderTextures[i]);
@@ -506,6 +507,8 @@ public class DiseaseTrailParticles : MonoBehaviour {
                     // Allow monochrome textures as a method of indicating blank spaces w/o user data.
                     if(!mixedChannels && firstPixel.a > 0) {
                         RenderTexture.active = null;
+                        Destroy(tempBuffer);
+                        tempBuffer = null;
                         continue;
                     }
                 }
@@ -549,7 +552,7 @@ public class DiseaseTrailParticles : MonoBehaviour {
                     if(renderTextures[i].IsCreated() == false) {
                         renderTextures[i].Create();
                         // Refills a lost texture from its buffer, or clears it when none was kept.
-                        if(buffers.Length > i && buffers[i] != null) {
+                        if(buffers != null && buffers.Length > i && buffers[i] != null) {
                             Graphics.Blit(buffers[i], renderTextures[i]);
                         }
                         else {
@@ -564,7 +567,7 @@ public class DiseaseTrailParticles : MonoBehaviour {
                 yield return new WaitForSeconds(1.0f);
 
                 // Unbuffering all render textures to cut down on unnecessary draw calls
-                if(renderTextures != null && reloading) {
+                if(renderTextures != null && reloading && bufferedRTs != null) {
                     for(int i = 0; i < renderTextures.Length; i++) {
                         bufferedRTs[i] = false;
                     }
