@@ -16,12 +16,12 @@ public class DiseaseXSlider : MonoBehaviour
         value = Mathf.Clamp(value, 0.0f, 1.0f);
         slider.value = value;
         float percentageval = value * (float)100; // percentage.
-        CGameManager.game.diseaseSimulator.GetSimulatorValueFromPercentage(simulatorIndex, percentageval);
+        var simval = CGameManager.game.diseaseSimulator.GetSimulatorValueFromPercentage(simulatorIndex, percentageval);
 
         float[] dataarray = CGameManager.game.diseaseSimulator.StatValues[simulatorIndex];
         float val = dataarray[0];
-        // Label shows the percentage times ten, so slider 0.5 shows 500.
-        text.text = (percentageval * 10).ToString("N0");
+        // Label shows the simulator value for this percentage.
+        text.text = simval.ToString("N0");
         CGameManager.game.diseaseSimulator.SetSimulatorValuePercentage(simulatorIndex, percentageval);
     }
     public void SetupSlider(string desc, string tooltipDesc, float[] values, int simIndex)
