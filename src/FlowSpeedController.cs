@@ -14,6 +14,10 @@ public class FlowSpeedController : MonoBehaviour {
         UpdateSpeed();
     }
 
+    private void OnDestroy() {
+        CGameManager.onGameSpeedChange -= UpdateSpeed;
+    }
+
     // Update speed based on game speed property
     public void UpdateSpeed() {
         // The floor keeps the speed above zero while the game is paused; with no game the base
