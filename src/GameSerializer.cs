@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -286,15 +287,17 @@ public class GameSerializer
         sb.Append("\nhistorynews:").Append(SerializeNewsHistory(history.NewsStories));
         sb.Append("\nhistorylocal:").Append(SerializeLocalStatsHistory(history.LocalGameStats));
 
-        // game is dereferenced directly from this point on, even though the earlier blocks check
-        // it for null.
-        if (game.diseaseSimulator != null)
+        // Like the earlier blocks, the ones below read game only when it is set.
+        if (game != null && game.diseaseSimulator != null)
         {
             sb.Append("\ndiseaseSimulator:").Append(SerializeDiseaseSimulator(game.diseaseSimulator));
         }
 
         sb.Append("\ngameTime:").Append(timeElapsed);
-        sb.Append("\ninitialGameSeed:").Append(game.initialGameSeed);
+        if (game != null)
+        {
+            sb.Append("\ninitialGameSeed:").Append(game.initialGameSeed);
+        }
 
         return CUtils.Base64Encode(CUtils.Zip(sb.ToString()));
     }
@@ -1381,7 +1384,7 @@ public class GameSerializer
 
         foreach (var item in c.pipes)
         {
-            sb.Append(item.Key).Append("/").Append(item.Value.val).Append(",");
+            sb.Append(item.Key).Append("/").Append(Convert.ToString(item.Value.val, CultureInfo.InvariantCulture)).Append(",");
         }
         sb.Append("\n");
 
@@ -1427,7 +1430,7 @@ public class GameSerializer
 
             // "r" round-trips the route time. The loader requires at least three parts but reads
             // arr[3], so four parts are expected.
-            sb.Append(sID).Append(":").Append(dID).Append(":").Append(route.forward).Append(":").Append(route.currentTime.ToString("r")).Append(",");
+            sb.Append(sID).Append(":").Append(dID).Append(":").Append(route.forward).Append(":").Append(route.currentTime.ToString("r", CultureInfo.InvariantCulture)).Append(",");
         }
         sb.Append("\n");
 
@@ -1447,7 +1450,7 @@ public class GameSerializer
                 sID = route.source.id;
             }
 
-            sb.Append(sID).Append(":").Append(dID).Append(":").Append(route.forward).Append(":").Append(route.currentTime.ToString("r")).Append(",");
+            sb.Append(sID).Append(":").Append(dID).Append(":").Append(route.forward).Append(":").Append(route.currentTime.ToString("r", CultureInfo.InvariantCulture)).Append(",");
         }
         sb.Append("\n");
 
@@ -1502,7 +1505,7 @@ public class GameSerializer
                         {
                             string[] str = pipes[i].Split('/');
                             Country.PopulationPipe pipe = new Country.PopulationPipe();
-                            pipe.Set(Double.Parse(str[1]));
+                            pipe.Set(Double.Parse(str[1], CultureInfo.InvariantCulture));
                             c.pipes[int.Parse(str[0])] = pipe;
                         }
                     }
@@ -1538,7 +1541,7 @@ public class GameSerializer
                                 string sourceName = arr[0];
                                 string destName = arr[1];
                                 bool forward = bool.Parse(arr[2]);
-                                float turn = float.Parse(arr[3]);
+                                float turn = float.Parse(arr[3], CultureInfo.InvariantCulture);
 
                                 // A route matches on the source and destination ids, where an
                                 // empty id stands for a null end. Saved routes that match nothing
@@ -1569,7 +1572,7 @@ public class GameSerializer
                                 string sourceName = arr[0];
                                 string destName = arr[1];
                                 bool forward = bool.Parse(arr[2]);
-                                float turn = float.Parse(arr[3]);
+                                float turn = float.Parse(arr[3], CultureInfo.InvariantCulture);
 
                                 TravelRoute route = c.seaRoutes.Find(a => ((a.source == null && (string.IsNullOrEmpty(sourceName))) || (a.source != null && a.source.id == sourceName)) && ((a.destination == null && (string.IsNullOrEmpty(destName))) || (a.destination != null && a.destination.id == destName)));
                                 if (route != null)
@@ -2040,6 +2043,10 @@ public class GameSerializer
                 string[] parameters = line.Substring("events:".Length).Split(new char[] { ',' });
                 for (int j = 0; j < parameters.Length; j++)
                 {
+                    if (String.IsNullOrEmpty(parameters[j]))
+                    {
+                        continue;
+                    }
                     ReplayData.ReplayEvent param = new ReplayData.ReplayEvent();
                     UnserializeBase(param, CUtils.Base64Decode(parameters[j]));
                     replay.replayEvents.Add(param);
