@@ -505,6 +505,7 @@ public abstract partial class IGame : MonoBehaviour
 		{
 			CreateGame(null, diseaseType);
 		}
+		Difficulty = (uint)difficulty;
 		ChooseDisease(diseaseName, diseaseType);
 		ChooseGenes(genes);
 	}
