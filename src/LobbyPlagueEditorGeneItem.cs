@@ -14,8 +14,8 @@ public class LobbyPlagueEditorGeneItem : LobbyPlagueEditorBaseItem
     public int slotId { get; private set; }
 
     /// <summary>
-    /// RefreshInfo reads the current state to choose the locked sprites, so Init sees the state
-    /// from the previous use of this pooled item; DrawItems calls UpdateState only after Init.
+    /// RefreshInfo reads the current state to choose the locked sprites; DrawItems calls
+    /// UpdateState after Init, which draws them again for the new state.
     /// </summary>
     public void Init(int slotId, Gene gene)
     {
@@ -27,6 +27,10 @@ public class LobbyPlagueEditorGeneItem : LobbyPlagueEditorBaseItem
     public void UpdateState(EState state)
     {
         this.state = state;
+        if (gene != null)
+        {
+            RefreshInfo();
+        }
         RefreshState();
     }
 
