@@ -371,6 +371,7 @@ public class MPCountry : RecordCountry<MPCountryData>
 			uncontrolled = 0L;
 		}
 		healthyPopulation -= controlled;
+		totalInfected += controlled;
 		localDisease.controlledInfected += controlled;
 		localDisease.uncontrolledInfected += uncontrolled;
 		return missing;
