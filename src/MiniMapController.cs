@@ -249,7 +249,7 @@ public class MiniMapController : MonoBehaviour
             {
                 // The range is bounded only to 0 to 10000, with no positive floor.
                 float Range = Mathf.Clamp(localDisease.GetHighestCureResearch(), 0, 10000.0f);
-                if (localCtry.localCureResearch >= Range)
+                if (localCtry.localCureResearch >= Range && localCtry.localCureResearch > 0)
                     return filtersVaccinePeak;
                 if (localCtry.localCureResearch > 0)
                     return Color.Lerp(filtersVaccine, filtersVaccinePeak, localCtry.localCureResearch / Range);
@@ -403,7 +403,7 @@ public class MiniMapController : MonoBehaviour
         {
             foreach (var c in countries.Values)
             {
-                if (c.GetLocalDisease(disease).zombie > 0) 
+                if (c.GetLocalDisease(disease).zombie > 0 && (!countryActiveStates.ContainsKey(c) || countryActiveStates[c]))
                 {
                     FlashCountryColour(c, GetCountryColour(c), filtersZombieColor, 1.5f);
                 }
