@@ -15,16 +15,16 @@ public class MovingAverage {
     int DAYS;
 
     /// <summary>
-    /// Wraps by count, not by the array length. Returns 0 when empty. A negative index lands in
-    /// range only if it is no lower than -count.
+    /// Wraps by the array length (DAYS). Returns 0 when empty. A negative index lands in
+    /// range only if it is no lower than -DAYS.
     /// </summary>
     private int WrapIndex(int index) {
         if (count == 0) {
             return 0;
         } else if (index < 0) {
-            return (count + index) % count;
+            return (DAYS + index) % DAYS;
         } else {
-            return index % count;
+            return index % DAYS;
         }
     }
 
@@ -79,7 +79,7 @@ public class MovingAverage {
         if (count == 0) {
             return 0;
         }
-        return entries[WrapIndex(index + 1)];
+        return entries[WrapIndex(index - count + 1)];
     }
 
     public float Sum() {
