@@ -272,8 +272,7 @@ public class MultiPlayerGraphScreen : BaseGraphScreen
 			if (uiToggle.gameObject.activeSelf)
 			{
 				uiToggle.value = state;
-				// The dataset keys used here are the single-player graph names, not the MP_ keys
-				// registered for this screen.
+				// The dataset keys used here are the MP_ keys registered for this screen.
 				this.ToggleDataset(uiToggle.name, !state);
 			}
 		}
@@ -283,23 +282,23 @@ public class MultiPlayerGraphScreen : BaseGraphScreen
 	{
 		if (name == "Toggle_Graph_Cure_Requirement")
 		{
-			SetDatasetHidden("Cure", "Cure Requirements", hidden);
+			SetDatasetHidden("MP_Cure", "P1_Cure_Requirements", hidden);
 		}
 		else if (name == "Toggle_Graph_Cure_Research")
 		{
-			SetDatasetHidden("Cure", "Cure Progress", hidden);
+			SetDatasetHidden("MP_Cure", "P1_Cure_Progress", hidden);
 		}
 		else if(name == "Toggle_Graph_Infectivity")
 		{
-			SetDatasetHidden("Disease", "Infectivity", hidden);
+			SetDatasetHidden("MP_P1_Disease", "Infectivity", hidden);
 		}
 		else if (name == "Toggle_Graph_Severity")
 		{
-			SetDatasetHidden("Disease", "Severity", hidden);
+			SetDatasetHidden("MP_P1_Disease", "Severity", hidden);
 		}
 		else if (name == "Toggle_Graph_Lethality")
 		{
-			SetDatasetHidden("Disease", "Lethality", hidden);
+			SetDatasetHidden("MP_P1_Disease", "Lethality", hidden);
 		}
 	}
 
@@ -410,6 +409,7 @@ public class MultiPlayerGraphScreen : BaseGraphScreen
 		dominanceGraph.Datasets["Player"].YData = p1Processed.geneticDomination.ToArray();
 		dominanceGraph.Datasets["Enemy"].XData = p2Processed.scale.ToArray();
 		dominanceGraph.Datasets["Enemy"].YData = p2Processed.geneticDomination.ToArray();
+		dominanceGraph.Valid = dominanceGraph.Refresh();
 
 		Graph p1CureGraph = graphRenderer.Graphs["MP_Cure"];
 		p1CureGraph.Datasets["P1_Cure_Progress"].XData = p1Processed.scale.ToArray();
@@ -439,11 +439,14 @@ public class MultiPlayerGraphScreen : BaseGraphScreen
 		p1CureGraph.Valid = p1CureGraph.Refresh();
 		p2CureGraph.Valid = p2CureGraph.Refresh();
 
-		// Axis labels follow player one's history only; this assumes it holds at least one entry,
-		// otherwise indexing the last element throws.
-		int lastTurn = p1History[p1History.Count - 1].turn;
-		int firstTurn = p1History[0].turn;
-		UpdateAxisLabels(firstTurn, lastTurn, xAxisLabels, fixedXAxisLabels);
+		// Axis labels follow player one's history only and are left as they are while it is
+		// empty.
+		if (p1History.Count > 0)
+		{
+			int lastTurn = p1History[p1History.Count - 1].turn;
+			int firstTurn = p1History[0].turn;
+			UpdateAxisLabels(firstTurn, lastTurn, xAxisLabels, fixedXAxisLabels);
+		}
 	}
 
 	private void RecycleStatsContainer(ref ProcessedStats result, int toSize)
