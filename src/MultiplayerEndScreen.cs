@@ -169,8 +169,7 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 		base.Setup();
 		
 		// The chat overlay is created once and reused on later activations. It is never created
-		// for AI games, but SetActive still calls Init on it, so this screen expects a chat
-		// overlay whenever it opens.
+		// for AI games, so SetActive skips it when it is missing.
 		if(this.chatOverlayPfb != null && this.chatOverlay == null && CGameManager.IsAIGame == false)
 		{
 			this.chatOverlay = Object.Instantiate<CChatOverlay>(this.chatOverlayPfb);
@@ -188,8 +187,11 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 		{
             // Chat is cleared every time the screen is shown so messages from an earlier match do
             // not carry over.
-            this.chatOverlay.Init(CGameManager.game, true);
-            this.chatOverlay.Clear();
+            if (this.chatOverlay != null)
+            {
+                this.chatOverlay.Init(CGameManager.game, true);
+                this.chatOverlay.Clear();
+            }
 
             // GetPlayerDiseases must return at least two entries, because indexes 0 and 1 are read
             // directly.
@@ -317,9 +319,9 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
                             {
                                 if (thisEvent.type == ReplayData.ReplayEventType.TECH_EVOLVED || thisEvent.type == ReplayData.ReplayEventType.TECH_DEEVOLVED)
                                 {
-                                    // The technology name is looked up on the disease being
-                                    // viewed, whichever side the event belongs to.
-                                    string techName = GetDiseaseForCurrentPlayer().GetTechnology(thisEvent.param).name;
+                                    // The technology name is looked up on the disease the event
+                                    // belongs to.
+                                    string techName = (thisEvent.diseaseID == playerDiseases[0].id ? playerDiseases[0] : playerDiseases[1]).GetTechnology(thisEvent.param).name;
                                     string logMessage = thisEvent.type == ReplayData.ReplayEventType.TECH_EVOLVED ? "MP_Replay_Tech_Evolved" : "MP_Replay_Tech_Devolved";
                                     // Events from the first player's disease go to the first log,
                                     // and all other events go to the second log.
@@ -658,9 +660,8 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 
 		this.replayTurnLabel.text = CLocalisationManager.GetText("FE_EndGame_Days", CLocalisationManager.ETextType.EAllText).Replace("%days", "0");
 
-		// This compares an index with a disease id. The joint-victory branch is therefore true
-		// only when the viewed index equals the dominant disease's id.
-		bool isJointVictory = (this.bothDiseasesCured && this.currentPlayerViewing == this.dominantPlayer);
+		// Joint victory goes to the viewed side when its disease is the dominant one.
+		bool isJointVictory = (this.bothDiseasesCured && disease.id == this.dominantPlayer);
 		bool isWinner = isJointVictory || (disease.id == this.winningPlayer);
 		if (isWinner)
 		{
@@ -821,6 +822,7 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 		{
 			this.replayButtonContainer.SetActive(true);
 			this.noReplayAvailableContainer.SetActive(false);
+			this.replayStarted = false;
 			Invoke("StartReplay", 0.1f);
 		}
 		else
@@ -836,6 +838,8 @@ public class MultiplayerEndScreen : MultiPlayerGraphScreen
 			}
 		}
 
+        this.lastEventTurn = -1;
+        this.lastEventFound = 0;
         this.InitEvoLogs();
     }
 
