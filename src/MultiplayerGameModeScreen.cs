@@ -112,7 +112,7 @@ public class MultiplayerGameModeScreen : IGameSubScreen
 
             // With a controller, choosing a toggle acts at once: the guide opens the how-to-play
             // screen and the other modes go to the lobby.
-            if (CSteamControllerManager.instance.controllerNavActive)
+            if (!force && CSteamControllerManager.instance.controllerNavActive)
             {
                 if (gameType == IGame.GameType.Invalid)
                     OnNextClicked();
