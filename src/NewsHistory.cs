@@ -204,6 +204,7 @@ public class NewsHistory
 		newsItem.GetComponent<NewsHistoryObject>().News = news;
 		newsItem.transform.localScale = Vector3.one;
 		newsItem.name = (1000 - mnNews).ToString("D6") + "_News";
+		mnNews++;
 
 		newsObjects.Add(newsItem);
 
