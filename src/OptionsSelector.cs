@@ -95,14 +95,14 @@ public class OptionsSelector : MonoBehaviour
 	public void AddCallbackDelegate(Action<bool> callback)
 	{
 		this.callback = callback;
-		EventDelegate.Set(optionPrev.onClick, OnClickNext);
-		EventDelegate.Set(optionNext.onClick, OnClickPrev);
+		EventDelegate.Set(optionPrev.onClick, OnClickPrev);
+		EventDelegate.Set(optionNext.onClick, OnClickNext);
 	}
 
 	public void RemoveCallbackDelegate()
 	{
-		EventDelegate.Remove(optionPrev.onClick, OnClickNext);
-		EventDelegate.Remove(optionNext.onClick, OnClickPrev);
+		EventDelegate.Remove(optionPrev.onClick, OnClickPrev);
+		EventDelegate.Remove(optionNext.onClick, OnClickNext);
 	}
 
 	protected void OnClickNext()
