@@ -43,9 +43,7 @@ public class PNGLoader : MonoBehaviour
 			{
 				byte[] b = File.ReadAllBytes(filepath);
 
-				// The counter is decremented only after a successful read. Missing files and
-				// exceptions leave it raised.
-				iconsLoading--;
+				// The counter is decremented in the finally block, whatever the outcome.
 
 				Texture2D texture2D = new Texture2D(1, 1);
 				texture2D.LoadImage(b);
@@ -92,6 +90,10 @@ public class PNGLoader : MonoBehaviour
 			}
 
 			yield break;
+		}
+		finally
+		{
+			iconsLoading--;
 		}
 	}
 }
