@@ -91,10 +91,10 @@ public class ParameterEffect
     /// <summary>
     /// Filled at runtime from fieldName by reflection; never read from or written to XML.
     /// </summary>
-    [NonSerialized]
+    [NonSerialized, XmlIgnore]
     public FieldInfo fieldInfo = null;
 
-    [NonSerialized]
+    [NonSerialized, XmlIgnore]
     public PropertyInfo propInfo = null;
 
     [XmlAttribute("Field")]
