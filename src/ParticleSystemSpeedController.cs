@@ -18,6 +18,11 @@ public class ParticleSystemSpeedController : MonoBehaviour
 		UpdateSpeed();
 	}
 
+	private void OnDestroy()
+	{
+		CGameManager.onGameSpeedChange -= UpdateSpeed;
+	}
+
 	public void UpdateSpeed()
 	{
 		// Falls back to speed 1 when no game exists; for example baseSpeed 2 at ActualSpeed 3
