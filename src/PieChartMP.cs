@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Two-player chart. Slot 3 is a shared slice whose share is added to the labels of slots 2 and 4.
-/// p1Killed and p2Killed are divided by the raw total on each segment pass.
+/// p1Killed and p2Killed are divided by the raw total once per call.
 /// </summary>
 public class PieChartMP : PieChart
 {
@@ -146,10 +146,13 @@ public class PieChartMP : PieChart
 										this.P2InfectedSmall.gameObject.SetActive(numArray[2] < numArray[4]);
 								}
 						}
-						// Runs once per segment, so with n segments each value ends up divided by
-						// num1 to the power n.
-						this.p1Killed /= num1;
-						this.p2Killed /= num1;
+						// Runs on the first segment pass only, so each value is divided by
+						// num1 once.
+						if (index2 == 0)
+						{
+								this.p1Killed /= num1;
+								this.p2Killed /= num1;
+						}
 						this.DeadSmall.gameObject.SetActive(false);
 				  }
 		}
