@@ -46,7 +46,7 @@ public class RollingHistory
         {
             counter = 0;
             float avg = 0;
-            for (int i = 0; i <= averageRange; i++)
+            for (int i = 0; i < averageRange; i++)
             {
                 avg += buffer.Get(buffer.Count() - i - 1);
             }
@@ -64,6 +64,7 @@ public class RollingHistory
             if (storage.Count < maxCapacity)
             {
                 storage.Add(avg);
+                tip = storage.Count - 1;
             }
             else
             {
