@@ -235,10 +235,10 @@ public class RouteBoat : MonoBehaviour
     Vector3 GetDirection(float fDistance)
     {
         if (fDistance <= 0)
-            return mpWaypoints[0].transform.position;
+            return Vector3.Normalize(mpWaypoints[1].transform.position - mpWaypoints[0].transform.position);
 
         if (fDistance >= mfDistanceTotal)
-            return mpWaypoints[mpWaypoints.Length - 1].transform.position;
+            return Vector3.Normalize(mpWaypoints[mpWaypoints.Length - 1].transform.position - mpWaypoints[mpWaypoints.Length - 2].transform.position);
 
         float fTotalDistance = 0f;
         float fDistance0 = 0f;
@@ -261,10 +261,10 @@ public class RouteBoat : MonoBehaviour
     Vector3 GetDirectionReverse(float fDistance)
     {
         if (fDistance <= 0)
-            return mpWaypoints[mpWaypoints.Length - 1].transform.position;
+            return Vector3.Normalize(mpWaypoints[mpWaypoints.Length - 2].transform.position - mpWaypoints[mpWaypoints.Length - 1].transform.position);
 
         if (fDistance >= mfDistanceTotal)
-            return mpWaypoints[0].transform.position;
+            return Vector3.Normalize(mpWaypoints[0].transform.position - mpWaypoints[1].transform.position);
 
         float fDistanceTotal = 0f;
         float fDistance0 = 0f;
