@@ -47,6 +47,10 @@ public partial class SPDisease
 		{
 			diseaseData.numTurnsWithoutEvoChange++;
 		}
+		else
+		{
+			diseaseData.numTurnsWithoutEvoChange = 0;
+		}
 		diseaseData.evoPointsPrevTurn = evoPoints;
 		if (diseaseData.numTurnsWithoutEvoChange >= 3)
 		{
