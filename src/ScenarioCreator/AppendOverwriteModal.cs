@@ -139,12 +139,13 @@ public class AppendOverwriteModal : ModalMessageBox
     }
 
     /// <summary>
-    /// Drains the queue, so each callback runs once with the same answer, and exactly one flag is
-    /// true.
+    /// Answers the callbacks queued before the press, so each runs once with the same answer, and
+    /// exactly one flag is true. Callbacks queued meanwhile wait for the next press.
     /// </summary>
     void DoCallbacks(bool buttonA, bool buttonB, bool buttonC)
     {
-        while (callbacks.Count > 0)
+        int pending = callbacks.Count;
+        while (pending-- > 0)
         {
             callbacks.Dequeue()(buttonA, buttonB, buttonC);
         }
