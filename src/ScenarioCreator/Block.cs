@@ -81,7 +81,7 @@ public class Block : MonoBehaviour
 	{
 		get
 		{
-			return GetComponentsInChildren<Block>().Length + 1;
+			return GetComponentsInChildren<Block>().Length;
 		}
 	}
 
