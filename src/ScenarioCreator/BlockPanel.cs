@@ -109,11 +109,14 @@ public class BlockPanel : MonoBehaviour
 			Vector3 localPosition2 = background.transform.localPosition;
 			localPosition2.y = yPos;
 			background.transform.localPosition = localPosition2;
-			Vector3 position = explanation.transform.position;
-			// The explanation sits 22 local units below the background top, converted to world
-			// space by its scale.
-			position.y = background.transform.position.y - (22f * explanation.transform.lossyScale.y);
-			explanation.transform.position = position;
+			if (explanation != null)
+			{
+				Vector3 position = explanation.transform.position;
+				// The explanation sits 22 local units below the background top, converted to world
+				// space by its scale.
+				position.y = background.transform.position.y - (22f * explanation.transform.lossyScale.y);
+				explanation.transform.position = position;
+			}
 			ResetPosition();
 		}
 	}
