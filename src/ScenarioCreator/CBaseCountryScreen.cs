@@ -218,7 +218,7 @@ public class CBaseCountryScreen : CSimpleBindingScreen
             // Doesnt need to ge passed as is already been respectively selected in the above methods
             SelectCountry(CurrentCountry.id, true);
 
-            countryButtons.Find(go => go.name == CurrentCountry.id).transform.Find("Text").GetComponent<UILabel>().text = CurrentCountry.name;
+            countryButtons.Find(go => go.name == CurrentCountry.id).transform.Find("Text").GetComponent<UILabel>().text = CLocalisationManager.GetText(CurrentCountry.name, true);
         }
     }
 }
