@@ -115,7 +115,7 @@ public class CContactUsScreen : COverlayWithActions
 
     private static bool IsValidEmail(string email)
     {
-        if (!Regex.IsMatch(email, @"\A[a-z0-9]+([-._][a-z0-9]+)*@([a-z0-9]+(-[a-z0-9]+)*\.)+[a-z]{2,4}\z"))
+        if (!Regex.IsMatch(email, @"\A[a-z0-9]+([-._][a-z0-9]+)*@([a-z0-9]+(-[a-z0-9]+)*\.)+[a-z]{2,4}\z", RegexOptions.IgnoreCase))
             return false;
         return Regex.IsMatch(email,
                 @"^(?=.{1,64}@.{4,64}$)(?=.{6,100}$).*");
