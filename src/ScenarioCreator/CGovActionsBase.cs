@@ -249,10 +249,11 @@ public class CGovActionsBase : CSimpleBindingScreen
         }
         ScenarioInformation scenarioData = ScenarioCreatorAPI.Instance.ScenarioData;
         HashSet<string> hashSet = new HashSet<string>();
+        this.unlockedDiseaseTypes.Clear();
         if (!string.IsNullOrEmpty(scenarioData.scenPlagueType))
         {
             // Each comma-separated part must be an EDiseaseType name, or Enum.Parse throws.
-            // unlockedDiseaseTypes is never cleared, so types build up across calls without
+            // unlockedDiseaseTypes is cleared first, so it holds only the current types without
             // duplicates.
             string[] array = scenarioData.scenPlagueType.Split(new char[]
             {
