@@ -191,7 +191,7 @@ public class CScenarioScreen : CGameScreen
         // acceptPublicEmail stops it for the rest of the session on this screen.
         if (UIInput.selection != null && UIInput.selection != currentlySelectedInput && !acceptPublicEmail)
 		{
-            currentlySelectedInput = UIInput.current;
+            currentlySelectedInput = UIInput.selection;
             if (UIInput.selection.transform.parent.name == "01AAAAA_Public_Email")
 			{
 				RejectionModal.Instance.ForceShow("UI_Email_Warning _Popup_Title", "UI_Email_Warning _Popup_Text", RejectEmail, "UI_Email_Warning _Popup_OK", "UI_Email_Warning _Popup_Remove");
