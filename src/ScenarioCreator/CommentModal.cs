@@ -15,8 +15,8 @@ public class CommentModal : ModalMessageBox {
 
 
     /// <summary>
-    /// Each show adds one callback. A single button click runs every queued callback in order with
-    /// the same result and text, then empties the queue.
+    /// Each show adds one callback. A single button click runs every callback queued before it, in
+    /// order, with the same result and text.
     /// </summary>
     private Queue<ConfirmationCommentCallback> m_callbacks = new Queue<ConfirmationCommentCallback>();
     private bool m_requireInput;
@@ -137,10 +137,11 @@ public class CommentModal : ModalMessageBox {
     }
     
     /// <summary>
-    /// Callbacks queued while this loop runs are run in the same loop, with the same result.
+    /// Callbacks queued while this loop runs wait for the next button click.
     /// </summary>
     private void DoCallbacks(bool withResult, string text) {
-        while(m_callbacks.Count > 0)
+        int count = m_callbacks.Count;
+        while(count-- > 0)
             m_callbacks.Dequeue().Invoke(withResult, text);
     }
 
