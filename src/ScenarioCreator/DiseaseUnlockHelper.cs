@@ -57,9 +57,12 @@ public class DiseaseUnlockHelper : MonoBehaviour
     public void SetState(bool b)
     {
         toggle.value = b;
-        // toggledObjects is used without a null check here, unlike in AddCallback and
+        // toggledObjects is optional here, as in AddCallback and
         // RemoveCallback.
-        toggledObjects.Force(b);
+        if (toggledObjects != null)
+        {
+            toggledObjects.Force(b);
+        }
     }
 
     public bool GetState()
