@@ -5,7 +5,7 @@ using UnityEngine;
 /// A choice of icon: a preview of the icon in use, a list of icons to pick from (toggles, each
 /// showing its icon's sprite), opened and closed by a tween, an upload button and a remove button.
 /// Initialise takes what picking (the toggles' change), uploading and removing do; Selected names
-/// the icon whose toggle is on (null: none).
+/// the icon whose toggle is on, else the one last set (an uploaded icon's file name, or null).
 /// </summary>
 public class IconSelection : MonoBehaviour
 {
@@ -40,7 +40,18 @@ public class IconSelection : MonoBehaviour
 
 	public string Selected
 	{
-		get { return selected; }
+		get
+		{
+			foreach (UIToggle icon in icons)
+			{
+				if (icon.value)
+				{
+					UISprite sprite = icon.GetComponentInChildren<UISprite>(true);
+					return sprite != null ? sprite.spriteName : null;
+				}
+			}
+			return selected;
+		}
 		set
 		{
 			selected = value;
