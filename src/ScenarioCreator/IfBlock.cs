@@ -76,6 +76,8 @@ public class IfBlock : OutcomeBlock
             effects.SyntaxTree = value.Find("effects");
             condition.SyntaxTree = value.Find("condition");
             elses.SyntaxTree = value.Find("elses");
+            Else = elses.GetComponentsInChildren<ElseBlock>(true)
+                .LastOrDefault(b => b.GetType() == typeof(ElseBlock) && b.GetComponentInParent<ElseBlockContainer>(true) == elses);
         }
     }
 
