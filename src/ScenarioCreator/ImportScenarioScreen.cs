@@ -354,6 +354,7 @@ public class ImportScenarioScreen : CGameScreen
 				// Import and save happen only when the player accepts the loading overlay, not
 				// when the download finishes.
 				confirmButtonClickDelegate = new EventDelegate (() => {
+					EventDelegate.Remove (loadingModalOverlay.OnAcceptButtonClick, confirmButtonClickDelegate);
 					try
 					{
 						ExportData export = ScenarioCreatorAPI.Instance.GetExportDataFromSteamUGCPath(folderPath, isLegacy);
@@ -536,8 +537,6 @@ public class ImportScenarioScreen : CGameScreen
 		steamUGCHandler.QueryFilteredUGCContent (
 			EUserUGCList.k_EUserUGCList_Published,
 			EUserUGCListSortOrder.k_EUserUGCListSortOrder_SubscriptionDateDesc, string.Empty, null, currentPageIndex);
-
-		steamUGCHandler.QueryAllUGCContent (EUGCQuery.k_EUGCQuery_RankedByVote, "", null, true, currentPageIndex);
 	}
 
 	private void OnRefreshScenariosTableButtonClick ()
