@@ -47,5 +47,6 @@ public class LoadingModalOverlay : CGameScreen
 		CUIManager.instance.HideOverlay(this);
 		EventDelegate.Execute(new List<EventDelegate>(listeners));
 		OnAcceptButtonClick.Clear();
+		OnCancelButtonClick.Clear();
 	}
 }
