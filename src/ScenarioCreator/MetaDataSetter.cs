@@ -34,7 +34,7 @@ public class MetaDataSetter : StringSetter
 
     public override object GetValue()
     {
-        return metaData == null ? null : metaData[metaKey];
+        return metaData == null || !metaData.ContainsKey(metaKey) ? null : metaData[metaKey];
     }
 
     /// <summary>
