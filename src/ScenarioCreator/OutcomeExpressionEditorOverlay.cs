@@ -375,7 +375,7 @@ public class OutcomeExpressionEditorOverlay : HandleEditorOverlay
 			}
 			if(var.NumberType) {
 				if(EditState != ExpressionEditorOverlay.State.Expression)
-					SetExpressionMode(expression.SyntaxTree);
+					SetExpressionMode();
 			} else {
 				if(EditState != ExpressionEditorOverlay.State.NonNumeric)
 					SetNonNumericMode(var);
