@@ -30,6 +30,8 @@ public class PublishScenarioScreen : BaseScenarioScreen
 
     private string _last_comment;
 
+    private Coroutine m_publishRoutine;
+
     public ChangeVisibilityModal changeVisibilityModal;
 
 
@@ -203,7 +205,8 @@ public class PublishScenarioScreen : BaseScenarioScreen
     {
         StatusModal.Instance.ForceShow("UI_Progress_Message_Status", "UI_Publish_Scen", true, delegate
         {
-            StopCoroutine("DoPublish");
+            if (m_publishRoutine != null)
+                StopCoroutine(m_publishRoutine);
             UnlockUI();
         });
 
@@ -232,7 +235,7 @@ public class PublishScenarioScreen : BaseScenarioScreen
         }
         else
         {
-            StartCoroutine(DoPublish(m_filename, ""));
+            m_publishRoutine = StartCoroutine(DoPublish(m_filename, ""));
         }
     }
     /// <summary>
@@ -250,7 +253,7 @@ public class PublishScenarioScreen : BaseScenarioScreen
                 // publish
                 StatusModal.Instance.ForceShow("UI_Progress_Message_Status", "UI_Republish_Scenario_Text", false, null);
                 LockUI();
-                StartCoroutine(DoPublish(m_filename, _last_comment));
+                m_publishRoutine = StartCoroutine(DoPublish(m_filename, _last_comment));
             }
             else
             {
@@ -332,7 +335,7 @@ public class PublishScenarioScreen : BaseScenarioScreen
                             // publish
                             StatusModal.Instance.ForceShow("UI_Progress_Message_Status", "UI_Republish_Scenario_Text", false, null);
                             LockUI();
-                            StartCoroutine(DoPublish(m_filename, _last_comment));
+                            m_publishRoutine = StartCoroutine(DoPublish(m_filename, _last_comment));
                         }
                         else
                         {
@@ -385,7 +388,7 @@ public class PublishScenarioScreen : BaseScenarioScreen
                                     {
                                         LockUI();
                                         StatusModal.Instance.ForceShow("UI_Progress_Message_Status", "UI_Publish_Scen", false, null);
-                                        StartCoroutine(DoPublish(filename, comment));
+                                        m_publishRoutine = StartCoroutine(DoPublish(filename, comment));
                                     }
                                     else
                                     {
@@ -441,7 +444,7 @@ public class PublishScenarioScreen : BaseScenarioScreen
                             {
                                 LockUI();
                                 StatusModal.Instance.ForceShow("UI_Progress_Message_Status", "UI_Publish_Scen", false, null);
-                                StartCoroutine(DoPublish(filename, comment));
+                                m_publishRoutine = StartCoroutine(DoPublish(filename, comment));
                             }
                             else
                             {
@@ -477,6 +480,7 @@ public class PublishScenarioScreen : BaseScenarioScreen
                 }
                 else
                 {
+                    Debug.Log("Unpublish Failed");
                     if (isMyFile)
                     {
                         if (updatingButton)
@@ -490,8 +494,6 @@ public class PublishScenarioScreen : BaseScenarioScreen
                     }
                 }
             });
-        Debug.Log("Unpublish Failed");
-        UnlockUI();
     }
 
     public void TabVisibility()
