@@ -31,7 +31,7 @@ public class SaveScenarioScreen : BaseScenarioScreen
         m_filename = (info == null) ? string.Empty : ScenarioCreatorAPI.Instance.ScenarioData.scenTitle;
         if (string.IsNullOrEmpty(m_filename))
         {
-            m_filename = ScenarioCreatorAPI.Instance.ScenarioData.scenTitle;
+            m_filename = (info == null) ? string.Empty : info.scenTitle;
             m_filenameInput.value = m_filename;
 
             m_filename = m_filenameInput.value;
@@ -44,12 +44,12 @@ public class SaveScenarioScreen : BaseScenarioScreen
 
         // The default title is filled in only after the filename was taken, so an untitled
         // scenario leaves the field empty and Save disabled.
-        if (string.IsNullOrEmpty(info.scenTitle))
+        if (info != null && string.IsNullOrEmpty(info.scenTitle))
         {
             info.scenTitle = CLocalisationManager.GetText("UI_Untitled_Scenario");
         }
 
-        if (string.IsNullOrEmpty(info.scenDescription))
+        if (info != null && string.IsNullOrEmpty(info.scenDescription))
         {
             info.scenDescription = CLocalisationManager.GetText("UI_Scene_Default_Description");
         }
