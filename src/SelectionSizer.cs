@@ -41,7 +41,7 @@ public class SelectionSizer : MonoBehaviour
         UIWidget component = transform.GetComponent<UIWidget>();
         if (component != null)
         {
-            return transform.position.y + component.CalculateBounds().max.y;
+            return transform.position.y + component.CalculateBounds().min.y;
         }
         return transform.position.y;
     }
