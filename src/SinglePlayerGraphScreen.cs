@@ -68,7 +68,7 @@ public class SinglePlayerGraphScreen : BaseGraphScreen
 			authorityGroupToggle.SetOpen(state: true);
 		}
 		SetWholeGraphVisible("Population", graph == "Population", populationToggles);
-		SetWholeGraphVisible("Lockdown", graph == "Lockdown", populationToggles);
+		SetWholeGraphVisible("Lockdown", graph == "Lockdown", lockdownToggles);
 		RefreshData();
 	}
 
