@@ -28,14 +28,15 @@ public class SpeedRankObject : MonoBehaviour {
 
 		// The name may arrive after the row is filled, so it is polled. Any earlier poll for this
 		// row is stopped first.
+		if (pollCoroutine != null) 
+		{
+			StopCoroutine(pollCoroutine);
+			pollCoroutine = null;
+		}
+
 		if(string.IsNullOrEmpty(score.GetName()) == true)
 		{
 			rankName.text = "...";
-
-			if (pollCoroutine != null) 
-			{
-				StopCoroutine(pollCoroutine);
-			}
 
 			pollCoroutine = StartCoroutine(PollScoreName(score));
 		}
