@@ -11,6 +11,10 @@ public class TooltipMinimapCountry : TooltipCountryStatusObject
 			// Apes is set from the minimap's mode before base.Text runs, so Refresh chooses the
 			// simian tag.
 			Apes = MiniMapController.instance.apeMode;
+			if (Country == null)
+			{
+				return base.Text;
+			}
 			string locationName = CLocalisationManager.GetText(Country.name, CLocalisationManager.ETextType.EAllText);
 
 			return string.Format(format, locationName, base.Text);
