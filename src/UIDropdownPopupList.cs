@@ -4,8 +4,8 @@ using UnityEngine;
 public class UIDropdownPopupList : MonoBehaviour
 {
 	/// <summary>
-	/// Every initialised list registers here so opening one closes all others. Entries are never
-	/// removed.
+	/// Every initialised list registers here so opening one closes all others. Entries are removed
+	/// when their list is destroyed.
 	/// </summary>
 	private static List<UIDropdownPopupList> popups = new List<UIDropdownPopupList>();
 
@@ -66,6 +66,11 @@ public class UIDropdownPopupList : MonoBehaviour
 	private void OnEnable()
 	{
 		SetActive(b: false);
+	}
+
+	private void OnDestroy()
+	{
+		popups.Remove(this);
 	}
 
 	private void Init()
@@ -310,6 +315,7 @@ public class UIDropdownPopupList : MonoBehaviour
 
 	public static void AddToList(UIDropdownPopupList list)
 	{
+		popups.RemoveAll((UIDropdownPopupList p) => p == null);
 		popups.Add(list);
 	}
 
