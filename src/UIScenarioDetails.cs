@@ -324,8 +324,14 @@ public class UIScenarioDetails : MonoBehaviour
                 DestroyImmediate(obj);
             }
 
+            foreach (GameObject obj in otherTagObjects)
+            {
+                DestroyImmediate(obj);
+            }
+
             categoryTagObjects.Clear();
             languageTagObjects.Clear();
+            otherTagObjects.Clear();
 
             foreach (int tagIndex in categoryTags)
             {
