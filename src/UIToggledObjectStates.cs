@@ -108,7 +108,7 @@ public class UIToggledObjectStates : UIToggledObjects
 		else if(offStates.ContainsKey(go))
 		{
 			offStates[go] = state;
-			if(!(!toggleState && state))
+			if(!(toggleState && state))
 			{
 				go.SetActive(state);
 			}
