@@ -8,7 +8,7 @@ public class WorldMapController : MonoBehaviour
 	private List<CountryView> countries;
 
 	/// <summary>
-	/// Every direct child is taken as a country. A child without a CountryView adds null.
+	/// Every direct child is taken as a country. A child without a CountryView is skipped.
 	/// </summary>
 	private void Awake ()
 	{
@@ -17,7 +17,9 @@ public class WorldMapController : MonoBehaviour
 		countries = new List<CountryView> ();
 		for(int i = 0; i < transform.childCount; i++)
 		{
-			countries.Add(transform.GetChild(i).GetComponent<CountryView>());
+			CountryView cv = transform.GetChild(i).GetComponent<CountryView>();
+			if(cv != null)
+				countries.Add(cv);
 		}
 	}
 
