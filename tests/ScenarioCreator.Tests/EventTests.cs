@@ -84,4 +84,16 @@ public partial class CreatorTests
 		Creator::CEventScreen.XMLFromTree(tree, api.GameEvents[0]);
 		Assert.Equal(saved, api.EventsToXML());
 	}
+
+	/// <summary>An event loaded with an if and its else keeps that one else when "else" is added again.</summary>
+	[Fact]
+	public void ALoadedIfTakesNoSecondElse()
+	{
+		ScenarioCreatorAPI api = NewScenarioWithEditors();
+		api.GameEvents = GameEvent.LoadEvents("<GameEvents><GameEvent Name=\"dna\"><DiseaseCondition><Conditions><Cond Op=\"GREATER_THAN\"><FieldVal Field=\"evoPoints\" Target=\"DISEASE\" />" +
+			"<LiteralVal DataType=\"int\" Val=\"10\" /></Cond></Conditions></DiseaseCondition><EventOutcome LogicalOp=\"IF\"><NewsMessage>Rich</NewsMessage></EventOutcome>" +
+			"<EventOutcome LogicalOp=\"ELSE\"><NewsMessage>Poor</NewsMessage></EventOutcome></GameEvent></GameEvents>");
+		Run("click Events_Button", "wait 2", "click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addElseOutcomeButton", "wait 2");
+		Assert.Single(Creator::CEventScreen.instance.SyntaxTree.ToString().Split('\n'), line => line.Contains("conditional (else)"));
+	}
 }
