@@ -219,4 +219,13 @@ public partial class CreatorTests : IDisposable
 		GameObject go = EngineHost.FindObject(name);
 		return go != null && go.activeInHierarchy;
 	}
+
+	[Fact]
+	public void ContactFormTakesAnEmailWithCapitals()
+	{
+		Creator::CUIManager.instance.ShowOverlay("Contact_Overlay");
+		Run("wait 2", "type Contact_Overlay/emailInput Me@Example.com", "type Contact_Overlay/textInput The country list is long",
+			"click Contact_Overlay/reportCatagoryList/toggleButton", "click Contact_Overlay/reportCatagoryList/containerTable/01");
+		Assert.True(EngineHost.FindObject("Contact_Overlay/sendButton").GetComponent<UIButton>().isEnabled);
+	}
 }
