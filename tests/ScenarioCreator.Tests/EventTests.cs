@@ -96,4 +96,18 @@ public partial class CreatorTests
 		Run("click Events_Button", "wait 2", "click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addElseOutcomeButton", "wait 2");
 		Assert.Single(Creator::CEventScreen.instance.SyntaxTree.ToString().Split('\n'), line => line.Contains("conditional (else)"));
 	}
+
+	/// <summary>An outcome's variable chosen after a text variable stays the one chosen.</summary>
+	[Fact]
+	public void AnOutcomeKeepsANumberVariableChosenAfterATextOne()
+	{
+		NewScenarioWithEditors();
+		string always = "Event_Standard/outcomePanel/container/table/000. Statement 1/effects/table/";
+		string shown = Run("click Events_Button", "wait 2", "click Event_Standard/newEventButton", "type Event_Standard/eventNameInput Name",
+			"click Event_Standard/Add_Outcome", "click Event_Standard/outcomePanel/expressionMenu/addAlwaysOutcomeButton", "wait 2",
+			"click Event_Standard/addEffectButton", "wait 2", "click " + always + "000. Statement 1", "wait 2",
+			"type Outcome_Editor/variable/variableInput disease_name", "type Outcome_Editor/variable/variableInput dna",
+			"type Outcome_Editor/expression/input 5", "click Outcome_Editor/applyButton", "wait 2", "show");
+		Assert.Contains("DNA = 5", shown);
+	}
 }
