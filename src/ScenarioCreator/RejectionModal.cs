@@ -11,7 +11,7 @@ public class RejectionModal : ModalMessageBox {
     public UILabel m_declineButtonLabel;
 
     /// <summary>
-    /// Every queued callback runs on one click, then the queue is emptied.
+    /// Every callback queued before a click runs on that click and leaves the queue.
     /// </summary>
     private Queue<ConfirmationCallback> m_callbacks = new Queue<ConfirmationCallback>();
 
@@ -112,10 +112,11 @@ public class RejectionModal : ModalMessageBox {
     }
     
     /// <summary>
-    /// Callbacks queued while this loop runs are run in the same loop, with the same result.
+    /// Callbacks queued while this loop runs wait for the next click.
     /// </summary>
     private void DoCallbacks(bool withResult) {
-        while(m_callbacks.Count > 0)
+        int count = m_callbacks.Count;
+        while(count-- > 0)
             m_callbacks.Dequeue().Invoke(withResult);
     }
 }
