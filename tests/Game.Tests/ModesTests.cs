@@ -170,6 +170,7 @@ public class ModesTests : MenuSession
 		DiseaseSimulator simulator = CGameManager.game.diseaseSimulator;
 		sliders[0].slider.value = 1f;
 		Assert.Equal(simulator.StatValues[0][2], simulator.StatValues[0][1]);
+		Assert.Equal(simulator.StatValues[0][2].ToString("N0"), sliders[0].text.text);
 		sliders[0].slider.value = 0f;
 		Assert.Equal(simulator.StatValues[0][0], simulator.StatValues[0][1]);
 		Assert.Equal("0", sliders[0].text.text);
