@@ -228,4 +228,17 @@ public class MultiplayerTests
 			}
 		}
 	}
+
+	[Fact]
+	public void LockedGenesLookLockedWhenThePlagueEditorFirstShowsThem()
+	{
+		using (MenuSession session = new MenuSession())
+		{
+			session.Run(ToLobby("quickMatch"));
+			session.Run("click editPlagueBtn", "click menuGene1Item/mainTgl");
+			LobbyPlagueEditorGeneItem[] tiles = UnityEngine.Object.FindObjectsOfType<LobbyPlagueEditorGeneItem>().Where(t => t.gene != null).ToArray();
+			Assert.Contains(tiles, t => t.state == LobbyPlagueEditorGeneItem.EState.DISABLED);
+			Assert.All(tiles, t => Assert.Equal(t.state == LobbyPlagueEditorGeneItem.EState.DISABLED, t.bgSpr.spriteName.EndsWith("_Disabled")));
+		}
+	}
 }
