@@ -241,4 +241,31 @@ public class MultiplayerTests
 			Assert.All(tiles, t => Assert.Equal(t.state == LobbyPlagueEditorGeneItem.EState.DISABLED, t.bgSpr.spriteName.EndsWith("_Disabled")));
 		}
 	}
+
+	[Fact]
+	public void AnInviteAcceptedFromAGameLeavesLaterInvitesComing()
+	{
+		using (MultiplayerSession session = new MultiplayerSession())
+		{
+			session.StartClassicGame();
+			List<string> bobInvites = new List<string>(ToLobby("quickMatch")) { "click inviteFriendButton" };
+			Assert.True(session.Second("\"Alice\"", bobInvites.ToArray()), session.output.ToString());
+			Assert.True(session.Second("Multi", "click Alice/button"), session.output.ToString());
+			Assert.True(session.WaitFor(() => CUIManager.instance.IsActiveOverlay("Standard_Confirm_Overlay"), 30), session.output.ToString());
+			Assert.Contains("\"Versus invite\"", session.Run("show"));
+			// Yes, then Yes to leaving the game: the player is in the other's lobby.
+			session.Run("click Standard_Confirm_Overlay/buttonB");
+			Assert.Contains("\"Leave this game?\"", session.Run("show"));
+			session.Run("click Standard_Confirm_Overlay/buttonA");
+			Assert.True(session.WaitFor(() => MultiplayerSession.Network.LobbyHandler.ConnectedLobbyMembers.Count == 2, 30), session.output.ToString());
+
+			// The other leaves and invites again: the invite is shown.
+			Assert.True(session.Second("[quitGameButton]"), session.output.ToString());
+			Assert.True(session.Second("Multi_GameMode", "click quitGameButton"), session.output.ToString());
+			Assert.True(session.Second("\"Alice\"", "click Multi_GameMode/play", "click inviteFriendButton"), session.output.ToString());
+			Assert.True(session.Second("Multi", "click Alice/button"), session.output.ToString());
+			Assert.True(session.WaitFor(() => CUIManager.instance.IsActiveOverlay("Standard_Confirm_Overlay"), 30), session.output.ToString());
+			Assert.Contains("\"Versus invite\"", session.Run("show"));
+		}
+	}
 }
