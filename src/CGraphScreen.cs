@@ -142,7 +142,7 @@ public class CGraphScreen : SinglePlayerGraphScreen
             SetWholeGraphVisible("Population", graph == "Population", populationToggles);
             if(isCure)
             {
-                SetWholeGraphVisible("Lockdown", graph == "Lockdown", populationToggles);
+                SetWholeGraphVisible("Lockdown", graph == "Lockdown", lockdownToggles);
             }
             
             apePopulationToggle.SetOpen(true);
