@@ -247,10 +247,10 @@ public class CMainReportSubScreen : CMainSubScreen
 
     private static bool IsValidEmail(string email)
 	{
-        // The first pattern only accepts lowercase letters, digits and single "-", "." or "_"
+        // The first pattern accepts letters of either case, digits and single "-", "." or "_"
         // separators, with a 2 to 4 letter top-level part. The second limits the length: 1 to 64
         // characters before "@", 4 to 64 after it, and 6 to 100 in total.
-        return  System.Text.RegularExpressions.Regex.IsMatch( email, @"\A[a-z0-9]+([-._][a-z0-9]+)*@([a-z0-9]+(-[a-z0-9]+)*\.)+[a-z]{2,4}\z") &&
+        return  System.Text.RegularExpressions.Regex.IsMatch( email, @"\A[a-z0-9]+([-._][a-z0-9]+)*@([a-z0-9]+(-[a-z0-9]+)*\.)+[a-z]{2,4}\z", System.Text.RegularExpressions.RegexOptions.IgnoreCase ) &&
                 System.Text.RegularExpressions.Regex.IsMatch( email, @"^(?=.{1,64}@.{4,64}$)(?=.{6,100}$).*" );
 	}
 
