@@ -57,4 +57,14 @@ public class ReportTests : IDisposable
 		game.Run("type inputFrom me@example.com");
 		Assert.True(Send.isEnabled);
 	}
+
+	[Fact]
+	public void AReportCanBeSentAgainAfterTheCooldownWhenTheFormWasLeftMeanwhile()
+	{
+		game.Run("type inputFrom me@example.com", "type inputBody The map froze", "click reportCatagoryList/toggleButton", "click reportCatagoryList/containerTable/00", "click reportButtonSend");
+		Assert.True(game.WaitFor(() => CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay")));
+		game.Run("key Escape", "click Menu_Sub_ReportBug/buttonBack", "click Main_Sub_About/buttonReport", "wait 950");
+		game.Run("type inputFrom me2@example.com", "type inputBody The map froze again", "click reportCatagoryList/toggleButton", "click reportCatagoryList/containerTable/01");
+		Assert.True(Send.isEnabled);
+	}
 }
