@@ -85,4 +85,23 @@ public class OptionsTests : MenuSession
 		Restart();
 		Assert.Equal(KeyCode.Escape, CActionManager.instance.ActionGetKey("INPUT_EXIT", false));
 	}
+
+	[Fact]
+	public void ApplyingTheVideoSettingsKeepsTheStoredVSync()
+	{
+		COptionsManager.instance.videoSettings.vSync = EVSync.Off;
+		CloseNotice();
+		Run("click Main_Sub_Main/buttonOptions", "click Toggle_Options_Video", "click videoApplySettings", "click Red_Settings_Overlay/buttonA");
+		Assert.Equal(EVSync.Off, COptionsManager.instance.videoSettings.vSync);
+	}
+
+	[Fact]
+	public void BothKeysOfAnActionReboundBeforeApplyingAreApplied()
+	{
+		CloseNotice();
+		Run("click Main_Sub_Main/buttonOptions", "click Toggle_Options_Controls",
+			"click 1_INPUT_EXIT/primaryInput", "key Q", "click 1_INPUT_EXIT/alternateInput", "key W", "click controlsApplyButton");
+		Assert.Equal(KeyCode.Q, CActionManager.instance.ActionGetKey("INPUT_EXIT", false));
+		Assert.Equal(KeyCode.W, CActionManager.instance.ActionGetKey("INPUT_EXIT", true));
+	}
 }
