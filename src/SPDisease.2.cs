@@ -129,6 +129,10 @@ public partial class SPDisease : Disease, ITutorial
         {
             diseaseData.numTurnsWithoutEvoChange++;
         }
+        else
+        {
+            diseaseData.numTurnsWithoutEvoChange = 0;
+        }
         diseaseData.evoPointsPrevTurn = evoPoints;
         if (diseaseData.numTurnsWithoutEvoChange >= 3)
         {
