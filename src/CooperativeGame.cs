@@ -249,7 +249,9 @@ public class CooperativeGame : IGame {
 	}
 
 	public override void CreateGame(Scenario withScenario = null, Disease.EDiseaseType overrideDiseaseType = Disease.EDiseaseType.BACTERIA) {
+		uint difficulty = Difficulty;
 		base.CreateGame (withScenario, overrideDiseaseType);
+		Difficulty = difficulty;
 		myPlayer = this.network.LocalPlayerInfo;
 		opponentPlayer = this.network.OpponentPlayerInfo;
 
