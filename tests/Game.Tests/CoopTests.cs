@@ -64,6 +64,17 @@ public class CoopTests : MenuSession
 		Run("click MP_EndScreen/exit");
 		Assert.Equal("MainMenuScreen", CUIManager.instance.GetCurrentScreen().name);
 	}
+
+	[Fact]
+	public void PracticeGameIsPlayedOnTheDifficultyChosenInTheLobby()
+	{
+		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/coop", "click Multi_GameMode/play");
+		Run("click practiceMatchButton", "click brutal", "click startPracticeGameButton");
+		CooperativeGame game = CGameManager.game as CooperativeGame;
+		Assert.Equal(2u, game.Difficulty);
+		Assert.Equal(2, game.GetMyDisease().difficulty);
+	}
+
 }
 
 /// <summary>A co-op match between two player processes (MultiplayerSession), from the lobby to its end screen.</summary>
