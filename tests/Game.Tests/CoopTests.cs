@@ -75,6 +75,28 @@ public class CoopTests : MenuSession
 		Assert.Equal(2, game.GetMyDisease().difficulty);
 	}
 
+	[Fact]
+	public void AnInfectBoostUsedAgainInACountryEndsThereWithItsTimer()
+	{
+		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/coop", "click Multi_GameMode/play");
+		Run("click practiceMatchButton", "click startPracticeGameButton");
+		CooperativeGame game = CGameManager.game as CooperativeGame;
+		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Disease mine = game.GetMyDisease();
+		Country usa = World.instance.GetCountry("usa");
+		CoopLocalDisease local = (CoopLocalDisease)usa.GetLocalDisease(mine);
+		// The boost is used on the USA twice, the second time while the first still runs.
+		mine.evoPoints = 100;
+		for (int i = 0; i < 2; i++)
+		{
+			((CHUDScreen)CUIManager.instance.GetCurrentScreen()).HudInterfaceMode = EHudMode.InfectBoost;
+			Run("click WorldMapController/usa");
+		}
+		Assert.True(local.infectBoostCounter > 0, output.ToString());
+		Run("click HUDScreenMP/buttonSpeed3");
+		Assert.True(PlayUntil(() => local.infectBoostCounter == 0, 60), "boost " + local.infectBoostCounter);
+		Assert.Equal(usa.localDiseases.Count(l => ((CoopLocalDisease)l).infectBoostCounter > 0), usa.infectBoostCount);
+	}
 }
 
 /// <summary>A co-op match between two player processes (MultiplayerSession), from the lobby to its end screen.</summary>
