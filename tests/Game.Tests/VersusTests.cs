@@ -89,4 +89,30 @@ public class VersusTests : MenuSession
 		Run("click Bonus_DNA");
 		Assert.Equal(1, rematch.GetMyDisease().bubblesPopped);
 	}
+
+	[Fact]
+	public void EndScreenLogsTheReplaysEvolutionAgainWhenTheOtherSideIsViewed()
+	{
+		Run("click Main_Sub_Main/buttonMultiPlayer", "click buttonPlayOnline", "click Multi_GameMode/quickMatch", "click Multi_GameMode/play");
+		Run("click practiceMatchButton", "click startPracticeGameButton");
+		MultiplayerGame game = CGameManager.game as MultiplayerGame;
+		Run("click Popup_Overlay/close", "click Popup_Overlay/close", "click WorldMapController/usa", "click usa/Bonus_COUNTRY_SELECT");
+		Disease mine = game.GetMyDisease();
+		Func<Technology> affordable = () => mine.technologies.FirstOrDefault(t => mine.CanEvolve(t) && mine.GetEvolveCost(t) <= mine.evoPoints);
+		Run("click HUDScreenMP/buttonSpeed3");
+		Assert.True(PlayUntil(() => World.instance.DiseaseTurn >= 5 && affordable() != null, 60), "day " + World.instance.DiseaseTurn);
+		Technology evolved = affordable();
+		Assert.True(game.EvolveTech(evolved));
+		Assert.True(PlayUntil(World.instance.DiseaseTurn + 3));
+		game.EndGame(IGame.EndGameReason.COMPLETE);
+		Assert.True(PlayUntil(() => CUIManager.instance.GetCurrentScreen().name == "ResultScreen", 60), Run("show"));
+		Run("click ResultScreen/continueButton", "click MP_EndScreen/playReplay");
+		MultiplayerEndScreen end = (MultiplayerEndScreen)CUIManager.instance.GetScreen("MP_EndScreen");
+		Assert.True(PlayUntil(() => end.p1LogOverlay.text.Contains(evolved.name), 60), "day " + World.instance.DiseaseTurn);
+
+		// The other side's view starts the replay and its logs again, from the first day.
+		Run("click MP_EndScreen/togglePlayerView");
+		Assert.DoesNotContain(evolved.name, end.p1LogOverlay.text);
+		Assert.True(PlayUntil(() => end.p1LogOverlay.text.Contains(evolved.name), 60), "day " + World.instance.DiseaseTurn + "\n" + end.p1LogOverlay.text);
+	}
 }
