@@ -44,7 +44,7 @@ public class CoopTests : MenuSession
 		Run("click HUDScreenMP/buttonSpeed3");
 
 		// A bubble the player pops counts once for the statistics.
-		Assert.True(PlayUntil(() => Active("Bonus_DNA"), 60));
+		Assert.True(PlayUntil(() => Active("Bonus_DNA") && EngineHost.FindObject("Bonus_DNA").GetComponent<BonusObject>().disease == game.GetMyDisease(), 60));
 		Run("click Bonus_DNA");
 		Assert.Equal(1, game.GetMyDisease().bubblesPopped);
 
