@@ -139,6 +139,20 @@ public class CContactUsScreen : COverlayWithActions
         CheckSend();
     }
 
+    // Closing the overlay stops the cooldown; it waits again when the overlay is shown.
+    void OnEnable()
+    {
+        if (mbSendCooldown)
+            StartCoroutine(ResumeCooldown());
+    }
+
+    IEnumerator ResumeCooldown()
+    {
+        yield return new WaitForSeconds(submitCooldown);
+        mbSendCooldown = false;
+        CheckSend();
+    }
+
     void SendFail()
     {
         sendButton.isEnabled = true;
