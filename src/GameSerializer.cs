@@ -433,7 +433,7 @@ public class GameSerializer
                 // Each ape entry has four slash-separated values:
                 // count/enteringDead/hordeRatio/stashed. The four arrays are indexed in parallel,
                 // so they must all be at least as long as apes.
-                sb.Append(vehicle.apes[i]).Append('/').Append(vehicle.apesEnteringDead[i]).Append('/').Append(vehicle.apesHordeRatio[i]).Append('/').Append(vehicle.apesStashed[i]);
+                sb.Append(vehicle.apes[i]).Append('/').Append(vehicle.apesEnteringDead[i].ToString(CultureInfo.InvariantCulture)).Append('/').Append(vehicle.apesHordeRatio[i].ToString(CultureInfo.InvariantCulture)).Append('/').Append(vehicle.apesStashed[i]);
                 if (i < vehicle.apes.Length - 1)
                 {
                     sb.Append(",");
@@ -642,8 +642,8 @@ public class GameSerializer
                     if (parts.Length == 4)
                     {
                         vehicle.apes[apeIndex] = long.Parse(parts[0]);
-                        vehicle.apesEnteringDead[apeIndex] = float.Parse(parts[1]);
-                        vehicle.apesHordeRatio[apeIndex] = float.Parse(parts[2]);
+                        vehicle.apesEnteringDead[apeIndex] = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                        vehicle.apesHordeRatio[apeIndex] = float.Parse(parts[2], CultureInfo.InvariantCulture);
                         vehicle.apesStashed[apeIndex] = long.Parse(parts[3]);
                     }
                     else
@@ -722,7 +722,7 @@ public class GameSerializer
         {
             // Pipes are written as "key/value," pairs. The loader splits on '/', so only the first
             // two pieces are used.
-            sb.Append(item.Key).Append("/").Append(item.Value.val).Append(",");
+            sb.Append(item.Key).Append("/").Append(Convert.ToString(item.Value.val, CultureInfo.InvariantCulture)).Append(",");
         }
         sb.Append("\n");
 
@@ -793,7 +793,7 @@ public class GameSerializer
                     {
                         string[] str = pipes[i].Split('/');
                         Country.PopulationPipe pipe = new Country.PopulationPipe();
-                        pipe.Set(Double.Parse(str[1]));
+                        pipe.Set(Double.Parse(str[1], CultureInfo.InvariantCulture));
                         w.countryTransferPipes[int.Parse(str[0])] = pipe;
                     }
                 }
@@ -927,7 +927,7 @@ public class GameSerializer
             sb.Append("\naacosts:");
             foreach (var entry in d.aaCostMultipliers)
             {
-                sb.Append(entry.Key).Append("=").Append(entry.Value).Append(",");
+                sb.Append(entry.Key).Append("=").Append(entry.Value.ToString(CultureInfo.InvariantCulture)).Append(",");
             }
         }
 
@@ -1221,7 +1221,7 @@ public class GameSerializer
                     if (!string.IsNullOrEmpty(pos))
                     {
                         string[] parts = pos.Split(new char[] { '=' });
-                        map[(EAbilityType)Enum.Parse(typeof(EAbilityType), parts[0])] = float.Parse(parts[1]);
+                        map[(EAbilityType)Enum.Parse(typeof(EAbilityType), parts[0])] = float.Parse(parts[1], CultureInfo.InvariantCulture);
                     }
                 }
                 d.aaCostMultipliers = map;
