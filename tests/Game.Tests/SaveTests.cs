@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -130,5 +131,31 @@ public class SaveTests : MenuSession
 		Assert.False(CGameManager.LoadGame(3, ref bFile));
 		Assert.False(bFile);
 		Assert.Null(CGameManager.game);
+	}
+
+	[Fact]
+	public void AGameSavedWhereDecimalsTakeACommaLoadsItsRoutesAsTheyWere()
+	{
+		// A German machine writes a route's time 0.5 as 0,5, and the save lists routes with commas.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			IGame game = StartGame(IGame.GameType.Classic, Disease.EDiseaseType.BACTERIA, 90);
+			List<float> times = new List<float>();
+			game.world.countries.ForEach(c => times.AddRange(c.airRoutes.ConvertAll(r => r.currentTime)));
+			game.SaveGame(0);
+
+			Restart();
+			Program.Run("click Main_Sub_Main/buttonLoad", output);
+			Program.Run("click Menu_Sub_Load/loadGameButton", output);
+			List<float> loaded = new List<float>();
+			CGameManager.game.world.countries.ForEach(c => loaded.AddRange(c.airRoutes.ConvertAll(r => r.currentTime)));
+			Assert.Equal(times, loaded);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
