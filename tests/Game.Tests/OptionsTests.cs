@@ -104,4 +104,17 @@ public class OptionsTests : MenuSession
 		Assert.Equal(KeyCode.Q, CActionManager.instance.ActionGetKey("INPUT_EXIT", false));
 		Assert.Equal(KeyCode.W, CActionManager.instance.ActionGetKey("INPUT_EXIT", true));
 	}
+
+	[Fact]
+	public void AChoicesNextButtonStepsForwardAndItsPreviousButtonBack()
+	{
+		CloseNotice();
+		Run("click Main_Sub_Main/buttonOptions", "click Toggle_Options_Video");
+		UILabel filtering = Options.videoAnisotropic.optionCurrent.GetComponent<UILabel>();
+		Assert.Equal("Disable", filtering.text);
+		Run("click videoAnisotropic/optionNext");
+		Assert.Equal("Enable", filtering.text);
+		Run("click videoAnisotropic/optionPrev");
+		Assert.Equal("Disable", filtering.text);
+	}
 }
