@@ -26,11 +26,11 @@ public class LobbyTipBarAnim : MonoBehaviour
 		if (gameType == IGame.GameType.VersusMP)
 		{
 			// Must match the number of MP_Lobby_Tip texts, numbered from 1.
-			return 12;
+			return MP_TOTAL_TIPS;
 		}
 		if (gameType == IGame.GameType.CoopMP)
 		{
-			return 14;
+			return COOP_TOTAL_TIPS;
 		}
 		// For other modes the total is 0, the id stays 0 and the label is cleared.
 		return 0;
