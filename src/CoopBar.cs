@@ -89,7 +89,6 @@ public class CoopBar : MonoBehaviour
 		{
 			return;
 		}
-		IGame cgame = CGameManager.game;
 		Disease player = CGameManager.localPlayerInfo.disease;
 		// Assumes exactly two diseases. Whichever one is not the local player's is treated as the
 		// other side.
@@ -110,7 +109,6 @@ public class CoopBar : MonoBehaviour
 			return;
 		}
 		World world = World.instance;
-		IGame game = CGameManager.game;
 		// Fraction of the world still healthy, from 0 to 1. It feeds each side's minimum share
 		// below, so the floors shrink as the world fills up. If totalPopulation is zero this
 		// divides by zero.
@@ -121,8 +119,6 @@ public class CoopBar : MonoBehaviour
 		// zero. With both sides at 0 the split comes out 1/2 = 0.5 each.
 		playerSingleInfected += 1L;
 		playerSingleInfected2 += 1L;
-		long infectedThisTurn = player.infectedThisTurn;
-		long infectedThisTurn2 = enemy.infectedThisTurn;
 		// A side's minimum share of the bar is 0.2 times the smallest of healthy fraction, cure
 		// remaining and infected-to-killed ratio. The ratio is long division and truncates, so it
 		// is 0 whenever killed exceeds infected. Example: healthy 0.6, cure 30% done (0.7 left),
@@ -171,7 +167,7 @@ public class CoopBar : MonoBehaviour
 			num4 = this.rightValDebug;
 		}
 		double num5 = (double)world.totalPopulation;
-		long num6 = (long)world.GetTotalHealthy();
+		long num6 = world.GetTotalHealthy();
 		ulong num7 = (ulong)player.GetCurrentTotalKilled();
 		ulong num8 = (ulong)enemy.GetCurrentTotalKilled();
 		long num9 = player.GetCurrentTotalControlledInfected();

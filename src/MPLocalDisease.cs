@@ -876,17 +876,6 @@ public class MPLocalDisease : LocalDisease
         // any infected added above.
         MPLocalDiseaseExternal.LocalDiseaseUpdateSecond(mData, mpCountry.mData, mpDisease.mData);
 
-        LocalDisease otherDisease = null;
-        if (country.localDiseases.Count > 1)
-        {
-            if (country.localDiseases[0] == this)
-                otherDisease = country.localDiseases[1] as MPLocalDisease;
-            else
-                otherDisease = country.localDiseases[0] as MPLocalDisease;
-            MPDisease diseaseMP = otherDisease.disease as MPDisease;
-            float dom = diseaseMP.DominationFlag;
-        }
-
         if (allInfected > 0)
         {
             // Runs once while infectBonusShown stays set: one bonus icon, one bubble count and at
