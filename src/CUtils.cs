@@ -337,7 +337,7 @@ public static class CUtils
 			value = 0f;
 		}
 		// Populations can exceed the int range, so large values round in double instead.
-		double rounded = Math.Abs(value) < int.MaxValue ? Mathf.RoundToInt(value) : Math.Round((double)value);
+		double rounded = Math.Abs(value) < int.MaxValue ? Mathf.RoundToInt(value) : Math.Round(value);
 		string text = rounded.ToString("0", CultureInfo.InvariantCulture);
 		if (showSign && rounded > 0)
 		{
@@ -362,13 +362,13 @@ public static class CUtils
 		{
 			return "0";
 		}
-		double abs = Math.Abs((double)value);
+		double abs = Math.Abs(value);
 		// Digits before the point: 1 for 1..9.99, 2 for 10..99.9; 0 or less below 1.
 		int magnitude = (int)Math.Floor(Math.Log10(abs)) + 1;
 		int decimals = Math.Max(0, SIGNIFICANT_DIGITS - magnitude);
 		// Keeps decimals within what Math.Round accepts; smaller values read as 0.
 		decimals = Math.Min(decimals, 15);
-		double rounded = Math.Round((double)value, decimals, MidpointRounding.AwayFromZero);
+		double rounded = Math.Round(value, decimals, MidpointRounding.AwayFromZero);
 		if (rounded == 0)
 		{
 			return "0";
