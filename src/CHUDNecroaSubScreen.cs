@@ -77,7 +77,7 @@ public class CHUDNecroaSubScreen : CHUDContextSubScreen {
     currentHumanBar.Population = currentPop;
     // The zombie bar is scaled to zombies plus dead, so with 30% zombies and 10% dead its x scale
     // is 0.4.
-    Dictionary<Population.Demographic, float> percents = currentPop.FudgedPercentages(0.01f);
+    Dictionary<Population.Demographic, float> percents = currentPop.FudgedPercentages(Population.DefaultMinimumShare);
     float z = percents[Population.Demographic.Zombie];
     float d = percents[Population.Demographic.Dead];
     barZombie.transform.localScale = new Vector3(z + d, 1f, 1f);

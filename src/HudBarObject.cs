@@ -68,7 +68,7 @@ public class HudBarObject : MonoBehaviour
 
 		// The returned values are used directly as x scales, so they are fractions where 1 is a
 		// full bar.
-		Dictionary<Population.Demographic, float> percentages = Population.FudgedPercentages(0.01f);
+		Dictionary<Population.Demographic, float> percentages = Population.FudgedPercentages(Population.DefaultMinimumShare);
 
 		float infectedPercent = 0.0f;
 		float zombiePercent = 0.0f;

@@ -374,7 +374,7 @@ public class CAirRoutesScreen : CBaseCountryScreen
     void CreateRoute(GameObject go, Country newCountry)
     {
         // Default frequency 0.025, shown as importance 40.
-        TravelRoute tr = new TravelRoute(0.025f);
+        TravelRoute tr = new TravelRoute(Country.DefaultRouteFrequency);
         tr.destination = newCountry;
         tr.source = CurrentCountry;
 
