@@ -78,7 +78,7 @@ public class AbilityButton : MonoBehaviour
 		}
 	}
 
-	public void IsActive( bool state )
+	public void SetEnabled( bool state )
 	{
 		button.isEnabled = state;
 	}

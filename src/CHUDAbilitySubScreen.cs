@@ -341,7 +341,7 @@ public class CHUDAbilitySubScreen : IGameSubScreen
 	{
 		if (this.abilitiesButtonMap.ContainsKey(type))
 		{
-			abilitiesButtonMap[type].IsActive(state);
+			abilitiesButtonMap[type].SetEnabled(state);
 		}
 	}
 

@@ -49,7 +49,7 @@ public class GemButton : MonoBehaviour
 
     /// <summary>
     /// The button is disabled at once. Only a positive cooldownTime schedules re-enabling;
-    /// otherwise IsActive(true) must be called.
+    /// otherwise SetEnabled(true) must be called.
     /// </summary>
     public void DoAbility ()
     {
@@ -63,7 +63,7 @@ public class GemButton : MonoBehaviour
         }
     }
 
-    public void IsActive (bool state)
+    public void SetEnabled (bool state)
     {
         button.isEnabled = state;
     }
