@@ -1029,9 +1029,9 @@ public class PlayerStats
 		this.MP_Rating = 1000;
 		this.MP_HighestRating = 0;
 		// The co-op best scores restart at 999999, not 0.
-		this.MP_Coop_BestScore_v4_0 = 999999;
-		this.MP_Coop_BestScore_v4_1 = 999999;
-		this.MP_Coop_BestScore_v4_2 = 999999;
+		this.MP_Coop_BestScore_v4_0 = IPlayerInfo.NoCoopBestScore;
+		this.MP_Coop_BestScore_v4_1 = IPlayerInfo.NoCoopBestScore;
+		this.MP_Coop_BestScore_v4_2 = IPlayerInfo.NoCoopBestScore;
 		this.MP_Coop_GamesPlayed = 0;
 		this.MP_Coop_GamesWon = 0;
 		this.MP_Coop_DiseaseUnlockCounter = 0;
