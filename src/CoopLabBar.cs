@@ -148,35 +148,35 @@ public class CoopLabBar : MonoBehaviour
 	{
 		// Three slots are shown as single icons up to three labs; above three, only the first slot
 		// stays on and the count appears as text, e.g. 5 labs shows one icon and "5X".
-		bool flag = labCount > 3;
+		bool countAsText = labCount > 3;
 		for (int i = 0; i < 3; i++)
 		{
 			// An incoming lab adds one extra visible slot, so 2 labs plus incoming lights slots 0,
 			// 1 and 2.
-			bool flag2 = (flag ? (i == 0) : (i < labCount + System.Convert.ToInt32(incomingLab)));
+			bool slotShown = (countAsText ? (i == 0) : (i < labCount + System.Convert.ToInt32(incomingLab)));
 			// The incoming slot is the one just past the current labs, and there is none once
 			// three labs fill every slot.
-			bool flag3 = incomingLab && labCount < 3 && i == labCount;
+			bool slotIncoming = incomingLab && labCount < 3 && i == labCount;
 			if (disease == p1Disease)
 			{
-				p1LabAnimators[i].gameObject.SetActive(flag2);
-				if (flag2)
+				p1LabAnimators[i].gameObject.SetActive(slotShown);
+				if (slotShown)
 				{
 					// Incoming is only set on active objects, since hidden animators keep their
 					// previous state until shown again.
-					p1LabAnimators[i].SetBool("Incoming", flag3);
+					p1LabAnimators[i].SetBool("Incoming", slotIncoming);
 				}
 			}
 			else
 			{
-				p2LabAnimators[i].gameObject.SetActive(flag2);
-				if (flag2)
+				p2LabAnimators[i].gameObject.SetActive(slotShown);
+				if (slotShown)
 				{
-					p2LabAnimators[i].SetBool("Incoming", flag3);
+					p2LabAnimators[i].SetBool("Incoming", slotIncoming);
 				}
 			}
 		}
-		((disease == p1Disease) ? p1ActiveLabCounter : p2ActiveLabCounter).SetText(flag ? (labCount + "X") : "");
+		((disease == p1Disease) ? p1ActiveLabCounter : p2ActiveLabCounter).SetText(countAsText ? (labCount + "X") : "");
 	}
 
 	/// <summary>
@@ -199,8 +199,8 @@ public class CoopLabBar : MonoBehaviour
 		}
 		// True while this disease's priority is above its previous distinct value, meaning it is
 		// rising.
-		bool flag = p1Disease.globalPriority > p1LastDiffGlobalPriority;
-		bool flag2 = p2Disease.globalPriority > p2LastDiffGlobalPriority;
+		bool p1Rising = p1Disease.globalPriority > p1LastDiffGlobalPriority;
+		bool p2Rising = p2Disease.globalPriority > p2LastDiffGlobalPriority;
 		if (p1Disease.diseaseNoticed && p2Disease.diseaseNoticed)
 		{
 			if (p1Disease.globalPriority > p2Disease.globalPriority)
@@ -212,7 +212,7 @@ public class CoopLabBar : MonoBehaviour
 					// The trailing player flashes only if rising and within
 					// globalPriorityDiffForTransition of the leader; with leader 0.6 and diff 0.15
 					// it must exceed 0.45, and the floor at 0 keeps that bound non-negative.
-					if (flag2 && p2Disease.globalPriority > Mathf.Max(0f, p1Disease.globalPriority - globalPriorityDiffForTransition))
+					if (p2Rising && p2Disease.globalPriority > Mathf.Max(0f, p1Disease.globalPriority - globalPriorityDiffForTransition))
 					{
 						p2AttentionAnimator.SetBool("On", value: true);
 						p2AttentionAnimator.SetBool("Flashing", value: true);
@@ -235,7 +235,7 @@ public class CoopLabBar : MonoBehaviour
 				{
 					p2AttentionAnimator.SetBool("On", value: true);
 					p2AttentionAnimator.SetBool("Flashing", value: false);
-					if (flag && p1Disease.globalPriority > Mathf.Max(0f, p2Disease.globalPriority - globalPriorityDiffForTransition))
+					if (p1Rising && p1Disease.globalPriority > Mathf.Max(0f, p2Disease.globalPriority - globalPriorityDiffForTransition))
 					{
 						p1AttentionAnimator.SetBool("On", value: true);
 						p1AttentionAnimator.SetBool("Flashing", value: true);
@@ -258,7 +258,7 @@ public class CoopLabBar : MonoBehaviour
 				{
 					p1AttentionAnimator.SetBool("On", value: true);
 					p1AttentionAnimator.SetBool("Flashing", value: false);
-					if (flag2)
+					if (p2Rising)
 					{
 						p2AttentionAnimator.SetBool("On", value: true);
 						p2AttentionAnimator.SetBool("Flashing", value: true);
@@ -272,7 +272,7 @@ public class CoopLabBar : MonoBehaviour
 				{
 					p2AttentionAnimator.SetBool("On", value: true);
 					p2AttentionAnimator.SetBool("Flashing", value: false);
-					if (flag)
+					if (p1Rising)
 					{
 						p1AttentionAnimator.SetBool("On", value: true);
 						p1AttentionAnimator.SetBool("Flashing", value: true);
