@@ -112,26 +112,26 @@ public class CoopBar : MonoBehaviour
 		// Fraction of the world still healthy, from 0 to 1. It feeds each side's minimum share
 		// below, so the floors shrink as the world fills up. If totalPopulation is zero this
 		// divides by zero.
-		float num = 1f * (float)World.instance.GetTotalHealthy() / (float)World.instance.totalPopulation;
+		float healthyShare = 1f * (float)World.instance.GetTotalHealthy() / (float)World.instance.totalPopulation;
 		long playerSingleInfected = MPPlayerData.GetPlayerSingleInfected(player, PlayerDataContext.World);
-		long playerSingleInfected2 = MPPlayerData.GetPlayerSingleInfected(enemy, PlayerDataContext.World);
-		// Both single-infected counts are bumped by one, so num2 below is at least 2 and never
+		long enemySingleInfected = MPPlayerData.GetPlayerSingleInfected(enemy, PlayerDataContext.World);
+		// Both single-infected counts are bumped by one, so singleInfectedTotal below is at least 2 and never
 		// zero. With both sides at 0 the split comes out 1/2 = 0.5 each.
 		playerSingleInfected += 1L;
-		playerSingleInfected2 += 1L;
+		enemySingleInfected += 1L;
 		// A side's minimum share of the bar is 0.2 times the smallest of healthy fraction, cure
 		// remaining and infected-to-killed ratio. The ratio is long division and truncates, so it
 		// is 0 whenever killed exceeds infected. Example: healthy 0.6, cure 30% done (0.7 left),
 		// 900 infected and 99 killed gives ratio 9, so the minimum is 0.2 * 0.6 = 0.12.
-		float threshold = BASE_THRESHOLD * Mathf.Min(new float[]
+		float playerThreshold = BASE_THRESHOLD * Mathf.Min(new float[]
 		{
-			num,
+			healthyShare,
 			1f - player.cureCompletePercent,
 			(1L + player.totalInfected) / (1L + player.totalKilled)
 		});
-		float threshold2 = BASE_THRESHOLD * Mathf.Min(new float[]
+		float enemyThreshold = BASE_THRESHOLD * Mathf.Min(new float[]
 		{
-			num,
+			healthyShare,
 			1f - enemy.cureCompletePercent,
 			(1L + enemy.totalInfected) / (1L + enemy.totalKilled)
 		});
@@ -139,64 +139,64 @@ public class CoopBar : MonoBehaviour
 		// way to 0.
 		if (!World.instance.gameWon)
         {
-			threshold = Mathf.Max(MIN_THRESHOLD, threshold);
-			threshold2 = Mathf.Max(MIN_THRESHOLD, threshold2);
+			playerThreshold = Mathf.Max(MIN_THRESHOLD, playerThreshold);
+			enemyThreshold = Mathf.Max(MIN_THRESHOLD, enemyThreshold);
 		}
-		float num2 = (float)(playerSingleInfected + playerSingleInfected2);
-		float num3 = (float)playerSingleInfected / num2;
+		float singleInfectedTotal = (float)(playerSingleInfected + enemySingleInfected);
+		float leftShare = (float)playerSingleInfected / singleInfectedTotal;
 		// The left floor is applied first and the right floor second. When both cannot be met, the
-		// right side wins, because num3 is rewritten as 1 - num4.
-		if (num3 < threshold)
+		// right side wins, because leftShare is rewritten as 1 - rightShare.
+		if (leftShare < playerThreshold)
 		{
-			num3 = threshold;
+			leftShare = playerThreshold;
 		}
-		float num4 = 1f - num3;
-		if (num4 < threshold2)
+		float rightShare = 1f - leftShare;
+		if (rightShare < enemyThreshold)
 		{
-			num4 = threshold2;
-			num3 = 1f - num4;
+			rightShare = enemyThreshold;
+			leftShare = 1f - rightShare;
 		}
 		// The debug overrides replace the split only when they are 0 or above. OnEnable resets
 		// them to -1, which turns them off.
 		if (this.leftValDebug >= 0f)
 		{
-			num3 = this.leftValDebug;
+			leftShare = this.leftValDebug;
 		}
 		if (this.rightValDebug >= 0f)
 		{
-			num4 = this.rightValDebug;
+			rightShare = this.rightValDebug;
 		}
-		double num5 = (double)world.totalPopulation;
-		long num6 = world.GetTotalHealthy();
-		ulong num7 = (ulong)player.GetCurrentTotalKilled();
-		ulong num8 = (ulong)enemy.GetCurrentTotalKilled();
-		long num9 = player.GetCurrentTotalControlledInfected();
-		ulong num10 = (ulong)enemy.GetCurrentTotalControlledInfected();
-		ulong num11 = (ulong)player.GetCurrentTotalUncontrolledInfected();
-		ulong num12 = (ulong)enemy.GetCurrentTotalUncontrolledInfected();
+		double totalPopulation = (double)world.totalPopulation;
+		long totalHealthy = world.GetTotalHealthy();
+		ulong playerKilled = (ulong)player.GetCurrentTotalKilled();
+		ulong enemyKilled = (ulong)enemy.GetCurrentTotalKilled();
+		long playerControlledInfected = player.GetCurrentTotalControlledInfected();
+		ulong enemyControlledInfected = (ulong)enemy.GetCurrentTotalControlledInfected();
+		ulong playerUncontrolledInfected = (ulong)player.GetCurrentTotalUncontrolledInfected();
+		ulong enemyUncontrolledInfected = (ulong)enemy.GetCurrentTotalUncontrolledInfected();
 		// Unsigned subtraction. If the enemy's uncontrolled infected exceed the player's
-		// controlled infected, this wraps to a huge value instead of going negative. item2 below
+		// controlled infected, this wraps to a huge value instead of going negative. enemySingleSegment below
 		// behaves the same way.
-		ulong item = (ulong)num9 - num12;
-		ulong item2 = num10 - num11;
+		ulong playerSingleSegment = (ulong)playerControlledInfected - enemyUncontrolledInfected;
+		ulong enemySingleSegment = enemyControlledInfected - playerUncontrolledInfected;
 		// Width in pixels that the whole population maps to. Example: 10% of the population gives
 		// RoundToInt(0.1 * 430) = 43.
-		float num13 = 430f;
-		int num14 = 0;
-		// The order must match list2 index for index: dead, single infected, then joint infected
+		float fullWidth = 430f;
+		int runningWidth = 0;
+		// The order must match segmentBars index for index: dead, single infected, then joint infected
 		// for player 1, and the same for player 2. The two lists pair value and sprite by
-		// position. Note that item (player 1's single bar) is built from the enemy's uncontrolled
-		// count, while num12 fills player 1's joint bar.
-		List<ulong> list = new List<ulong>
+		// position. Note that playerSingleSegment (player 1's single bar) is built from the enemy's uncontrolled
+		// count, while enemyUncontrolledInfected fills player 1's joint bar.
+		List<ulong> segmentValues = new List<ulong>
 		{
-			num7,
-			item,
-			num12,
-			num8,
-			item2,
-			num11
+			playerKilled,
+			playerSingleSegment,
+			enemyUncontrolledInfected,
+			enemyKilled,
+			enemySingleSegment,
+			playerUncontrolledInfected
 		};
-		List<UISprite> list2 = new List<UISprite>
+		List<UISprite> segmentBars = new List<UISprite>
 		{
 			this.p1DeadBar,
 			this.p1SingleInfectedBar,
@@ -205,37 +205,37 @@ public class CoopBar : MonoBehaviour
 			this.p2SingleInfectedBar,
 			this.p2JointInfectedBar
 		};
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < segmentValues.Count; i++)
 		{
 			// Each side starts its running width again at index 0 and index 3. Inside a side the
 			// widths add up, so each sprite's width covers its own segment plus the ones before
 			// it. This suggests the sprites overlap from a shared edge.
 			if (i % 3 == 0)
 			{
-				num14 = 0;
+				runningWidth = 0;
 			}
-			if (list[i] > 0UL)
+			if (segmentValues[i] > 0UL)
 			{
-				int num15 = Mathf.RoundToInt((float)list[i] / (float)num5 * num13);
+				int segmentWidth = Mathf.RoundToInt((float)segmentValues[i] / (float)totalPopulation * fullWidth);
 				// Any nonzero segment is at least 4 pixels wide so it stays visible. Because of
 				// this, a side's total can go past 430 when it has many tiny segments.
-				if (num15 < 4)
+				if (segmentWidth < 4)
 				{
-					num15 = 4;
+					segmentWidth = 4;
 				}
-				num14 += num15;
-				list2[i].width = num14;
-				list2[i].gameObject.SetActive(true);
+				runningWidth += segmentWidth;
+				segmentBars[i].width = runningWidth;
+				segmentBars[i].gameObject.SetActive(true);
 			}
 			else
 			{
 				// A zero segment is hidden rather than set to zero width, and it adds nothing to
 				// the running width.
-				list2[i].gameObject.SetActive(false);
+				segmentBars[i].gameObject.SetActive(false);
 			}
 		}
-		this.lastLeftVal = num3;
-		this.lastRightVal = num4;
+		this.lastLeftVal = leftShare;
+		this.lastRightVal = rightShare;
 		// Compares against the value stored at the end of the previous SetUI call, which includes
 		// the +1 offset. A drop shows the down arrow, and no change still shows the up arrow.
 		if (playerSingleInfected < this.lastLeftScore)
@@ -248,7 +248,7 @@ public class CoopBar : MonoBehaviour
 			this.upArrowLeft.SetActive(true);
 			this.downArrowLeft.SetActive(false);
 		}
-		if (playerSingleInfected2 < this.lastRightScore)
+		if (enemySingleInfected < this.lastRightScore)
 		{
 			this.upArrowRight.SetActive(false);
 			this.downArrowRight.SetActive(true);
@@ -260,47 +260,47 @@ public class CoopBar : MonoBehaviour
 		}
 		this.leftScoreText.text = MPPlayerData.GetPlayerTotalInfected(player, PlayerDataContext.World).ToString("N0");
 		this.rightScoreText.text = MPPlayerData.GetPlayerTotalInfected(enemy, PlayerDataContext.World).ToString("N0");
-		int num16 = Mathf.FloorToInt(MPPlayerData.GetPlayerCurePercentage(player, PlayerDataContext.World));
+		int playerCurePercent = Mathf.FloorToInt(MPPlayerData.GetPlayerCurePercentage(player, PlayerDataContext.World));
 		// The cure widget only flashes when the floored whole percentage changes. ResetBuffs
 		// preloads the previous value so a reset does not cause a flash.
-		if(num16 != this.prevPlayerCurePercentage)
+		if(playerCurePercent != this.prevPlayerCurePercentage)
         {
 			this.leftCureFlash.Flash();
-			this.leftCureFlash.SetPercent(num16);
-			this.prevPlayerCurePercentage = num16;
+			this.leftCureFlash.SetPercent(playerCurePercent);
+			this.prevPlayerCurePercentage = playerCurePercent;
 		}
-		int num17 = Mathf.FloorToInt(MPPlayerData.GetPlayerCurePercentage(enemy, PlayerDataContext.World));
-		if (num17 != this.prevEnemyCurePercentage)
+		int enemyCurePercent = Mathf.FloorToInt(MPPlayerData.GetPlayerCurePercentage(enemy, PlayerDataContext.World));
+		if (enemyCurePercent != this.prevEnemyCurePercentage)
 		{
 			this.rightCureFlash.Flash();
-			this.rightCureFlash.SetPercent(num17);
-			this.prevEnemyCurePercentage = num17;
+			this.rightCureFlash.SetPercent(enemyCurePercent);
+			this.prevEnemyCurePercentage = enemyCurePercent;
 		}
 		this.leftDeadText.text = Mathf.FloorToInt(MPPlayerData.GetPlayerDeadPercentage(player, PlayerDataContext.World)).ToString() + "%";
 		this.rightDeadText.text = Mathf.FloorToInt(MPPlayerData.GetPlayerDeadPercentage(enemy, PlayerDataContext.World)).ToString() + "%";        
 		this.lastLeftScore = playerSingleInfected;
-		this.lastRightScore = playerSingleInfected2;
+		this.lastRightScore = enemySingleInfected;
 	}
 
 	public void SetStats(string[] leftTitles, string[] leftValues, string[] rightTitles, string[] rightValues)
 	{
-		int num = this.LeftScores.Length;
-		int num2 = leftTitles.Length;
+		int rowCount = this.LeftScores.Length;
+		int titleCount = leftTitles.Length;
 		// The row count comes from LeftScores, and RightScores and all four label arrays are
 		// indexed with the same i. They must therefore be at least as long as LeftScores. Only
 		// leftTitles decides which rows show, so the right-hand arrays need at least as many
 		// entries as leftTitles.
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < rowCount; i++)
 		{
-			bool flag = i < num2;
-			this.LeftScores[i].gameObject.SetActive(flag);
-			if (flag)
+			bool rowShown = i < titleCount;
+			this.LeftScores[i].gameObject.SetActive(rowShown);
+			if (rowShown)
 			{
 				this.LeftLabelsA[i].SetText(leftTitles[i]);
 				this.LeftLabelsB[i].SetText(leftValues[i]);
 			}
-			this.RightScores[i].gameObject.SetActive(flag);
-			if (flag)
+			this.RightScores[i].gameObject.SetActive(rowShown);
+			if (rowShown)
 			{
 				this.RightLabelsA[i].SetText(rightTitles[i]);
 				this.RightLabelsB[i].SetText(rightValues[i]);
