@@ -167,7 +167,6 @@ public class CoopBar : MonoBehaviour
 			rightShare = this.rightValDebug;
 		}
 		double totalPopulation = (double)world.totalPopulation;
-		long totalHealthy = world.GetTotalHealthy();
 		ulong playerKilled = (ulong)player.GetCurrentTotalKilled();
 		ulong enemyKilled = (ulong)enemy.GetCurrentTotalKilled();
 		long playerControlledInfected = player.GetCurrentTotalControlledInfected();
