@@ -851,7 +851,7 @@ public class CoopCountry : Country
 	{
 		// This is a fallback value only. It is replaced by the whole part of the pipe once the
 		// amount has been added.
-		long num = (long)number;
+		long amount = (long)number;
 		// A negative amount is treated as the reverse transfer of the positive amount.
 		if (number < 0.0)
 		{
@@ -874,60 +874,60 @@ public class CoopCountry : Country
 		// 1 on the third call.
 		PopulationPipe pipe = GetPipe(acting, PT_from, PT_to);
 		pipe.Add(number);
-		num = (long)pipe.val;
-		if (num > 0)
+		amount = (long)pipe.val;
+		if (amount > 0)
 		{
-			pipe.Add(-num);
+			pipe.Add(-amount);
 		}
 		else
 		{
-			num = 0L;
+			amount = 0L;
 		}
 		// Holds the amount asked for beyond what the source population had. It is returned so the
 		// caller knows what could not be moved.
-		long num2 = 0L;
-		if (num != 0L)
+		long excess = 0L;
+		if (amount != 0L)
 		{
 			if (PT_from == EPopulationType.NONE)
 			{
-				mData.originalPopulation += num;
+				mData.originalPopulation += amount;
 			}
 			if (PT_from == EPopulationType.HEALTHY)
 			{
-				if (num > mData.healthyPopulation)
+				if (amount > mData.healthyPopulation)
 				{
-					num2 = num - mData.healthyPopulation;
-					num = mData.healthyPopulation;
+					excess = amount - mData.healthyPopulation;
+					amount = mData.healthyPopulation;
 				}
-				mData.healthyPopulation -= num;
+				mData.healthyPopulation -= amount;
 			}
 			else if (PT_from == EPopulationType.DEAD)
 			{
-				if (num > mData.deadPopulation)
+				if (amount > mData.deadPopulation)
 				{
-					num2 = num - mData.deadPopulation;
-					num = mData.deadPopulation;
+					excess = amount - mData.deadPopulation;
+					amount = mData.deadPopulation;
 				}
-				mData.deadPopulation -= num;
+				mData.deadPopulation -= amount;
 				// Kill credit never goes below zero when more bodies are removed than this disease
 				// killed.
-				if (num > localDisease.killedPopulation)
+				if (amount > localDisease.killedPopulation)
 				{
 					localDisease.killedPopulation = 0L;
 				}
 				else
 				{
-					localDisease.killedPopulation -= num;
+					localDisease.killedPopulation -= amount;
 				}
 			}
 			else if (PT_from == EPopulationType.INFECTED)
 			{
-				if (num > localDisease.controlledInfected)
+				if (amount > localDisease.controlledInfected)
 				{
-					num2 = num - localDisease.controlledInfected;
-					num = localDisease.controlledInfected;
+					excess = amount - localDisease.controlledInfected;
+					amount = localDisease.controlledInfected;
 				}
-				localDisease.controlledInfected -= num;
+				localDisease.controlledInfected -= amount;
 			}
 			else if (PT_from != EPopulationType.NONE)
 			{
@@ -935,27 +935,27 @@ public class CoopCountry : Country
 			}
 			if (PT_to == EPopulationType.HEALTHY)
 			{
-				mData.healthyPopulation += num;
+				mData.healthyPopulation += amount;
 			}
 			else if (PT_to == EPopulationType.DEAD)
 			{
-				mData.deadPopulation += num;
-				localDisease.killedPopulation += num;
+				mData.deadPopulation += amount;
+				localDisease.killedPopulation += amount;
 			}
 			else if (PT_to == EPopulationType.INFECTED)
 			{
-				localDisease.controlledInfected += num;
+				localDisease.controlledInfected += amount;
 			}
 			else if (PT_to == EPopulationType.NONE)
 			{
-				mData.originalPopulation -= num;
+				mData.originalPopulation -= amount;
 			}
 			else
 			{
 				Debug.LogError("UNHANDLED 'to' POP TYPE: " + PT_to);
 			}
 		}
-		return num2;
+		return excess;
 	}
 
 	public double TransferPopulationMultipleInfection(double number, EPopulationType PT_from, Disease acting, EPopulationType PT_to, double defenderKillAttribution = 0.0)
@@ -971,27 +971,27 @@ public class CoopCountry : Country
 		CoopLocalDisease coopLocalDisease = (CoopLocalDisease)GetLocalDisease(coopDisease);
 		PopulationPipe pipe = GetPipe(acting, PT_from, PT_to);
 		pipe.Add(number);
-		long num = (long)pipe.val;
-		if (num > 0)
+		long amount = (long)pipe.val;
+		if (amount > 0)
 		{
-			pipe.Add(-num);
+			pipe.Add(-amount);
 		}
 		else
 		{
-			num = 0L;
+			amount = 0L;
 		}
-		if (num == 0L)
+		if (amount == 0L)
 		{
 			return 0.0;
 		}
-		long num2 = 0L;
-		long num3 = 0L;
-		long num4 = 0L;
-		long num5 = 0L;
-		long num6 = 0L;
+		long excess = 0L;
+		long uncontrolledChange = 0L;
+		long controlledChange = 0L;
+		long sharedChange = 0L;
+		long healthyOrDeadChange = 0L;
 		if (PT_from == EPopulationType.NONE)
 		{
-			originalPopulation += num;
+			originalPopulation += amount;
 		}
 		if (PT_from == EPopulationType.HEALTHY)
 		{
@@ -999,237 +999,237 @@ public class CoopCountry : Country
 			{
 				// While immune shock is active, a healthy-to-infected transfer takes four times
 				// the amount before it is capped by the uninfected pool.
-				num *= 4;
+				amount *= 4;
 			}
-			if (num > coopLocalDisease.uninfectedPopulation)
+			if (amount > coopLocalDisease.uninfectedPopulation)
 			{
-				num = coopLocalDisease.uninfectedPopulation;
+				amount = coopLocalDisease.uninfectedPopulation;
 			}
 			if (PT_to == EPopulationType.INFECTED)
 			{
-				double num7 = 0.0;
+				double healthyShare = 0.0;
 				if (coopLocalDisease.uninfectedPopulation > 0)
 				{
 					// Newly infected people are split by the share of this disease's uninfected
 					// pool that is still healthy. For example, 800 healthy out of 1000 uninfected
 					// sends 80% to controlled infection. The rest are people already carrying the
 					// other disease, and they become uncontrolled.
-					num7 = (double)healthyPopulation / (double)coopLocalDisease.uninfectedPopulation;
-					if (num7 > 1.0)
+					healthyShare = (double)healthyPopulation / (double)coopLocalDisease.uninfectedPopulation;
+					if (healthyShare > 1.0)
 					{
-						num7 = 1.0;
+						healthyShare = 1.0;
 					}
-					if (num7 < 0.0)
+					if (healthyShare < 0.0)
 					{
-						num7 = 0.0;
+						healthyShare = 0.0;
 					}
 				}
-				num6 = ModelUtils.RoundToLong((double)num * num7);
-				if (num6 > num)
+				healthyOrDeadChange = ModelUtils.RoundToLong((double)amount * healthyShare);
+				if (healthyOrDeadChange > amount)
 				{
-					num6 = num;
+					healthyOrDeadChange = amount;
 				}
-				if (num6 > healthyPopulation)
+				if (healthyOrDeadChange > healthyPopulation)
 				{
-					num2 = num6 - healthyPopulation;
-					num6 = healthyPopulation;
+					excess = healthyOrDeadChange - healthyPopulation;
+					healthyOrDeadChange = healthyPopulation;
 				}
-				num3 = num - num6;
-				if (num3 > 0)
+				uncontrolledChange = amount - healthyOrDeadChange;
+				if (uncontrolledChange > 0)
 				{
 					CoopDisease coopDisease2 = World.instance.diseases.Find((Disease a) => a != acting) as CoopDisease;
 					// Uncontrolled infections of the acting disease can only come from people the
 					// other disease already controls and that this disease has not yet taken. The
 					// room left is the other side's controlled count minus this side's
 					// uncontrolled count, floored at zero.
-					long num8 = ((CoopLocalDisease)GetLocalDisease(coopDisease2)).controlledInfected - coopLocalDisease.uncontrolledInfected;
-					if (num8 < 0)
+					long uncontrolledRoom = ((CoopLocalDisease)GetLocalDisease(coopDisease2)).controlledInfected - coopLocalDisease.uncontrolledInfected;
+					if (uncontrolledRoom < 0)
 					{
-						num8 = 0L;
+						uncontrolledRoom = 0L;
 					}
-					if (num3 > num8)
+					if (uncontrolledChange > uncontrolledRoom)
 					{
-						num2 = num3 - num8;
-						num3 = num8;
+						excess = uncontrolledChange - uncontrolledRoom;
+						uncontrolledChange = uncontrolledRoom;
 					}
-					float num9 = coopDisease.NonControlInfectAttack + coopLocalDisease.LocalNonControlInfectAttack - coopDisease2.ControlInfectDefence;
+					float attackMargin = coopDisease.NonControlInfectAttack + coopLocalDisease.LocalNonControlInfectAttack - coopDisease2.ControlInfectDefence;
 					// The uncontrolled share is scaled by a factor clamped to 0.01..10. A positive
 					// attack-minus-defence margin counts double, so a margin of 0.5 with a mod of
 					// 1 gives 1 + 2*0.5 = 2, while a margin of -0.5 gives 1 - 0.5 = 0.5.
-					num3 = ModelUtils.RoundToLong((double)num3 * Mathf.Clamp(coopDisease.NonControlInfectMod + ((num9 > 0f) ? 2f : 1f) * num9, 0.01f, 10f));
-					if (num3 < 0)
+					uncontrolledChange = ModelUtils.RoundToLong((double)uncontrolledChange * Mathf.Clamp(coopDisease.NonControlInfectMod + ((attackMargin > 0f) ? 2f : 1f) * attackMargin, 0.01f, 10f));
+					if (uncontrolledChange < 0)
 					{
-						Debug.LogError(name + " negative uncontrolled change: " + num3 + " after attack");
-						num3 = 0L;
+						Debug.LogError(name + " negative uncontrolled change: " + uncontrolledChange + " after attack");
+						uncontrolledChange = 0L;
 					}
-					if (num3 > num8)
+					if (uncontrolledChange > uncontrolledRoom)
 					{
-						num3 = num8;
+						uncontrolledChange = uncontrolledRoom;
 					}
 				}
-				if (healthyPopulation - num6 < 0)
+				if (healthyPopulation - healthyOrDeadChange < 0)
 				{
 					Debug.LogError(name + " NEGATIVE UNINFECTED?");
 				}
-				healthyPopulation -= num6;
+				healthyPopulation -= healthyOrDeadChange;
 			}
 			else
 			{
-				num6 = num;
-				if (num6 > healthyPopulation)
+				healthyOrDeadChange = amount;
+				if (healthyOrDeadChange > healthyPopulation)
 				{
-					num2 = num6 - healthyPopulation;
-					num6 = healthyPopulation;
+					excess = healthyOrDeadChange - healthyPopulation;
+					healthyOrDeadChange = healthyPopulation;
 				}
-				if (healthyPopulation - num6 < 0)
+				if (healthyPopulation - healthyOrDeadChange < 0)
 				{
 					Debug.LogError(name + " NEGATIVE UNINFECTED?");
 					healthyPopulation = 0L;
 				}
 				else
 				{
-					healthyPopulation -= num6;
+					healthyPopulation -= healthyOrDeadChange;
 				}
 			}
 		}
 		else if (PT_from == EPopulationType.INFECTED)
 		{
-			if (num > coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected)
+			if (amount > coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected)
 			{
-				num = coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected;
+				amount = coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected;
 			}
-			double num10 = 0.0;
+			double uncontrolledShare = 0.0;
 			if (coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected > 0)
 			{
 				// Removals from the infected pool are split in proportion to the uncontrolled and
 				// controlled counts. With 30 uncontrolled and 70 controlled, removing 10 takes 3
 				// uncontrolled and 7 controlled.
-				num10 = (double)coopLocalDisease.uncontrolledInfected / (double)(coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected);
-				if (num10 > 1.0)
+				uncontrolledShare = (double)coopLocalDisease.uncontrolledInfected / (double)(coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected);
+				if (uncontrolledShare > 1.0)
 				{
-					num10 = 1.0;
+					uncontrolledShare = 1.0;
 				}
-				if (num10 < 0.0)
+				if (uncontrolledShare < 0.0)
 				{
-					num10 = 0.0;
+					uncontrolledShare = 0.0;
 				}
 			}
-			num3 = ModelUtils.RoundToLong((double)num * num10);
-			num4 = num - num3;
-			num2 = 0L;
-			if (num3 > coopLocalDisease.uncontrolledInfected)
+			uncontrolledChange = ModelUtils.RoundToLong((double)amount * uncontrolledShare);
+			controlledChange = amount - uncontrolledChange;
+			excess = 0L;
+			if (uncontrolledChange > coopLocalDisease.uncontrolledInfected)
 			{
-				num2 = num3 - coopLocalDisease.uncontrolledInfected;
-				num3 = coopLocalDisease.uncontrolledInfected;
+				excess = uncontrolledChange - coopLocalDisease.uncontrolledInfected;
+				uncontrolledChange = coopLocalDisease.uncontrolledInfected;
 			}
-			if (num4 > coopLocalDisease.controlledInfected)
+			if (controlledChange > coopLocalDisease.controlledInfected)
 			{
-				num4 = coopLocalDisease.controlledInfected;
+				controlledChange = coopLocalDisease.controlledInfected;
 			}
-			if (num4 + num5 > coopLocalDisease.controlledInfected)
+			if (controlledChange + sharedChange > coopLocalDisease.controlledInfected)
 			{
-				num5 = coopLocalDisease.controlledInfected - num4;
+				sharedChange = coopLocalDisease.controlledInfected - controlledChange;
 			}
-			// num is zeroed so it adds nothing further. The amounts taken from this branch are
-			// carried in num3 and num4.
-			num = 0L;
+			// amount is zeroed so it adds nothing further. The amounts taken from this branch are
+			// carried in uncontrolledChange and controlledChange.
+			amount = 0L;
 		}
 		else if (PT_from == EPopulationType.INFECTED_SHARED)
 		{
 			CoopDisease coopDisease3 = World.instance.diseases.Find((Disease a) => a != acting) as CoopDisease;
 			CoopLocalDisease otherLocalDisease = (CoopLocalDisease)GetLocalDisease(coopDisease3);
-			if (num > coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected)
+			if (amount > coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected)
 			{
-				num = coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected;
+				amount = coopLocalDisease.uncontrolledInfected + coopLocalDisease.controlledInfected;
 			}
-			long num11 = coopLocalDisease.uncontrolledInfected + otherLocalDisease.uncontrolledInfected;
-			if (num > num11)
+			long sharedPool = coopLocalDisease.uncontrolledInfected + otherLocalDisease.uncontrolledInfected;
+			if (amount > sharedPool)
 			{
-				num = num11;
+				amount = sharedPool;
 			}
-			long num12 = otherLocalDisease.uncontrolledInfected;
-			double num13 = 1.0;
-			if (num11 > 0)
+			long otherUncontrolled = otherLocalDisease.uncontrolledInfected;
+			double actingShare = 1.0;
+			if (sharedPool > 0)
 			{
 				// The shared pool is both diseases' uncontrolled infections. The acting disease's
 				// part is taken in proportion to its share. When the pool is empty the ratio stays
 				// 1, so everything is asked of the acting disease.
-				num13 = (double)coopLocalDisease.uncontrolledInfected / (double)num11;
+				actingShare = (double)coopLocalDisease.uncontrolledInfected / (double)sharedPool;
 			}
-			num3 = ModelUtils.RoundToLong((double)num * num13);
-			if (num3 > coopLocalDisease.uncontrolledInfected)
+			uncontrolledChange = ModelUtils.RoundToLong((double)amount * actingShare);
+			if (uncontrolledChange > coopLocalDisease.uncontrolledInfected)
 			{
-				num3 = coopLocalDisease.uncontrolledInfected;
+				uncontrolledChange = coopLocalDisease.uncontrolledInfected;
 			}
-			long num14 = (num4 = num - num3);
-			if (num4 > num12)
+			long askedOfOther = (controlledChange = amount - uncontrolledChange);
+			if (controlledChange > otherUncontrolled)
 			{
-				num2 = num14 - num12;
-				num4 = num12;
+				excess = askedOfOther - otherUncontrolled;
+				controlledChange = otherUncontrolled;
 			}
 			// Whatever could not come from the other disease's uncontrolled count is moved back
 			// onto the acting disease's uncontrolled share, and any overflow beyond that is
 			// returned as unmet.
-			num3 += num2;
-			num2 = 0L;
-			if (num3 > coopLocalDisease.uncontrolledInfected)
+			uncontrolledChange += excess;
+			excess = 0L;
+			if (uncontrolledChange > coopLocalDisease.uncontrolledInfected)
 			{
-				num2 = num3 - coopLocalDisease.uncontrolledInfected;
-				num3 = coopLocalDisease.uncontrolledInfected;
+				excess = uncontrolledChange - coopLocalDisease.uncontrolledInfected;
+				uncontrolledChange = coopLocalDisease.uncontrolledInfected;
 			}
-			num = 0L;
+			amount = 0L;
 		}
 		else if (PT_from == EPopulationType.DEAD)
 		{
-			if (num > deadPopulation)
+			if (amount > deadPopulation)
 			{
-				num2 = num - deadPopulation;
-				num = deadPopulation;
+				excess = amount - deadPopulation;
+				amount = deadPopulation;
 			}
-			deadPopulation -= num;
-			if (num > coopLocalDisease.killedPopulation)
+			deadPopulation -= amount;
+			if (amount > coopLocalDisease.killedPopulation)
 			{
-				num = coopLocalDisease.killedPopulation;
+				amount = coopLocalDisease.killedPopulation;
 			}
-			coopLocalDisease.killedPopulation -= num;
-			num6 = num;
+			coopLocalDisease.killedPopulation -= amount;
+			healthyOrDeadChange = amount;
 		}
 		else if (PT_from != EPopulationType.NONE)
 		{
 			Debug.LogError("UNHANDLED 'from' POP TYPE: " + PT_from);
 		}
-		long num15 = num6 + num4 + num3;
+		long totalChange = healthyOrDeadChange + controlledChange + uncontrolledChange;
 		if (PT_to == EPopulationType.HEALTHY)
 		{
 			if (PT_from == EPopulationType.INFECTED || PT_from == EPopulationType.INFECTED_SHARED)
 			{
-				long num16 = num4;
-				if (num4 > 0 && coopLocalDisease.controlledInfected > 0)
+				long curedRemainder = controlledChange;
+				if (controlledChange > 0 && coopLocalDisease.controlledInfected > 0)
 				{
 					// Curing the acting disease's controlled infections hands those people to any
-					// other disease that had them as uncontrolled. Only the remainder, num16,
+					// other disease that had them as uncontrolled. Only the remainder, curedRemainder,
 					// returns to healthy, so nobody is counted twice.
 					for (int i = 0; i < localDiseases.Count; i++)
 					{
 						LocalDisease localDisease = localDiseases[i];
 						if (localDisease != coopLocalDisease)
 						{
-							long num17 = num16;
-							if (num17 > localDisease.uncontrolledInfected)
+							long handedOver = curedRemainder;
+							if (handedOver > localDisease.uncontrolledInfected)
 							{
-								num17 = localDisease.uncontrolledInfected;
+								handedOver = localDisease.uncontrolledInfected;
 							}
-							localDisease.controlledInfected += num17;
-							localDisease.uncontrolledInfected -= num17;
-							num16 -= num17;
+							localDisease.controlledInfected += handedOver;
+							localDisease.uncontrolledInfected -= handedOver;
+							curedRemainder -= handedOver;
 						}
 					}
 				}
-				coopLocalDisease.controlledInfected -= num4;
-				coopLocalDisease.uncontrolledInfected -= num3;
-				if (num16 > 0)
+				coopLocalDisease.controlledInfected -= controlledChange;
+				coopLocalDisease.uncontrolledInfected -= uncontrolledChange;
+				if (curedRemainder > 0)
 				{
-					healthyPopulation += num16;
+					healthyPopulation += curedRemainder;
 				}
 			}
 		}
@@ -1237,7 +1237,7 @@ public class CoopCountry : Country
 		{
 			if (PT_from == EPopulationType.INFECTED || PT_from == EPopulationType.INFECTED_SHARED)
 			{
-				if (num15 > 0)
+				if (totalChange > 0)
 				{
 					// This bookkeeping pairs exactly one other disease with the acting one, so
 					// more than two diseases gives wrong counts.
@@ -1245,49 +1245,49 @@ public class CoopCountry : Country
 					{
 						Debug.LogError("ERROR! Control/Uncontrolled infection population transfer not supported for >2 players. Refactor!");
 					}
-					long num18 = coopLocalDisease.controlledInfected;
-					coopLocalDisease.controlledInfected -= num4;
-					coopLocalDisease.uncontrolledInfected -= num3;
-					long num19 = 0L;
-					long num20 = 0L;
+					long controlledBefore = coopLocalDisease.controlledInfected;
+					coopLocalDisease.controlledInfected -= controlledChange;
+					coopLocalDisease.uncontrolledInfected -= uncontrolledChange;
+					long otherControlledLoss = 0L;
+					long otherUncontrolledLoss = 0L;
 					if (localDiseases.Count > 1)
 					{
 						CoopDisease coopDisease4 = World.instance.diseases.Find((Disease a) => a != acting) as CoopDisease;
 						CoopLocalDisease coopLocalDisease2 = (CoopLocalDisease)GetLocalDisease(coopDisease4);
-						if (num5 > coopLocalDisease2.uncontrolledInfected)
+						if (sharedChange > coopLocalDisease2.uncontrolledInfected)
 						{
-							num5 = coopLocalDisease2.uncontrolledInfected;
+							sharedChange = coopLocalDisease2.uncontrolledInfected;
 						}
-						coopLocalDisease2.uncontrolledInfected -= num5;
-						num19 = num3;
-						if (num19 > coopLocalDisease2.controlledInfected)
+						coopLocalDisease2.uncontrolledInfected -= sharedChange;
+						otherControlledLoss = uncontrolledChange;
+						if (otherControlledLoss > coopLocalDisease2.controlledInfected)
 						{
-							num19 = coopLocalDisease2.controlledInfected;
+							otherControlledLoss = coopLocalDisease2.controlledInfected;
 						}
-						coopLocalDisease2.controlledInfected -= num19;
-						num20 = num4;
+						coopLocalDisease2.controlledInfected -= otherControlledLoss;
+						otherUncontrolledLoss = controlledChange;
 						// Outside shared transfers, the other disease loses uncontrolled
 						// infections in proportion to how many it holds compared with the
 						// attacker's controlled count before removal. For example, 40 uncontrolled
-						// against 100 controlled removes 40% of num4.
-						if (coopLocalDisease2.uncontrolledInfected < num18 && PT_from != EPopulationType.INFECTED_SHARED)
+						// against 100 controlled removes 40% of controlledChange.
+						if (coopLocalDisease2.uncontrolledInfected < controlledBefore && PT_from != EPopulationType.INFECTED_SHARED)
 						{
-							num20 = (long)((double)(num20 * coopLocalDisease2.uncontrolledInfected) * 1.0 / (double)num18);
+							otherUncontrolledLoss = (long)((double)(otherUncontrolledLoss * coopLocalDisease2.uncontrolledInfected) * 1.0 / (double)controlledBefore);
 						}
-						if (num20 > coopLocalDisease2.uncontrolledInfected)
+						if (otherUncontrolledLoss > coopLocalDisease2.uncontrolledInfected)
 						{
-							Debug.LogError("Wanted to remove " + num20 + " uncontrolled from " + coopLocalDisease2.diseaseID + " but only " + coopLocalDisease2.uncontrolledInfected + " left");
-							num20 = coopLocalDisease2.uncontrolledInfected;
+							Debug.LogError("Wanted to remove " + otherUncontrolledLoss + " uncontrolled from " + coopLocalDisease2.diseaseID + " but only " + coopLocalDisease2.uncontrolledInfected + " left");
+							otherUncontrolledLoss = coopLocalDisease2.uncontrolledInfected;
 						}
-						coopLocalDisease2.uncontrolledInfected -= num20;
+						coopLocalDisease2.uncontrolledInfected -= otherUncontrolledLoss;
 						// Part of the deaths, defenderKillAttribution times the total moved, is
 						// credited to the other disease's kill count; below, the same share is
 						// taken off the acting disease's credit. With attribution 0.5 and 100
 						// deaths, each disease is credited 50.
-						long num21 = (long)(defenderKillAttribution * (double)num15);
+						long defenderKills = (long)(defenderKillAttribution * (double)totalChange);
 						if (defenderKillAttribution > 0.0)
 						{
-							coopLocalDisease2.killedPopulation += num21;
+							coopLocalDisease2.killedPopulation += defenderKills;
 						}
 						if (coopLocalDisease2.uncontrolledInfected > coopLocalDisease.controlledInfected)
 						{
@@ -1296,32 +1296,32 @@ public class CoopCountry : Country
 					}
 				}
 			}
-			if (num15 < 0)
+			if (totalChange < 0)
 			{
-				Debug.LogError("NEGATIVE ALL CHANGED FOR DEAD? " + num15 + " controlled: " + num4 + " shared: " + num5 + " uncontrolled: " + num3 + " FROM: " + PT_from + " to " + PT_to + " number: " + number);
+				Debug.LogError("NEGATIVE ALL CHANGED FOR DEAD? " + totalChange + " controlled: " + controlledChange + " shared: " + sharedChange + " uncontrolled: " + uncontrolledChange + " FROM: " + PT_from + " to " + PT_to + " number: " + number);
 			}
-			deadPopulation += num15;
-			long num22 = (long)(defenderKillAttribution * (double)num15);
-			coopLocalDisease.killedPopulation += num15 - num22;
+			deadPopulation += totalChange;
+			long defenderKillShare = (long)(defenderKillAttribution * (double)totalChange);
+			coopLocalDisease.killedPopulation += totalChange - defenderKillShare;
 		}
 		else if (PT_to == EPopulationType.INFECTED)
 		{
-			if (num3 < 0)
+			if (uncontrolledChange < 0)
 			{
 				Debug.LogError(name + " uncontrolled change < 0 attacker: " + coopLocalDisease.disease.name + " fROM: " + PT_from + " to " + PT_to + " number:" + number);
 			}
-			coopLocalDisease.controlledInfected += num6;
-			coopLocalDisease.uncontrolledInfected += num3;
+			coopLocalDisease.controlledInfected += healthyOrDeadChange;
+			coopLocalDisease.uncontrolledInfected += uncontrolledChange;
 		}
 		else if (PT_to == EPopulationType.NONE)
 		{
-			originalPopulation -= num15;
+			originalPopulation -= totalChange;
 		}
 		else
 		{
 			Debug.LogError("UNHANDLED 'to' POP TYPE: " + PT_to);
 		}
-		return num2;
+		return excess;
 	}
 
 	/// <summary>
@@ -1330,54 +1330,54 @@ public class CoopCountry : Country
 	/// </summary>
 	public double TransferInfected(double number, Disease acting)
 	{
-		long num = (long)number;
+		long amount = (long)number;
 		CoopDisease coopDisease = acting as CoopDisease;
 		CoopLocalDisease coopLocalDisease = (CoopLocalDisease)GetLocalDisease(coopDisease);
 		PopulationPipe pipe = GetPipe(acting, EPopulationType.HEALTHY, EPopulationType.INFECTED);
 		pipe.Add(number);
-		num = (long)pipe.val;
-		if (num > 0)
+		amount = (long)pipe.val;
+		if (amount > 0)
 		{
-			pipe.Add(-num);
+			pipe.Add(-amount);
 		}
 		else
 		{
-			num = 0L;
+			amount = 0L;
 		}
-		long num2 = 0L;
+		long excess = 0L;
 		// Arrivals beyond this disease's uninfected pool are returned as unmet rather than moved.
-		if (num > coopLocalDisease.uninfectedPopulation)
+		if (amount > coopLocalDisease.uninfectedPopulation)
 		{
-			num2 = num - coopLocalDisease.uninfectedPopulation;
-			num = coopLocalDisease.uninfectedPopulation;
+			excess = amount - coopLocalDisease.uninfectedPopulation;
+			amount = coopLocalDisease.uninfectedPopulation;
 		}
-		double num3 = 0.0;
+		double healthyShare = 0.0;
 		if (coopLocalDisease.uninfectedPopulation > 0)
 		{
-			num3 = (double)healthyPopulation / (double)coopLocalDisease.uninfectedPopulation;
-			if (num3 > 1.0)
+			healthyShare = (double)healthyPopulation / (double)coopLocalDisease.uninfectedPopulation;
+			if (healthyShare > 1.0)
 			{
-				num3 = 1.0;
+				healthyShare = 1.0;
 			}
-			if (num3 < 0.0)
+			if (healthyShare < 0.0)
 			{
-				num3 = 0.0;
+				healthyShare = 0.0;
 			}
 		}
-		long num4 = ModelUtils.RoundToLong(num3 * (double)num);
-		if (num4 > num)
+		long controlledGain = ModelUtils.RoundToLong(healthyShare * (double)amount);
+		if (controlledGain > amount)
 		{
-			num4 = num;
+			controlledGain = amount;
 		}
-		long num5 = num - num4;
-		if (healthyPopulation - num4 < 0)
+		long uncontrolledGain = amount - controlledGain;
+		if (healthyPopulation - controlledGain < 0)
 		{
 			Debug.Log("Blah");
 			healthyPopulation = 0L;
 		}
 		else
 		{
-			healthyPopulation -= num4;
+			healthyPopulation -= controlledGain;
 		}
 		CoopDisease coopDisease2 = World.instance.diseases.Find((Disease a) => a != acting) as CoopDisease;
 		CoopLocalDisease coopLocalDisease2 = (CoopLocalDisease)GetLocalDisease(coopDisease2);
@@ -1386,18 +1386,18 @@ public class CoopCountry : Country
 			// The uncontrolled gain is capped so this disease's uncontrolled total never exceeds
 			// the other disease's controlled total. If the other disease has no local entry, no
 			// uncontrolled infections are added.
-			if (num5 + coopLocalDisease.uncontrolledInfected > coopLocalDisease2.controlledInfected)
+			if (uncontrolledGain + coopLocalDisease.uncontrolledInfected > coopLocalDisease2.controlledInfected)
 			{
-				num5 = coopLocalDisease2.controlledInfected - coopLocalDisease.uncontrolledInfected;
+				uncontrolledGain = coopLocalDisease2.controlledInfected - coopLocalDisease.uncontrolledInfected;
 			}
 		}
 		else
 		{
-			num5 = 0L;
+			uncontrolledGain = 0L;
 		}
-		coopLocalDisease.controlledInfected += num4;
-		coopLocalDisease.uncontrolledInfected += num5;
-		return num2;
+		coopLocalDisease.controlledInfected += controlledGain;
+		coopLocalDisease.uncontrolledInfected += uncontrolledGain;
+		return excess;
 	}
 
 	public void CountryLethalAttack(double killed, Disease acting)
@@ -1405,20 +1405,20 @@ public class CoopCountry : Country
 		CoopDisease coopDisease = acting as CoopDisease;
 		CoopLocalDisease coopLocalDisease = (CoopLocalDisease)GetLocalDisease(coopDisease);
 		CoopDisease coopDisease2 = (CoopDisease)((World.instance.GetDisease(0) == acting) ? World.instance.GetDisease(1) : World.instance.GetDisease(0));
-		long num = coopLocalDisease.uncontrolledInfected + ((CoopLocalDisease)GetLocalDisease(coopDisease2)).uncontrolledInfected;
-		double num2 = 0.0;
+		long sharedInfected = coopLocalDisease.uncontrolledInfected + ((CoopLocalDisease)GetLocalDisease(coopDisease2)).uncontrolledInfected;
+		double sharedFraction = 0.0;
 		// Kills are scaled by the fraction of all infected who are uncontrolled by either disease,
 		// so only the shared population can die from this attack.
 		if (totalInfected > 0)
 		{
-			num2 = (double)num / (double)totalInfected;
+			sharedFraction = (double)sharedInfected / (double)totalInfected;
 		}
-		long num3 = (long)(killed * num2);
-		float num4 = coopDisease.NonControlLethalAttack - coopDisease2.ControlLethalDefence;
-		long num5 = ModelUtils.RoundToLong((double)num3 * Mathf.Clamp(coopDisease.NonControlLethalMod + ((num4 > 0f) ? 2f : 1f) * num4, 0.01f, 10f));
-		if (num5 > 0)
+		long sharedKilled = (long)(killed * sharedFraction);
+		float attackMargin = coopDisease.NonControlLethalAttack - coopDisease2.ControlLethalDefence;
+		long attackKilled = ModelUtils.RoundToLong((double)sharedKilled * Mathf.Clamp(coopDisease.NonControlLethalMod + ((attackMargin > 0f) ? 2f : 1f) * attackMargin, 0.01f, 10f));
+		if (attackKilled > 0)
 		{
-			TransferPopulationMultipleInfection(num5, EPopulationType.INFECTED_SHARED, acting, EPopulationType.DEAD);
+			TransferPopulationMultipleInfection(attackKilled, EPopulationType.INFECTED_SHARED, acting, EPopulationType.DEAD);
 		}
 	}
 
@@ -1428,12 +1428,12 @@ public class CoopCountry : Country
 		// Deaths grow with the cube of the immune shock counter, are multiplied by at least 1 from
 		// lethality squared, and get ±10% noise. For example, a counter of 2 with lethality up to
 		// 1 gives about 10*8*0.25 = 20.
-		float num = 10f * Mathf.Pow(coopLocalDisease.immuneShockCounter, 3f) * 0.25f * Mathf.Max(1f, Mathf.Pow(acting.globalLethalityMax, 2f)) * ModelUtils.FloatRand(0.9f, 1.1f);
-		if (num > 0f)
+		float deaths = 10f * Mathf.Pow(coopLocalDisease.immuneShockCounter, 3f) * 0.25f * Mathf.Max(1f, Mathf.Pow(acting.globalLethalityMax, 2f)) * ModelUtils.FloatRand(0.9f, 1.1f);
+		if (deaths > 0f)
 		{
 			// Roughly half of these kills are credited to the other disease.
 			float attackerKillAttribution = ModelUtils.FloatRand(0.45f, 0.55f);
-			TransferPopulationMultipleInfection(num, EPopulationType.INFECTED_SHARED, acting, EPopulationType.DEAD, attackerKillAttribution);
+			TransferPopulationMultipleInfection(deaths, EPopulationType.INFECTED_SHARED, acting, EPopulationType.DEAD, attackerKillAttribution);
 		}
 	}
 
@@ -1459,8 +1459,8 @@ public class CoopCountry : Country
 				CoopLocalDisease coopLocalDisease2 = (CoopLocalDisease)localDiseases[i];
 				if (coopLocalDisease != coopLocalDisease2 && coopLocalDisease2.benignMimicCounter > 0)
 				{
-					float num = (float)(coopLocalDisease2.controlledInfected - coopLocalDisease.uncontrolledInfected) / (float)originalPopulation;
-					coopLocalDisease.localCureResearch += medicalBudget * ModelUtils.FloatRand(4.5f, 6f) * Mathf.Max(num, 0.1f) * Mathf.Max(govPublicOrder, 0.2f);
+					float leadShare = (float)(coopLocalDisease2.controlledInfected - coopLocalDisease.uncontrolledInfected) / (float)originalPopulation;
+					coopLocalDisease.localCureResearch += medicalBudget * ModelUtils.FloatRand(4.5f, 6f) * Mathf.Max(leadShare, 0.1f) * Mathf.Max(govPublicOrder, 0.2f);
 					return;
 				}
 			}
@@ -1533,18 +1533,18 @@ public class CoopCountry : Country
 			World.instance.AddBonusIcon(new BonusIcon(World.instance.diseases[0], this, BonusIcon.EBonusIconType.DOUBLE_INFECTED_DNA));
 			World.instance.AddBonusIcon(new BonusIcon(World.instance.diseases[1], this, BonusIcon.EBonusIconType.DOUBLE_INFECTED_DNA));
 		}
-		double num = 0.0;
-		bool flag = false;
+		double publicOrderEffect = 0.0;
+		bool neuraxPresent = false;
 		for (int i = 0; i < localDiseases.Count; i++)
 		{
 			LocalDisease localDisease2 = localDiseases[i];
-			num += ModelUtils.Max(0.0, localDisease2.GetPublicOrderEffect());
+			publicOrderEffect += ModelUtils.Max(0.0, localDisease2.GetPublicOrderEffect());
 			if (localDisease2.disease.diseaseType == Disease.EDiseaseType.NEURAX)
 			{
-				flag = true;
+				neuraxPresent = true;
 			}
 		}
-		CoopCountryExternal.UpdatePublicOrder(mData, num, World.instance.diseases[0].difficultyVariable);
+		CoopCountryExternal.UpdatePublicOrder(mData, publicOrderEffect, World.instance.diseases[0].difficultyVariable);
 		if (airRoutes.Count > 0 && airportStatus)
 		{
 			for (int j = 0; j < airRoutes.Count; j++)
@@ -1570,14 +1570,14 @@ public class CoopCountry : Country
 					// population still alive. Under a NEURAX disease it is also reduced by
 					// severity. For example, frequency 0.5 at 60% alive adds 0.3 a tick, so a
 					// vehicle leaves about every fourth tick.
-					float num2 = travelRoute.frequency * country.currentPopulation / country.originalPopulation * (flag ? (1f - country.totalSeverity / 100f) : 1f);
-					travelRoute.currentTime += num2;
+					float airTravel = travelRoute.frequency * country.currentPopulation / country.originalPopulation * (neuraxPresent ? (1f - country.totalSeverity / 100f) : 1f);
+					travelRoute.currentTime += airTravel;
 					if (!(travelRoute.currentTime >= 1f))
 					{
 						continue;
 					}
 					travelRoute.currentTime -= 1f;
-					List<Disease> list = new List<Disease>();
+					List<Disease> airDiseases = new List<Disease>();
 					for (int k = 0; k < World.instance.diseases.Count; k++)
 					{
 						CoopDisease coopDisease = (CoopDisease)World.instance.diseases[k];
@@ -1585,18 +1585,18 @@ public class CoopCountry : Country
 						CoopLocalDisease coopLocalDisease2 = (CoopLocalDisease)coopDisease.GetLocalDisease(country2);
 						if (CoopLocalDiseaseExternal.AirTransfer(coopDisease.mData, coopLocalDisease.mData, ((CoopCountry)country).mData, coopLocalDisease2.mData, ((CoopCountry)country2).mData))
 						{
-							list.Add(coopLocalDisease.disease);
+							airDiseases.Add(coopLocalDisease.disease);
 						}
 					}
 					Vehicle vehicle = Vehicle.Create();
 					vehicle.type = Vehicle.EVehicleType.Airplane;
 					vehicle.subType = Vehicle.EVehicleSubType.Normal;
 					vehicle.SetRoute(country, country2);
-					if (list != null)
+					if (airDiseases != null)
 					{
-						foreach (Disease item in list)
+						foreach (Disease airDisease in airDiseases)
 						{
-							vehicle.AddInfected(item, ModelUtils.IntRand(1, 10));
+							vehicle.AddInfected(airDisease, ModelUtils.IntRand(1, 10));
 						}
 					}
 					World.instance.AddVehicle(vehicle);
@@ -1624,14 +1624,14 @@ public class CoopCountry : Country
 				{
 					continue;
 				}
-				float num3 = travelRoute2.frequency * country3.currentPopulation / country3.originalPopulation * (flag ? (1f - country3.totalSeverity / 100f) : 1f);
-				travelRoute2.currentTime += num3;
+				float seaTravel = travelRoute2.frequency * country3.currentPopulation / country3.originalPopulation * (neuraxPresent ? (1f - country3.totalSeverity / 100f) : 1f);
+				travelRoute2.currentTime += seaTravel;
 				if (!(travelRoute2.currentTime >= 1f))
 				{
 					continue;
 				}
 				travelRoute2.currentTime -= 1f;
-				List<Disease> list2 = new List<Disease>();
+				List<Disease> seaDiseases = new List<Disease>();
 				for (int m = 0; m < World.instance.diseases.Count; m++)
 				{
 					CoopDisease coopDisease2 = (CoopDisease)World.instance.diseases[m];
@@ -1639,18 +1639,18 @@ public class CoopCountry : Country
 					CoopLocalDisease coopLocalDisease4 = (CoopLocalDisease)coopDisease2.GetLocalDisease(country4);
 					if (CoopLocalDiseaseExternal.SeaTransfer(coopDisease2.mData, coopLocalDisease3.mData, ((CoopCountry)country3).mData, coopLocalDisease4.mData, ((CoopCountry)country4).mData))
 					{
-						list2.Add(coopLocalDisease3.disease);
+						seaDiseases.Add(coopLocalDisease3.disease);
 					}
 				}
 				Vehicle vehicle2 = Vehicle.Create();
 				vehicle2.type = Vehicle.EVehicleType.Boat;
 				vehicle2.subType = Vehicle.EVehicleSubType.Normal;
 				vehicle2.SetRoute(country3, country4);
-				if (list2 != null)
+				if (seaDiseases != null)
 				{
-					foreach (Disease item2 in list2)
+					foreach (Disease seaDisease in seaDiseases)
 					{
-						vehicle2.AddInfected(item2, ModelUtils.IntRand(1, 10));
+						vehicle2.AddInfected(seaDisease, ModelUtils.IntRand(1, 10));
 					}
 				}
 				World.instance.AddVehicle(vehicle2);
@@ -1663,20 +1663,20 @@ public class CoopCountry : Country
 		{
 			isDestroyed = true;
 		}
-		long num4 = 0L;
+		long sum = 0L;
 		for (int n = 0; n < localDiseases.Count; n++)
 		{
 			// Total infected counts only controlled infections. Uncontrolled ones are people
 			// already counted by another disease.
-			num4 += localDiseases[n].controlledInfected;
+			sum += localDiseases[n].controlledInfected;
 		}
-		totalInfected = num4;
-		num4 = 0L;
-		for (int num5 = 0; num5 < localDiseases.Count; num5++)
+		totalInfected = sum;
+		sum = 0L;
+		for (int index = 0; index < localDiseases.Count; index++)
 		{
-			num4 += localDiseases[num5].zombie;
+			sum += localDiseases[index].zombie;
 		}
-		totalZombie = num4;
+		totalZombie = sum;
 		Disease disease = CNetworkManager.network.LocalPlayerInfo.disease;
 		Disease disease2 = (World.instance.diseases[0] == disease) ? World.instance.diseases[1] : World.instance.diseases[0];
 		LocalDisease localDisease3 = GetLocalDisease(disease);
@@ -1717,18 +1717,18 @@ public class CoopCountry : Country
 					continue;
 				}
 				Disease disease = World.instance.diseases[i];
-				int num = vehicle.infected[i];
+				int arrivals = vehicle.infected[i];
 				if (vehicle.actingDisease == disease && coopLocalDisease != null && coopLocalDisease.unscheduledFlightCounter > 0)
 				{
 					// With an unscheduled-flight counter active, arrivals of the acting disease
 					// grow by ten per counter point, with at least one extra.
-					num += Mathf.Max(1, (int)((float)coopLocalDisease.unscheduledFlightCounter * 10f));
+					arrivals += Mathf.Max(1, (int)((float)coopLocalDisease.unscheduledFlightCounter * 10f));
 				}
 				if (vehicle.subType == Vehicle.EVehicleSubType.Unscheduled)
 				{
-					Debug.Log(World.instance.diseases[i].name + " Unscheduled Infected: " + num);
+					Debug.Log(World.instance.diseases[i].name + " Unscheduled Infected: " + arrivals);
 				}
-				TransferInfected(num, disease);
+				TransferInfected(arrivals, disease);
 			}
 			if (vehicle.subType == Vehicle.EVehicleSubType.Unscheduled)
 			{
@@ -1763,12 +1763,12 @@ public class CoopCountry : Country
 		coopLabStatus = (destroy ? ECoopLabState.COOP_LAB_DESTROYED : ECoopLabState.COOP_LAB_INACTIVE);
 		World.instance.UpdateCoopLab(this);
 		// Relies on coopLabDiseaseId having been set by SpawnCoopLab.
-		CoopDisease obj = World.instance.GetDisease(coopLabDiseaseId) as CoopDisease;
-		CoopLocalDisease coopLocalDisease = obj.GetLocalDisease(this) as CoopLocalDisease;
-		obj.coopLabCounter--;
+		CoopDisease labDisease = World.instance.GetDisease(coopLabDiseaseId) as CoopDisease;
+		CoopLocalDisease coopLocalDisease = labDisease.GetLocalDisease(this) as CoopLocalDisease;
+		labDisease.coopLabCounter--;
 		if (destroy)
 		{
-			obj.coopLabsDestroyed++;
+			labDisease.coopLabsDestroyed++;
 		}
 		coopLocalDisease.cureResearchAllocation -= 0.5f;
 		coopLocalDisease.coopLabLocalCounter = 0;
