@@ -56,11 +56,11 @@ public class PlaneObject : VehicleObject
 		public override void Initialise(Vehicle vehicle, CountryView source, CountryView destination, Color color, Color colorRef)
 		{
 				base.Initialise(vehicle, source, destination, color, colorRef);
-				Vector3 vector3 = new Vector3(0.0f, 0.0f, -0.2f);
+				Vector3 lift = new Vector3(0.0f, 0.0f, -0.2f);
 				// Falls back to the country position when the country has no airport. The z offset
 				// lifts the plane above the map.
-				this.mStartPos = ((Object) source.mpAirport == (Object) null ? source.transform.position : source.mpAirport.transform.position) + vector3;
-				this.mTargetPos = ((Object) destination.mpAirport == (Object) null ? destination.transform.position : destination.mpAirport.transform.position) + vector3;
+				this.mStartPos = ((Object) source.mpAirport == (Object) null ? source.transform.position : source.mpAirport.transform.position) + lift;
+				this.mTargetPos = ((Object) destination.mpAirport == (Object) null ? destination.transform.position : destination.mpAirport.transform.position) + lift;
 				// Pushes the target 0.03 past the airport along the flight direction, so arrival
 				// overshoots slightly.
 				this.mTargetPos = this.mTargetPos + Vector3.Normalize(this.mTargetPos - this.mStartPos) * 0.03f;
@@ -74,15 +74,15 @@ public class PlaneObject : VehicleObject
 		public override void InitialiseTargeted(Vehicle vehicle, CountryView source, CountryView destination, Color color, Color colorRef, Vector3? startPos = null, Vector3? endPos = null)
 		{
 				base.InitialiseTargeted(vehicle, source, destination, color, colorRef, startPos, endPos);
-				Vector3 vector3 = new Vector3(0.0f, 0.0f, -0.2f);
+				Vector3 lift = new Vector3(0.0f, 0.0f, -0.2f);
 				if (startPos.HasValue)
-						this.mStartPos = startPos.Value + vector3;
+						this.mStartPos = startPos.Value + lift;
 				else
-						this.mStartPos = ((Object) source.mpAirport == (Object) null ? source.transform.position : source.mpAirport.transform.position) + vector3;
+						this.mStartPos = ((Object) source.mpAirport == (Object) null ? source.transform.position : source.mpAirport.transform.position) + lift;
 				if (endPos.HasValue)
-						this.mTargetPos = endPos.Value + vector3;
+						this.mTargetPos = endPos.Value + lift;
 				else
-						this.mTargetPos = ((Object) destination.mpAirport == (Object) null ? destination.transform.position : destination.mpAirport.transform.position) + vector3;
+						this.mTargetPos = ((Object) destination.mpAirport == (Object) null ? destination.transform.position : destination.mpAirport.transform.position) + lift;
 				this.mTargetPos = this.mTargetPos + Vector3.Normalize(this.mTargetPos - this.mStartPos) * 0.03f;
 				this.SetupPlane(vehicle, source, destination, color, colorRef);
 		}
@@ -190,10 +190,10 @@ public class PlaneObject : VehicleObject
 				this.mfArcHeight = Mathf.Clamp(this.mfDistance * 0.1f, 0.05f, 0.7f);
 				this.mfArcScale = Mathf.Clamp(this.mfDistance / 3f, 0.65f, 1f);
 				this.hasSetMax = false;
-				Vector3 vector3 = this.mTargetPos - this.mStartPos;
+				Vector3 route = this.mTargetPos - this.mStartPos;
 				// Atan2 gives the angle from +x. Subtracting 90 turns the model, which faces +y,
 				// onto the route.
-				this.mfRotation = Mathf.Atan2(vector3.y, vector3.x) * PlaneObject.mfRadTofDeg - 90f;
+				this.mfRotation = Mathf.Atan2(route.y, route.x) * PlaneObject.mfRadTofDeg - 90f;
 				this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, this.mfRotation);
 				this.transform.position = this.mStartPos;
 				this.InitialiseDiseaseTrail();
@@ -229,15 +229,15 @@ public class PlaneObject : VehicleObject
 						Vector3 position = this.transform.position;
 						position.z = -0.15f;
 						this.shadow.transform.position = position;
-						float num = this.mfFactorSpeed * CGameManager.game.DeltaGameTime;
-						this.mfFactor += num;
+						float step = this.mfFactorSpeed * CGameManager.game.DeltaGameTime;
+						this.mfFactor += step;
 						if ((double) this.mfFactor >= 1.0)
 						{
 								this.mfFactor = 1f;
 								this.arrived = true;
 						}
-						float f = this.mfFactor * this.mfDistance;
-						Vector3 vector3_1 = Vector3.Lerp(this.mStartPos, this.mTargetPos, this.mfFactor);
+						float distanceFlown = this.mfFactor * this.mfDistance;
+						Vector3 newPosition = Vector3.Lerp(this.mStartPos, this.mTargetPos, this.mfFactor);
 						// Vertical flight is used only by helicopters set up with a takeoff share
 						// of at most half the trip.
 						if (this.mpVehicle.type == Vehicle.EVehicleType.Helicopter && (double) this.minimumTakeoffDistance > 0.0 && (double) this.takeoffPercentage <= 0.5)
@@ -245,82 +245,81 @@ public class PlaneObject : VehicleObject
 								if (this.rotorProperties == null)
 										this.rotorProperties = new MaterialPropertyBlock();
 								this.rotorProperties.SetFloat("_RotationSpeedMultiplier", 3f);
-								float num1 = this.mfDistance;
-								float num2 = 1f;
+								float distance = this.mfDistance;
 								// Caps the takeoff scale on short routes. It reaches 1 once the
 								// takeoff stretch covers minimumTakeoffDistance.
-								float num3 = Mathf.Clamp(num1 * this.takeoffPercentage / this.minimumTakeoffDistance, 0.0f, 1f);
-								float num4 = this.mfFactor;
-								float x;
-								if ((double) num4 < (double) this.takeoffPercentage)
+								float maxScale = Mathf.Clamp(distance * this.takeoffPercentage / this.minimumTakeoffDistance, 0.0f, 1f);
+								float progress = this.mfFactor;
+								float tilt;
+								if ((double) progress < (double) this.takeoffPercentage)
 								{
 										// Takeoff phase: the helicopter covers only 5% of the
 										// route while climbing and growing, with rotors at speed
 										// 0.
-										float num5 = num4 / this.takeoffPercentage;
-										vector3_1 = Vector3.Lerp(this.mStartPos, this.mTargetPos, num5 * 0.05f);
-										x = 15f * 0.1f * num5;
-										this.scaleObject.transform.localScale = Vector3.one * Mathf.Min(num3, num5) * this.baseScale;
+										float phaseProgress = progress / this.takeoffPercentage;
+										newPosition = Vector3.Lerp(this.mStartPos, this.mTargetPos, phaseProgress * 0.05f);
+										tilt = 15f * 0.1f * phaseProgress;
+										this.scaleObject.transform.localScale = Vector3.one * Mathf.Min(maxScale, phaseProgress) * this.baseScale;
 										this.rotorProperties.SetFloat("_Speed", 0.0f);
 										for (int index = 0; index < this.rotorRenderers.Length; ++index)
 												this.rotorRenderers[index].SetPropertyBlock(this.rotorProperties);
-										vector3_1.z -= this.mfArcHeight * num5;
+										newPosition.z -= this.mfArcHeight * phaseProgress;
 								}
-								else if ((double) num4 >= 1.0 - (double) this.takeoffPercentage)
+								else if ((double) progress >= 1.0 - (double) this.takeoffPercentage)
 								{
-										// Landing phase mirrors takeoff. num5 falls from 1 to 0
+										// Landing phase mirrors takeoff. phaseProgress falls from 1 to 0
 										// over the last takeoffPercentage of the trip.
-										float num5 = (float) (1.0 - ((double) num4 - (1.0 - (double) this.takeoffPercentage)) / (double) this.takeoffPercentage);
-										vector3_1 = Vector3.Lerp(this.mStartPos, this.mTargetPos, 0.95f + (1f - num5) * 0.05f);
-										x = 15f * 0.1f * num5;
+										float phaseProgress = (float) (1.0 - ((double) progress - (1.0 - (double) this.takeoffPercentage)) / (double) this.takeoffPercentage);
+										newPosition = Vector3.Lerp(this.mStartPos, this.mTargetPos, 0.95f + (1f - phaseProgress) * 0.05f);
+										tilt = 15f * 0.1f * phaseProgress;
 										this.rotorProperties.SetFloat("_Speed", 0.0f);
-										this.scaleObject.transform.localScale = Vector3.one * Mathf.Min(num3, num5) * this.baseScale;
+										this.scaleObject.transform.localScale = Vector3.one * Mathf.Min(maxScale, phaseProgress) * this.baseScale;
 										for (int index = 0; index < this.rotorRenderers.Length; ++index)
 												this.rotorRenderers[index].SetPropertyBlock(this.rotorProperties);
-										vector3_1.z -= this.mfArcHeight * num5;
+										newPosition.z -= this.mfArcHeight * phaseProgress;
 								}
 								else
 								{
 										// Cruise remaps the middle of the trip to 5%–95% of the
 										// route.
-										float num5 = (float) (((double) num4 - (double) this.takeoffPercentage) / (1.0 - ((double) this.takeoffPercentage * 2.0)));
-										vector3_1 = Vector3.Lerp(this.mStartPos, this.mTargetPos, 0.05f + num5 * 0.9f);
-										float num6 = 1f;
-										float num7 = Mathf.Min(num3, num6);
-										this.scaleObject.transform.localScale = Vector3.one * num7 * this.baseScale;
-										// Tilt and rotor speed peak at mid-route. Example: num5 =
-										// 0.3 gives num8 = 0.3, a tilt of 15 × (0.1 + 1) and rotor
+										float phaseProgress = (float) (((double) progress - (double) this.takeoffPercentage) / (1.0 - ((double) this.takeoffPercentage * 2.0)));
+										newPosition = Vector3.Lerp(this.mStartPos, this.mTargetPos, 0.05f + phaseProgress * 0.9f);
+										float fullScale = 1f;
+										float scale = Mathf.Min(maxScale, fullScale);
+										this.scaleObject.transform.localScale = Vector3.one * scale * this.baseScale;
+										// Tilt and rotor speed peak at mid-route. Example: phaseProgress =
+										// 0.3 gives endDistance = 0.3, a tilt of 15 × (0.1 + 1) and rotor
 										// speed 0.6.
-										float num8 = (float) (0.5 - (double) Mathf.Abs(num5 - 0.5f));
-										x = 15f * (0.1f + Mathf.Clamp01(num8 * 4f));
-										if ((double) num8 < 0.1)
+										float endDistance = (float) (0.5 - (double) Mathf.Abs(phaseProgress - 0.5f));
+										tilt = 15f * (0.1f + Mathf.Clamp01(endDistance * 4f));
+										if ((double) endDistance < 0.1)
 										{
-												num8 = 0.0f;
+												endDistance = 0.0f;
 										}
 										else
 										{
-												num8 = Mathf.Clamp01(num8 * 2f);
+												endDistance = Mathf.Clamp01(endDistance * 2f);
 										}
-										this.rotorProperties.SetFloat("_Speed", num8);
+										this.rotorProperties.SetFloat("_Speed", endDistance);
 										for (int index = 0; index < this.rotorRenderers.Length; ++index)
 												this.rotorRenderers[index].SetPropertyBlock(this.rotorProperties);
-										vector3_1.z -= this.mfArcHeight * num7;
+										newPosition.z -= this.mfArcHeight * scale;
 								}
-								this.rotationObject.transform.localEulerAngles = new Vector3(x, 0.0f, 0.0f);
+								this.rotationObject.transform.localEulerAngles = new Vector3(tilt, 0.0f, 0.0f);
 						}
 						else
 						{
-								if ((double) f < (double) PlaneObject.mfArcLength)
+								if ((double) distanceFlown < (double) PlaneObject.mfArcLength)
 								{
-										float num4 = Mathf.Max(f / PlaneObject.mfArcLength * this.mfArcScale * this.baseScale, 0.3f);
-										this.scaleObject.transform.localScale = Vector3.one * num4;
+										float scale = Mathf.Max(distanceFlown / PlaneObject.mfArcLength * this.mfArcScale * this.baseScale, 0.3f);
+										this.scaleObject.transform.localScale = Vector3.one * scale;
 								}
-								else if ((double) f > (double) this.mfArcFinish)
+								else if ((double) distanceFlown > (double) this.mfArcFinish)
 								{
 										// This scale multiplies baseScale a second time, unlike
 										// the takeoff branch.
-										float num4 = Mathf.Max((float) ((1.0 - ((double) f - (double) this.mfArcFinish) / (double) PlaneObject.mfArcLength) * (double) this.mfArcScale * (double) this.baseScale), 0.3f);
-										this.scaleObject.transform.localScale = Vector3.one * num4 * this.baseScale;
+										float scale = Mathf.Max((float) ((1.0 - ((double) distanceFlown - (double) this.mfArcFinish) / (double) PlaneObject.mfArcLength) * (double) this.mfArcScale * (double) this.baseScale), 0.3f);
+										this.scaleObject.transform.localScale = Vector3.one * scale * this.baseScale;
 								}
 								else if (!this.hasSetMax)
 								{
@@ -329,14 +328,14 @@ public class PlaneObject : VehicleObject
 								}
 								// Arc height follows sin(πt): zero at both ends and mfArcHeight at
 								// the middle (negative z is up).
-								vector3_1.z -= Mathf.Sin(this.mfFactor * 3.1415927f) * this.mfArcHeight;
-								Vector3 vector3_2 = vector3_1 - this.transform.position;
+								newPosition.z -= Mathf.Sin(this.mfFactor * 3.1415927f) * this.mfArcHeight;
+								Vector3 movement = newPosition - this.transform.position;
 								// Pitch comes from this frame's movement: the vertical change
 								// against the horizontal distance.
-								float num9 = Mathf.Atan2(vector3_2.z, Mathf.Pow(Mathf.Pow(vector3_2.x, 2f) + Mathf.Pow(vector3_2.y, 2f), 0.5f));
-								this.rotationObject.transform.localEulerAngles = new Vector3(num9 * PlaneObject.mfRadTofDeg, 0.0f, 0.0f);
+								float pitch = Mathf.Atan2(movement.z, Mathf.Pow(Mathf.Pow(movement.x, 2f) + Mathf.Pow(movement.y, 2f), 0.5f));
+								this.rotationObject.transform.localEulerAngles = new Vector3(pitch * PlaneObject.mfRadTofDeg, 0.0f, 0.0f);
 						}
-						this.transform.position = vector3_1;
+						this.transform.position = newPosition;
 						this.UpdateDiseaseTrail();
 				}
 				else
