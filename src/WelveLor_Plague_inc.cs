@@ -16,24 +16,24 @@ public class UIDynamicGrid : UIWidgetContainer
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
 			UnityEngine.Transform child = base.transform.GetChild(i);
-			UIPanel component = child.GetComponent<UIPanel>();
-			if (component)
+			UIPanel panel = child.GetComponent<UIPanel>();
+			if (panel)
 			{
-				this.widgets.Add(component);
+				this.widgets.Add(panel);
 			}
 			else
 			{
-				UIDynamicWidget component2 = child.GetComponent<UIDynamicWidget>();
-				if (component2)
+				UIDynamicWidget widget = child.GetComponent<UIDynamicWidget>();
+				if (widget)
 				{
-					this.widgets.Add(component2);
+					this.widgets.Add(widget);
 				}
 				else
 				{
-					UIDynamicGrid component3 = child.GetComponent<UIDynamicGrid>();
-					if (component3)
+					UIDynamicGrid grid = child.GetComponent<UIDynamicGrid>();
+					if (grid)
 					{
-						this.widgets.Add(component3);
+						this.widgets.Add(grid);
 					}
 				}
 			}
@@ -77,8 +77,8 @@ public class UIDynamicGrid : UIWidgetContainer
 
 	public void Reposition()
 	{
-		int num = 0;
-		int num2 = 0;
+		int nextX = 0;
+		int nextY = 0;
 		this._height = 0;
 		this._width = 0;
 		for (int i = 0; i < this.widgets.Count; i++)
@@ -87,39 +87,39 @@ public class UIDynamicGrid : UIWidgetContainer
 			if (NGUITools.GetActive(monoBehaviour.gameObject) || !this.hideInactive)
 			{
 				UnityEngine.Transform transform = monoBehaviour.transform;
-				int num3 = 0;
-				int num4 = 0;
+				int childWidth = 0;
+				int childHeight = 0;
 				if (monoBehaviour is UIPanel)
 				{
 					UIPanel uipanel = monoBehaviour as UIPanel;
-					num3 = (int)uipanel.clipRange.z;
-					num4 = (int)uipanel.clipRange.w;
+					childWidth = (int)uipanel.clipRange.z;
+					childHeight = (int)uipanel.clipRange.w;
 				}
 				else if (monoBehaviour is UIDynamicGrid)
 				{
 					UIDynamicGrid uidynamicGrid = monoBehaviour as UIDynamicGrid;
-					num3 = uidynamicGrid.width;
-					num4 = uidynamicGrid.height;
+					childWidth = uidynamicGrid.width;
+					childHeight = uidynamicGrid.height;
 				}
 				else if (monoBehaviour is UIDynamicWidget)
 				{
 					UIDynamicWidget uidynamicWidget = monoBehaviour as UIDynamicWidget;
-					num3 = uidynamicWidget.width;
-					num4 = uidynamicWidget.height;
+					childWidth = uidynamicWidget.width;
+					childHeight = uidynamicWidget.height;
 				}
 				if (this.arrangement == UIDynamicGrid.Arrangement.Horizontal)
 				{
-					transform.localPosition = new UnityEngine.Vector3((float)num, transform.localPosition.y, transform.localPosition.z);
-					num += num3 + this.padding;
-					this._height = UnityEngine.Mathf.Max(this._height, num4);
-					this._width = UnityEngine.Mathf.Max(this._width, num);
+					transform.localPosition = new UnityEngine.Vector3((float)nextX, transform.localPosition.y, transform.localPosition.z);
+					nextX += childWidth + this.padding;
+					this._height = UnityEngine.Mathf.Max(this._height, childHeight);
+					this._width = UnityEngine.Mathf.Max(this._width, nextX);
 				}
 				else
 				{
-					transform.localPosition = new UnityEngine.Vector3(transform.localPosition.x, (float)(-(float)num2), transform.localPosition.z);
-					num2 += num4 + this.padding;
-					this._height = UnityEngine.Mathf.Max(this._height, num2);
-					this._width = UnityEngine.Mathf.Max(this._width, num3);
+					transform.localPosition = new UnityEngine.Vector3(transform.localPosition.x, (float)(-(float)nextY), transform.localPosition.z);
+					nextY += childHeight + this.padding;
+					this._height = UnityEngine.Mathf.Max(this._height, nextY);
+					this._width = UnityEngine.Mathf.Max(this._width, childWidth);
 				}
 			}
 		}
@@ -339,9 +339,9 @@ public class DataSerializer
 				"'"
 			}));
 		}
-		int num = this.GetArrayLength(1);
-		bArray = new byte[num];
-		for (int i = 0; i < num; i++)
+		int length = this.GetArrayLength(1);
+		bArray = new byte[length];
+		for (int i = 0; i < length; i++)
 		{
 			bArray[i] = this.inputBuffer[this.offset++];
 		}
@@ -350,12 +350,12 @@ public class DataSerializer
 	public void Put(int i)
 	{
 		this.outputBuffer.Add(1);
-		byte[] array = BitConverter.GetBytes(i);
+		byte[] bytes = BitConverter.GetBytes(i);
 		if (!BitConverter.IsLittleEndian)
 		{
-			Array.Reverse(array);
+			Array.Reverse(bytes);
 		}
-		this.outputBuffer.AddRange(array);
+		this.outputBuffer.AddRange(bytes);
 	}
 
 	public void Get(out int i)
@@ -371,15 +371,15 @@ public class DataSerializer
 				"'"
 			}));
 		}
-		int num = 4;
-		byte[] array = new byte[num];
-		Buffer.BlockCopy(this.inputBuffer, this.offset, array, 0, num);
-		this.offset += num;
+		int size = 4;
+		byte[] bytes = new byte[size];
+		Buffer.BlockCopy(this.inputBuffer, this.offset, bytes, 0, size);
+		this.offset += size;
 		if (!BitConverter.IsLittleEndian)
 		{
-			Array.Reverse(array);
+			Array.Reverse(bytes);
 		}
-		i = BitConverter.ToInt32(array, 0);
+		i = BitConverter.ToInt32(bytes, 0);
 	}
 
 	public int GetInt()
@@ -391,24 +391,24 @@ public class DataSerializer
 
 	private int GetArrayLength(int minElementSize)
 	{
-		int num;
-		this.Get(out num);
-		if (num < 0 || num > (this.inputBuffer.Length - this.offset) / minElementSize)
+		int length;
+		this.Get(out length);
+		if (length < 0 || length > (this.inputBuffer.Length - this.offset) / minElementSize)
 		{
-			throw new FormatException("Invalid array length " + num + " at " + this.offset);
+			throw new FormatException("Invalid array length " + length + " at " + this.offset);
 		}
-		return num;
+		return length;
 	}
 
 	public void Put(float f)
 	{
 		this.outputBuffer.Add(2);
-		byte[] array = BitConverter.GetBytes(f);
+		byte[] bytes = BitConverter.GetBytes(f);
 		if (!BitConverter.IsLittleEndian)
 		{
-			Array.Reverse(array);
+			Array.Reverse(bytes);
 		}
-		this.outputBuffer.AddRange(array);
+		this.outputBuffer.AddRange(bytes);
 	}
 
 	public void Get(out float f)
@@ -424,15 +424,15 @@ public class DataSerializer
 				"'"
 			}));
 		}
-		int num = 4;
-		byte[] array = new byte[num];
-		Buffer.BlockCopy(this.inputBuffer, this.offset, array, 0, num);
-		this.offset += num;
+		int size = 4;
+		byte[] bytes = new byte[size];
+		Buffer.BlockCopy(this.inputBuffer, this.offset, bytes, 0, size);
+		this.offset += size;
 		if (!BitConverter.IsLittleEndian)
 		{
-			Array.Reverse(array);
+			Array.Reverse(bytes);
 		}
-		f = BitConverter.ToSingle(array, 0);
+		f = BitConverter.ToSingle(bytes, 0);
 	}
 
 	public float GetFloat()
@@ -477,9 +477,9 @@ public class DataSerializer
 				"'"
 			}));
 		}
-		int num = this.GetArrayLength(5);
-		iArray = new int[num];
-		for (int i = 0; i < num; i++)
+		int length = this.GetArrayLength(5);
+		iArray = new int[length];
+		for (int i = 0; i < length; i++)
 		{
 			iArray[i] = this.GetInt();
 		}
@@ -520,9 +520,9 @@ public class DataSerializer
 				"'"
 			}));
 		}
-		int num = this.GetArrayLength(5);
-		fArray = new float[num];
-		for (int i = 0; i < num; i++)
+		int length = this.GetArrayLength(5);
+		fArray = new float[length];
+		for (int i = 0; i < length; i++)
 		{
 			fArray[i] = this.GetFloat();
 		}
@@ -587,9 +587,9 @@ public class DataSerializer
 				"'"
 			}));
 		}
-		int num = this.GetArrayLength(8);
-		sArray = new string[num];
-		for (int i = 0; i < num; i++)
+		int length = this.GetArrayLength(8);
+		sArray = new string[length];
+		for (int i = 0; i < length; i++)
 		{
 			this.Get(out sArray[i]);
 		}
@@ -849,9 +849,9 @@ public static class ZipUtils
 		{
 			for (ICSharpCode.SharpZipLib.Tar.TarEntry nextEntry = tarInputStream.GetNextEntry(); nextEntry != null; nextEntry = tarInputStream.GetNextEntry())
 			{
-				byte[] array = new byte[nextEntry.Size];
-				tarInputStream.Read(array, 0, array.Length);
-				dictionary.Add(nextEntry.Name, array);
+				byte[] entryBytes = new byte[nextEntry.Size];
+				tarInputStream.Read(entryBytes, 0, entryBytes.Length);
+				dictionary.Add(nextEntry.Name, entryBytes);
 			}
 		}
 		return dictionary;
@@ -866,19 +866,19 @@ public static class ZipUtils
 		}
 		else
 		{
-			int num = 0;
-			byte[] array;
-			int num2 = data.Length / maxChunkSize + 1;
-			for (int i = 1; i < num2; i++)
+			int copied = 0;
+			byte[] chunk;
+			int chunkCount = data.Length / maxChunkSize + 1;
+			for (int i = 1; i < chunkCount; i++)
 			{
-				array = new byte[maxChunkSize];
-				System.Array.Copy(data, num, array, 0, System.Math.Min(maxChunkSize, data.Length - num));
-				dictionary.Add("Data" + i + ".zip", array);
-				num += maxChunkSize;
+				chunk = new byte[maxChunkSize];
+				System.Array.Copy(data, copied, chunk, 0, System.Math.Min(maxChunkSize, data.Length - copied));
+				dictionary.Add("Data" + i + ".zip", chunk);
+				copied += maxChunkSize;
 			}
-			array = new byte[data.Length - num];
-			System.Array.Copy(data, num, array, 0, array.Length);
-			dictionary.Add("Data" + num2 + ".zip", array);
+			chunk = new byte[data.Length - copied];
+			System.Array.Copy(data, copied, chunk, 0, chunk.Length);
+			dictionary.Add("Data" + chunkCount + ".zip", chunk);
 		}
 		return dictionary;
 	}
@@ -889,16 +889,16 @@ public static class ZipUtils
 		{
 			return data["Data.zip"];
 		}
-		int num = 0;
-		byte[] array = new byte[zipSize];
-		int num2 = zipSize / maxChunkSize + 1;
-		for (int i = 1; i <= num2; i++)
+		int copied = 0;
+		byte[] combined = new byte[zipSize];
+		int chunkCount = zipSize / maxChunkSize + 1;
+		for (int i = 1; i <= chunkCount; i++)
 		{
-			byte[] array2 = data["Data" + i + ".zip"];
-			System.Array.Copy(array2, 0, array, num, array2.Length);
-			num += array2.Length;
+			byte[] chunk = data["Data" + i + ".zip"];
+			System.Array.Copy(chunk, 0, combined, copied, chunk.Length);
+			copied += chunk.Length;
 		}
-		return array;
+		return combined;
 	}
 
 	private static byte[] DecompressZipEntry(ICSharpCode.SharpZipLib.Zip.ZipInputStream zipStream)
