@@ -38,77 +38,77 @@ public class PieChart : MonoBehaviour
 		{
 				// This overrides any Step set in the inspector on every call.
 				this.Step = 15f;
-				float[] numArray = new float[factors.Length];
+				float[] shares = new float[factors.Length];
 				// Only the first min(factors, segments) entries take part; later segments are
 				// hidden.
-				int index1 = factors.Length < this.ChartSegments.Count ? factors.Length : this.ChartSegments.Count;
-				float num1 = 0.0f;
-				for (int index = 0; index < index1; ++index)
-						num1 += factors[index];
-				if ((double) num1 == 0.0)
+				int usedCount = factors.Length < this.ChartSegments.Count ? factors.Length : this.ChartSegments.Count;
+				float total = 0.0f;
+				for (int index = 0; index < usedCount; ++index)
+						total += factors[index];
+				if ((double) total == 0.0)
 				{
 						factors[0] = 1f;
-						num1 = 1f;
+						total = 1f;
 				}
-				float num2 = 0.0f;
-				int num3 = 0;
-				for (int index = 0; index < index1; ++index)
+				float raisedTotal = 0.0f;
+				int smallSlices = 0;
+				for (int index = 0; index < usedCount; ++index)
 				{
 						if ((double) factors[index] > 0.0)
 						{
-								numArray[index] = factors[index] / num1;
-								factors[index] = numArray[index];
+								shares[index] = factors[index] / total;
+								factors[index] = shares[index];
 								// Tiny shares are raised to minDegrees so a slice stays visible.
-								// This makes num2 exceed 1, and the rescale below absorbs it.
+								// This makes raisedTotal exceed 1, and the rescale below absorbs it.
 								if ((double) factors[index] < (double) this.minDegrees)
 										factors[index] = this.minDegrees;
-								num2 += factors[index];
+								raisedTotal += factors[index];
 						}
 				}
-				float num4 = 0.0f;
-				float num5 = 0f;
-				float num6 = 0.0f;
+				float startAngle = 0.0f;
+				float sliceAngle = 0f;
+				float endAngle = 0.0f;
 				// Radians per unit of share. Example: shares 0.5, 0.49, 0.02 (raised from 0.01)
-				// give num2 = 1.01, so each unit covers 2π/1.01.
-				float num7 = 6.2831855f * (1f / num2);
+				// give raisedTotal = 1.01, so each unit covers 2π/1.01.
+				float radiansPerShare = 6.2831855f * (1f / raisedTotal);
 				float distance = this.Distance;
-				int index2 = 0;
-				for (int count = this.ChartSegments.Count; index2 < count; ++index2)
+				int slot = 0;
+				for (int count = this.ChartSegments.Count; slot < count; ++slot)
 				{
-						Renderer chartSegment = this.ChartSegments[index2];
-						if (index2 < index1 && (double) factors[index2] > 0.0)
+						Renderer chartSegment = this.ChartSegments[slot];
+						if (slot < usedCount && (double) factors[slot] > 0.0)
 						{
-								num5 = factors[index2] * num7;
-								num6 = num4 + num5;
+								sliceAngle = factors[slot] * radiansPerShare;
+								endAngle = startAngle + sliceAngle;
 								// Mid-angle of the slice, measured clockwise from the top because
 								// sin drives x and cos drives y.
-								float f = (float) (((double) num4 + (double) num6) * 0.5);
+								float midAngle = (float) (((double) startAngle + (double) endAngle) * 0.5);
 								// From the second slice under 10% onward, each small slice pulls
 								// its label Step inward so neighbouring labels don't overlap.
-								if ((double) (factors[index2]) < 0.100000001490116)
+								if ((double) (factors[slot]) < 0.100000001490116)
 								{
-										num3++;
-										if (num3 > 1)
+										smallSlices++;
+										if (smallSlices > 1)
 												distance -= this.Step;
 								}
-								// Labels use the true share (numArray), not the raised one, and
+								// Labels use the true share (shares), not the raised one, and
 								// appear only above 5%.
-								if ((double) numArray[index2] > 0.0500000007450581)
+								if ((double) shares[slot] > 0.0500000007450581)
 								{
-										this.ChartLabels[index2].transform.localPosition = new Vector3(Mathf.Sin(f) * distance, Mathf.Cos(f) * distance, this.ZOffset);
-										this.ChartLabels[index2].SetPercent(Mathf.RoundToInt(numArray[index2] * 100f));
-										this.ChartLabels[index2].gameObject.SetActive(true);
+										this.ChartLabels[slot].transform.localPosition = new Vector3(Mathf.Sin(midAngle) * distance, Mathf.Cos(midAngle) * distance, this.ZOffset);
+										this.ChartLabels[slot].SetPercent(Mathf.RoundToInt(shares[slot] * 100f));
+										this.ChartLabels[slot].gameObject.SetActive(true);
 								}
 								else
-										this.ChartLabels[index2].gameObject.SetActive(false);
-								chartSegment.material.SetFloat("_MinAngle", num4);
-								chartSegment.material.SetFloat("_MaxAngle", num6);
+										this.ChartLabels[slot].gameObject.SetActive(false);
+								chartSegment.material.SetFloat("_MinAngle", startAngle);
+								chartSegment.material.SetFloat("_MaxAngle", endAngle);
 								chartSegment.gameObject.SetActive(true);
-								num4 += num5;
+								startAngle += sliceAngle;
 						}
 						else
 						{
-								this.ChartLabels[index2].gameObject.SetActive(false);
+								this.ChartLabels[slot].gameObject.SetActive(false);
 								chartSegment.gameObject.SetActive(false);
 						}
 				}
