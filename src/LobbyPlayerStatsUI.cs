@@ -43,7 +43,7 @@ public class LobbyPlayerStatsUI : MonoBehaviour
 		}
 		// Only strain types listed in both possibleDiseases and the mode's switch get an entry;
 		// others are skipped.
-		List<DiseaseStat> list = new List<DiseaseStat>();
+		List<DiseaseStat> diseaseStats = new List<DiseaseStat>();
 		foreach (Disease.EDiseaseType possibleDisease in possibleDiseases)
 		{
 			switch (gameType)
@@ -52,35 +52,35 @@ public class LobbyPlayerStatsUI : MonoBehaviour
 				switch (possibleDisease)
 				{
 				case Disease.EDiseaseType.BACTERIA:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Coop_DISEASE_BACTERIA
 					});
 					break;
 				case Disease.EDiseaseType.VIRUS:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Coop_DISEASE_VIRUS
 					});
 					break;
 				case Disease.EDiseaseType.BIO_WEAPON:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Coop_DISEASE_BIO_WEAPON
 					});
 					break;
 				case Disease.EDiseaseType.FUNGUS:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Coop_DISEASE_FUNGUS
 					});
 					break;
 				case Disease.EDiseaseType.PARASITE:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Coop_DISEASE_PARASITE
@@ -92,35 +92,35 @@ public class LobbyPlayerStatsUI : MonoBehaviour
 				switch (possibleDisease)
 				{
 				case Disease.EDiseaseType.BACTERIA:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Disease_BACTERIA
 					});
 					break;
 				case Disease.EDiseaseType.BIO_WEAPON:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Disease_BIO_WEAPON
 					});
 					break;
 				case Disease.EDiseaseType.VIRUS:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Disease_VIRUS
 					});
 					break;
 				case Disease.EDiseaseType.FUNGUS:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Disease_FUNGUS
 					});
 					break;
 				case Disease.EDiseaseType.PARASITE:
-					list.Add(new DiseaseStat
+					diseaseStats.Add(new DiseaseStat
 					{
 						diseaseType = possibleDisease,
 						useCount = player.playerStats.MP_Disease_PARASITE
@@ -130,22 +130,22 @@ public class LobbyPlayerStatsUI : MonoBehaviour
 				break;
 			}
 		}
-		// Sorts by use count, highest first, so list[0] is the most used.
-		list.Sort((DiseaseStat gs1, DiseaseStat gs2) => gs2.useCount.CompareTo(gs1.useCount));
+		// Sorts by use count, highest first, so diseaseStats[0] is the most used.
+		diseaseStats.Sort((DiseaseStat gs1, DiseaseStat gs2) => gs2.useCount.CompareTo(gs1.useCount));
 		// Throws if no entry was added, for example on an empty possibleDiseases or a mode other
 		// than the two handled.
-		DiseaseStat diseaseStat = list[0];
+		DiseaseStat diseaseStat = diseaseStats[0];
 		if (diseaseStat.useCount == 0)
 		{
 			// With no recorded use, BACTERIA is shown; this gives null if BACTERIA is not in
 			// possibleDiseases.
-			diseaseStat = list.Find((DiseaseStat _d) => _d.diseaseType == Disease.EDiseaseType.BACTERIA);
+			diseaseStat = diseaseStats.Find((DiseaseStat _d) => _d.diseaseType == Disease.EDiseaseType.BACTERIA);
 		}
 		mpBacteriaLabel.text = CGameManager.GetDiseaseNameLoc(diseaseStat.diseaseType);
 		mpBacteriaNumberLabel.text = diseaseStat.useCount.ToString();
 		// Player id 1 takes the "_P2" sprite variant.
 		mpBacteriaIcon.spriteName = CGameManager.GetDiseaseSprite(diseaseStat.diseaseType) + ((playerId == 1) ? "_P2" : "");
-		List<GeneStat> list2 = new List<GeneStat>();
+		List<GeneStat> geneStats = new List<GeneStat>();
 		foreach (Gene possibleGene in possibleGenes)
 		{
 			int value = 0;
@@ -156,26 +156,26 @@ public class LobbyPlayerStatsUI : MonoBehaviour
 			// as 3 uses.
 			if (value > 1)
 			{
-				list2.Add(new GeneStat
+				geneStats.Add(new GeneStat
 				{
 					gene = possibleGene,
 					useCount = value - 1
 				});
 			}
 		}
-		for (int i = 0; i < list2.Count; i++)
+		for (int i = 0; i < geneStats.Count; i++)
 		{
-			Debug.Log("geneStats[" + i + "]:" + list2[i].gene.id + ", count:" + list2[i].useCount);
+			Debug.Log("geneStats[" + i + "]:" + geneStats[i].gene.id + ", count:" + geneStats[i].useCount);
 		}
-		list2.Sort((GeneStat gs1, GeneStat gs2) => gs2.useCount.CompareTo(gs1.useCount));
+		geneStats.Sort((GeneStat gs1, GeneStat gs2) => gs2.useCount.CompareTo(gs1.useCount));
 		// Slots past the number of used upgrades are hidden. Nothing here re-enables a slot hidden
 		// on an earlier call.
 		for (int j = 0; j < geneItems.Length; j++)
 		{
 			LobbyPlayerGeneItem lobbyPlayerGeneItem = geneItems[j];
-			if (j < list2.Count)
+			if (j < geneStats.Count)
 			{
-				lobbyPlayerGeneItem.Refresh(list2[j].gene, playerId);
+				lobbyPlayerGeneItem.Refresh(geneStats[j].gene, playerId);
 			}
 			else
 			{
