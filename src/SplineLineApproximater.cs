@@ -24,14 +24,14 @@ public class SplineLineApproximater : MonoBehaviour
 
     public void StartCurve(Vector3 from, Vector3 to, Color lineColor)
     {
-        float num = Vector3.Distance(from, to);
+        float dist = Vector3.Distance(from, to);
         // Assumes the spline has at least three nodes: start, control point and end.
         spline.SegmentNodes[0].transform.position = from;
         spline.SegmentNodes[2].transform.position = to;
         // The bulge is 10% of the distance, clamped to [0.2, arcHeight]. A distance of 10 gives 1.
         // A distance of 50 gives 5, capped to 2 at the default arcHeight.
-        spline.SegmentNodes[1].transform.position = (from + to) * 0.5f + Vector3.back * Mathf.Clamp(num * 0.1f, 0.2f, arcHeight);
-        SetupLine(num, lineColor);
+        spline.SegmentNodes[1].transform.position = (from + to) * 0.5f + Vector3.back * Mathf.Clamp(dist * 0.1f, 0.2f, arcHeight);
+        SetupLine(dist, lineColor);
     }
 
     public void StartLine(Vector3 from, Vector3 to, Color lineColor)
@@ -45,21 +45,21 @@ public class SplineLineApproximater : MonoBehaviour
 
     private void SetupLine(float dist, Color lineColor)
     {
-        // At least 2 points, so num - 1 is never zero. A spline length of 7.5 with nodeDistance 1
+        // At least 2 points, so pointCount - 1 is never zero. A spline length of 7.5 with nodeDistance 1
         // gives 8 points, sampled 1/7 apart.
-        int num = Mathf.CeilToInt(Mathf.Clamp(spline.Length / nodeDistance, 2f, 100f));
-        // The step of 1/(num-1) makes the last sample land at the spline's end.
-        float num2 = 1f / (float)(num - 1);
+        int pointCount = Mathf.CeilToInt(Mathf.Clamp(spline.Length / nodeDistance, 2f, 100f));
+        // The step of 1/(pointCount-1) makes the last sample land at the spline's end.
+        float step = 1f / (float)(pointCount - 1);
         Vector2 mainTextureScale;
-        float num3 = 0f;
+        float progress = 0f;
         currentColor = lineColor;
         lineRenderer.startColor = lineColor;
         lineRenderer.endColor = lineColor;
-        lineRenderer.positionCount = num;
-        for (int i = 0; i < num; i++)
+        lineRenderer.positionCount = pointCount;
+        for (int i = 0; i < pointCount; i++)
         {
-            lineRenderer.SetPosition(i, spline.GetPositionOnSpline(num3));
-            num3 += num2;
+            lineRenderer.SetPosition(i, spline.GetPositionOnSpline(progress));
+            progress += step;
         }
         // Reading .material gives this renderer its own material instance.
         mainTextureScale = lineRenderer.material.mainTextureScale;
