@@ -35,31 +35,31 @@ public partial class SPDisease : Disease, ITutorial
 
 		// Only the first reason is reported; reasons not in the switch show no popup.
 		var authLossReasons = GetAuthorityLossReasons(0);
-		string text, newsText;
+		string titleText, newsText;
 		string category = "event_authority";
 		int severity = 3;
 		switch (authLossReasons[0].type)
 		{
 			case EAuthLoss.AUTH_LOSS_PANIC:
-				text = "%s Panic hurts Authority";
+				titleText = "%s Panic hurts Authority";
 				newsText = "Infected people are panicking about dying. Fund Response initiatives and lockdowns to reduce Infection";
 				break;
 			case EAuthLoss.AUTH_LOSS_DEATHS:
-				text = "%s Fatality rate hurts Authority";
+				titleText = "%s Fatality rate hurts Authority";
 				newsText = "Too many dead people. Fund Response initiatives and lockdowns to reduce the Fatality rate";
 				break;
 			case EAuthLoss.AUTH_LOSS_SPREAD:
-				text = "%s spread hurts Authority";
+				titleText = "%s spread hurts Authority";
 				newsText = "Too many countries infected. Use Quarantine measures to slow the spread";
 				break;
 			case EAuthLoss.AUTH_LOSS_COMPLIANCE:
-				text = "Non-Compliance damaging Authority";
+				titleText = "Non-Compliance damaging Authority";
 				newsText = "Too much Non-Compliance. Fund economic easing initiatives or disable Quarantine measures";
 				break;
 			default:
 				return;
 		}
-		var premessage = new ParameterisedString(CLocalisationManager.GetText(text), new string[] { "disease.name" });
+		var premessage = new ParameterisedString(CLocalisationManager.GetText(titleText), new string[] { "disease.name" });
 		var message = new ParameterisedString(CLocalisationManager.GetText(newsText));
 		World.instance.popupMessages.Add(new PopupMessage(category, premessage, CGameManager.GetDisplayDate(), message, this));
 		World.instance.AddNewsItem(new IGame.NewsItem(premessage, this, null, severity));
@@ -143,12 +143,12 @@ public partial class SPDisease : Disease, ITutorial
         // is showing and only on a turn with no evo point change.
         if (infectedCountries.Count > 0 && diseaseData.fakeNewsStarted && world.DiseaseTurn > 10 && diseaseData.numTurnsWithoutEvoChange > 0 && !diseaseData.dnaBubbleShowing)
         {
-            bool flag2 = false;
+            bool spawnBubble = false;
             if (diseaseData.diseaseType == EDiseaseType.PARASITE && diseaseData.dnaPointsGained < 200)
             {
                 // Parasite rolls 1..149 instead of 1..99, so its base chance is lower; it also
                 // stops spawning once 200 DNA points have been gained.
-                flag2 = (ModelUtils.IntRand(1, 150) < 10 + diseaseData.evoBoost + diseaseData.cureCompletePercent * 10f);
+                spawnBubble = (ModelUtils.IntRand(1, 150) < 10 + diseaseData.evoBoost + diseaseData.cureCompletePercent * 10f);
             }
             else if (diseaseType == EDiseaseType.NEURAX)
             {
@@ -158,14 +158,14 @@ public partial class SPDisease : Disease, ITutorial
                     // Each bubble already spawned lowers the chance by one point, while evoBoost
                     // and cure progress raise it, e.g. 2 bubbles, boost 1, cure 0.5 gives 10 - 2 +
                     // 1 + 5 = 14.
-                    flag2 = (ModelUtils.IntRand(1, 100) < 10 - diseaseData.numDNABubbles + diseaseData.evoBoost + diseaseData.cureCompletePercent * 10f);
+                    spawnBubble = (ModelUtils.IntRand(1, 100) < 10 - diseaseData.numDNABubbles + diseaseData.evoBoost + diseaseData.cureCompletePercent * 10f);
                 }
             }
             else
             {
-                flag2 = (ModelUtils.IntRand(1, 100) < 10 - diseaseData.numDNABubbles + diseaseData.evoBoost + diseaseData.cureCompletePercent * 10f);
+                spawnBubble = (ModelUtils.IntRand(1, 100) < 10 - diseaseData.numDNABubbles + diseaseData.evoBoost + diseaseData.cureCompletePercent * 10f);
             }
-            if (flag2)
+            if (spawnBubble)
             {
                 diseaseData.numDNABubbles++;
                 diseaseData.numDNABubblesWithoutTouch++;
@@ -264,15 +264,15 @@ public partial class SPDisease : Disease, ITutorial
 			World.instance.AddAchievement(EAchievement.A_onTheFence);
 		}
 
-		long num = diseaseData.infectedThisTurn;
-		if (num < 0L) num = 0L;
+		long turnTotal = diseaseData.infectedThisTurn;
+		if (turnTotal < 0L) turnTotal = 0L;
 		// Running mean over turnNumber turns; negative turn values count as zero so cures do not
 		// pull the average down. turnNumber must be at least 1 or this divides by zero.
-		diseaseData.averageInfected = (diseaseData.averageInfected * (double)(diseaseData.turnNumber - 1) + num) / diseaseData.turnNumber;
+		diseaseData.averageInfected = (diseaseData.averageInfected * (double)(diseaseData.turnNumber - 1) + turnTotal) / diseaseData.turnNumber;
 		
-		num = diseaseData.deadThisTurn;
-		if (num < 0L) num = 0L;
-		diseaseData.averageDead = (diseaseData.averageDead * (double)(diseaseData.turnNumber - 1) + num) / diseaseData.turnNumber;
+		turnTotal = diseaseData.deadThisTurn;
+		if (turnTotal < 0L) turnTotal = 0L;
+		diseaseData.averageDead = (diseaseData.averageDead * (double)(diseaseData.turnNumber - 1) + turnTotal) / diseaseData.turnNumber;
 		
 		IPlayerInfo localPlayerInfo = CNetworkManager.network.LocalPlayerInfo;
 		// Player statistics only accumulate for the local player's disease.
