@@ -64,31 +64,31 @@ public class NewsHistoryObject : MonoBehaviour
     /// </summary>
     private void ChangeLanguage(string language = null, string code = null)
     {
-        string text = CLocalisationManager.GetParameterisedText(News.news, News.diseases, News.countries);
-        string text2 = null;
+        string headline = CLocalisationManager.GetParameterisedText(News.news, News.diseases, News.countries);
+        string evolutionName = null;
         if (News.disease != null && News.disease.techEvolved.Count > 0)
         {
             // Only the most recent history entry is checked for an evolved technology.
             TechHistory techHistory = News.disease.history[News.disease.history.Count - 1] as TechHistory;
             if (techHistory != null)
             {
-                text2 = CLocalisationManager.GetText(News.disease.GetTechnology(techHistory.id).name);
+                evolutionName = CLocalisationManager.GetText(News.disease.GetTechnology(techHistory.id).name);
             }
         }
         else
         {
-            text2 = CLocalisationManager.GetText("IG_No_Evolution");
+            evolutionName = CLocalisationManager.GetText("IG_No_Evolution");
         }
         // %C, %D and %E are replaced after the parameterised text is built.
         if (News.country != null)
         {
-            text = text.Replace("%C", CLocalisationManager.GetText(News.country.name));
+            headline = headline.Replace("%C", CLocalisationManager.GetText(News.country.name));
         }
         if (News.disease != null)
         {
-            text = text.Replace("%D", News.disease.name);
+            headline = headline.Replace("%D", News.disease.name);
         }
-        text = text.Replace("%E", CLocalisationManager.GetText(text2));
-        newsText.text = text;
+        headline = headline.Replace("%E", CLocalisationManager.GetText(evolutionName));
+        newsText.text = headline;
     }
 }
