@@ -105,17 +105,17 @@ public class GameItemList : MonoBehaviour
     /// </summary>
     public virtual string RenameDuplicate(string name)
     {
-        bool flag = false;
+        bool listed = false;
         foreach (GameItemElement element in this.elements)
         {
             if (element.Name == name)
             {
-                flag = true;
+                listed = true;
                 break;
             }
         }
-        string text = "";
-        string text2 = "";
+        string baseName = "";
+        string suffix = "";
         if (name.Contains(" - Copy"))
         {
             if (name.EndsWith(" - Copy"))
@@ -126,18 +126,18 @@ public class GameItemList : MonoBehaviour
             {
                 if (name.Contains(" "))
                 {
-                    text2 = name.Substring(name.LastIndexOf(" ") + 1);
-                    text = name.Substring(0, name.LastIndexOf(" "));
+                    suffix = name.Substring(name.LastIndexOf(" ") + 1);
+                    baseName = name.Substring(0, name.LastIndexOf(" "));
                 }
-                if (text.EndsWith(" - Copy"))
+                if (baseName.EndsWith(" - Copy"))
                 {
                     // 7 is the length of " - Copy".
-                    text = text.Substring(0, text.Length - 7);
+                    baseName = baseName.Substring(0, baseName.Length - 7);
                 }
-                int num;
-                if (int.TryParse(text2, out num))
+                int copyNumber;
+                if (int.TryParse(suffix, out copyNumber))
                 {
-                    name = string.Format("{0} - Copy {1:D2}", text, num + 1);
+                    name = string.Format("{0} - Copy {1:D2}", baseName, copyNumber + 1);
                 }
                 else
                 {
@@ -145,7 +145,7 @@ public class GameItemList : MonoBehaviour
                 }
             }
         }
-        else if (flag)
+        else if (listed)
         {
             name = string.Format("{0} - Copy", name);
         }
