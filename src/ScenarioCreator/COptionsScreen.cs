@@ -47,10 +47,10 @@ public class COptionsScreen : COverlayWithActions
 	{
 		EventDelegate.Add(languageList.onSelect, LanguageChanged);
 		EventDelegate.Add(resolutionList.onSelect, ResolutionChanged);
-		UIButton[] array = close;
-		for (int i = 0; i < array.Length; i++)
+		UIButton[] closeButtons = close;
+		for (int i = 0; i < closeButtons.Length; i++)
 		{
-			EventDelegate.Add(array[i].onClick, OnClickClose);
+			EventDelegate.Add(closeButtons[i].onClick, OnClickClose);
 		}
 		EventDelegate.Add(apply.onClick, OnClickApply);
 		fullscreenToggle.selectionCallback = FullscreenChanged;
@@ -62,10 +62,10 @@ public class COptionsScreen : COverlayWithActions
 	{
 		EventDelegate.Remove(languageList.onSelect, LanguageChanged);
 		EventDelegate.Remove(resolutionList.onSelect, ResolutionChanged);
-		UIButton[] array = close;
-		for (int i = 0; i < array.Length; i++)
+		UIButton[] closeButtons = close;
+		for (int i = 0; i < closeButtons.Length; i++)
 		{
-			EventDelegate.Remove(array[i].onClick, OnClickClose);
+			EventDelegate.Remove(closeButtons[i].onClick, OnClickClose);
 		}
 		EventDelegate.Remove(apply.onClick, OnClickApply);
 		fullscreenToggle.selectionCallback = null;
@@ -90,13 +90,13 @@ public class COptionsScreen : COverlayWithActions
 
 	private void ResolutionChanged()
 	{
-		string[] array = UIDropdownPopupList.current.Value.Split('x');
+		string[] parts = UIDropdownPopupList.current.Value.Split('x');
 		// Only values of the form "WIDTHxHEIGHT" with two integer parts are accepted. Anything
 		// else, or the same size, leaves targetOptions unchanged.
-		if (array.Length == 2 && int.TryParse(array[0], out int result) && int.TryParse(array[1], out int result2) && (result != targetOptions.screenWidth || result2 != targetOptions.screenHeight))
+		if (parts.Length == 2 && int.TryParse(parts[0], out int width) && int.TryParse(parts[1], out int height) && (width != targetOptions.screenWidth || height != targetOptions.screenHeight))
 		{
-			targetOptions.screenWidth = result;
-			targetOptions.screenHeight = result2;
+			targetOptions.screenWidth = width;
+			targetOptions.screenHeight = height;
 		}
 	}
 
@@ -150,18 +150,18 @@ public class COptionsScreen : COverlayWithActions
 	{
 		// Waits one frame before reading language and screen mode data.
 		yield return null;
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		List<string> displayNames = new List<string>();
+		List<string> languageNames = new List<string>();
 		for (int i = 0; i < CLocalisationManager.GetLanguageNum(); i++)
 		{
 			string languageName = CLocalisationManager.GetLanguageName(i);
-			list2.Add(languageName);
-			list.Add(CLocalisationManager.GetLocalisedLanguageName(languageName));
+			languageNames.Add(languageName);
+			displayNames.Add(CLocalisationManager.GetLocalisedLanguageName(languageName));
 		}
-		languageList.AddListElements((string)null, list, list2, includeEmptyElement: false);
+		languageList.AddListElements((string)null, displayNames, languageNames, includeEmptyElement: false);
 		languageList.SetByValue(CLocalisationManager.ActiveLanguage);
 		Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
-		string empty = string.Empty;
+		string label = string.Empty;
 		for (int j = 0; j < Screen.resolutions.Length; j++)
 		{
 			// Modes smaller than 800x600 are left out.
@@ -170,33 +170,33 @@ public class COptionsScreen : COverlayWithActions
 				// The ratio is multiplied by 100 and truncated. For example, 1920x1080 gives 177
 				// (16:9), 1680x1050 gives 160 (16:10), 1024x768 gives 133 (4:3), and 1280x1024
 				// gives 125 (5:4).
-				int num = (int)(100f * (float)Screen.resolutions[j].width / (float)Screen.resolutions[j].height);
-				string text = Screen.resolutions[j].width + "x" + Screen.resolutions[j].height;
-				if (num >= 175 && num < 180)
+				int ratio = (int)(100f * (float)Screen.resolutions[j].width / (float)Screen.resolutions[j].height);
+				string resolution = Screen.resolutions[j].width + "x" + Screen.resolutions[j].height;
+				if (ratio >= 175 && ratio < 180)
 				{
-					empty = "16:9";
+					label = "16:9";
 				}
-				else if (num >= 158 && num < 162)
+				else if (ratio >= 158 && ratio < 162)
 				{
-					empty = "16:10";
+					label = "16:10";
 				}
-				else if (num >= 131 && num < 135)
+				else if (ratio >= 131 && ratio < 135)
 				{
-					empty = "4:3";
+					label = "4:3";
 				}
-				else if (num >= 122 && num < 128)
+				else if (ratio >= 122 && ratio < 128)
 				{
-					empty = "5:4";
+					label = "5:4";
 				}
 				else
 				{
-					empty = "Other";
+					label = "Other";
 				}
-				if (!dictionary.ContainsKey(empty))
+				if (!dictionary.ContainsKey(label))
 				{
-					dictionary[empty] = new List<string>();
+					dictionary[label] = new List<string>();
 				}
-				dictionary[empty].Add(text);
+				dictionary[label].Add(resolution);
 			}
 		}
 		foreach (KeyValuePair<string, List<string>> item in dictionary)
@@ -204,9 +204,9 @@ public class COptionsScreen : COverlayWithActions
 			resolutionList.AddListElements(item.Key, item.Value, null, includeEmptyElement: false);
 		}
 		// The selection and title use the staged width and height.
-		empty = targetOptions.screenWidth + "x" + targetOptions.screenHeight;
-		resolutionList.SetByValue(empty);
-		resolutionList.titleLabel.text = empty;
+		label = targetOptions.screenWidth + "x" + targetOptions.screenHeight;
+		resolutionList.SetByValue(label);
+		resolutionList.titleLabel.text = label;
 		resolutionList.Reposition();
 		resolutionsPopulated = true;
 	}
