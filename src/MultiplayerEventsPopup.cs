@@ -204,10 +204,10 @@ public class MultiplayerEventsPopup : IGameSubScreen
 		{
 			// Shifts from the end so each slot copies its older neighbour before it is
 			// overwritten; the last slot's item is dropped.
-			for (int num = eventObjectPool.Count - 1; num > 0; num--)
+			for (int slot = eventObjectPool.Count - 1; slot > 0; slot--)
 			{
-				MPEventObject mPEventObject = eventObjectPool[num - 1];
-				eventObjectPool[num].SetMessage(mPEventObject.data, mPEventObject.read, showingText);
+				MPEventObject older = eventObjectPool[slot - 1];
+				eventObjectPool[slot].SetMessage(older.data, older.read, showingText);
 			}
 			MPPopupMessage message = messageBuffer.Dequeue();
 			eventObjectPool[0].SetMessage(message, hasRead: false, showingText);
@@ -229,11 +229,11 @@ public class MultiplayerEventsPopup : IGameSubScreen
 		eventObjectPool = new List<MPEventObject>(grid.transform.childCount);
 		for (int i = 0; i < grid.transform.childCount; i++)
 		{
-			MPEventObject component = grid.transform.GetChild(i).GetComponent<MPEventObject>();
-			if (component != null)
+			MPEventObject eventObject = grid.transform.GetChild(i).GetComponent<MPEventObject>();
+			if (eventObject != null)
 			{
-				eventObjectPool.Add(component);
-				component.SetMessage(null);
+				eventObjectPool.Add(eventObject);
+				eventObject.SetMessage(null);
 			}
 		}
 		grid.repositionNow = true;
@@ -274,12 +274,12 @@ public class MultiplayerEventsPopup : IGameSubScreen
 		{
 			// With nothing selected, up opens the oldest filled item among the first five slots;
 			// at least five pooled slots are assumed.
-			for (int num = 4; num >= 0; num--)
+			for (int slot = 4; slot >= 0; slot--)
 			{
-				MPEventObject mPEventObject = eventObjectPool[num];
-				if (mPEventObject.data != null)
+				MPEventObject item = eventObjectPool[slot];
+				if (item.data != null)
 				{
-					UpdatePopupContent(mPEventObject);
+					UpdatePopupContent(item);
 					break;
 				}
 			}
@@ -289,10 +289,10 @@ public class MultiplayerEventsPopup : IGameSubScreen
 		{
 			if (eventObjectPool[i] == selectedEvent)
 			{
-				int num2 = i - 1;
-				if (num2 >= 0)
+				int previous = i - 1;
+				if (previous >= 0)
 				{
-					UpdatePopupContent(eventObjectPool[num2]);
+					UpdatePopupContent(eventObjectPool[previous]);
 				}
 				else
 				{
@@ -310,13 +310,13 @@ public class MultiplayerEventsPopup : IGameSubScreen
 		{
 			return;
 		}
-		MPEventObject mPEventObject;
+		MPEventObject item;
 		if (selectedEvent == null)
 		{
-			mPEventObject = eventObjectPool[0];
-			if (mPEventObject.data != null)
+			item = eventObjectPool[0];
+			if (item.data != null)
 			{
-				UpdatePopupContent(mPEventObject);
+				UpdatePopupContent(item);
 			}
 			return;
 		}
@@ -326,11 +326,11 @@ public class MultiplayerEventsPopup : IGameSubScreen
 			{
 				continue;
 			}
-			int num = i + 1;
-			mPEventObject = (num < 5) ? eventObjectPool[num] : null;
-			if (num < 5 && mPEventObject.data != null)
+			int next = i + 1;
+			item = (next < 5) ? eventObjectPool[next] : null;
+			if (next < 5 && item.data != null)
 			{
-				UpdatePopupContent(mPEventObject);
+				UpdatePopupContent(item);
 			}
 			else
 			{
@@ -341,18 +341,18 @@ public class MultiplayerEventsPopup : IGameSubScreen
 		}
 	}
 
-	private void UpdatePopupContent(MPEventObject obj)
+	private void UpdatePopupContent(MPEventObject item)
 	{
 		// Clicking the selected item again toggles the popup closed.
-		if (obj == selectedEvent)
+		if (item == selectedEvent)
 		{
 			ClosePopup();
 			return;
 		}
-		selectedEvent = obj;
+		selectedEvent = item;
 		// Opening an item marks it read, so it loses its highlight once the text is shown again.
 		selectedEvent.read = true;
-		MPPopupMessage data = obj.data;
+		MPPopupMessage data = item.data;
 		switch (data.popupType)
 		{
 		case PopupMessage.PopupType.Default:
