@@ -29,15 +29,15 @@ public class MinimapDoubleClick : MonoBehaviour
         {
             return;
         }
-        Vector3 n = this.minimapTooltip.TraceHit();
+        Vector3 hit = this.minimapTooltip.TraceHit();
         Vector4 aspectRatios = this.minimapRender.AspectRatios;
-        float num = (float)this.MinimapCamera.pixelWidth;
-        float num2 = (float)this.MinimapCamera.pixelHeight;
+        float width = (float)this.MinimapCamera.pixelWidth;
+        float height = (float)this.MinimapCamera.pixelHeight;
         // Scales the hit by camera size and xy, then offsets by zw: width 200, x 0.5, scale 1,
         // offset 0 gives 100.
-        Vector3 vector = new Vector3(n.x * num * aspectRatios.x + num * aspectRatios.z, n.y * num2 * aspectRatios.y + num2 * aspectRatios.w);
+        Vector3 point = new Vector3(hit.x * width * aspectRatios.x + width * aspectRatios.z, hit.y * height * aspectRatios.y + height * aspectRatios.w);
         Country selected;
-        if (this.Minimap.CountryUnderPoint(vector, out selected))
+        if (this.Minimap.CountryUnderPoint(point, out selected))
         {
             CUIManager.instance.OpenCountryScreen(selected, null);
         }
