@@ -33,26 +33,26 @@ public class ChatMessageItem : MonoBehaviour
 			// Own messages take myColor, others oppColor; a null player marks a system message.
 			Color32 color = ((CGameManager.localPlayerInfo == chatEntry.player) ? this.myColor : this.oppColor);
 			// NGUI colour tag from RGB hex with alpha dropped, e.g. (255,0,0) gives FF0000.
-			string str = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-			this.chatMessageLbl.text = "[" + str + "]" + chatEntry.player.name + "[-]: " + chatEntry.message;
+			string colorHex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
+			this.chatMessageLbl.text = "[" + colorHex + "]" + chatEntry.player.name + "[-]: " + chatEntry.message;
 		}
 		else
 		{
-			string str2 = this.systemColor.r.ToString("X2") + this.systemColor.g.ToString("X2") + this.systemColor.b.ToString("X2");
-			this.chatMessageLbl.text = "[" + str2 + "]" + chatEntry.message + "[-]";
+			string colorHex = this.systemColor.r.ToString("X2") + this.systemColor.g.ToString("X2") + this.systemColor.b.ToString("X2");
+			this.chatMessageLbl.text = "[" + colorHex + "]" + chatEntry.message + "[-]";
 		}
 		if (isFadeout)
 		{
 			// Remaining delay measured from creation, so a rebuilt item keeps its original timing.
-			float num = this.secondsUntilFadeout - (Time.time - chatEntry.createdAt);
-			if (num > 0f)
+			float timeLeft = this.secondsUntilFadeout - (Time.time - chatEntry.createdAt);
+			if (timeLeft > 0f)
 			{
-				this.SetTimeout(num);
+				this.SetTimeout(timeLeft);
 			}
-			else if (-num < this.fadeoutLength)
+			else if (-timeLeft < this.fadeoutLength)
 			{
 				// Resumes the fade part-way: 1 second into a 2 second fade starts at 0.5.
-				float currentValue = -num / this.fadeoutLength;
+				float currentValue = -timeLeft / this.fadeoutLength;
 				this.anim.Play("Chat_Message_Show_Fade", 0, currentValue);
 			}
 			else
