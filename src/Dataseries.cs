@@ -126,8 +126,8 @@ public class Dataseries
         }
 
         /// <summary>
-        /// This starts from the empty +inf and -inf range. Empty data leaves it inverted, with a
-        /// Range of -inf.
+        /// This starts from 0 to 0, so the range always holds zero, from which the line graph draws
+        /// its points; empty data gives a Range of 0.
         /// </summary>
         public DataRange(float[] data)
         {

@@ -215,7 +215,7 @@ public abstract partial class Disease : AbilityTypes
 
 	public float deadWeekly;
 
-	/// <summary>Days in a week for infectedWeekly and deadWeekly.</summary>
+	/// <summary>Days in a week for infectedWeekly, deadWeekly and authorityWeekly.</summary>
 	private const int WeekLength = 7;
 
 	private Queue<long> infectedHistory = new Queue<long>();
@@ -895,7 +895,7 @@ public abstract partial class Disease : AbilityTypes
 			GameStats weekAgo = stats[0];
 			for (int i = stats.Count - 1; i >= 0; i--)
 			{
-				if (stats[i].turn <= latest.turn - 7)
+				if (stats[i].turn <= latest.turn - WeekLength)
 				{
 					weekAgo = stats[i];
 					break;
@@ -1972,7 +1972,7 @@ public abstract partial class Disease : AbilityTypes
 	/// A bubble of this disease was clicked: DNA bubbles pay 1 to 3 points (orangeBubbleMult may
 	/// add or take one, at least 1), infect bubbles pay with the log of severity (redBubbleMult
 	/// likewise), cure bubbles pay 2 to 5 when blueBubbleBonusDNA is evolved, nexus bubbles 2
-	/// plus the gene bonus, double bubbles 2 to 3.
+	/// (the co-op disease adds its gene's bonus itself), double bubbles 2 to 3.
 	/// </summary>
 	public virtual void OnBonusIconClicked(BonusIcon b)
 	{
