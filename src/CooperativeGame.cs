@@ -615,7 +615,7 @@ public class CooperativeGame : IGame {
 
 			int gameDuration = Mathf.FloorToInt(Time.realtimeSinceStartup - timeGameSessionStarted);
 
-			int diseaseBestScore = 999999;
+			int diseaseBestScore = IPlayerInfo.NoCoopBestScore;
 
 			if (Difficulty == 0) {
 				diseaseBestScore = player.playerStats.MP_Coop_BestScore_v4_0;
@@ -626,7 +626,7 @@ public class CooperativeGame : IGame {
 			}
 
 			if (diseaseBestScore <= 0) {
-				diseaseBestScore = 999999;
+				diseaseBestScore = IPlayerInfo.NoCoopBestScore;
 			}
 
 			if (world.winner == player.disease) {

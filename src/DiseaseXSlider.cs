@@ -15,7 +15,7 @@ public class DiseaseXSlider : MonoBehaviour
         // clamp it incase people use mousewheel to go out of range.
         value = Mathf.Clamp(value, 0.0f, 1.0f);
         slider.value = value;
-        float percentageval = value * (float)100; // percentage.
+        float percentageval = value * 100f; // percentage.
         var simval = CGameManager.game.diseaseSimulator.GetSimulatorValueFromPercentage(simulatorIndex, percentageval);
 
         float[] dataarray = CGameManager.game.diseaseSimulator.StatValues[simulatorIndex];
