@@ -193,34 +193,34 @@ namespace BravoVel {
 			Buffer.BlockCopy(hashedData, headerOffset, data, 0, data.Length);
 
 			// Check the hash
-			string enchiladaData = DataPacket.GenerateHash(data, HashingAlgorithm.SHA256);
-			enchiladaData = enchiladaData.Substring(0, 4);
+			string dataHash = DataPacket.GenerateHash(data, HashingAlgorithm.SHA256);
+			dataHash = dataHash.Substring(0, 4);
 
-			if( enchiladaData != hash )
+			if( dataHash != hash )
 			{
-				Debug.LogError("Hash mismatch: '" + enchiladaData + "' from bytes, '" + hash + "' in packet");
+				Debug.LogError("Hash mismatch: '" + dataHash + "' from bytes, '" + hash + "' in packet");
 				return null;
 			}
 				
 			int offset = 0;
 			
 			// Taken from the pool, so it must be recycled on every early return after this point.
-			RPCData enchilada = RPCData.Create();
+			RPCData rpc = RPCData.Create();
 
 			try
 			{
 				//Decode viewID
-				offset = Decode(out enchilada.viewID, data, offset);
+				offset = Decode(out rpc.viewID, data, offset);
 				
 
 				byte byteChannel;
 				offset = DecodeEnum(out byteChannel, data, offset);
-				enchilada.channel = (NetworkChannel)byteChannel;
+				rpc.channel = (NetworkChannel)byteChannel;
 
 				//RPCTarget
 				byte byteTarget;
 				offset = DecodeEnum(out byteTarget, data, offset);
-				enchilada.target = (RPCTarget)byteTarget;
+				rpc.target = (RPCTarget)byteTarget;
 
 
 				//Method ID
@@ -228,12 +228,12 @@ namespace BravoVel {
 				offset = Decode(out methodID, data, offset);
 				// The method ID travels as a single byte, so method IDs must fit in 0..255 on both
 				// ends and the RPC cache must assign identical IDs on sender and receiver.
-				enchilada.method = NetworkRPCCache.instance.GetMethodName(methodID);
+				rpc.method = NetworkRPCCache.instance.GetMethodName(methodID);
 			}
 			catch(Exception exc)
 			{
 				Debug.LogError("Error " + exc + " decoding RPC header");
-				enchilada.Recycle();
+				rpc.Recycle();
 				return null;
 			}
 
@@ -241,14 +241,14 @@ namespace BravoVel {
 			//Params
 			try 
 			{
-				offset = Decode(out enchilada.parameters, data, offset);
+				offset = Decode(out rpc.parameters, data, offset);
 			}
 			catch(Exception exc)
 			{
-				Debug.LogError("Error " + exc + " decoding RPC PARAMETERS: METHOD: " + enchilada.method);
+				Debug.LogError("Error " + exc + " decoding RPC PARAMETERS: METHOD: " + rpc.method);
 			}
 
-			return enchilada;
+			return rpc;
 		}
 		
 		static int EncodeEnum(byte e, byte[] buffer, int offset)
