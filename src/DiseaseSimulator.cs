@@ -164,17 +164,17 @@ public class DiseaseSimulator
     /// </summary>
     public void SetSimulatorValuePercentage(int index, float percentageValue)
     {
-        float num = this.StatValues[index][2] * (percentageValue / 100f);
-        num = Mathf.Clamp(num, this.StatValues[index][0], this.StatValues[index][2]);
-        this.StatValues[index][1] = num;
+        float scaledValue = this.StatValues[index][2] * (percentageValue / 100f);
+        scaledValue = Mathf.Clamp(scaledValue, this.StatValues[index][0], this.StatValues[index][2]);
+        this.StatValues[index][1] = scaledValue;
     }
     /// <summary>
     /// Same calculation as SetSimulatorValuePercentage, without storing the result.
     /// </summary>
     public float GetSimulatorValueFromPercentage(int index, float percentageValue)
     {
-        float a = this.StatValues[index][2] * (percentageValue / 100f);
-        return Mathf.Clamp(a, this.StatValues[index][0], this.StatValues[index][2]);
+        float scaledValue = this.StatValues[index][2] * (percentageValue / 100f);
+        return Mathf.Clamp(scaledValue, this.StatValues[index][0], this.StatValues[index][2]);
     }
     /// <summary>
     /// Stores the value unclamped, so file values outside a row's range are kept as they are.
@@ -208,34 +208,34 @@ public class DiseaseSimulator
     /// </summary>
     public static DiseaseSimulator Deserialize(string str)
     {
-        string[] array = str.Split(new char[]
+        string[] fields = str.Split(new char[]
         {
             ':'
         });
         DiseaseSimulator diseaseSimulator = new DiseaseSimulator();
         for (int i = 0; i < diseaseSimulator.StatValues.Length; i++)
         {
-            diseaseSimulator.StatValues[i][1] = float.Parse(array[i]);
+            diseaseSimulator.StatValues[i][1] = float.Parse(fields[i]);
         }
         Disease.EDiseaseType diseaseType;
         // An unknown type name leaves the default enum value instead of throwing.
-        Enum.TryParse<Disease.EDiseaseType>(array[16], out diseaseType);
+        Enum.TryParse<Disease.EDiseaseType>(fields[16], out diseaseType);
         diseaseSimulator.diseaseType = diseaseType;
         return diseaseSimulator;
     }
     public void DeserializeToThis(string str)
     {
-        string[] array = str.Split(new char[]
+        string[] fields = str.Split(new char[]
         {
             ':'
         });
         for (int i = 0; i < this.StatValues.Length; i++)
         {
-            this.StatValues[i][1] = float.Parse(array[i]);
+            this.StatValues[i][1] = float.Parse(fields[i]);
         }
         // On a failed parse TryParse still writes the default value, so the current type is
         // overwritten.
-        Enum.TryParse<Disease.EDiseaseType>(array[16], out this.diseaseType);
+        Enum.TryParse<Disease.EDiseaseType>(fields[16], out this.diseaseType);
     }
     public void SaveSimulatorValues()
     {
@@ -252,8 +252,8 @@ public class DiseaseSimulator
     {
         if (PlayerPrefs.HasKey(type.ToString() + "simulatorValues"))
         {
-            string str = PlayerPrefs.GetString(type.ToString() + "simulatorValues");
-            this.DeserializeToThis(str);
+            string savedValues = PlayerPrefs.GetString(type.ToString() + "simulatorValues");
+            this.DeserializeToThis(savedValues);
         }
         else
         {
@@ -262,29 +262,29 @@ public class DiseaseSimulator
     }
     public void SetSimulatorValuesFromDisease()
     {
-        string text = "";
+        string cureFile = "";
         TextAsset textAsset = null;
         // Bacteria reads the base disease file. Every other type reads its official scenario's
         // cure file, and for types not listed the path is built from the lowercased disease name.
         switch (this.diseaseType)
         {
             case Disease.EDiseaseType.BACTERIA:
-                text = "cure.txt";
-                textAsset = EncodedResources.Load("Data/Disease/" + text, null);
+                cureFile = "cure.txt";
+                textAsset = EncodedResources.Load("Data/Disease/" + cureFile, null);
                 break;
             case Disease.EDiseaseType.BIO_WEAPON:
-                text = "cure_bioweapon.scenario/cure.txt";
-                textAsset = EncodedResources.Load("Data/OfficialScenarios/" + text, null);
+                cureFile = "cure_bioweapon.scenario/cure.txt";
+                textAsset = EncodedResources.Load("Data/OfficialScenarios/" + cureFile, null);
                 break;
             case Disease.EDiseaseType.NANO_VIRUS:
-                text = "cure_nanovirus.scenario/cure.txt";
-                textAsset = EncodedResources.Load("Data/OfficialScenarios/" + text, null);
+                cureFile = "cure_nanovirus.scenario/cure.txt";
+                textAsset = EncodedResources.Load("Data/OfficialScenarios/" + cureFile, null);
                 break;
             default:
                 {
                     string diseaseName = CGameManager.GetDiseaseName(this.diseaseType);
-                    text = "cure_" + diseaseName.ToLower() + ".scenario/cure.txt";
-                    textAsset = EncodedResources.Load("Data/OfficialScenarios/" + text, null);
+                    cureFile = "cure_" + diseaseName.ToLower() + ".scenario/cure.txt";
+                    textAsset = EncodedResources.Load("Data/OfficialScenarios/" + cureFile, null);
                     break;
                 }
         }
@@ -295,68 +295,68 @@ public class DiseaseSimulator
                 '\n'
             };
             // Normalising "\r\n" first keeps a stray '\r' off the end of each value.
-            foreach (string text2 in textAsset.text.Replace("\r\n", "\n").Split(separator))
+            foreach (string line in textAsset.text.Replace("\r\n", "\n").Split(separator))
             {
                 // Empty lines and lines starting with '#' are skipped.
-                if (!string.IsNullOrEmpty(text2) && text2[0] != '#')
+                if (!string.IsNullOrEmpty(line) && line[0] != '#')
                 {
-                    int num = text2.IndexOf(':');
+                    int colon = line.IndexOf(':');
                     // Needs a ':' after the first character and at least one character after the
                     // ':'.
-                    if (num > 0 && text2.Length > num + 1)
+                    if (colon > 0 && line.Length > colon + 1)
                     {
                         // The first character of the line is not part of the key, so " hot:1.5"
                         // gives key "hot" and value "1.5".
-                        string key = text2.Substring(1, num - 1);
-                        string text3 = text2.Substring(num + 1, text2.Length - (num + 1));
-                        if (!string.IsNullOrEmpty(text3))
+                        string key = line.Substring(1, colon - 1);
+                        string valueText = line.Substring(colon + 1, line.Length - (colon + 1));
+                        if (!string.IsNullOrEmpty(valueText))
                         {
-                            float num2 = 0f;
+                            float value = 0f;
                             // Lines whose value is not a number are ignored, as are unknown keys.
-                            if (float.TryParse(text3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num2))
+                            if (float.TryParse(valueText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                             {
                                 // Rows 2, 14 and 15 have no key here and keep their current
                                 // values.
                                 switch (key)
                                 {
                                     case "global_infectiousness_max":
-                                        this.SetSimulatorValueDirect(0, num2);
+                                        this.SetSimulatorValueDirect(0, value);
                                         break;
                                     case "global_lethality_max":
-                                        this.SetSimulatorValueDirect(1, num2);
+                                        this.SetSimulatorValueDirect(1, value);
                                         break;
                                     case "air_transmission":
-                                        this.SetSimulatorValueDirect(3, num2);
+                                        this.SetSimulatorValueDirect(3, value);
                                         break;
                                     case "land_transmission":
-                                        this.SetSimulatorValueDirect(4, num2);
+                                        this.SetSimulatorValueDirect(4, value);
                                         break;
                                     case "sea_transmission":
-                                        this.SetSimulatorValueDirect(5, num2);
+                                        this.SetSimulatorValueDirect(5, value);
                                         break;
                                     case "hot":
-                                        this.SetSimulatorValueDirect(6, num2);
+                                        this.SetSimulatorValueDirect(6, value);
                                         break;
                                     case "humid":
-                                        this.SetSimulatorValueDirect(7, num2);
+                                        this.SetSimulatorValueDirect(7, value);
                                         break;
                                     case "arid":
-                                        this.SetSimulatorValueDirect(8, num2);
+                                        this.SetSimulatorValueDirect(8, value);
                                         break;
                                     case "cold":
-                                        this.SetSimulatorValueDirect(9, num2);
+                                        this.SetSimulatorValueDirect(9, value);
                                         break;
                                     case "wealthy":
-                                        this.SetSimulatorValueDirect(10, num2);
+                                        this.SetSimulatorValueDirect(10, value);
                                         break;
                                     case "poor":
-                                        this.SetSimulatorValueDirect(11, num2);
+                                        this.SetSimulatorValueDirect(11, value);
                                         break;
                                     case "urban":
-                                        this.SetSimulatorValueDirect(12, num2);
+                                        this.SetSimulatorValueDirect(12, value);
                                         break;
                                     case "rural":
-                                        this.SetSimulatorValueDirect(13, num2);
+                                        this.SetSimulatorValueDirect(13, value);
                                         break;
                                 }
                             }
