@@ -99,21 +99,21 @@ public class UIDropdownPopupList : MonoBehaviour
 		{
 			// With no prefab assigned, the first child element becomes the hidden template and any
 			// other children are destroyed.
-			UIDropdownPopupElement[] componentsInChildren = GetComponentsInChildren<UIDropdownPopupElement>();
-			if (componentsInChildren.Length != 0)
+			UIDropdownPopupElement[] childElements = GetComponentsInChildren<UIDropdownPopupElement>();
+			if (childElements.Length != 0)
 			{
-				prefabElement = componentsInChildren[0];
+				prefabElement = childElements[0];
 			}
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			for (int i = 0; i < childElements.Length; i++)
 			{
 				if (i == 0)
 				{
-					componentsInChildren[i].gameObject.SetActive(value: false);
-					componentsInChildren[i].gameObject.name = "Prefab Element";
+					childElements[i].gameObject.SetActive(value: false);
+					childElements[i].gameObject.name = "Prefab Element";
 				}
 				else
 				{
-					Object.Destroy(componentsInChildren[i].gameObject);
+					Object.Destroy(childElements[i].gameObject);
 				}
 			}
 		}
@@ -123,21 +123,21 @@ public class UIDropdownPopupList : MonoBehaviour
 		}
 		else
 		{
-			UIDropdownPopupHeader[] componentsInChildren2 = GetComponentsInChildren<UIDropdownPopupHeader>();
-			if (componentsInChildren2.Length != 0)
+			UIDropdownPopupHeader[] childHeaders = GetComponentsInChildren<UIDropdownPopupHeader>();
+			if (childHeaders.Length != 0)
 			{
-				prefabHeader = componentsInChildren2[0];
+				prefabHeader = childHeaders[0];
 			}
-			for (int j = 0; j < componentsInChildren2.Length; j++)
+			for (int j = 0; j < childHeaders.Length; j++)
 			{
 				if (j == 0)
 				{
-					componentsInChildren2[j].gameObject.SetActive(value: false);
-					componentsInChildren2[j].gameObject.name = "Prefab Header";
+					childHeaders[j].gameObject.SetActive(value: false);
+					childHeaders[j].gameObject.name = "Prefab Header";
 				}
 				else
 				{
-					Object.Destroy(componentsInChildren2[j].gameObject);
+					Object.Destroy(childHeaders[j].gameObject);
 				}
 			}
 		}
@@ -149,16 +149,16 @@ public class UIDropdownPopupList : MonoBehaviour
 	public void AddHeader(string title)
 	{
 		Init();
-		GameObject gameObject = NGUITools.AddChild(containerTable.gameObject, prefabHeader.gameObject);
-		gameObject.name = contents.Count + 1 + " - Header - " + title;
-		gameObject.SetActive(value: true);
-		UIDropdownPopupHeader component = gameObject.GetComponent<UIDropdownPopupHeader>();
-		component.SetTitle(title, autoTranslate);
-		// component.name renames the same GameObject, replacing the name set above. Two digits
+		GameObject headerObject = NGUITools.AddChild(containerTable.gameObject, prefabHeader.gameObject);
+		headerObject.name = contents.Count + 1 + " - Header - " + title;
+		headerObject.SetActive(value: true);
+		UIDropdownPopupHeader header = headerObject.GetComponent<UIDropdownPopupHeader>();
+		header.SetTitle(title, autoTranslate);
+		// header.name renames the same GameObject, replacing the name set above. Two digits
 		// keep alphabetical order equal to add order up to "99". ids keeps counting after Clear.
-		component.name = ids.ToString("00");
-		contents.Add(component.gameObject);
-		headers.Add(component);
+		header.name = ids.ToString("00");
+		contents.Add(header.gameObject);
+		headers.Add(header);
 		ids++;
 	}
 
@@ -179,17 +179,17 @@ public class UIDropdownPopupList : MonoBehaviour
 			value = name;
 		}
 		Init();
-		GameObject gameObject = NGUITools.AddChild(containerTable.gameObject, prefabElement.gameObject);
-		gameObject.name = contents.Count + 1 + " - Element - " + value;
-		gameObject.SetActive(value: true);
-		UIDropdownPopupElement component = gameObject.GetComponent<UIDropdownPopupElement>();
-		component.SetName(name, this.autoTranslate && autoTranslate, ignoreAutoTranslateError || this.ignoreAutoTranslateError);
-		component.SetValue(value);
-		component.SetActive(enabled);
-		component.list = this;
-		component.name = ids.ToString("00");
-		contents.Add(component.gameObject);
-		elements.Add(component);
+		GameObject elementObject = NGUITools.AddChild(containerTable.gameObject, prefabElement.gameObject);
+		elementObject.name = contents.Count + 1 + " - Element - " + value;
+		elementObject.SetActive(value: true);
+		UIDropdownPopupElement element = elementObject.GetComponent<UIDropdownPopupElement>();
+		element.SetName(name, this.autoTranslate && autoTranslate, ignoreAutoTranslateError || this.ignoreAutoTranslateError);
+		element.SetValue(value);
+		element.SetActive(enabled);
+		element.list = this;
+		element.name = ids.ToString("00");
+		contents.Add(element.gameObject);
+		elements.Add(element);
 		ids++;
 	}
 
@@ -306,10 +306,10 @@ public class UIDropdownPopupList : MonoBehaviour
 	{
 		// The first entry with an equal value wins. No match leaves the selection unchanged and
 		// fires no listeners.
-		int num = elements.FindIndex((UIDropdownPopupElement e) => e.value == elementValue);
-		if (num >= 0)
+		int index = elements.FindIndex((UIDropdownPopupElement e) => e.value == elementValue);
+		if (index >= 0)
 		{
-			OnSelectElement(elements[num]);
+			OnSelectElement(elements[index]);
 		}
 	}
 
@@ -346,56 +346,56 @@ public class UIDropdownPopupList : MonoBehaviour
 		string[] names = System.Enum.GetNames(typeof(EnumType));
 		if (autoTranslate)
 		{
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
+			List<string> prefixedNames = new List<string>();
+			List<string> plainNames = new List<string>();
 			for (int i = 0; i < names.Length; i++)
 			{
-				list.Add(enumPrefix + names[i]);
-				list2.Add(names[i].ToString());
+				prefixedNames.Add(enumPrefix + names[i]);
+				plainNames.Add(names[i].ToString());
 			}
-			AddListElements(null, list, list2);
+			AddListElements(null, prefixedNames, plainNames);
 			return;
 		}
-		ValueType[] array = System.Enum.GetValues(typeof(EnumType)) as ValueType[];
-		List<string> list3 = new List<string>();
-		List<string> list4 = new List<string>();
+		ValueType[] values = System.Enum.GetValues(typeof(EnumType)) as ValueType[];
+		List<string> valueTexts = new List<string>();
+		List<string> enumNames = new List<string>();
 		for (int j = 0; j < names.Length; j++)
 		{
-			list3.Add(array[j].ToString());
-			list4.Add(names[j]);
+			valueTexts.Add(values[j].ToString());
+			enumNames.Add(names[j]);
 		}
-		AddListElements(null, list3, list4);
+		AddListElements(null, valueTexts, enumNames);
 	}
 
 	public void CreateNameListFromEnum<EnumType>(string enumPrefix)
 	{
 		string[] names = System.Enum.GetNames(typeof(EnumType));
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		List<string> prefixedNames = new List<string>();
+		List<string> plainNames = new List<string>();
 		for (int i = 0; i < names.Length; i++)
 		{
-			list.Add(enumPrefix + names[i]);
-			list2.Add(names[i].ToString());
+			prefixedNames.Add(enumPrefix + names[i]);
+			plainNames.Add(names[i].ToString());
 		}
-		AddListElements(null, list, list2);
+		AddListElements(null, prefixedNames, plainNames);
 	}
 
 	public void CreateValueListFromEnum<EnumType, ValueType>()
 	{
 		string[] names = System.Enum.GetNames(typeof(EnumType));
-		ValueType[] array = System.Enum.GetValues(typeof(EnumType)) as ValueType[];
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		ValueType[] values = System.Enum.GetValues(typeof(EnumType)) as ValueType[];
+		List<string> valueTexts = new List<string>();
+		List<string> enumNames = new List<string>();
 		for (int i = 0; i < names.Length; i++)
 		{
 			// A value with several names is listed once, under the name the enum gives it.
-			if (System.Enum.GetName(typeof(EnumType), array[i]) != names[i])
+			if (System.Enum.GetName(typeof(EnumType), values[i]) != names[i])
 			{
 				continue;
 			}
-			list.Add(array[i].ToString());
-			list2.Add(names[i]);
+			valueTexts.Add(values[i].ToString());
+			enumNames.Add(names[i]);
 		}
-		AddListElements(null, list, list2);
+		AddListElements(null, valueTexts, enumNames);
 	}
 }
