@@ -31,7 +31,7 @@ public class CoopDisease : Disease
 	public static void TestLibrary()
 	{
 		CoopDiseaseData testData = new CoopDiseaseData();
-		CoopDiseaseData testData2 = new CoopDiseaseData();
+		CoopDiseaseData expectedData = new CoopDiseaseData();
 
 		CoopDiseaseData[] diseases = new CoopDiseaseData[4];
 		for (int i = 0; i < diseases.Length; i++)
@@ -42,60 +42,60 @@ public class CoopDisease : Disease
 		}
 
 		CoopDiseaseExternal.SetDiseases(diseases);
-		testData2.globalInfectedPercent = (testData.globalInfectedPercent = 4f);
-		testData2.totalInfected = (testData.totalInfected = 10L);
-		testData2.totalFlaskEmpty = (testData.totalFlaskEmpty = 3);
-		testData2.infectedCountryCount = (testData.infectedCountryCount = 2);
-		testData2.zombiesThisTurn = (testData.zombiesThisTurn = 17L);
-		testData2.hordeWaterSpeed = (testData.hordeWaterSpeed = 5.5);
-		testData2.nexusMinInfect = (testData.nexusMinInfect = 7.3f);
-		testData2.nexusBonus = (testData.nexusBonus = false);
-		testData2.totalControlledInfected = (testData.totalControlledInfected = 18L);
-		testData2.diseaseType = (testData.diseaseType = Disease.EDiseaseType.PRION);
-		testData2.numCheats = (testData.numCheats = 3);
-		testData2.cheatFlags = (testData.cheatFlags = Disease.GetCheatFlag(Disease.ECheatType.IMMUNE) | Disease.GetCheatFlag(Disease.ECheatType.LUCKY_DIP) | Disease.GetCheatFlag(Disease.ECheatType.SHUFFLE));
-		testData2.apeBonusPriorityGlobal = (testData.apeBonusPriorityGlobal = 14f);
-		testData2.populationImmunity = (testData.populationImmunity = 0.1f);
-		testData2.simianNarrativePath = (testData.simianNarrativePath = 3);
-		testData2.recomputePathsFlag = (testData.recomputePathsFlag = 0f);
-		testData2.superCureCountryNumber = (testData.superCureCountryNumber = 23);
+		expectedData.globalInfectedPercent = (testData.globalInfectedPercent = 4f);
+		expectedData.totalInfected = (testData.totalInfected = 10L);
+		expectedData.totalFlaskEmpty = (testData.totalFlaskEmpty = 3);
+		expectedData.infectedCountryCount = (testData.infectedCountryCount = 2);
+		expectedData.zombiesThisTurn = (testData.zombiesThisTurn = 17L);
+		expectedData.hordeWaterSpeed = (testData.hordeWaterSpeed = 5.5);
+		expectedData.nexusMinInfect = (testData.nexusMinInfect = 7.3f);
+		expectedData.nexusBonus = (testData.nexusBonus = false);
+		expectedData.totalControlledInfected = (testData.totalControlledInfected = 18L);
+		expectedData.diseaseType = (testData.diseaseType = Disease.EDiseaseType.PRION);
+		expectedData.numCheats = (testData.numCheats = 3);
+		expectedData.cheatFlags = (testData.cheatFlags = Disease.GetCheatFlag(Disease.ECheatType.IMMUNE) | Disease.GetCheatFlag(Disease.ECheatType.LUCKY_DIP) | Disease.GetCheatFlag(Disease.ECheatType.SHUFFLE));
+		expectedData.apeBonusPriorityGlobal = (testData.apeBonusPriorityGlobal = 14f);
+		expectedData.populationImmunity = (testData.populationImmunity = 0.1f);
+		expectedData.simianNarrativePath = (testData.simianNarrativePath = 3);
+		expectedData.recomputePathsFlag = (testData.recomputePathsFlag = 0f);
+		expectedData.superCureCountryNumber = (testData.superCureCountryNumber = 23);
 
-		testData2.totalInfected = testData2.totalInfected + 57000L;
-		testData2.totalFlaskEmpty = testData2.totalFlaskEmpty + 666;
-		testData2.infectedCountryCount = testData2.infectedCountryCount + 777;
-		testData2.zombiesThisTurn = testData2.zombiesThisTurn + 93L;
-		testData2.hordeWaterSpeed = testData2.hordeWaterSpeed + 0.34f;
-		testData2.nexusMinInfect = testData2.nexusMinInfect + 0.123f;
-		testData2.nexusBonus = true;
-		testData2.totalControlledInfected = testData2.totalControlledInfected + 67L;
-		testData2.diseaseType = Disease.EDiseaseType.NECROA;
-		testData2.fortDifficultyModifier = 0.5f;
-		testData2.isScenario = true;
-		testData2.cheatFlags |= Disease.GetCheatFlag(Disease.ECheatType.TURBO);
-		testData2.apeBonusPriorityGlobal = testData2.apeBonusPriorityGlobal + 50f;
-		testData2.populationImmunity = testData2.populationImmunity + 19f;
-		testData2.simianNarrativePath = testData2.simianNarrativePath + 2;
-		testData2.recomputePathsFlag = testData2.recomputePathsFlag + 1f;
-		testData2.superCureCountryNumber = testData2.superCureCountryNumber + 1;
+		expectedData.totalInfected = expectedData.totalInfected + 57000L;
+		expectedData.totalFlaskEmpty = expectedData.totalFlaskEmpty + 666;
+		expectedData.infectedCountryCount = expectedData.infectedCountryCount + 777;
+		expectedData.zombiesThisTurn = expectedData.zombiesThisTurn + 93L;
+		expectedData.hordeWaterSpeed = expectedData.hordeWaterSpeed + 0.34f;
+		expectedData.nexusMinInfect = expectedData.nexusMinInfect + 0.123f;
+		expectedData.nexusBonus = true;
+		expectedData.totalControlledInfected = expectedData.totalControlledInfected + 67L;
+		expectedData.diseaseType = Disease.EDiseaseType.NECROA;
+		expectedData.fortDifficultyModifier = 0.5f;
+		expectedData.isScenario = true;
+		expectedData.cheatFlags |= Disease.GetCheatFlag(Disease.ECheatType.TURBO);
+		expectedData.apeBonusPriorityGlobal = expectedData.apeBonusPriorityGlobal + 50f;
+		expectedData.populationImmunity = expectedData.populationImmunity + 19f;
+		expectedData.simianNarrativePath = expectedData.simianNarrativePath + 2;
+		expectedData.recomputePathsFlag = expectedData.recomputePathsFlag + 1f;
+		expectedData.superCureCountryNumber = expectedData.superCureCountryNumber + 1;
 
 		CoopDiseaseExternal.DiseaseTest(testData);
-		if (testData.totalInfected != testData2.totalInfected)
+		if (testData.totalInfected != expectedData.totalInfected)
 		{
-			Debug.LogWarning("DISEASE TEST 0 FAIL: " + testData.totalInfected + " != " + testData2.totalInfected);
+			Debug.LogWarning("DISEASE TEST 0 FAIL: " + testData.totalInfected + " != " + expectedData.totalInfected);
 		}
 		else
 		{
 			Debug.Log("DISEASE TEST 0 SUCCEED");
 		}
-		if (testData.totalFlaskEmpty != testData2.totalFlaskEmpty)
+		if (testData.totalFlaskEmpty != expectedData.totalFlaskEmpty)
 		{
-			Debug.LogWarning("DISEASE TEST 1 FAIL: " + testData.totalFlaskEmpty + " != " + testData2.totalFlaskEmpty);
+			Debug.LogWarning("DISEASE TEST 1 FAIL: " + testData.totalFlaskEmpty + " != " + expectedData.totalFlaskEmpty);
 		}
 		else
 		{
 			Debug.Log("DISEASE TEST 1 SUCCEED");
 		}
-		if (testData.infectedCountryCount != testData2.infectedCountryCount)
+		if (testData.infectedCountryCount != expectedData.infectedCountryCount)
 		{
 			Debug.LogWarning("DISEASE TEST 2 FAIL");
 		}
@@ -103,15 +103,15 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 2 SUCCEED");
 		}
-		if (testData.zombiesThisTurn != testData2.zombiesThisTurn)
+		if (testData.zombiesThisTurn != expectedData.zombiesThisTurn)
 		{
-			Debug.LogWarning("DISEASE TEST 3 FAIL: " + testData.zombiesThisTurn + " != " + testData2.zombiesThisTurn);
+			Debug.LogWarning("DISEASE TEST 3 FAIL: " + testData.zombiesThisTurn + " != " + expectedData.zombiesThisTurn);
 		}
 		else
 		{
 			Debug.Log("DISEASE TEST 3 SUCCEED");
 		}
-		if (testData.hordeWaterSpeed != testData2.hordeWaterSpeed)
+		if (testData.hordeWaterSpeed != expectedData.hordeWaterSpeed)
 		{
 			Debug.LogWarning("DISEASE TEST 4 FAIL");
 		}
@@ -119,7 +119,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 4 SUCCEED");
 		}
-		if (testData.nexusMinInfect != testData2.nexusMinInfect)
+		if (testData.nexusMinInfect != expectedData.nexusMinInfect)
 		{
 			Debug.LogWarning("DISEASE TEST 5 FAIL");
 		}
@@ -127,7 +127,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 5 SUCCEED");
 		}
-		if (testData.nexusBonus != testData2.nexusBonus)
+		if (testData.nexusBonus != expectedData.nexusBonus)
 		{
 			Debug.LogWarning("DISEASE TEST 6 FAIL");
 		}
@@ -135,7 +135,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 6 SUCCEED");
 		}
-		if (testData.totalControlledInfected != testData2.totalControlledInfected)
+		if (testData.totalControlledInfected != expectedData.totalControlledInfected)
 		{
 			Debug.LogWarning("DISEASE TEST 7 FAIL");
 		}
@@ -143,7 +143,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 7 SUCCEED");
 		}
-		if (testData.diseaseType != testData2.diseaseType)
+		if (testData.diseaseType != expectedData.diseaseType)
 		{
 			Debug.LogWarning("DISEASE TEST 8 FAIL");
 		}
@@ -151,7 +151,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 8 SUCCEED");
 		}
-		if (testData.fortDifficultyModifier != testData2.fortDifficultyModifier)
+		if (testData.fortDifficultyModifier != expectedData.fortDifficultyModifier)
 		{
 			Debug.LogWarning("DISEASE TEST 9 FAIL");
 		}
@@ -159,7 +159,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 9 SUCCEED");
 		}
-		if (testData.isScenario != testData2.isScenario)
+		if (testData.isScenario != expectedData.isScenario)
 		{
 			Debug.LogWarning("DISEASE TEST 10 FAIL");
 		}
@@ -167,7 +167,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 10 SUCCEED");
 		}
-		if (testData.cheatFlags != testData2.cheatFlags)
+		if (testData.cheatFlags != expectedData.cheatFlags)
 		{
 			Debug.LogWarning("DISEASE TEST 11 FAIL");
 		}
@@ -175,7 +175,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 11 SUCCEED");
 		}
-		if (testData.populationImmunity != testData2.populationImmunity)
+		if (testData.populationImmunity != expectedData.populationImmunity)
 		{
 			Debug.LogWarning("DISEASE TEST 12 FAIL");
 		}
@@ -183,7 +183,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 12 SUCCEED");
 		}
-		if (testData.apeBonusPriorityGlobal != testData2.apeBonusPriorityGlobal)
+		if (testData.apeBonusPriorityGlobal != expectedData.apeBonusPriorityGlobal)
 		{
 			Debug.LogWarning("DISEASE TEST 13 FAIL");
 		}
@@ -191,7 +191,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 13 SUCCEED");
 		}
-		if (testData.simianNarrativePath != testData2.simianNarrativePath)
+		if (testData.simianNarrativePath != expectedData.simianNarrativePath)
 		{
 			Debug.LogWarning("DISEASE TEST 14 FAIL");
 		}
@@ -199,7 +199,7 @@ public class CoopDisease : Disease
 		{
 			Debug.Log("DISEASE TEST 14 SUCCEED");
 		}
-		if (testData.superCureCountryNumber != testData2.superCureCountryNumber)
+		if (testData.superCureCountryNumber != expectedData.superCureCountryNumber)
 		{
 			Debug.LogWarning("DISEASE TEST 15 FAIL");
 		}
@@ -3509,11 +3509,11 @@ public class CoopDisease : Disease
 		// raises the maximum severity by a random 0 to 2.
 		while (this.parasiteSeverityIncBuffer > 0)
 		{
-			int num = ModelUtils.IntRand(0, 2);
-			this.globalSeverityMax += (float)num;
-			this.parasiteTotalSeverityFromOther += num;
-			int num3 = this.parasiteSeverityIncBuffer;
-			this.parasiteSeverityIncBuffer = num3 - 1;
+			int severityRise = ModelUtils.IntRand(0, 2);
+			this.globalSeverityMax += (float)severityRise;
+			this.parasiteTotalSeverityFromOther += severityRise;
+			int buffered = this.parasiteSeverityIncBuffer;
+			this.parasiteSeverityIncBuffer = buffered - 1;
 		}
 		// A DNA bubble needs infected countries, turn > 10, at least one idle turn and no bubble
 		// already showing. The roll chance is 10 - bubbles so far + evoBoost + cure fraction * 10
@@ -3614,12 +3614,12 @@ public class CoopDisease : Disease
 		long corpsesControlled = 0L;
 		for (int j = 0; j < World.instance.countries.Count; j++)
 		{
-			Country country2 = World.instance.countries[j];
-			for (int k = 0; k < country2.localDiseases.Count; k++)
+			Country country = World.instance.countries[j];
+			for (int k = 0; k < country.localDiseases.Count; k++)
 			{
-				controlledOfTotal += country2.localDiseases[k].controlledInfected;
+				controlledOfTotal += country.localDiseases[k].controlledInfected;
 			}
-			corpsesControlled += country2.deadPopulation;
+			corpsesControlled += country.deadPopulation;
 		}
 		if (this.diseaseType == Disease.EDiseaseType.FUNGUS)
 		{
@@ -3633,17 +3633,17 @@ public class CoopDisease : Disease
 			}
 			if (this.fungusSporeTick == 0)
 			{
-				List<Country> list = new List<Country>();
+				List<Country> uninfectedCountries = new List<Country>();
 				for (int l = 0; l < instance.countries.Count; l++)
 				{
 					if (instance.countries[l].GetLocalDisease(this).allInfected <= 0L)
 					{
-						list.Add(instance.countries[l]);
+						uninfectedCountries.Add(instance.countries[l]);
 					}
 				}
-				if (list.Count > 0)
+				if (uninfectedCountries.Count > 0)
 				{
-					CoopCountry coopCountry = (CoopCountry)list[ModelUtils.IntRand(0, list.Count - 1)];
+					CoopCountry coopCountry = (CoopCountry)uninfectedCountries[ModelUtils.IntRand(0, uninfectedCountries.Count - 1)];
 					coopCountry.TransferInfected(ModelUtils.IntRand(50, 2000), this);
 					CountryView countryView = CInterfaceManager.instance.GetCountryView(coopCountry.id);
 					countryView.AddSpreadWave(countryView.GetRandomPositionInsideCountry(), this.id);
@@ -3659,8 +3659,8 @@ public class CoopDisease : Disease
 			}
 			else if (this.globalInfectedPercent > 5E-05f)
 			{
-				int num = this.fungusSporeTick;
-				this.fungusSporeTick = num - 1;
+				int sporeTick = this.fungusSporeTick;
+				this.fungusSporeTick = sporeTick - 1;
 			}
 		}
 		CoopDiseaseExternal.DiseasePostLocalUpdate(this.mData, (long)World.instance.totalPopulation, controlledOfTotal, corpsesControlled);
@@ -3680,20 +3680,20 @@ public class CoopDisease : Disease
 		{
 			this.researchInefficiencyMultiplier = 0f;
 		}
-		long num2 = this.mData.infectedThisTurn;
-		if (num2 < 0L)
+		long turnDelta = this.mData.infectedThisTurn;
+		if (turnDelta < 0L)
 		{
-			num2 = 0L;
+			turnDelta = 0L;
 		}
 		// Running mean over turns, with negative deltas counted as 0. If turnNumber is 0 this
 		// divides by zero, so the native update must have advanced the turn first.
-		this.mData.averageInfected = (this.mData.averageInfected * (double)(this.mData.turnNumber - 1) + (double)num2) / (double)this.mData.turnNumber;
-		num2 = this.mData.deadThisTurn;
-		if (num2 < 0L)
+		this.mData.averageInfected = (this.mData.averageInfected * (double)(this.mData.turnNumber - 1) + (double)turnDelta) / (double)this.mData.turnNumber;
+		turnDelta = this.mData.deadThisTurn;
+		if (turnDelta < 0L)
 		{
-			num2 = 0L;
+			turnDelta = 0L;
 		}
-		this.mData.averageDead = (this.mData.averageDead * (double)(this.mData.turnNumber - 1) + (double)num2) / (double)this.mData.turnNumber;
+		this.mData.averageDead = (this.mData.averageDead * (double)(this.mData.turnNumber - 1) + (double)turnDelta) / (double)this.mData.turnNumber;
 		// Control strength against the partner is this disease's attack minus the partner's
 		// defence. The attack counts double once it exceeds that defence, and the result is
 		// clamped to 0.01..10. Example: mod 1, attack 0.3, defence 0.1 gives 1 + 0.6 - 0.1 = 1.5.
@@ -3740,8 +3740,8 @@ public class CoopDisease : Disease
 		}
 		else if (this.nukeTimer > 0)
 		{
-			int num = this.nukeTimer;
-			this.nukeTimer = num - 1;
+			int timer = this.nukeTimer;
+			this.nukeTimer = timer - 1;
 			if (this.nukeTimer == 0 && this.nukeArmed)
 			{
 				for (int m = 0; m < this.infectedCountries.Count; m++)
@@ -3776,8 +3776,8 @@ public class CoopDisease : Disease
 	private void DisplayPlayerDeathMessage(Disease died)
 	{
 		string rootName = "popup_disease";
-		string localisedText;
-		string localisedText2 = localisedText = "";
+		string title;
+		string message = title = "";
 		Disease myDisease = CNetworkManager.network.LocalPlayerInfo.disease;
 		Disease disease = (myDisease == World.instance.diseases[0]) ? World.instance.diseases[1] : World.instance.diseases[0];
 		Dictionary<string, string> dict = new Dictionary<string, string>
@@ -3795,30 +3795,30 @@ public class CoopDisease : Disease
 		{
 			if (died == myDisease)
 			{
-				localisedText = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Cured_Title", dict);
-				localisedText2 = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Cured_Text", dict);
+				title = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Cured_Title", dict);
+				message = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Cured_Text", dict);
 			}
 			else
 			{
-				localisedText = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Cured_Title", dict);
-				localisedText2 = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Cured_Text", dict);
+				title = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Cured_Title", dict);
+				message = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Cured_Text", dict);
 			}
 		}
 		else if (this.defeatType == Disease.EDefeatType.ELIMINATED)
 		{
 			if (died == myDisease)
 			{
-				localisedText = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Eradicated_Title", dict);
-				localisedText2 = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Eradicated_Text", dict);
+				title = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Eradicated_Title", dict);
+				message = CLocalisationManager.GetLocalisedText("MP_Coop_Your_Disease_Dead_Eradicated_Text", dict);
 			}
 			else
 			{
-				localisedText = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Eradicated_Title", dict);
-				localisedText2 = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Eradicated_Text", dict);
+				title = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Eradicated_Title", dict);
+				message = CLocalisationManager.GetLocalisedText("MP_Coop_Other_Disease_Dead_Eradicated_Text", dict);
 			}
 		}
 		CPopupOverlay popupOverlay = CUIManager.instance.popupOverlay;
-		popupOverlay.SetMessage(localisedText, localisedText2, rootName, null);
+		popupOverlay.SetMessage(title, message, rootName, null);
 		popupOverlay.SetActive(true);
 		popupOverlay.SetScreenContext(new List<string>
 		{
@@ -3862,20 +3862,20 @@ public class CoopDisease : Disease
 			{
 				// The base is 1 to 3 points. A positive orange multiplier can add 1 and a negative
 				// one can remove 1, with a floor of 1.
-				int num = ModelUtils.IntRand(1, 3);
+				int points = ModelUtils.IntRand(1, 3);
 				if (this.orangeBubbleMult > 0 && ModelUtils.IntRand(0, 7) < this.orangeBubbleMult)
 				{
-					num++;
+					points++;
 				}
 				else if (this.orangeBubbleMult < 0 && ModelUtils.IntRand(0, 7) < this.orangeBubbleMult * -1)
 				{
-					num--;
+					points--;
 				}
-				num = Mathf.Max(num, 1);
-				cooperativeGame.SendEvoPoints(this, this.evoPoints, num, true);
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----evoPoints:" + this.evoPoints + ", points:" + num);
-				this.evoPoints += num;
-				this.dnaPointsGained += num;
+				points = Mathf.Max(points, 1);
+				cooperativeGame.SendEvoPoints(this, this.evoPoints, points, true);
+				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----evoPoints:" + this.evoPoints + ", points:" + points);
+				this.evoPoints += points;
+				this.dnaPointsGained += points;
 			}
 			this.evoBoost = 0;
 			this.numDNABubblesWithoutTouch = 0;
@@ -3884,23 +3884,23 @@ public class CoopDisease : Disease
 		case BonusIcon.EBonusIconType.INFECT:
 			if (!cooperativeGame.IsReplayActive && (cooperativeGame.IsAIGame || CNetworkManager.network.IsServer))
 			{
-				float num2 = 1f;
+				float basePoints = 1f;
 				// Infect bubble pays round(random 0.4..1 * ln(severity) + 1), with ln treated as 0
 				// when severity is not positive, and never less than 1. Example: severity 20 and a
 				// roll of 0.5 give round(2.5), which is 2 under Unity's rounding.
-				float num3 = Mathf.Round(ModelUtils.FloatRand(0.4f, 1f) * ((this.globalSeverity > 0f) ? Mathf.Log(this.globalSeverity) : 0f) * num2 + num2);
-				float num4 = Mathf.Max(num2, num3);
+				float rolledPoints = Mathf.Round(ModelUtils.FloatRand(0.4f, 1f) * ((this.globalSeverity > 0f) ? Mathf.Log(this.globalSeverity) : 0f) * basePoints + basePoints);
+				float rawPoints = Mathf.Max(basePoints, rolledPoints);
 				if (this.redBubbleMult > 0 && ModelUtils.IntRand(0, 12) < this.redBubbleMult)
 				{
-					num4 += 1f;
+					rawPoints += 1f;
 				}
 				else if (this.redBubbleMult < 0 && ModelUtils.IntRand(0, 11) < -this.redBubbleMult)
 				{
-					num4 -= 1f;
+					rawPoints -= 1f;
 				}
-				int num5 = (int)Mathf.Max(num4, 1f);
-				cooperativeGame.SendEvoPoints(this, this.evoPoints, num5, false);
-				this.evoPoints += num5;
+				int points = (int)Mathf.Max(rawPoints, 1f);
+				cooperativeGame.SendEvoPoints(this, this.evoPoints, points, false);
+				this.evoPoints += points;
 			}
 			this.numInfectBubblesWithoutTouch = 0;
 			break;
@@ -3910,7 +3910,7 @@ public class CoopDisease : Disease
 			{
 				if (this.blueBubbleBonusDNA)
 				{
-					int num6 = ModelUtils.IntRand(2, 5);
+					int points = ModelUtils.IntRand(2, 5);
 					UnityEngine.Debug.Log(string.Concat(new object[]
 					{
 						World.instance.DiseaseTurn,
@@ -3923,10 +3923,10 @@ public class CoopDisease : Disease
 						", id:",
 						b.id,
 						"] - bonus evo: ",
-						num6
+						points
 					}));
-					cooperativeGame.SendEvoPoints(this, this.evoPoints, num6, true);
-					this.evoPoints += num6;
+					cooperativeGame.SendEvoPoints(this, this.evoPoints, points, true);
+					this.evoPoints += points;
 				}
 				World.instance.AddAchievement(EAchievement.A_BottleSmasher);
 			}
@@ -3936,10 +3936,10 @@ public class CoopDisease : Disease
 			{
 				// The nexus bubble pays 1 plus the gene modifier; it is not clamped, so a negative
 				// modifier can give zero or negative points.
-				int num7 = 1 + this.nexusBubbleDnaModifier;
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----evoPoints:" + this.evoPoints + ", points:" + num7);
-				cooperativeGame.SendEvoPoints(this, this.evoPoints, num7, false);
-				this.evoPoints += num7;
+				int points = 1 + this.nexusBubbleDnaModifier;
+				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----evoPoints:" + this.evoPoints + ", points:" + points);
+				cooperativeGame.SendEvoPoints(this, this.evoPoints, points, false);
+				this.evoPoints += points;
 			}
 			this.evoBoost = 0;
 			this.numDNABubblesWithoutTouch = 0;
@@ -3947,11 +3947,11 @@ public class CoopDisease : Disease
 		case BonusIcon.EBonusIconType.DOUBLE_INFECTED_DNA:
 			if (!cooperativeGame.IsReplayActive && (cooperativeGame.IsAIGame || CNetworkManager.network.IsServer))
 			{
-				int num8 = ModelUtils.IntRand(2, 3);
-				cooperativeGame.SendEvoPoints(this, this.evoPoints, num8, true);
-				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----evoPoints:" + this.evoPoints + ", points:" + num8);
-				this.evoPoints += num8;
-				this.dnaPointsGained += num8;
+				int points = ModelUtils.IntRand(2, 3);
+				cooperativeGame.SendEvoPoints(this, this.evoPoints, points, true);
+				CGameManager.game.ReplayData.AddEvent(ReplayData.ReplayEventType.LOG_MESSAGE, World.instance.DiseaseTurn, World.instance.eventTurn, null, "----evoPoints:" + this.evoPoints + ", points:" + points);
+				this.evoPoints += points;
+				this.dnaPointsGained += points;
 			}
 			this.evoBoost = 0;
 			this.numDNABubblesWithoutTouch = 0;
@@ -3990,52 +3990,52 @@ public class CoopDisease : Disease
 	{
 		// Base score is current severity times (unspent points counted twice plus spent points).
 		// Example: severity 5, 10 unspent and 20 spent gives 5 * (20 + 20) = 200.
-		double num = (double)this.mData.globalSeverity * (double)(this.mData.evoPoints * 2 + this.mData.evoPointsSpent);
+		double baseScore = (double)this.mData.globalSeverity * (double)(this.mData.evoPoints * 2 + this.mData.evoPointsSpent);
 		// Difficulty multiplier: 0 or any value outside 1 to 3 stays at 1; 1 gives 4, 2 gives 8
 		// and 3 gives 12.
-		double num2 = 1.0;
+		double difficultyMultiplier = 1.0;
 		// Devolve cost growth is 5 per step on difficulty 2 and 2 otherwise.
 		if (this.mData.difficulty == 2)
 		{
-			num2 = 8.0;
+			difficultyMultiplier = 8.0;
 		}
 		else if (this.mData.difficulty == 1)
 		{
-			num2 = 4.0;
+			difficultyMultiplier = 4.0;
 		}
 		else if (this.mData.difficulty == 3)
 		{
-			num2 = 12.0;
+			difficultyMultiplier = 12.0;
 		}
 		// Cure progress as a fraction; it stays 0 when the requirement is zero or negative, so the
 		// division below cannot run with a zero divisor.
-		double num3 = 0.0;
+		double cureFraction = 0.0;
 		if (this.mData.cureRequirements > 0.0)
 		{
-			num3 = this.mData.globalCureResearch / this.mData.cureRequirements;
+			cureFraction = this.mData.globalCureResearch / this.mData.cureRequirements;
 		}
 		// Cure progress as a percentage, clamped to 0..100 so an overshooting cure cannot push it
 		// past 100.
-		double t = ModelUtils.Clamp(num3 * 100.0, 0.0, 100.0);
+		double curePercent = ModelUtils.Clamp(cureFraction * 100.0, 0.0, 100.0);
 		// Whole part of the log of the turn count; the log base is whatever ModelUtils.Log uses.
-		int num4 = ModelUtils.FloorToInt(ModelUtils.Log((double)this.mData.turnNumber));
+		int turnLog = ModelUtils.FloorToInt(ModelUtils.Log((double)this.mData.turnNumber));
 		// The score is divided by half the cure percentage (at least 1) times the log term. When
 		// that log term floors to 0, as on the first turn, the divisor is zero and the double
 		// result is infinite or NaN. Example: 200 * 8 / (40 / 2 * 4) = 20.
-		double num5 = num * num2 / (ModelUtils.Max(t, 1.0) / 2.0 * (double)num4);
+		double scaledScore = baseScore * difficultyMultiplier / (ModelUtils.Max(curePercent, 1.0) / 2.0 * (double)turnLog);
 		// Negative and NaN results fall back to 0 through Max, and the dead percentage is added on
 		// top as whole points (100 for all dead).
-		long num6 = (long)(ModelUtils.Max(0.0, num5) + this.mData.globalDeadPercent * 100.0);
+		long score = (long)(ModelUtils.Max(0.0, scaledScore) + this.mData.globalDeadPercent * 100.0);
 		if (won)
 		{
 			// A win multiplies the score by ten.
-			num6 *= 10L;
+			score *= 10L;
 		}
 		else
 		{
 			// A loss compresses the score to ten times its log, floored at 0, so small scores
 			// whose log is negative or undefined end up at 0.
-			num6 = (long)ModelUtils.Max(0.0, (double)ModelUtils.Log((double)num6) * 10.0);
+			score = (long)ModelUtils.Max(0.0, (double)ModelUtils.Log((double)score) * 10.0);
 		}
 		// Scenario scoring replaces everything computed above.
 		if (scenario)
@@ -4045,31 +4045,31 @@ public class CoopDisease : Disease
 				// A scenario win depends only on speed, cure progress and the world multiplier.
 				// Example: 100 turns with cure at 0.4 gives 1e7 / 50 * (0.6 / 3 + 1) = 240000
 				// before the multiplier.
-				num6 = (long)ModelUtils.Max(0.0, (double)(1E+07f / ((float)this.mData.turnNumber / 2f)) * ((1.0 - num3) / 3.0 + 1.0) * (double)World.instance.scenarioScoreMultiplier);
+				score = (long)ModelUtils.Max(0.0, (double)(1E+07f / ((float)this.mData.turnNumber / 2f)) * ((1.0 - cureFraction) / 3.0 + 1.0) * (double)World.instance.scenarioScoreMultiplier);
 			}
 			else
 			{
 				// A scenario loss always scores 0.
-				num6 = 0L;
+				score = 0L;
 			}
 		}
-		return num6;
+		return score;
 	}
 
 	public override int GetEvolveCost(Technology tech)
 	{
-		int num = 0;
+		int extraCost = 0;
 		if (tech.gridType == Technology.ETechType.transmission)
 		{
-			num = this.transmissionExtraCost;
+			extraCost = this.transmissionExtraCost;
 		}
 		else if (tech.gridType == Technology.ETechType.symptom)
 		{
-			num = this.symptomExtraCost;
+			extraCost = this.symptomExtraCost;
 		}
 		else if (tech.gridType == Technology.ETechType.ability)
 		{
-			num = this.abilityExtraCost;
+			extraCost = this.abilityExtraCost;
 		}
 		if (CGameManager.game != null)
 		{
@@ -4079,65 +4079,65 @@ public class CoopDisease : Disease
 				// If the partner already has this tech, its price changes by ceil(-cost * factor)
 				// + 3, with a factor of 1.1 on difficulty 2 and 0.6 otherwise. tech.cost is stored
 				// negated, so this is a surcharge. Example: cost -10 on normal gives +6 + 3 = 9.
-				num += Mathf.CeilToInt((float)(-(float)tech.cost) * ((this.difficulty == 2) ? 1.1f : 0.6f)) + 3;
+				extraCost += Mathf.CeilToInt((float)(-(float)tech.cost) * ((this.difficulty == 2) ? 1.1f : 0.6f)) + 3;
 			}
 		}
 		// tech.cost is stored negative, so negating it gives the positive base price before the
 		// native genetic drift adjustment.
-		int num2 = -tech.cost + num;
+		int price = -tech.cost + extraCost;
 		if (this.mData == null)
 		{
 			return 0;
 		}
-		return CoopDiseaseExternal.GetGeneticDriftCost(this.mData, num2);
+		return CoopDiseaseExternal.GetGeneticDriftCost(this.mData, price);
 	}
 
 	public override int GetDeEvolveCost(Technology tech)
 	{
-		int num = 0;
+		int devolveCost = 0;
 		if (tech.gridType == Technology.ETechType.transmission)
 		{
-			num = this.transmissionDevolveCost;
+			devolveCost = this.transmissionDevolveCost;
 		}
 		else if (tech.gridType == Technology.ETechType.symptom)
 		{
-			num = this.symptomDevolveCost;
+			devolveCost = this.symptomDevolveCost;
 		}
 		else if (tech.gridType == Technology.ETechType.ability)
 		{
-			num = this.abilityDevolveCost;
+			devolveCost = this.abilityDevolveCost;
 		}
 		// When a multiplier is set, the devolve cost is taken as a positive value, scaled and
 		// floored.
 		if (tech.devolveCostMultipler > 0f)
 		{
-			if (num < 0)
+			if (devolveCost < 0)
 			{
-				num = -num;
+				devolveCost = -devolveCost;
 			}
-			num = Mathf.FloorToInt((float)num * tech.devolveCostMultipler);
+			devolveCost = Mathf.FloorToInt((float)devolveCost * tech.devolveCostMultipler);
 		}
-		int num2 = this.GetEvolveCost(tech);
+		int evolveCost = this.GetEvolveCost(tech);
 		// A devolve refund never exceeds the current evolve price of the same tech.
-		if (num < -num2)
+		if (devolveCost < -evolveCost)
 		{
-			num = -num2;
+			devolveCost = -evolveCost;
 		}
-		return num;
+		return devolveCost;
 	}
 
 	public override bool CheckEvo()
 	{
-		bool flag = CoopDiseaseExternal.CheckEvo(this.mData);
-		Debug.Log("INFO: Check Evo: " + flag.ToString());
-		return flag;
+		bool evoUntouched = CoopDiseaseExternal.CheckEvo(this.mData);
+		Debug.Log("INFO: Check Evo: " + evoUntouched.ToString());
+		return evoUntouched;
 	}
 
 	public override bool CheckTurn()
 	{
-		bool flag = CoopDiseaseExternal.CheckTurn(this.mData);
-		Debug.Log("INFO: Check Turn: " + flag.ToString());
-		return flag;
+		bool turnUntouched = CoopDiseaseExternal.CheckTurn(this.mData);
+		Debug.Log("INFO: Check Turn: " + turnUntouched.ToString());
+		return turnUntouched;
 	}
 
 	public override void SetNexus(Country c)
