@@ -43,8 +43,6 @@ public class PNGLoader : MonoBehaviour
 			{
 				byte[] b = File.ReadAllBytes(filepath);
 
-				// The counter is decremented in the finally block, whatever the outcome.
-
 				Texture2D texture2D = new Texture2D(1, 1);
 				texture2D.LoadImage(b);
 
