@@ -249,17 +249,15 @@ public class GemObject : ScaleObject {
 
 		(CGameManager.game as MultiplayerGame).MoveGem(gemEffect, country.GetCountry());
 
+		// Stops any pending cancel or expiry coroutine so it cannot move the gem back or destroy it
+		// after placement; stopped inside DoPlaced, it would stop DoPlaced too.
+		StopAllCoroutines();
 		StartCoroutine(DoPlaced(position));
 		currentPosition = position;
 	}
 
 	
-	/// <summary>
-	/// Stops any pending cancel or expiry coroutine so it cannot move the gem back or destroy it
-	/// after placement.
-	/// </summary>
 	IEnumerator DoPlaced(Vector3 position) {
-		StopAllCoroutines();
 		gemAnimator.SetBool("Clicked", false);
 		gemAnimator.SetBool("Placed", true);
 		mbBlocked = false;
