@@ -126,8 +126,8 @@ public class Dataseries
         }
 
         /// <summary>
-        /// This starts from 0 to 0, so the range always holds zero, from which the line graph draws
-        /// its points; empty data gives a Range of 0.
+        /// This starts from 0 to 0, so the range always holds zero, the bottom of the line graph
+        /// for data that is not negative; empty data gives a Range of 0.
         /// </summary>
         public DataRange(float[] data)
         {

@@ -157,9 +157,9 @@ public class LineGraph : Graph
 
                 for (int i = 0; i < Dataset.YData.Length; i++)
                 {
-                    // Y is divided by the range, not shifted by the minimum, so the height is
-                    // relative to zero. A range of zero gives infinity or NaN here.
-                    top_line[i] = new Vector3(i * interval, Dataset.YData[i] / (yRange.Range));
+                    // Y is shifted by the minimum and divided by the range, so the range spans the
+                    // graph's height. A range of zero gives infinity or NaN here.
+                    top_line[i] = new Vector3(i * interval, (Dataset.YData[i] - yRange.minimum) / (yRange.Range));
                 }
 
                 var points = SmoothLine(top_line, datapoints);
