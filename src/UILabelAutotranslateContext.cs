@@ -36,8 +36,8 @@ public class UILabelAutotranslateContext : UILabelAutotranslate  {
     }
 
     protected override void OnEnable() {
-        // Re-applies upper-casing after the context text is set, since the base OnEnable would
-        // otherwise override it.
+        // Re-applies upper-casing after the base OnEnable has translated the text, since that
+        // would otherwise override it.
         autoUpper = gameObject.GetComponent<UILabelAutoupper>();    // To solve the auto translate overriding the OnEnable of the upper.
 
         currentGameType = CGameManager.gameType;
@@ -45,11 +45,11 @@ public class UILabelAutotranslateContext : UILabelAutotranslate  {
             SetInitialText(contextMappings[currentGameType]);
         }
 
-        if(autoUpper)
-            autoUpper.AutoUpper();
-        
         // Runs after SetInitialText so the base translates the context tag rather than the
         // default.
         base.OnEnable();
+
+        if(autoUpper)
+            autoUpper.AutoUpper();
     }
 }
