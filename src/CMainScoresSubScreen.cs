@@ -489,13 +489,13 @@ public class CMainScoresSubScreen : CMainSubScreen
 	{
         SetCurrentPageIndex(GetCurrentPageIndex() + change);
 
-        if ( GetCurrentPageIndex() < 0 )
-            SetCurrentPageIndex(0);
-
-        // With zero total pages this sets the index to -1, one below the clamp to 0 made just
-        // above.
+        // With zero total pages (none loaded yet) this sets the index to -1, which the clamp to 0
+        // below then lifts.
         if ( GetCurrentPageIndex() >= MultiplayerRankings.instance.GetTotalPages( modeType, difficulty ) )
             SetCurrentPageIndex(MultiplayerRankings.instance.GetTotalPages( modeType, difficulty ) - 1);
+
+        if ( GetCurrentPageIndex() < 0 )
+            SetCurrentPageIndex(0);
 
 		RefreshPageButtons();
 		RefreshScores();

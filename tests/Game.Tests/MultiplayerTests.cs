@@ -230,6 +230,30 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void AnEmptyRankingTableOpensOnItsFirstPage()
+	{
+		using (WebServer server = WebServer.Start(0, Path.Combine(Path.GetTempPath(), "game-web-" + Guid.NewGuid().ToString("N"))))
+		{
+			File.WriteAllText(Path.Combine(server.DataDir, "rankings.json"), "{\"versus\": []}");
+			Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
+			try
+			{
+				using (MenuSession session = new MenuSession())
+				{
+					session.Run(ToLobby("quickMatch"));
+					session.Run("click leaderboardButton", "wait 30");
+					Assert.Equal("1", UnityEngine.Object.FindObjectOfType<CMainScoresSubScreen>().mpCurrentPageLabel.text);
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", null);
+				Directory.Delete(server.DataDir, true);
+			}
+		}
+	}
+
+	[Fact]
 	public void LockedGenesLookLockedWhenThePlagueEditorFirstShowsThem()
 	{
 		using (MenuSession session = new MenuSession())
