@@ -94,9 +94,13 @@ public class MovingAverage {
         return entries[targetIndex];
     }
 
+    /// <summary>
+    /// How far the newest value is from the average, in percent of the average; 0 while empty or
+    /// with an average of 0.
+    /// </summary>
     public double AverageChangePercentage() {
         if (Sum() != 0) {
-            return ((float)value / (double)Sum()) * 100;
+            return ((Newest() - value) / (double)value) * 100;
         }
         return 0;
     }
