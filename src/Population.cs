@@ -76,6 +76,13 @@ public class Population
 		{
 			AddCountry(world.countries[i], counts);
 		}
+		if (world.diseases.Count > 0)
+		{
+			// The people under lockdown are known for the world only, from the first (the single
+			// player's) disease, as the stats take them.
+			counts[Demographic.Lockdown] = world.diseases[0].totalLockdownPopulation;
+			counts[Demographic.NoLockdown] -= counts[Demographic.Lockdown];
+		}
 		Finish(counts);
 	}
 
