@@ -644,9 +644,8 @@ public class  SPWorld : World, ITutorial
 				if (totalAliveAndUnrestCovered < 1)
 					totalAliveAndUnrestCovered = 1;
 
-				// Integer division: factor is 1 only when every ape counted is infected, and 0
-				// otherwise.
-				long factor = (numInfected) / totalAliveAndUnrestCovered;
+				// The infected share of the apes counted, from 0 to 1.
+				float factor = (float)(numInfected) / totalAliveAndUnrestCovered;
 				long moveDead =  ld.apeDeadPopulation; // remove all dead when leaving
 
 				vehicle.AddApes(disease, numInfected, moveDead, factor);

@@ -202,7 +202,7 @@ public class Vehicle
 	/// Fills an ape horde with the infected apes leaving, the dead apes moving with them and the
 	/// infected share; it moves at the disease's ape horde speed.
 	/// </summary>
-	public void AddApes(Disease disease, long infectedApes, long deadApes, long infectedRatio)
+	public void AddApes(Disease disease, long infectedApes, long deadApes, float infectedRatio)
 	{
 		int index = DiseaseIndex(disease);
 		if (index < 0)

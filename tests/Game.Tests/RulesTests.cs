@@ -281,10 +281,12 @@ public class RulesTests : MenuSession
 		Run("click 3.Action", "click WorldMapController/central_africa");
 		Assert.Equal(1, apes.apeStatusRampage);
 		long infected = apes.apeInfectedPopulation;
+		float infectedShare = (float)infected / (infected + apes.apeHealthyPopulation + apes.apeDeadPopulation);
 		Run("click 1.Action", "click WorldMapController/central_africa", "click WorldMapController/egypt");
 		Vehicle horde = World.instance.trackedHordes.Find(v => v.apes != null);
 		Assert.NotNull(horde);
 		Assert.Equal(infected, horde.apes[0]);
+		Assert.Equal(infectedShare, horde.apesHordeRatio[0], 4);
 		Assert.Equal(0, apes.apeInfectedPopulation);
 		// They arrive in Egypt within days.
 		LocalDisease egypt = disease.GetLocalDisease(World.instance.GetCountry("egypt"));
