@@ -160,7 +160,7 @@ namespace BravoVel.UGC
             }
         }
 
-        /// <summary>Downloads the item; done gets the folder of its files once they are there (legacy items are not made any more).</summary>
+        /// <summary>Downloads the item; done gets the folder of its files once they are there, or null when the download fails (legacy items are not made any more).</summary>
         public void DownloadFile(ulong publishId, int priority, Action<string, ulong, bool> done)
         {
             downloads[publishId] = done;
@@ -174,7 +174,7 @@ namespace BravoVel.UGC
         {
             ulong id = result.m_nPublishedFileId.m_PublishedFileId;
             Action<string, ulong, bool> done;
-            if (result.m_eResult != EResult.k_EResultOK || !downloads.TryGetValue(id, out done))
+            if (!downloads.TryGetValue(id, out done))
             {
                 return;
             }
@@ -182,10 +182,11 @@ namespace BravoVel.UGC
             ulong size;
             string folder;
             uint timeStamp;
-            if (SteamUGC.GetItemInstallInfo(result.m_nPublishedFileId, out size, out folder, 1024, out timeStamp))
+            if (result.m_eResult != EResult.k_EResultOK || !SteamUGC.GetItemInstallInfo(result.m_nPublishedFileId, out size, out folder, 1024, out timeStamp))
             {
-                done(folder, id, false);
+                folder = null;
             }
+            done(folder, id, false);
         }
 
         public void CancelDownloads()
