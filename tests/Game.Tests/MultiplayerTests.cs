@@ -195,54 +195,50 @@ public class MultiplayerTests
 	[Fact]
 	public void RankingsFromTheServerInTheLobbyAndTheHighScores()
 	{
-		using (WebServer server = WebServer.Start(0, Path.Combine(Path.GetTempPath(), "game-web-" + Guid.NewGuid().ToString("N"))))
+		// 99 players above the local one (account 1) and 50 below: its rank is 100, the last row of the first page of 100.
+		List<string> rows = new List<string>();
+		for (int i = 0; i < 149; i++)
 		{
-			// 99 players above the local one (account 1) and 50 below: its rank is 100, the last row of the first page of 100.
-			List<string> rows = new List<string>();
-			for (int i = 0; i < 149; i++)
-			{
-				rows.Add("{\"steamID\": \"" + (76561197960265800L + i) + "\", \"name\": \"P" + i + "\", \"rating\": " + (i < 99 ? 2000 - i : 800 - i) + "}");
-			}
-			rows.Add("{\"steamID\": \"76561197960265729\", \"name\": \"Me\", \"rating\": 900}");
-			File.WriteAllText(Path.Combine(server.DataDir, "rankings.json"), "{\"versus\": [" + string.Join(",", rows) + "]}");
-			Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
-			try
-			{
-				using (MenuSession session = new MenuSession())
-				{
-					Assert.True(session.WaitFor(() => MultiplayerRankings.instance.GetMyRankingEntry(IGame.GameType.VersusMP, 0).rank == 100), session.output.ToString());
-					session.Run(ToLobby("quickMatch"));
-					string lobby = session.Run("show");
-					Assert.Contains("\"Rank: 100\"", lobby);
-					Assert.Contains("\"P0\"", lobby);
-					session.Run("click leaderboardButton");
-					Assert.True(session.WaitFor(() => session.Run("show").Contains("\"Me\"")), session.output.ToString());
-					Assert.Contains("\"P99\"", session.Run("click mpNextPageButton", "show"));
-					Assert.Contains("\"Me\"", session.Run("click mpGoToRankButton", "show"));
-				}
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", null);
-				Directory.Delete(server.DataDir, true);
-			}
+			rows.Add("{\"steamID\": \"" + (76561197960265800L + i) + "\", \"name\": \"P" + i + "\", \"rating\": " + (i < 99 ? 2000 - i : 800 - i) + "}");
 		}
+		rows.Add("{\"steamID\": \"76561197960265729\", \"name\": \"Me\", \"rating\": 900}");
+		WithRankings("{\"versus\": [" + string.Join(",", rows) + "]}", session =>
+		{
+			Assert.True(session.WaitFor(() => MultiplayerRankings.instance.GetMyRankingEntry(IGame.GameType.VersusMP, 0).rank == 100), session.output.ToString());
+			session.Run(ToLobby("quickMatch"));
+			string lobby = session.Run("show");
+			Assert.Contains("\"Rank: 100\"", lobby);
+			Assert.Contains("\"P0\"", lobby);
+			session.Run("click leaderboardButton");
+			Assert.True(session.WaitFor(() => session.Run("show").Contains("\"Me\"")), session.output.ToString());
+			Assert.Contains("\"P99\"", session.Run("click mpNextPageButton", "show"));
+			Assert.Contains("\"Me\"", session.Run("click mpGoToRankButton", "show"));
+		});
 	}
 
 	[Fact]
 	public void AnEmptyRankingTableOpensOnItsFirstPage()
 	{
+		WithRankings("{\"versus\": []}", session =>
+		{
+			session.Run(ToLobby("quickMatch"));
+			session.Run("click leaderboardButton", "wait 30");
+			Assert.Equal("1", UnityEngine.Object.FindObjectOfType<CMainScoresSubScreen>().mpCurrentPageLabel.text);
+		});
+	}
+
+	/// <summary>Runs the test in a game whose rankings server (the web server stand-in) serves the given rankings.json.</summary>
+	private static void WithRankings(string rankings, Action<MenuSession> test)
+	{
 		using (WebServer server = WebServer.Start(0, Path.Combine(Path.GetTempPath(), "game-web-" + Guid.NewGuid().ToString("N"))))
 		{
-			File.WriteAllText(Path.Combine(server.DataDir, "rankings.json"), "{\"versus\": []}");
+			File.WriteAllText(Path.Combine(server.DataDir, "rankings.json"), rankings);
 			Environment.SetEnvironmentVariable("GAME_WEB_HOSTS", server.HostsSetting);
 			try
 			{
 				using (MenuSession session = new MenuSession())
 				{
-					session.Run(ToLobby("quickMatch"));
-					session.Run("click leaderboardButton", "wait 30");
-					Assert.Equal("1", UnityEngine.Object.FindObjectOfType<CMainScoresSubScreen>().mpCurrentPageLabel.text);
+					test(session);
 				}
 			}
 			finally
